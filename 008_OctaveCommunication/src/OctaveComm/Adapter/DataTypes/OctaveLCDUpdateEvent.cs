@@ -1,0 +1,33 @@
+using ZendeBex.Log;
+using Octave.Communication.DataTypes;
+using Octave.Communication.OctaveComm.Adapter.Entities;
+using Shared = Octave.Communication.DataTypes;
+using Api = Octave.Communication.DataTypes;
+using Dll = Octave.Communication.OctaveComm.Wrapper.Api;
+using Wrapper = Octave.Communication.OctaveComm.Wrapper;
+using Newtonsoft.Json.Linq;
+using Octave.Communication.OctaveComm.Wrapper.Structs;
+
+namespace Octave.Communication.OctaveComm.Adapter.DataTypes
+{
+    class OctaveLCDUpdateEvent : LCDUpdateEvent
+    {
+        public override bool Sonata
+        {
+            get
+            {
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// The active flag goes to the base class. The data is stored by reference and not copied.
+        /// </summary>
+        public OctaveLCDUpdateEvent(bool active, OctaveLCDUpdateDTO data) : base(active)
+        {
+            Data = data;
+        }
+
+        public OctaveLCDUpdateDTO Data { get; set; }
+    }
+}

@@ -1,0 +1,44 @@
+using ZendeBex.Log;
+using Octave.Communication.DataTypes;
+using Octave.Communication.OctaveComm.Adapter.Entities;
+using System;
+using Shared = Octave.Communication.DataTypes;
+using Api = Octave.Communication.DataTypes;
+using Dll = Octave.Communication.OctaveComm.Wrapper.Api;
+using Wrapper = Octave.Communication.OctaveComm.Wrapper;
+using Newtonsoft.Json.Linq;
+using Octave.Communication.OctaveComm.Wrapper.Structs;
+namespace Octave.Communication.OctaveComm.Adapter.DataTypes
+{
+    public class PipeStandardTypeDTO
+    {
+        /// <summary>
+        /// Stores the array reference itself, so any change to Type also changes the array held by
+        /// the source record.
+        /// </summary>
+        internal static PipeStandardTypeDTO From(PIPE_STANDARD_Type pDataStruct)
+        {
+            return new PipeStandardTypeDTO()
+            {
+                Type = pDataStruct.pipeTypeStandard,
+            };
+        }
+
+        public byte[] Type
+        {
+            get;set;
+        }
+        /// <summary>
+        /// Passes the same array through without copying or checking its length against the native
+        /// layout.
+        /// </summary>
+        internal PIPE_STANDARD_Type ToStruct()
+        {
+            return new PIPE_STANDARD_Type()
+            {
+                pipeTypeStandard = this.Type
+            };
+        }
+
+    }
+}

@@ -1,0 +1,32 @@
+using ZendeBex.Log;
+using Octave.Communication.DataTypes;
+using Octave.Communication.OctaveComm.Adapter.Entities;
+using Shared = Octave.Communication.DataTypes;
+using Api = Octave.Communication.DataTypes;
+using Dll = Octave.Communication.OctaveComm.Wrapper.Api;
+using Wrapper = Octave.Communication.OctaveComm.Wrapper;
+using Newtonsoft.Json.Linq;
+using Octave.Communication.OctaveComm.Wrapper.Structs;
+namespace Octave.Communication.OctaveComm.Adapter.DataTypes
+{
+    public class PressureValueDTO
+    {
+        internal static PressureValueDTO From(PRESSURE_VALUE pPressure)
+        {
+            return new PressureValueDTO()
+            {
+                Value = pPressure.value
+            };
+        }
+
+        public float Value { get; set; }
+
+        internal PRESSURE_VALUE ToStruct()
+        {
+            return new PRESSURE_VALUE()
+            {
+                value = this.Value
+            };
+        }
+    }
+}

@@ -1,0 +1,138 @@
+namespace Octave.Communication.OctaveComm.Adapter
+{
+    /// <summary>
+    /// Commands the adapter can issue to a meter or its radio module.
+    /// </summary>
+    public enum MeterCommandType
+    {
+        /// <summary>
+        /// Covers reads, writes and one-shot actions such as resets, factory save and restore,
+        /// calibration, and connection control.
+        /// </summary>
+        General,
+        Q420MParameters,
+        GetAsicVersion,
+        CalibrationParameters,
+        CommMode,
+        CommTimeout,
+        DFlowParameters,
+        DisplayProperties,
+        EncoderInterface,
+        EventType,
+        FlowAlarms,
+        FlowLimits,
+        GeometryMeasurement,
+        Holiday,
+        GetFWVersion,
+        PulseParameters,
+        RTCDataTime,
+        SecurityConfig,
+        GetSecurityLevel,
+        SecurityPasswords,
+        SimulationParameters,
+        SystemTicks,
+        Table3Params,
+        Table3Point,
+        MeterIDInfo,
+        DFlowAsicMemory,
+        DFlowAsicRegister,
+        EncoderMode,
+        EncoderConfig,
+        EncoderParams,
+        GetVolumeTotalizer,
+        GetBatteryADC,
+        EncoderPulses,
+        GetVolumeTotalizerBackup,
+        ModbusInterface,
+        AlarmOverPulse,
+        DisplayFactor,
+        TemperatureConfig,
+        CzBaseConfig,
+        CzConfig,
+        AlarmConfig,
+        FlowAlarmDuration,
+        LogAlarmConfig,
+        GetMaxLogInOneCommand,
+        GetDataLogCount,
+        GetDataLog,
+        GetDataEventLog,
+        MbusInterface,
+        MbusPulseAlarm,
+        GetAccelerometerParams,
+        SleepModeConfig,
+        A3GConfiguration,
+        A3GAdvConfiguration,
+        A3GAdv2Configuration,
+        A3GDsParameters,
+        GetIsSonataMeter,
+        SonataLCDType,
+        GetOctaveLCDUpdate,
+        GetSonataLCDUpdate,
+        AsicHighLowSetup,
+        SigfoxParameters,
+        GetGetPressureValue,
+        MbusAdvConfiguration,
+        FlowDisplayFilter,
+        PressureSensorCfg,
+        LogAlarmConfig2,
+        WmbusConfig,
+        GetWmbusInfo,
+        TestMode,
+        PulseParametersAdv,
+        ResetAccumulation,
+        SaveFactorySettings,
+        RestoreFactorySettings,
+        SaveDistributorSettings,
+        RestoreDistributorSettings,
+        SetLCDWorkMode,
+        AccelerometerCalibration,
+        ResetAlarms,
+        ResetSpecificAlarms,
+        SetEventsMode,
+        /// <summary>
+        /// Connection and CloseConnection open and end a session with the meter.
+        /// </summary>
+        Connection,
+        CloseConnection,
+        StartMSIMode,
+        StopMSIMode,
+        CheckPassword,
+        /// <summary>
+        /// ClearDataLog is a write action that empties the meter's data log.
+        /// </summary>
+        ClearDataLog,
+        Recording,
+        StartAutoCalibration,
+        AsicType,
+        AcamRegisters,
+        AcamAdvConfig,
+        AcamTestRegister,
+        EnableAcamCalibration,
+        Stage2Calibration,
+        DebugParams,
+        BackupParameters,
+        PulseAndQ420M,
+        EncoderExtConfig,
+        PipeStandardType,
+        GetIsAllegroMeter,
+        AllegroConfig,
+        Table3ExtendedPoint,
+        Table3ExtendedParams,
+        /// <summary>
+        /// The FOTA size and block commands are sent separately.
+        /// </summary>
+        SetAllegroFotaSize,
+        SetAllegroFotaBlock,
+        MainHostConfig,
+        LoraConfig,
+        LoraRTC,
+        LoraParameters,
+        FlowTimingParam,
+        ResetAccumulatorCounter,
+        /// <summary>
+        /// Last member, so adding a member earlier shifts the numeric value of every member after
+        /// it.
+        /// </summary>
+        RoleNotDefined
+    };
+}

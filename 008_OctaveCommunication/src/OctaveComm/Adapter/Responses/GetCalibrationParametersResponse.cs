@@ -1,0 +1,16 @@
+using Octave.Communication.OctaveComm.Adapter.DataTypes;
+using Octave.Communication.Responses;
+
+namespace Octave.Communication.OctaveComm.Adapter.Responses
+{
+    /// <summary>
+    /// Reply to CalibrationParameters; the property is spelled Mcudto while its type is
+    /// CalibrationParametersMCUDTO.
+    /// </summary>
+    public class GetCalibrationParametersResponse : MeterResponseBase
+    {
+        public CalibrationParametersMCUDTO CalibrationParametersMcudto { get; set; }
+
+        public override MeterCommandType ResponseType => MeterCommandType.CalibrationParameters;
+    }
+}

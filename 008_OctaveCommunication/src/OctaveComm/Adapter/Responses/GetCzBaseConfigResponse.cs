@@ -1,0 +1,15 @@
+using Octave.Communication.OctaveComm.Adapter.DataTypes;
+using Octave.Communication.Responses;
+
+namespace Octave.Communication.OctaveComm.Adapter.Responses
+{
+    /// <summary>
+    /// Reply to CzBaseConfig; the payload is null until assigned.
+    /// </summary>
+    public class GetCzBaseConfigResponse : MeterResponseBase
+    {
+        public override MeterCommandType ResponseType => MeterCommandType.CzBaseConfig;
+
+        public CzBaseConfigDTO CzBaseConfigDTO { get; set; }
+    }
+}

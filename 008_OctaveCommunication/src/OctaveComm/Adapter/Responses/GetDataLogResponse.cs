@@ -1,0 +1,17 @@
+using Octave.Communication.OctaveComm.Adapter.DataTypes;
+using Octave.Communication.OctaveComm.Adapter.DataTypes.Log;
+using Octave.Communication.Responses;
+
+namespace Octave.Communication.OctaveComm.Adapter.Responses
+{
+    /// <summary>
+    /// Reply to GetDataLog; one reply carries one DataLogDTO of log lines.
+    /// </summary>
+    public class GetDataLogResponse : MeterResponseBase
+    {
+        /* Returns Data log lines following. */
+        public DataLogDTO DataLogDTO { get; set; }
+
+        public override MeterCommandType ResponseType => MeterCommandType.GetDataLog;
+    }
+}

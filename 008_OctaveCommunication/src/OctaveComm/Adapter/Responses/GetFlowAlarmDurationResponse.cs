@@ -1,0 +1,15 @@
+using Octave.Communication.OctaveComm.Adapter.DataTypes;
+using Octave.Communication.Responses;
+
+namespace Octave.Communication.OctaveComm.Adapter.Responses
+{
+    /// <summary>
+    /// Reply to FlowAlarmDuration, separate from the FlowAlarms reply.
+    /// </summary>
+    public class GetFlowAlarmDurationResponse : MeterResponseBase
+    {
+        public FlowAlarmDurationDTO FlowAlarmDurationDTO { get; set; }
+
+        public override MeterCommandType ResponseType => MeterCommandType.FlowAlarmDuration;
+    }
+}

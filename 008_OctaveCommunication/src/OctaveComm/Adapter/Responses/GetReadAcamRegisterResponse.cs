@@ -1,0 +1,15 @@
+using Octave.Communication.OctaveComm.Adapter.DataTypes;
+using Octave.Communication.Responses;
+
+namespace Octave.Communication.OctaveComm.Adapter.Responses
+{
+    /// <summary>
+    /// Reply to AcamTestRegister; the payload is null until assigned.
+    /// </summary>
+    public class GetReadAcamRegisterResponse : MeterResponseBase
+    {
+        public AcamTestRegsDTO AcamTestRegsDTO { get; set; }
+
+        public override MeterCommandType ResponseType => MeterCommandType.AcamTestRegister;
+    }
+}

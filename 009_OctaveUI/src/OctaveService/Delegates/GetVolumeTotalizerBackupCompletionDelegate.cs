@@ -1,0 +1,10 @@
+using Octave.Communication.OctaveComm.Adapter.Responses;
+using Octave.WaterMeter.MeterLogic.DataObjects;
+
+namespace Octave.UI.OctaveService.Delegates
+{
+    /// <summary>
+    /// Completion callback for reading the backup volume totalizer with the status.
+    /// </summary>
+    public delegate void GetVolumeTotalizerBackupCompletionDelegate(ResponseStatus pResponseStatus, VolumeTotalizerBackup pVolumeTotalizer);
+}

@@ -1,0 +1,11 @@
+namespace Octave.WaterMeter.MeterLogic.DataObjects
+{
+    /// <summary>
+    /// Disable is 0x00 and is the default value.
+    /// </summary>
+    public enum A3GSwitchTxMode
+    {
+        Disable = 0x00,
+        Enable = 0x01
+    }
+}

@@ -1,0 +1,11 @@
+namespace Octave.WaterMeter.MeterLogic.DataObjects
+{
+    /// <summary>
+    /// Off is 0 and is the default.
+    /// </summary>
+    public enum FlowDisplayFilterMode
+    {
+        Off = 0,
+        On = 1,
+    }
+}

@@ -1,0 +1,13 @@
+namespace Octave.WaterMeter.MeterLogic.DataObjects
+{
+    /// <summary>
+    /// Off is 0 and is the default.
+    /// </summary>
+    public enum HolidayMode
+    {
+        Off = 0,
+        Halperin = 1,
+        Glat = 2,
+        Zomet = 3
+    }
+}

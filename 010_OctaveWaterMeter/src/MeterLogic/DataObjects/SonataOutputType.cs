@@ -1,0 +1,33 @@
+using Octave.Infra.Extensions;
+
+namespace Octave.WaterMeter.MeterLogic.DataObjects
+{
+    /// <summary>
+    /// DisplayOrder equals the value for every member. Values 1, 3, 4, 12 and 13 match OutputType.
+    /// </summary>
+    public enum SonataOutputType
+    {
+        [DisplayOrder(0)]
+        NoOutput = 0,
+        [DisplayOrder(1)]
+        Pulse = 1,
+        [DisplayOrder(3)]
+        Encoder = 3,
+        [DisplayOrder(4)]
+        Contazara = 4,
+        [DisplayOrder(5)]
+        A3gNB = 5,
+        [DisplayOrder(7)] 
+        A3gDS = 7,
+        [DisplayOrder(12)] 
+        ExtendedEncoder = 12,
+        [DisplayOrder(13)]
+        Allegro = 13,
+        [DisplayOrder(14)] 
+        CzNBIoT = 14,
+        [DisplayOrder(15)]  
+        WtNBIoT = 15,
+        [DisplayOrder(16)] 
+        LORA = 16
+    }
+}
