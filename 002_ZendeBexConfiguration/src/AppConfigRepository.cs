@@ -241,9 +241,7 @@ namespace ZendeBex.Configuration
         public Tuple<string, bool> ReadStringValue(string key, ILogger logger, string defaultValue = null)
         {
             Tuple<string, bool> foundValue;
-            // This reads through ConfigurationManager instead of the cached _settings, so it may
-            // see a different file than the one this instance opened.
-            var section = ConfigurationManager.AppSettings[key];
+            var section = _settings[key]?.Value;
 
             if (string.IsNullOrEmpty(section))
             {

@@ -103,10 +103,10 @@ namespace ZendeBex.DataCollector
 
             // Fields the host cannot supply are passed as null; the time is local, and the time
             // zone is the local standard name.
-            return new ApplicationRegistration(deviceId, assemblyName, Environment.UserName, Environment.UserDomainName,
+            return new ApplicationRegistration(deviceId, assemblyName, Environment.UserName, Guid.NewGuid().ToString(),
                 DateTime.Now, Environment.MachineName, null, Environment.OSVersion.Platform.ToString(),
-                Environment.OSVersion.VersionString, Environment.OSVersion.ServicePack, null, null, null, null, null,
-                Environment.ProcessorCount.ToString(), null, apiVersion, TimeZoneInfo.Local.StandardName, null);
+                Environment.OSVersion.VersionString, apiVersion, null, null, null, null, null,
+                Environment.ProcessorCount.ToString(), null, null, TimeZoneInfo.Local.StandardName, null);
         }
 
         /// <summary>

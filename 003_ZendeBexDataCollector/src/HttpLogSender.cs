@@ -35,7 +35,7 @@ namespace ZendeBex.DataCollector
                 // The token is added as given, without validation or encoding.
                 Dictionary<string, string> headers = new Dictionary<string, string>() { { "Authorization", "Bearer " + token } };
 
-                var responseData = await HttpRequest.PostAsync(_endpointUri, HttpContentType.Json,log,headers);
+                var responseData = await HttpRequest.PostAsync(_endpointUri, HttpContentType.HttpContentJson,log,headers);
 
                 // Only 200 counts as success; any other 2xx or 3xx status falls through to the
                 // server error branch.

@@ -135,7 +135,7 @@ namespace ZendeBex.Log
                 case Level.Info:
                     Info(msgShortened, caller);
                     break;
-                case Level.Warn:
+                case Level.Warning:
                     Warn(msgShortened, caller);
                     break;
                 case Level.Error:
@@ -168,7 +168,7 @@ namespace ZendeBex.Log
                         return false;
                     }
                     break;
-                case Level.Warn:
+                case Level.Warning:
                     if (!WarnEnabled)
                     {
                         return false;
