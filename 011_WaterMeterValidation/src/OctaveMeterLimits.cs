@@ -26,7 +26,7 @@ namespace WaterMeter.Validation
             {
                 modules.Clear();
 
-                modules.Add(DisplayUnit.M3);
+                modules.Add(DisplayUnit.FlowRateM3HVolumem3);
                 // MBTU comes back in test mode even though it is removed in every other mode.
                 modules.Add(DisplayUnit.MBTU);
             }

@@ -24,7 +24,7 @@ namespace WaterMeter.Validation
             {
                 modules.Clear();
 
-                modules.Add(DisplayUnit.M3);
+                modules.Add(DisplayUnit.FlowRateM3HVolumem3);
                 modules.Add(DisplayUnit.MBTU);
             }
 

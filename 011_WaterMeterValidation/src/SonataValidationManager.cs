@@ -44,7 +44,7 @@ namespace WaterMeter.Validation
         };
 
         /// <summary>
-        /// Takes every PulseOneMode, Disable included, while GetPulseOneModeValues leaves Disable
+        /// Takes every PulseOneMode, None included, while GetPulseOneModeValues leaves None
         /// out.
         /// </summary>
         public static EnumLimit<PulseOneMode> PulseOneModeValues = new EnumLimit<PulseOneMode>
@@ -84,7 +84,7 @@ namespace WaterMeter.Validation
         {
             return new ObservableCollection<PulseOneMode>(Enum.GetValues(typeof(PulseOneMode))
                 .Cast<PulseOneMode>()
-                .Where(mode => mode != PulseOneMode.Disable));
+                .Where(mode => mode != PulseOneMode.None));
         }
 
         /// <summary>

@@ -62,11 +62,7 @@ namespace WaterMeter.Validation
             public static Limit<double> min = new Limit<double>(-10000, 9999);
             public static Limit<double> max = new Limit<double>(-10000, 9999);
             public static Limit<double> min_Low = new Limit<double>(-10000, 9999);
-            /// <summary>
-            /// Here Min is 10000 and Max is 9999, so no value can be both at or above Min and at or
-            /// below Max; Check returns Below or Above for every value.
-            /// </summary>
-            public static Limit<double> min_High = new Limit<double>(10000, 9999);
+            public static Limit<double> min_High = new Limit<double>(-10000, 9999);
         }
         #endregion
 
@@ -256,7 +252,7 @@ namespace WaterMeter.Validation
             if (holidayMode == HolidayMode.En_FixedReadingOnLcd || holidayMode == HolidayMode.En_FixedFlow)
             {
                 DisplayUnits.Clear();
-                DisplayUnits.Add(DisplayUnit.M3);
+                DisplayUnits.Add(DisplayUnit.FlowRateM3HVolumem3);
                 // In these two holiday modes SEPERATOR_B is added back after the removal above.
                 DisplayUnits.Add(DisplayUnit.SEPERATOR_B);
             }

@@ -112,8 +112,8 @@ namespace WaterMeter.Validation
 
             if (WaterMeterLimits.Q4_20_PARAM_Limit.min.Check(q420Param.min) == 0 &&
                 WaterMeterLimits.Q4_20_PARAM_Limit.max.Check(q420Param.max) == 0 &&
-                WaterMeterLimits.Q4_20_PARAM_Limit.min.Check(q420Param.min_Low) == 0 &&
-                WaterMeterLimits.Q4_20_PARAM_Limit.min.Check(q420Param.min_High) == 0)
+                WaterMeterLimits.Q4_20_PARAM_Limit.min_Low.Check(q420Param.min_Low) == 0 &&
+                WaterMeterLimits.Q4_20_PARAM_Limit.min_High.Check(q420Param.min_High) == 0)
             {
                 result = Success;
             }
@@ -196,7 +196,7 @@ namespace WaterMeter.Validation
             if (meterType == MeterType.Sonata) return Success;
             // Neptune passes only when its mode is in the Sonata display mode set.
             if (meterType == MeterType.Neptune && !SonataValidationManager.DisplayModes.Contains((DisplayMode)displayProp.displ_mode)) return Failure;
-            if (meterType == MeterType.Allegro && AllegroValidationManager.DisplayModes.Contains((DisplayMode)displayProp.displ_mode)) return Failure;
+            if (meterType == MeterType.Allegro && !AllegroValidationManager.DisplayModes.Contains((DisplayMode)displayProp.displ_mode)) return Failure;
             return Success;
         }
 

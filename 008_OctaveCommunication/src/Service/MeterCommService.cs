@@ -1,11 +1,9 @@
 using Ninject;
 using Octave.Communication.Configuration;
 using Octave.Communication.OctaveComm.Adapter;
-using Octave.Communication.OctaveComm.Adapter.Consts;
 using Octave.Communication.OctaveComm.Adapter.DataTypes;
 using Octave.Communication.OctaveComm.Adapter.Delegates;
 using Octave.Communication.OctaveComm.Adapter.Responses;
-using Octave.Communication.OctaveComm.Adapter.Responses.Octave;
 using Octave.Communication.OctaveComm.Adapter.Responses.Sonata;
 using Octave.Communication.OctaveComm.Wrapper;
 using Octave.Communication.OctaveComm.Wrapper.Structs;
@@ -335,6 +333,7 @@ namespace Octave.Communication.Service
                                 // Update current state
 
                                 m_eventModeOn = false;
+                                m_lcdUpdateTimer.Enabled = m_eventModeOn;
 
                                 // Step 5 - Load config data
 
@@ -478,6 +477,7 @@ namespace Octave.Communication.Service
                         // The flag is reset by hand rather than read back from the meter. Events
                         // are sent off before MSI stops.
                         m_eventModeOn = false; // Workaround since async mode comes out turned on for some reason after MSIMode change
+                        m_lcdUpdateTimer.Enabled = m_eventModeOn;
 
                         // make sure MSIMode is off
                         this.ToggleMSIMode(false);
@@ -771,6 +771,7 @@ namespace Octave.Communication.Service
                      // Save state
 
                      m_eventModeOn = (pModeDTO.OnOff != 0);
+                     m_lcdUpdateTimer.Enabled = m_eventModeOn;
 
                      pCompletedDelegate.Invoke(generalResponse);
                  }
@@ -2378,7 +2379,7 @@ namespace Octave.Communication.Service
                     // Version support dependent
                     if ((deviceVersionResponse.FWSoftwareVersionDTO.DeviceVersionDTO.CompareVersion(
                         Octave.Communication.OctaveComm.Adapter.DataTypes.DeviceVersionDTO.MinLoRaSupportVersion) >= 0) &&
-                        pConfigurationDTO.CommunicationModeDTO.Mode == (uint)CommMode.LORA)
+                        pConfigurationDTO.CommunicationModeDTO.Mode == (uint)CommunicationModeDTO.LoRa)
                     {
                         var loraResponse = MeterCommAdapter.GetLoraConfiguration();
 
@@ -3137,6 +3138,7 @@ namespace Octave.Communication.Service
                 // Save state
 
                 m_eventModeOn = pEventModeOn;
+                m_lcdUpdateTimer.Enabled = m_eventModeOn;
             }
 
             return response;

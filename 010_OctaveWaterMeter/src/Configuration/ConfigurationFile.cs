@@ -50,7 +50,7 @@ namespace Octave.WaterMeter.Configuration
                               "{0}_{1}_{2}_{3}_{4}_{5}_{6}_{7}_{8}.txt",
                               pWaterMeter.DeviceID.FirstMeterID,
                               pBaseName,
-                              pMeterState == MeterState.OnOperational
+                              pMeterState == MeterState.Started
                                   ? "ON"
                                   : "OFF",
                               date.Hour,

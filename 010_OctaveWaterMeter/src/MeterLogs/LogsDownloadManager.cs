@@ -3,7 +3,6 @@ using Octave.Communication.OctaveComm.Adapter.DataTypes;
 using Octave.Communication.Service;
 using Octave.Communication.Service.Operations.Delegates;
 using Octave.Communication.Service.Operations.MeterLogs;
-using Octave.WaterMeter.Logs;
 using Octave.WaterMeter.MeterLogic.DataObjects;
 using Octave.WaterMeter.MeterLogs.Deledgates;
 

@@ -24,7 +24,7 @@ namespace Octave.Communication.OctaveComm.Adapter
         public abstract string ToString(LogFormat logFormat, DateTime timeStamp);
 
         /// <summary>
-        /// The date order comes from LogFormat; any value other than DDMMYYYY falls back to
+        /// The date order comes from LogFormat; any value other than European falls back to
         /// month-first. Example: 5 March 2024 14:07 gives "05/03/24 14:07" or "03/05/24 14:07". "/"
         /// is the culture's date separator, so the output can differ by locale.
         /// </summary>
@@ -32,7 +32,7 @@ namespace Octave.Communication.OctaveComm.Adapter
         {
             string dateTimeString;
             // Set DateTime formats.
-            if (logFormat == LogFormat.DDMMYYYY)
+            if (logFormat == LogFormat.European)
             {
                 dateTimeString = dateTime.ToString("dd/MM/yy H:mm");
             }

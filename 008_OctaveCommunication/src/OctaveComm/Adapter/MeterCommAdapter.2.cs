@@ -1,14 +1,11 @@
 using Octave.Communication.OctaveComm.Adapter.DataTypes;
 using Octave.Communication.OctaveComm.Adapter.DataTypes.Lora;
 using Octave.Communication.OctaveComm.Adapter.Responses;
-using Octave.Communication.OctaveComm.Adapter.SDKTypes;
 using Octave.Communication.OctaveComm.Wrapper;
 using Octave.Communication.OctaveComm.Wrapper.Structs;
 using Octave.Communication.OctaveComm.Wrapper.Structs.Lora;
 using System;
 using System.Runtime.InteropServices;
-using Octave.Communication.OctaveComm.Wrapper.Structs.Server;
-using Octave.Communication.OctaveComm.Adapter.DataTypes.Server;
 
 namespace Octave.Communication.OctaveComm.Adapter
 {

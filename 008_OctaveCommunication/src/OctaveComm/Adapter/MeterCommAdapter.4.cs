@@ -6,8 +6,6 @@ using Octave.Communication.OctaveComm.Adapter.DataTypes.Log;
 using Octave.Communication.OctaveComm.Adapter.DataTypes.Sonata;
 using Octave.Communication.OctaveComm.Adapter.Responses;
 using Octave.Communication.OctaveComm.Adapter.Responses.Sonata;
-using Octave.Communication.OctaveComm.Common.Constants;
-using Octave.Communication.OctaveComm.Service;
 using Octave.Communication.OctaveComm.Wrapper;
 using Octave.Communication.OctaveComm.Wrapper.Structs.Sonata;
 using Octave.Communication.OctaveComm.Wrapper.Structs;
@@ -536,7 +534,7 @@ namespace Octave.Communication.OctaveComm.Adapter
                         // the decoded items.
                         LogDeviceCommand(OCTAVE_COMMANDS.MSI_GET_LOGGER_COUNT, start, end,
                             ConvertResponseStatus(res).ToString());
-                        dataLogDTO.Duration = (int)duration;
+                        dataLogDTO.Duration = duration;
                         dataLogDTO.ListDataLogItemDTO = new List<BaseDataLogItemDTO>();
                         ret.DataLogDTO = dataLogDTO;
                         // Each item sits at the base address plus i times the stride. For example,
@@ -546,7 +544,7 @@ namespace Octave.Communication.OctaveComm.Adapter
                         for (int i = 0; i < count; i++)
                         {
                             var tmp = (PRESSURE_DATA_LOG_ITEM)Marshal.PtrToStructure(
-                                new IntPtr(intPtr.ToInt32() + sizeOfDataLogItem * i), typeof(PRESSURE_DATA_LOG_ITEM));
+                                IntPtr.Add(intPtr, sizeOfDataLogItem * i), typeof(PRESSURE_DATA_LOG_ITEM));
                             ret.DataLogDTO.ListDataLogItemDTO.Add(PressureDataLogItemDTO.From(tmp));
                         }
                     }
@@ -597,14 +595,14 @@ namespace Octave.Communication.OctaveComm.Adapter
                     {
                         ret.DataLogDTO = new DataLogDTO();
                         ret.DataLogDTO.RTCDateTimeDTO = RTCDateTimeDTO.From(rtcDateTime);
-                        ret.DataLogDTO.Duration = (int)duration;
+                        ret.DataLogDTO.Duration = duration;
                         ret.DataLogDTO.ListDataLogItemDTO = new List<BaseDataLogItemDTO>();
                         // Item i is read from the base address plus i times the item size. All
                         // count entries are copied before the block is freed.
                         for (int i = 0; i < count; i++)
                         {
                             var tmp = (DATA_LOG_ITEM)Marshal.PtrToStructure(
-                                new IntPtr(intPtr.ToInt32() + sizeOfDataLogItem * i), typeof(DATA_LOG_ITEM));
+                                IntPtr.Add(intPtr, sizeOfDataLogItem * i), typeof(DATA_LOG_ITEM));
                             ret.DataLogDTO.ListDataLogItemDTO.Add(DataLogItemDTO.From(tmp));
                         }
                     }
@@ -654,7 +652,7 @@ namespace Octave.Communication.OctaveComm.Adapter
                         for (int i = 0; i < count; i++)
                         {
                             var tmp = (EVENT_STR)Marshal.PtrToStructure(
-                                new IntPtr(intPtr.ToInt32() + sizeOfDataEventLogItem * i), typeof(EVENT_STR));
+                                IntPtr.Add(intPtr, sizeOfDataEventLogItem * i), typeof(EVENT_STR));
                             ret.ListEventStrDTO.ListDataEventLogItemDTO.Add(EventLogItemDTO.From(tmp));
                         }
                     }

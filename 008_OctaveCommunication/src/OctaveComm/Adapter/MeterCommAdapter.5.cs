@@ -1,7 +1,5 @@
 using System;
-using Octave.Communication.OctaveComm.Adapter.Commands;
 using Octave.Communication.OctaveComm.Adapter.DataTypes;
-using Octave.Communication.OctaveComm.Adapter.Requests;
 using Octave.Communication.OctaveComm.Adapter.Responses;
 using Octave.Communication.OctaveComm.Wrapper;
 using Octave.Communication.OctaveComm.Wrapper.Structs;

@@ -404,8 +404,8 @@ namespace Octave.Communication.OctaveComm.Adapter
         }
 
         /// <summary>
-        /// The base configuration goes through SetContazaraBaseConfig. The full configuration goes
-        /// through SetContazaraConfig, a separate wrapper call with its own command type.
+        /// The base configuration goes through SetBellanorBaseConfig. The full configuration goes
+        /// through SetBellanorConfig, a separate wrapper call with its own command type.
         /// </summary>
         public GeneralResponse SetCzBaseConfig(CzBaseConfigDTO pCzBaseConfigDTO)
         {
@@ -414,7 +414,7 @@ namespace Octave.Communication.OctaveComm.Adapter
                 try
                 {
                     var czBaseConfig = pCzBaseConfigDTO.ToStruct();
-                    var status = OctaveCommWrapper.SetContazaraBaseConfig(m_deviceId, ref czBaseConfig);
+                    var status = OctaveCommWrapper.SetBellanorBaseConfig(m_deviceId, ref czBaseConfig);
                     LogDeviceCommand(OCTAVE_COMMANDS.MSI_SETCZBASECFG, pCzBaseConfigDTO, czBaseConfig,
                         ConvertResponseStatus(status).ToString());
                     return new GeneralResponse(MeterCommandType.CzBaseConfig, ConvertResponseStatus(status));
@@ -434,7 +434,7 @@ namespace Octave.Communication.OctaveComm.Adapter
                 try
                 {
                     var czConfig = pCzConfigDTO.ToStruct();
-                    var status = OctaveCommWrapper.SetContazaraConfig(m_deviceId, ref czConfig);
+                    var status = OctaveCommWrapper.SetBellanorConfig(m_deviceId, ref czConfig);
                     LogDeviceCommand(OCTAVE_COMMANDS.MSI_SETCZCFG, pCzConfigDTO, czConfig,
                         ConvertResponseStatus(status).ToString());
                     return new GeneralResponse(MeterCommandType.CzConfig, ConvertResponseStatus(status));

@@ -1,9 +1,7 @@
 using System;
 using System.Threading.Tasks;
-using ZendeBex.DataCollector.VelmeraDataCollectionLib;
 using Octave.Communication.OctaveComm.Adapter.DataTypes;
 using Octave.Communication.OctaveComm.Adapter.DataTypes.Lora;
-using Octave.Communication.OctaveComm.Adapter.DataTypes.Responses;
 using Octave.Communication.OctaveComm.Adapter.Delegates;
 using Octave.Communication.OctaveComm.Adapter.Responses;
 using Octave.Communication.OctaveComm.Wrapper;
@@ -16,8 +14,6 @@ using System.Runtime.InteropServices;
 using ZendeBex.ILog;
 using Ninject;
 using log4net;
-using Octave.Communication.OctaveComm.Adapter.Responses.Lora;
-using Octave.Infra.Requests.ClientToEngine;
 
 namespace Octave.Communication.OctaveComm.Adapter
 {
@@ -43,15 +39,21 @@ namespace Octave.Communication.OctaveComm.Adapter
 
         private void LogDeviceCommand(OCTAVE_COMMANDS command, object input, object output, string result)
         {
+            ConnecToDataCollector();
+            m_DataCollectorService.LogDeviceCommand(command, input, output, result);
         }
 
 
         private void LogDeviceCommand(OCTAVE_COMMANDS command, object input, string result)
         {
+            ConnecToDataCollector();
+            m_DataCollectorService.LogDeviceCommand(command, input, result);
         }
 
         private void LogDeviceCommand(OCTAVE_COMMANDS command, string result)
         {
+            ConnecToDataCollector();
+            m_DataCollectorService.LogDeviceCommand(command, result);
         }
 
         #endregion Logging

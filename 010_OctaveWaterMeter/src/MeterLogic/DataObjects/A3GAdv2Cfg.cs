@@ -1,10 +1,8 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
-using Octave.Communication.Common.Communication.Helper;
 using Octave.Communication.OctaveComm.Adapter.DataTypes;
 using IniParser.Model;
 using System.Globalization;
-using Octave.WaterMeter.MeterLogic.Interfaces;
 
 namespace Octave.WaterMeter.MeterLogic.DataObjects
 {

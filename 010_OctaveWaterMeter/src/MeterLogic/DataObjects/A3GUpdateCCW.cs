@@ -1,4 +1,4 @@
-using Octave.Communication.QuataVia.Adapter.DataTypes;
+using Octave.Communication.OctaveComm.Adapter.DataTypes;
 
 namespace Octave.WaterMeter.MeterLogic.DataObjects
 {

@@ -1,6 +1,6 @@
 using System.Globalization;
 using IniParser.Model;
-using Octave.Communication.QuataVia.Adapter.DataTypes;
+using Octave.Communication.OctaveComm.Adapter.DataTypes;
 
 namespace Octave.WaterMeter.MeterLogic.DataObjects
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Globalization;
 using IniParser.Model;
-using Octave.Communication.QuataVia.Adapter.DataTypes;
+using Octave.Communication.OctaveComm.Adapter.DataTypes;
 
 namespace Octave.WaterMeter.MeterLogic.DataObjects
 {

@@ -7,7 +7,6 @@ using Octave.Communication.OctaveComm.Adapter.DataTypes;
 using Octave.WaterMeter.MeterLogic.DataObjects;
 using Octave.WaterMeter.MeterLogic.Converters;
 using IniParser.Model;
-using Octave.WaterMeter.Helper;
 using System.Globalization;
 #endregion
 

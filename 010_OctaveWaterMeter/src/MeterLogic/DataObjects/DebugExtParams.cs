@@ -1,5 +1,5 @@
 using System;
-using Octave.Communication.QuataVia.Adapter.DataTypes;
+using Octave.Communication.OctaveComm.Adapter.DataTypes;
 
 namespace Octave.WaterMeter.MeterLogic.DataObjects
 {

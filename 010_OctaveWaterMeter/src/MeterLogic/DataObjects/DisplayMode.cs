@@ -9,6 +9,8 @@ namespace Octave.WaterMeter.MeterLogic.DataObjects
         Forward = 0,
         NetSigned = 1,
         Alternate = 2,
-        NetUnsigned = 3
+        NetUnsigned = 3,
+        M3 = 4,
+        ACC = 5
     }
 }

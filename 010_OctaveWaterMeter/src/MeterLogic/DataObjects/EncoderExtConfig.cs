@@ -1,5 +1,4 @@
 using IniParser.Model;
-using Octave.Communication.OctaveComm.Adapter.Attributes;
 using Octave.Communication.OctaveComm.Adapter.DataTypes;
 using Octave.WaterMeter.MeterLogic.Converters;
 using System;

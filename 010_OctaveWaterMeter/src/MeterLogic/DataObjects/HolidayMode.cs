@@ -8,6 +8,10 @@ namespace Octave.WaterMeter.MeterLogic.DataObjects
         Off = 0,
         Halperin = 1,
         Glat = 2,
-        Zomet = 3
+        Zomet = 3,
+        NORMAL_TEST = 4,
+        TEST = 5,
+        En_FixedFlow = 6,
+        En_FixedReadingOnLcd = 7
     }
 }

@@ -8,5 +8,8 @@ namespace Octave.WaterMeter.MeterLogic.DataObjects
         Alpha = 1,
         USA = 2,
         Raw = 3,
+        ALLEGRO_SONATA = 4,
+        Type_4_Digit_LCD = 5,
+        Type_7_Digit_LCD = 6,
     }
 }

@@ -8,6 +8,7 @@ namespace Octave.WaterMeter.MeterLogic.DataObjects
         All,
         Octave,
         Sonata,
-        Allegro
+        Allegro,
+        Neptune
     }
 }

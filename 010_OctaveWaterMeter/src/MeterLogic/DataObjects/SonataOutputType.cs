@@ -3,7 +3,7 @@ using Octave.Infra.Extensions;
 namespace Octave.WaterMeter.MeterLogic.DataObjects
 {
     /// <summary>
-    /// DisplayOrder equals the value for every member. Values 1, 3, 4, 12 and 13 match OutputType.
+    /// DisplayOrder equals the value for every member. Values 1 to 4, 6, 12 and 13 match OutputType.
     /// </summary>
     public enum SonataOutputType
     {
@@ -11,10 +11,14 @@ namespace Octave.WaterMeter.MeterLogic.DataObjects
         NoOutput = 0,
         [DisplayOrder(1)]
         Pulse = 1,
+        [DisplayOrder(2)]
+        Q4_20 = 2,
         [DisplayOrder(3)]
         Encoder = 3,
         [DisplayOrder(4)]
         Contazara = 4,
+        [DisplayOrder(6)]
+        QMOD = 6,
         [DisplayOrder(5)]
         A3gNB = 5,
         [DisplayOrder(7)] 

@@ -6,7 +6,10 @@ namespace Octave.Communication.OctaveComm.Adapter.DataTypes
     public enum AsicType : int
     {
         DFLOW = 1,
-        ACAM = 2
+        ACAM = 2,
+        Acam = ACAM,
+        AsicD2C = ACAM,
+        Asic2kb = DFLOW
     } ;
 
 }

@@ -1,4 +1,3 @@
-using Octave.Communication.OctaveComm.Packets.EventLogs;
 
 namespace Octave.Communication.OctaveComm.Adapter.DataTypes
 {

@@ -1,10 +1,5 @@
 using ZendeBex.Log;
-using Octave.Communication.DataTypes;
-using Octave.Communication.OctaveComm.Adapter.Entities;
 using System;
-using Shared = Octave.Communication.DataTypes;
-using Api = Octave.Communication.DataTypes;
-using Dll = Octave.Communication.OctaveComm.Wrapper.Api;
 using Wrapper = Octave.Communication.OctaveComm.Wrapper;
 using Newtonsoft.Json.Linq;
 using Octave.Communication.OctaveComm.Wrapper.Structs;

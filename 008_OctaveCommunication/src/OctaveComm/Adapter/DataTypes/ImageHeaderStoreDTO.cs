@@ -11,7 +11,7 @@ namespace Octave.Communication.OctaveComm.Adapter.DataTypes
         public ushort ImageHaderCrc { get; set; }
         public byte imgID_H { get; set; }
         public byte imgID_L { get; set; }
-        public byte img_len { get; set; }
+        public uint img_len { get; set; }
         public byte major { get; set; }
         public byte minor { get; set; }
         public byte revision { get; set; }

@@ -1,4 +1,3 @@
-using Octave.Communication.OctaveComm.Adapter.SLImp;
 using Octave.Communication.OctaveComm.Wrapper.Structs;
 
 

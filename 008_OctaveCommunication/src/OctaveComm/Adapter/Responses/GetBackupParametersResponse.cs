@@ -1,4 +1,3 @@
-using Octave.Communication.Responses;
 
 namespace Octave.Communication.OctaveComm.Adapter.Responses
 {

@@ -1,6 +1,5 @@
 using Octave.Communication.OctaveComm.Adapter.DataTypes;
 using Octave.Communication.OctaveComm.Adapter.DataTypes.Log;
-using Octave.Communication.Responses;
 
 namespace Octave.Communication.OctaveComm.Adapter.Responses
 {

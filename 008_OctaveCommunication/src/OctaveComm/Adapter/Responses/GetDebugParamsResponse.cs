@@ -1,5 +1,4 @@
 using Octave.Communication.OctaveComm.Adapter.DataTypes;
-using Octave.Communication.Responses;
 
 namespace Octave.Communication.OctaveComm.Adapter.Responses
 {

@@ -14,8 +14,8 @@ namespace Octave.Communication.OctaveComm.Adapter.Responses
 		IlegalInputPtr = 101,
         /// <summary>
         /// The status codes are grouped by hundreds: 1xx for input and command errors, 2xx for
-        /// initialization state, 3xx for port and security, 4xx for recording, and 8xx/9xx for
-        /// restore, module and simulation.
+        /// initialization state, 3xx for port and security, 4xx for recording, 5xx for ACAM
+        /// calibration, and 8xx/9xx for restore, module and simulation.
         /// </summary>
         IlegalInputValue = 102, 
         /// <summary> Unknown command id </summary>
@@ -49,6 +49,7 @@ namespace Octave.Communication.OctaveComm.Adapter.Responses
 	    AlreadyRecording = 401,
 	    CreateFolderFail = 402,
         UnknownEventFormat = 403,
+        ACAM_Calibration_Failed = 501,
 		RestoreDefaultFail = 801,
 
 		ModuleCommunicationTimeout = 802,

@@ -315,13 +315,6 @@ namespace Octave.Communication.OctaveComm.Wrapper.Structs
         public Byte[] data;
     };
 
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
-    public struct PULSE_PAR
-    {
-        public byte on_time;
-        public byte interval_time;
-        public byte num_of_periods;
-    }
     /// <summary>
     /// The record is six ushorts, 12 bytes in all.
     /// </summary>
@@ -400,28 +393,6 @@ namespace Octave.Communication.OctaveComm.Wrapper.Structs
         public ConfigUfoAGCmode ufoAGCmode;
     }
     [StructLayout(LayoutKind.Sequential, Pack = 1)]
-    public struct TABLE3_POINT
-    {
-        public float flow;
-        public float k;
-    }
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
-    public struct TABLE3_PARAM
-    {
-        public float MaxFlow;
-        public float MinFlow;
-        public ushort DataSizes;
-    }
-
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
-    public struct Q4_20_PARAM
-    {
-        public float MinFlow;
-        public float maxFlow;
-        public float Span;
-    }
-
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public struct MODULE_ID
     {
         public byte ubID;
@@ -440,12 +411,6 @@ namespace Octave.Communication.OctaveComm.Wrapper.Structs
 
     [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public struct FLOW_LOG_ALARM_u
-    {
-        public ushort usMask;
-    }
-
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
-    public struct SYS_LOG_ALARM_u
     {
         public ushort usMask;
     }
@@ -647,33 +612,11 @@ namespace Octave.Communication.OctaveComm.Wrapper.Structs
         public double NetVolume;
     }
 
-    /// <summary>
-    /// Zero disables security. Values above 5 are outside the documented range.
-    /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
-    public struct SECURITY_CONFIG
-    {
-        public byte security_level;			// range 0-5;   0 means no security
-    }
-
     [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public struct E_HOLIDAY
     {
         public byte mode;
         public byte ucEnDis_Com;
-    }
-
-    /// <summary>
-    /// The record holds five 16-bit values, 10 bytes in all.
-    /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
-    public struct SECURITY_PASSWORDS
-    {
-        public UInt16 Write_password;
-        public UInt16 Backup_password;
-        public UInt16 Restore_password;
-        public UInt16 Eeprom_Erase_password;
-        public UInt16 egg_password;
     }
 
     [StructLayout(LayoutKind.Sequential, Pack = 1)]
@@ -771,13 +714,6 @@ namespace Octave.Communication.OctaveComm.Wrapper.Structs
         public ushort eventStopDuration;
     }
 
-    // BIT0 -> Application, BIT1 -> MCU SRC, BIT2 -> ASIC SRC
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
-    public struct SYS_TICKS
-    {
-        public byte ucSrcMask;	// indicate witch systick source set
-    }
-
     [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public struct DISP_FLOW_MODE
     {
@@ -810,29 +746,6 @@ namespace Octave.Communication.OctaveComm.Wrapper.Structs
     }
 
     [StructLayout(LayoutKind.Sequential, Pack = 1)]
-    public struct ALARM_CNFG
-    {
-        public UInt16 uAlarmEnable;
-        public byte alarm_duration;
-        public byte alarm_pooling;
-    }
-
-    /// <summary>
-    /// The total size is 2 + 1 + 1 + 8 + 8 + 1 = 21 bytes, and alarm_mode comes last after both
-    /// parameter pairs.
-    /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
-    public struct ALARM_ADV_CNFG //0x1F
-    {
-        public UInt16 alarmMask;					//bit mask of enabled alarms (1->enabled, 0->disabled)
-        public byte alarm_duration;					//duration of alarm (when pulsing) in seconds
-        public byte alarm_pooling;					//pooling period even if alarm is inactive in hours
-        public MFP_ALARM_ADV_PARAMS FlowAlarmParams;// indicate if alarm is enable and flow threshold to turn alarm on/off
-        public MFP_ALARM_ADV_PARAMS PressureAlarmParams;
-        public byte alarm_mode;			
-    }
-
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public struct ALARM_PULSE_CNFG
     {
         public UInt16 uAlarmEnable;				// Alarm Enable/Disable
@@ -842,18 +755,6 @@ namespace Octave.Communication.OctaveComm.Wrapper.Structs
         /// Only values 0 and 1 are defined for this field.
         /// </summary>
         public byte alarm_mode;			// 0x0- Pulse Mode, 0x1 - Constant Mode
-    }
-
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
-    public struct ALARM_OVER_PULSE
-    {
-        public UInt16 nOver_Num;
-    }
-
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
-    public struct SLEEP_MODE_CFG // TBT_CFG_SLEEP
-    {
-        public byte eState;
     }
 
     /// <summary>
@@ -1046,19 +947,6 @@ namespace Octave.Communication.OctaveComm.Wrapper.Structs
         public uint pc;
         public uint psr;
         public uint StatusReg;
-    };
-
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
-    public struct NFC_MEAS_DATA_N_STATUS
-    {
-        public UInt16 Meas_Time;
-        public UInt16 NFC_ASIC_RX_timeout;
-        public UInt16 Num_Iterations;
-        public UInt16 TX_noise_thresh;
-        public UInt16 Num_Switches;
-        public UInt16 Battery_Status_1;
-        public UInt16 Battery_Status_2;
-        public UInt16 NFC_Status;
     };
 
     [StructLayout(LayoutKind.Sequential, Pack = 1)]

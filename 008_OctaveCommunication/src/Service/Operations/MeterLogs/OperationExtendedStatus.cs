@@ -18,6 +18,14 @@ namespace Octave.Communication.Service.Operations.MeterLogs
         /// </summary>
         LoRaFailure = 3,
         /// <summary>
+        /// The reply was received, but some parts of it failed
+        /// </summary>
+        SuccessWithNote = 4,
+        /// <summary>
+        /// The meter does not support the requested functionality
+        /// </summary>
+        Failure_SpecialFunctionalityNotSupported = 5,
+        /// <summary>
         /// General failure
         /// </summary>
         Failure = 9999

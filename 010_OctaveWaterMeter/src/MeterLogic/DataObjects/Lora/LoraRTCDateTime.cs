@@ -1,6 +1,7 @@
 using System;
 using System.Reflection;
 using log4net;
+using Octave.Communication.OctaveComm.Adapter.DataTypes;
 using Octave.Communication.OctaveComm.Adapter.DataTypes.Lora;
 
 namespace Octave.WaterMeter.MeterLogic.DataObjects.Lora
@@ -166,7 +167,7 @@ namespace Octave.WaterMeter.MeterLogic.DataObjects.Lora
                 TimeZoneOffset = TimeZoneOffset,
                 TimeZone = TimeZoneInfo,
                 WeekDay = rtcDTO.RTC_WeekDay,
-                DST = (DayLight == LoraDayLightMode.SummerTime ? true : false),
+                DST = (DayLight == LoraDayLightMode.Enable ? true : false),
 
                 IsValid = IsValid
             };
@@ -187,7 +188,7 @@ namespace Octave.WaterMeter.MeterLogic.DataObjects.Lora
             // Prepare time zone info
             TimeZoneInfo = pRTCDateTimeDTO.TimeZone;
             TimeZoneOffset = pRTCDateTimeDTO.TimeZoneOffset;
-            // DST maps to 1 or 0 of LoraDayLightMode, assumed to be SummerTime and its opposite.
+            // DST maps to 1 or 0 of LoraDayLightMode, Enable and Disable.
             DayLight = (LoraDayLightMode)(pRTCDateTimeDTO.DST ? 1 : 0);
 
             // Prepare date from timestamp data

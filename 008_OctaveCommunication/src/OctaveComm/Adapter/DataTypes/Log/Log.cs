@@ -115,13 +115,13 @@ namespace Octave.Communication.OctaveComm.Adapter.DataTypes.Log
         public double Negative { get; set; }
 
         /// <summary>
-        /// MonthDay prints the day first. Hours use the 24-hour clock without a leading zero, as in
+        /// European prints the day first. Hours use the 24-hour clock without a leading zero, as in
         /// "05/03/21 7:05".
         /// </summary>
         public string DateTimeToString(DateTime dateTime, LogFormat format)
         {
             string date;
-            if (format == LogFormat.MonthDay)
+            if (format == LogFormat.European)
             {
                 date = dateTime.ToString("dd/MM/yy") + " " + dateTime.ToString("H:mm");
             }

@@ -1,5 +1,4 @@
 using System;
-using Octave.Infra.StructSerializer;
 
 namespace Octave.Communication.OctaveComm.Adapter.DataTypes.Lora
 {

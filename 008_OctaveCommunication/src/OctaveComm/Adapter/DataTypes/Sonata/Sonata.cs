@@ -1,5 +1,4 @@
 using System.Runtime.InteropServices;
-using Octave.Infra.StructSerializer;
 
 namespace Octave.Communication.OctaveComm.Adapter.DataTypes.Sonata
 {

@@ -1,8 +1,8 @@
 using System;
 using IniParser.Model;
-using Garvetra.Communication.GarvetraComm.Adapter.DataTypes;
+using Octave.Communication.OctaveComm.Adapter.DataTypes;
 
-namespace Garvetra.WaterMeter.MeterLogic.DataObjects
+namespace Octave.WaterMeter.MeterLogic.DataObjects
 {
     /// <summary>
     /// Output mode of the meter. In the INI file it is stored as the enum's numeric value, not its

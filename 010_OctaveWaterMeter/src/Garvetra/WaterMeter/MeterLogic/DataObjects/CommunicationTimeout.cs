@@ -1,8 +1,8 @@
 using System.Globalization;
 using IniParser.Model;
-using Garvetra.Communication.GarvetraComm.Adapter.DataTypes;
+using Octave.Communication.OctaveComm.Adapter.DataTypes;
 
-namespace Garvetra.WaterMeter.MeterLogic.DataObjects
+namespace Octave.WaterMeter.MeterLogic.DataObjects
 {
     /// <summary>
     /// Communication timeout period. Its INI key is "Period" in section "Comm_Timeout".

@@ -2,9 +2,9 @@ using System;
 using System.Diagnostics.Eventing.Reader;
 using System.Globalization;
 using IniParser.Model;
-using Garvetra.Communication.GarvetraComm.Adapter.DataTypes;
+using Octave.Communication.OctaveComm.Adapter.DataTypes;
 
-namespace Garvetra.WaterMeter.MeterLogic.DataObjects
+namespace Octave.WaterMeter.MeterLogic.DataObjects
 {
     /// <summary>
     /// Base settings of the meter, mapped one to one onto the device base record and the

@@ -1,6 +1,6 @@
-using Garvetra.Communication.GarvetraComm.Adapter.DataTypes;
+using Octave.Communication.OctaveComm.Adapter.DataTypes;
 
-namespace Garvetra.WaterMeter.MeterLogic.DataObjects
+namespace Octave.WaterMeter.MeterLogic.DataObjects
 {
 	/// <summary>
 	/// Both fields must be set before ToDTO, since it calls ToDTO on each.

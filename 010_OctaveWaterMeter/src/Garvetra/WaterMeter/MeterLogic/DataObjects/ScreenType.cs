@@ -1,8 +1,8 @@
 using System;
-using Garvetra.Communication.GarvetraComm.Adapter.DataTypes;
+using Octave.Communication.OctaveComm.Adapter.DataTypes;
 using IniParser.Model;
 
-namespace Garvetra.WaterMeter.MeterLogic.DataObjects
+namespace Octave.WaterMeter.MeterLogic.DataObjects
 {
     public class ScreenType : IConfigurationSupport
     {

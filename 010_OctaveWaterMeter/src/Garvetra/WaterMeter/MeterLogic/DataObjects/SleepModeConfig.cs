@@ -1,9 +1,9 @@
 using System;
 using System.Globalization;
-using Garvetra.Communication.GarvetraComm.Adapter.DataTypes;
+using Octave.Communication.OctaveComm.Adapter.DataTypes;
 using IniParser.Model;
 
-namespace Garvetra.WaterMeter.MeterLogic.DataObjects
+namespace Octave.WaterMeter.MeterLogic.DataObjects
 {
     /// <summary>
     /// Sleep mode settings. Mode maps to ActiveStatus in the DTO and to the Enable key in the INI

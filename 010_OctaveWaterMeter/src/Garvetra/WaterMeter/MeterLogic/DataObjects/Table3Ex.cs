@@ -2,9 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using IniParser.Model;
-using Garvetra.Communication.GarvetraComm.Adapter.DataTypes;
+using Octave.Communication.OctaveComm.Adapter.DataTypes;
 
-namespace Garvetra.WaterMeter.MeterLogic.DataObjects
+namespace Octave.WaterMeter.MeterLogic.DataObjects
 {
 	public class Table3Ex : IConfigurationSupport
 	{

@@ -1,8 +1,8 @@
 using System;
 using IniParser.Model;
-using Garvetra.Communication.GarvetraComm.Adapter.DataTypes;
+using Octave.Communication.OctaveComm.Adapter.DataTypes;
 
-namespace Garvetra.WaterMeter.MeterLogic.DataObjects
+namespace Octave.WaterMeter.MeterLogic.DataObjects
 {
 	public class Table3ExtendedPoint
 	{
