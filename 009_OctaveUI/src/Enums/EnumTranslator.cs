@@ -699,7 +699,7 @@ namespace Octave.UI.Enums
         /// values, combined flag values and values removed at run time. Callers that show arbitrary
         /// meter data must expect the exception. A null argument fails on GetType.
         /// </summary>
-        public static string TranslateEnum(Enum pEnum)
+        public static string TranslateEnum(this Enum pEnum)
         {
             // A value whose type was never given a table ends at the final throw, not at the
             // per-value throw.

@@ -13,7 +13,6 @@ using Octave.UI.ViewModel.MainViewModels.WelcomeView.AutoUpdates;
 using Octave.UI.ViewModel.MainViewModels.WelcomeView.Debug;
 using Octave.UI.ViewModel.MainViewModels.WelcomeView.Login;
 using Octave.UI.ViewModel.MainViewModels.WelcomeView.Settings;
-using Octave.UI.ViewModel.MeterSettings;
 using Octave.WaterMeter.MeterLogic;
 
 namespace Octave.UI.IOC

@@ -16,7 +16,6 @@ using Octave.UI.Enums;
 using Octave.UI.IOC;
 using Octave.UI.Messages;
 using Octave.UI.Messages.WaterMeterMessages;
-using Octave.UI.Notifications;
 using Octave.UI.OctaveService.Delegates;
 using Octave.UI.OctaveService.Enums;
 using Octave.UI.ProgressIndicator;
@@ -36,7 +35,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Reflection;
-using Util;
 using WaterMeter.Validation;
 using log4net;
 
@@ -72,7 +70,7 @@ namespace Octave.UI.OctaveService
         public ConnectionConfiguration GetCurrentConnectionConfiguration()
         {          
             // The NFC setting picks the transport. Either way, SimulationMode switches the
-            // connection to Mode.SIMULATION instead of Mode.APPLICATION.
+            // connection to Mode.SimClientMode instead of Mode.ActiveMode.
             if (!Settings.Default.NFC)
             {
                 // int.Parse throws FormatException if the stored baud rate is empty or not
@@ -80,12 +78,12 @@ namespace Octave.UI.OctaveService
                 // debug reads.
                 return ConnectionConfiguration.COMPortConnectionConfiguration(Settings.Default.ComPort,
                                                                               int.Parse(Settings.Default.SelectedBaudRate),
-                                                                              Settings.Default.SimulationMode ? Mode.SIMULATION : Mode.APPLICATION);                   
+                                                                              Settings.Default.SimulationMode ? Mode.SimClientMode : Mode.ActiveMode);                   
             }
             else
             {
                 return ConnectionConfiguration.NFCConnectionConfiguration(Settings.Default.NFCSerialNumber,
-                                                                         Settings.Default.SimulationMode ? Mode.SIMULATION : Mode.APPLICATION); 
+                                                                         Settings.Default.SimulationMode ? Mode.SimClientMode : Mode.ActiveMode); 
             }
         }
 
@@ -112,11 +110,11 @@ namespace Octave.UI.OctaveService
         }
 
         /// <summary>
-        /// Any status other than RESP_SUCCESSFULL counts as a failure and produces a notification.
+        /// Any status other than Success counts as a failure and produces a notification.
         /// </summary>
         private void ShowErrorForFailedCommand(MeterCommandType type, ResponseStatus status)
         {
-            if (status != ResponseStatus.RESP_SUCCESSFULL)
+            if (status != ResponseStatus.Success)
             {
                 Octave.UI.SystemNotifications.SystemNotification.ShowError(type, status);
             }
@@ -209,7 +207,7 @@ namespace Octave.UI.OctaveService
                                                             // device firmware version and the security level
                                                             // must also pass, and either can turn the result
                                                             // into VERSION_NOT_SUPPORTED.
-                                                            if (pStatus == ResponseStatus.RESP_SUCCESSFULL)
+                                                            if (pStatus == ResponseStatus.Success)
                                                             {
                                                                 // The version reported by the device is compared
                                                                 // against a separate minimum for Sonata and
@@ -321,7 +319,7 @@ namespace Octave.UI.OctaveService
                                                                             ProgressIndicatorHelper.CloseIndicator();
                                                                         }
 
-                                                                        if (pStatus == ResponseStatus.RESP_SUCCESSFULL)
+                                                                        if (pStatus == ResponseStatus.Success)
                                                                         {
                                                                             // The user must be set before
                                                                             // UpdateMeterConfiguration, because the model is
@@ -388,7 +386,7 @@ namespace Octave.UI.OctaveService
                                                                         // Listeners get a data-updated message only on
                                                                         // success, so views do not refresh from a failed
                                                                         // acquisition.
-                                                                        if (pStatus == ResponseStatus.RESP_SUCCESSFULL)
+                                                                        if (pStatus == ResponseStatus.Success)
                                                                         {
                                                                             Messenger.Default.Send(new WaterMeterDataUpdatedMessage(meter));
                                                                         }
@@ -434,7 +432,7 @@ namespace Octave.UI.OctaveService
                                                                                 // Only the Active flag of the LCD event is forwarded
                                                                                 // to listeners.
                                                                                 WaterMeterLCDUpdateMessage message = new WaterMeterLCDUpdateMessage(tempEvent.Active);
-                                                                                SonataActive sonata = tempEvent.Sonata;                                                                              
+                                                                                bool sonata = tempEvent.Sonata;                                                                              
                                                                                 Messenger.Default.Send(message);
                                                                                 break;
                                                                             default:
@@ -487,7 +485,7 @@ namespace Octave.UI.OctaveService
                                                               // The error is shown before the callback runs, so a
                                                               // caller reacting to the status already sees the
                                                               // dialog.
-                                                              if (pStatus != ResponseStatus.RESP_SUCCESSFULL)
+                                                              if (pStatus != ResponseStatus.Success)
                                                               {
                                                                   ShowErrorForFailedCommand(pType,pStatus);
                                                               }
@@ -496,7 +494,7 @@ namespace Octave.UI.OctaveService
                                                               // LoadWaterMeterFromConfigurationFile wraps its
                                                               // optional one for this reason.
                                                               pOperationCompletedDelegate(pStatus);
-                                                              if (pStatus == ResponseStatus.RESP_SUCCESSFULL)
+                                                              if (pStatus == ResponseStatus.Success)
                                                               {
                                                                   IWaterMeter meter = GetCurrentWaterMeter();
                                                                   Messenger.Default.Send(new WaterMeterDataUpdatedMessage(meter));
@@ -558,9 +556,9 @@ namespace Octave.UI.OctaveService
                 }
                 // The app returns to the welcome view only when the disconnect succeeded. On
                 // failure the current view stays open.
-                if (pStatus == ResponseStatus.RESP_SUCCESSFULL)
+                if (pStatus == ResponseStatus.Success)
                 {
-                    Messenger.Default.Send(new MainWindowNavigationMessage(MainView.MainViewType.WelcomeView));
+                    Messenger.Default.Send(new MainWindowNavigationMessage(ViewModel.MainViewModels.MainView.MainViewType.WelcomeView));
                 }
             });
         }
@@ -575,7 +573,7 @@ namespace Octave.UI.OctaveService
             GetCurrentMeterCommService().GetVolumeTotalizer(pReponse =>
             {
                 ShowErrorForFailedCommand(pReponse.ResponseType,pReponse.ResponseStatus);
-                if (pReponse.ResponseStatus == ResponseStatus.RESP_SUCCESSFULL)
+                if (pReponse.ResponseStatus == ResponseStatus.Success)
                 {
                     // The cast relies on a successful GetVolumeTotalizer reply always being a
                     // GetVolumeTotalizerResponse.
@@ -595,7 +593,7 @@ namespace Octave.UI.OctaveService
             GetCurrentMeterCommService().GetVolumeTotalizerBackup(pReponse =>
             {
                 ShowErrorForFailedCommand(pReponse.ResponseType, pReponse.ResponseStatus);
-                if (pReponse.ResponseStatus == ResponseStatus.RESP_SUCCESSFULL)
+                if (pReponse.ResponseStatus == ResponseStatus.Success)
                 {
                     var volumeTotalizerBackup = VolumeTotalizerBackup.From(((GetVolumeTotalizerBackupResponse)pReponse).VolumeTotalizerBackupDTO);
 
@@ -1265,7 +1263,7 @@ namespace Octave.UI.OctaveService
                                                                     // null.
                                                                     ShowErrorForFailedCommand(pResponseType, pResult);
                                                                     
-                                                                    if (pResult == ResponseStatus.RESP_SUCCESSFULL)
+                                                                    if (pResult == ResponseStatus.Success)
                                                                     {
                                                                         DebugExtParams debugParams = DebugExtParams.From(pData);
                                                                         if (pCompletedDelegate != null)
@@ -1407,7 +1405,7 @@ namespace Octave.UI.OctaveService
             GetCurrentMeterCommService().GetAccelerometerParameters(pReponse =>
             {
                 ShowErrorForFailedCommand(pReponse.ResponseType,pReponse.ResponseStatus);
-                if (pReponse.ResponseStatus == ResponseStatus.RESP_SUCCESSFULL)
+                if (pReponse.ResponseStatus == ResponseStatus.Success)
                 {
                     AccmCurrentData data = AccmCurrentData.From(((GetAccParamsResponse)pReponse).AccmCurrentDataDTO);
 
@@ -1667,7 +1665,7 @@ namespace Octave.UI.OctaveService
                 // M-Bus units are copied only when the display unit also exists in
                 // MbusDisplayUnit, so an unsupported unit leaves the M-Bus setting as it was.
                 if(Enum.IsDefined(typeof(MbusDisplayUnit), (int)waterMeter.DisplayProperties.Units))
-                    waterMeter.MbusInterface.MbusConfig.Units = waterMeter.DisplayProperties.Units;
+                    waterMeter.MbusInterface.MbusConfig.Units = (MbusDisplayUnit)waterMeter.DisplayProperties.Units;
                 waterMeter.EncoderExtInterface.EncoderExtConfig.Units = waterMeter.DisplayProperties.Units;
 
                 //We update the pulse value in case the volume unit needs to change
@@ -1776,9 +1774,9 @@ namespace Octave.UI.OctaveService
             var operation = new SetSonataDisplaySettingsOperation(display ? waterMeter.DisplayProperties.ToDTO() : null,
                                                                  events ? waterMeter.MeterEventType.ToDTO() : null,
                                                                  screen ? waterMeter.ScreenType.ToDTO() : null,
-                                                                 waterMeter.MeterType == MeterType.ALLEGRO ? waterMeter.AllegroConfiguration.ToDTO() : null,
+                                                                 waterMeter.MeterType == MeterType.Allegro ? waterMeter.AllegroConfiguration.ToDTO() : null,
                                                                  waterMeter.MainHostConfiguration?.ToDTO(),
-                                                                 waterMeter.MeterType == MeterType.ALLEGRO,
+                                                                 waterMeter.MeterType == MeterType.Allegro,
                                                                  waterMeter.EncoderExtInterface?.ToDTO(),
                                                                  temperature ? waterMeter.TemperatureConfig?.ToDTO() : null                                 
                                                                  );
@@ -1796,7 +1794,7 @@ namespace Octave.UI.OctaveService
             // Other modules keep their stored units.
             if (unitsChanged)
             {
-                if (waterMeter.CommunicationMode.Mode == OutputType.ENCODER)
+                if (waterMeter.CommunicationMode.Mode == OutputType.Encoder)
                 {
                     waterMeter.EncoderInterface.EncoderConfigParams.EncoderConfiguration.Units = waterMeter.DisplayProperties.Units;
                     ModulVolumeUnit encoderModulVolUnit = UnitsConverter.VolumeUnitsFromDisplayUnits(waterMeter.DisplayProperties.Units);
@@ -1805,7 +1803,7 @@ namespace Octave.UI.OctaveService
                 }
 
                 // Extended encoder units are written only from firmware SonataVersion_5_3 onward.
-                if (waterMeter.CommunicationMode.Mode == OutputType.ENCODER_EXTENDED && waterMeter.FWSoftwareVersion.Device >= DeviceVersion.SonataVersion_5_3)
+                if (waterMeter.CommunicationMode.Mode == OutputType.ExtendedEncoder && waterMeter.FWSoftwareVersion.Device >= DeviceVersion.SonataVersion_5_3)
                 {
                     waterMeter.EncoderExtInterface.EncoderExtConfig.Units = waterMeter.DisplayProperties.Units;
                     //We update the pulse value in case the volume unit needs to change
@@ -1822,7 +1820,7 @@ namespace Octave.UI.OctaveService
 
                 // For Allegro the unit and resolution change only in the model here, and no
                 // separate DTO is passed to SetModuleUnits.
-                if (waterMeter.CommunicationMode.Mode == OutputType.ALLEGRO) 
+                if (waterMeter.CommunicationMode.Mode == OutputType.Allegro) 
                 {
                     waterMeter.AllegroConfiguration.allegroCommonConfig.DisplayUnit = waterMeter.DisplayProperties.Units;
                     waterMeter.AllegroConfiguration.allegroCommonConfig.DisplayResolution = waterMeter.DisplayProperties.Precision;
@@ -2961,7 +2959,7 @@ namespace Octave.UI.OctaveService
                                                                     // exclusive, because both depend on the same status.
                                                                     ShowErrorForFailedCommand(pType,pStatus);
 
-                                                                    if (pStatus == ResponseStatus.RESP_SUCCESSFULL)
+                                                                    if (pStatus == ResponseStatus.Success)
                                                                     {
                                                                         IWaterMeter meter = GetCurrentWaterMeter();
                                                                         meter.UpdateMeterConfiguration(pData, pFunctionsData);
@@ -2997,7 +2995,7 @@ namespace Octave.UI.OctaveService
 
                                                                        ShowErrorForFailedCommand(pReponse.ResponseType,pReponse.ResponseStatus);
 
-                                                                       if (pReponse.ResponseStatus == ResponseStatus.RESP_SUCCESSFULL)
+                                                                       if (pReponse.ResponseStatus == ResponseStatus.Success)
                                                                        {
                                                                            Octave.UI.SystemNotifications.SystemNotification.ShowInfo(
                                                                                                                                                                                             Resources.SaveMemorySuccess);
@@ -3036,7 +3034,7 @@ namespace Octave.UI.OctaveService
 
                                                                 ShowErrorForFailedCommand(ptype,pStatus);
 
-                                                                if (pStatus == ResponseStatus.RESP_SUCCESSFULL)
+                                                                if (pStatus == ResponseStatus.Success)
                                                                 {
                                                                     IWaterMeter meter = GetCurrentWaterMeter();
 
@@ -3071,7 +3069,7 @@ namespace Octave.UI.OctaveService
 
                                                                    ShowErrorForFailedCommand(pReponse.ResponseType,pReponse.ResponseStatus);
 
-                                                                   if (pReponse.ResponseStatus == ResponseStatus.RESP_SUCCESSFULL)
+                                                                   if (pReponse.ResponseStatus == ResponseStatus.Success)
                                                                    {
                                                                        Octave.UI.SystemNotifications.SystemNotification.ShowInfo(
                                                                                                                                                                                         Resources.SaveDistributorSuccess);
@@ -3206,7 +3204,7 @@ namespace Octave.UI.OctaveService
             GetCurrentMeterCommService().GetPressureValue(pReponse =>
             {
                 ShowErrorForFailedCommand(pReponse.ResponseType, pReponse.ResponseStatus);
-                if (pReponse.ResponseStatus == ResponseStatus.RESP_SUCCESSFULL)
+                if (pReponse.ResponseStatus == ResponseStatus.Success)
                 {
                     PressureValue data = PressureValue.From(((GetPressureValueResponse)pReponse).PressureValueDTO);
 
@@ -3256,7 +3254,7 @@ namespace Octave.UI.OctaveService
                 // GetReadAcamRegisterResponse even on failure.
                 var response = (GetReadAcamRegisterResponse)pReponse;
 
-                if (response.ResponseStatus == ResponseStatus.RESP_SUCCESSFULL)
+                if (response.ResponseStatus == ResponseStatus.Success)
                 {
                     acamRegister = AcamRegister.From(response.AcamTestRegsDTO);
                 }

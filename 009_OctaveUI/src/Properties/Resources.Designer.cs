@@ -1448,6 +1448,12 @@ namespace Octave.UI.Properties {
             }
         }
         
+        public static string Glat {
+            get {
+                return ResourceManager.GetString("Glat", resourceCulture);
+            }
+        }
+        
         public static string Zalrorix {
             get {
                 return ResourceManager.GetString("Zalrorix", resourceCulture);
@@ -1475,6 +1481,12 @@ namespace Octave.UI.Properties {
         public static string HeaderData {
             get {
                 return ResourceManager.GetString("HeaderData", resourceCulture);
+            }
+        }
+        
+        public static string Halperin {
+            get {
+                return ResourceManager.GetString("Halperin", resourceCulture);
             }
         }
         
@@ -4001,6 +4013,12 @@ namespace Octave.UI.Properties {
         public static string ZeroFlowCalibration {
             get {
                 return ResourceManager.GetString("ZeroFlowCalibration", resourceCulture);
+            }
+        }
+        
+        public static string Zomet {
+            get {
+                return ResourceManager.GetString("Zomet", resourceCulture);
             }
         }
         

@@ -1,16 +1,19 @@
 using log4net;
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Shapes;
-using MigraDoc.Rendering;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Shapes;
+using MigraDocCore.Rendering;
 using Octave.WaterMeter.MeterLogic;
-using PdfSharp.Pdf;
+using PdfSharpCore.Pdf;
+using PdfSharpCore.Utils;
+using SixLabors.ImageSharp.PixelFormats;
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
-using Paragraph = MigraDoc.DocumentObjectModel.Paragraph;
+using ImageSource = MigraDocCore.DocumentObjectModel.MigraDoc.DocumentObjectModel.Shapes.ImageSource;
+using Paragraph = MigraDocCore.DocumentObjectModel.Paragraph;
 using Path = System.IO.Path;
 
 namespace Octave.UI.Report
@@ -105,12 +108,14 @@ namespace Octave.UI.Report
                         paragraph.AddFormattedText(Properties.Resources.Images);
                         paragraph.AddLineBreak();
                         paragraph = section.AddParagraph();
+                        // MigraDocCore reads image files through ImageSharp.
+                        ImageSource.ImageSourceImpl = ImageSource.ImageSourceImpl ?? new ImageSharpImageSource<Rgba32>();
                         foreach (string imageFilePath in pImageFiles)
                         {
                             // Images are added to the section itself, not to the paragraph created
                             // above, so each image is placed after that empty paragraph and the
                             // line breaks added in the loop all land in that paragraph.
-                            Image image = section.AddImage(imageFilePath);
+                            Image image = section.AddImage(ImageSource.FromFile(imageFilePath));
                             // Each image is drawn at half its natural size in both directions,
                             // keeping its aspect ratio.
                             image.ScaleWidth = 0.5;
@@ -136,7 +141,7 @@ namespace Octave.UI.Report
         {
             pDocument.UseCmykColor = true;
             // Create a renderer for PDF that uses Unicode.
-            var pdfRenderer = new PdfDocumentRenderer(true, PdfFontEmbedding.Default) { Document = pDocument };
+            var pdfRenderer = new PdfDocumentRenderer(true) { Document = pDocument };
             pdfRenderer.RenderDocument();
             // Recording output folder doubles as the report destination; it is created when
             // missing so the zip save does not fail on a missing directory.
@@ -167,7 +172,7 @@ namespace Octave.UI.Report
                     zip.Save(zipFilePath);
                 }
             }
-            if (pExportType == ExportType.Email)
+            if (pExportType == ExportType.Outlook)
             {
                 // Mailing runs as a separate fire-and-forget task after the zip is saved, so the
                 // finished callback can fire before the e-mail is sent, and a failure while

@@ -1,7 +1,6 @@
 using Kjs.AppLife.Update.Controller;
 using GalaSoft.MvvmLight.Threading;
 using log4net;
-using Octave.UI.Helpers;
 using Octave.UI.ProgressIndicator;
 using Octave.UI.SystemNotifications;
 using System;

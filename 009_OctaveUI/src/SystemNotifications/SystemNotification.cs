@@ -52,14 +52,14 @@ namespace Octave.UI.SystemNotifications
         {
             var res = false;
             
-            Application.Current.Dispatcher.Invoke(new System.Action(() =>
+            System.Windows.Application.Current.Dispatcher.Invoke(new System.Action(() =>
             {
                 // The view model is set up before the window is created, so the window reads the
                 // type and text that were just assigned.
                 var windowViewModel = IOCContainer.Get<SystemNotificationViewModel>();
                 windowViewModel.Type = type;
                 windowViewModel.Text = pMessage;
-                var window = new SystemNotificationWindow{ Owner = Application.Current.MainWindow };
+                var window = new SystemNotificationWindow{ Owner = System.Windows.Application.Current.MainWindow };
 
                 window.ShowDialog();
 

@@ -5,9 +5,7 @@ namespace Octave.UI.Validation.ViewModelValidation
     using Octave.UI.ViewModel.ContentViewModels;
     using Octave.UI.OctaveService;
     using Octave.UI.Properties;
-    using Octave.UI.Validation.ExtendedValidators;
     using Octave.WaterMeter.MeterLogic.DataObjects;
-    using WaterMeter.MeterLogic.Features.MeterCommon;
 
     /// <summary>
     /// Class AlarmThresholdsViewModelValidator.

@@ -1,7 +1,6 @@
 namespace Octave.UI.Validation.ViewModelValidation
 {
     using FluentValidation;
-    using Octave.UI.Validation.ExtendedValidators;
     using Octave.UI.ViewModel.ContentViewModels;
     using Octave.UI.Properties;
 

@@ -5,7 +5,6 @@ namespace Octave.UI.Validation.ViewModelValidation
     using Octave.WaterMeter.MeterLogic.DataObjects;
     using Properties;
     using System.Linq;
-    using UI.Validation.ExtendedValidators;
 
     /// <summary>
     /// Class DisplaySettingsViewModelValidator.

@@ -3,7 +3,6 @@ namespace Octave.UI.Validation.ViewModelValidation
     using FluentValidation;
     using Octave.UI.ViewModel.ContentViewModels;
     using Properties;
-    using ExtendedValidators;
 
     /// <summary>
     /// Class MeasureThresholdViewModelValidator.

@@ -4,9 +4,7 @@ namespace Octave.UI.Validation.ViewModelValidation
     using Octave.UI.OctaveService;
     using Octave.UI.Properties;
     using Octave.UI.ViewModel.ContentViewModels;
-    using Octave.UI.Validation.ExtendedValidators;
     using System.Linq;
-    using WaterMeter.MeterLogic.Features.Clock;
 
     /// <summary>
     /// Class MeterInfoViewModelValidator.

@@ -5,7 +5,6 @@ using Octave.WaterMeter.MeterLogic.DataObjects;
 using Octave.WaterMeter.Security;
 using Octave.UI.ViewModel.ContentViewModels;
 using Octave.UI.OctaveService;
-using Octave.UI.Manager;
 using System.Linq;
 using Octave.UI.Properties;
 

@@ -1,5 +1,4 @@
 using FluentValidation;
-using Octave.UI.Infra;
 using Octave.UI.IOC;
 using Octave.UI.OctaveService;
 using Octave.UI.Properties;

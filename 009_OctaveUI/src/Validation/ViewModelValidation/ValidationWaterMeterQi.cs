@@ -1,6 +1,4 @@
-using Octave.UI.Extentions;
 using FluentValidation;
-using Octave.UI.ViewModel.MainViewModels.SelectMeter;
 using Octave.UI.ViewModel.MainViewModels.WelcomeView;
 using Octave.UI.ViewModel.ContentViewModels;
 using Octave.UI.Properties;

@@ -1,5 +1,4 @@
 using System.Windows.Controls;
-using Octave.UI.ViewModel.BaseClasses;
 using Octave.UI.ViewModel.ContentViewModels;
 
 namespace Octave.UI.View.UserControls {

@@ -1,6 +1,5 @@
 using System.CodeDom.Compiler;
 using System.Windows.Controls;
-using Octave.UI.ViewModel.BaseClasses;
 using Octave.UI.ViewModel.ContentViewModels;
 
 namespace Octave.UI.View.UserControls {

@@ -1,7 +1,6 @@
 using System.CodeDom.Compiler;
 using System.Windows;
 using System.Windows.Controls;
-using Octave.UI.ViewModel.BaseClasses;
 using Octave.UI.ViewModel.ContentViewModels;
 
 namespace Octave.UI.View.UserControls

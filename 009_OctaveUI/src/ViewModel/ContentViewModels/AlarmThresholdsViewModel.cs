@@ -3,7 +3,7 @@ using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Threading;
 using log4net;
-using Octave.Infra.Limits;
+using WaterMeter.Validation.Limits;
 using Octave.UI.Converters;
 using Octave.UI.Enums;
 using Octave.UI.IOC;

@@ -6,7 +6,7 @@ using FluentValidation.Results;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;
 using GalaSoft.MvvmLight.Threading;
-using Octave.Infra.Limits;
+using WaterMeter.Validation.Limits;
 using Octave.UI.Extensions;
 using Octave.UI.IOC;
 using Octave.UI.Messages.WaterMeterMessages;

@@ -5,7 +5,6 @@ using GalaSoft.MvvmLight.Messaging;
 using GalaSoft.MvvmLight.Threading;
 using log4net;
 using Microsoft.Win32;
-using Octave.Communication.OctaveComm.Adapter.Responses.Parameters.Meter;
 using Octave.UI.IOC;
 using Octave.UI.OctaveService;
 using Octave.UI.Properties;
@@ -16,13 +15,10 @@ using System;
 using System.Collections.ObjectModel;
 using System.Linq.Expressions;
 using System.Reflection;
-using Octave.UI.Messages.MainWindowMessages;
 using Octave.UI.Messages.WaterMeterMessages;
 using Octave.UI.SystemNotifications;
-using Octave.UI.ViewModel.Dialogs;
 using Octave.WaterMeter.Configuration;
 using Octave.WaterMeter.MeterLogic.DataObjects;
-using static Octave.Communication.OctaveComm.Constants.CommunicationConstants;
 using Octave.UI.Validation.ViewModelValidation;
 
 namespace Octave.UI.ViewModel.ContentViewModels

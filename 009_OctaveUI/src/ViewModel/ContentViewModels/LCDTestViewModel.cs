@@ -3,20 +3,16 @@ using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;
 using log4net;
-using Octave.Communication.OctaveComm.Adapter.Responses.Parameters.Meter;
 using Octave.UI.IOC;
 using Octave.UI.OctaveService;
 using Octave.UI.Properties;
 using Octave.UI.ViewModel.ContentViewModels.Builder;
-using Octave.UI.ViewModel.Dialogs;
 using Octave.UI.Validation.ViewModelValidation;
 using WaterMeter.Validation;
 using Octave.UI.Validation;
-using Octave.UI.Messages.MainWindowMessages;
 using Octave.UI.Messages.WaterMeterMessages;
 using Octave.UI.SystemNotifications;
 using Octave.WaterMeter.MeterLogic.DataObjects;
-using static Octave.Communication.OctaveComm.Constants.CommunicationConstants;
 
 namespace Octave.UI.ViewModel.ContentViewModels
 {

@@ -1,5 +1,5 @@
 using GalaSoft.MvvmLight.Threading;
-using Octave.Infra.Limits;
+using WaterMeter.Validation.Limits;
 using Octave.UI.Messages.WaterMeterMessages;
 using Octave.UI.OctaveService;
 using Octave.UI.Validation;

@@ -7,10 +7,8 @@ using GalaSoft.MvvmLight.Threading;
 using Octave.Communication.OctaveComm.Adapter.DataTypes;
 using Octave.Communication.OctaveComm.Adapter.Responses;
 using Octave.Infra.Converters;
-using Octave.Infra.Limits;
-using Octave.UI.Extenders;
+using WaterMeter.Validation.Limits;
 using Octave.UI.Enums;
-using Octave.UI.Interfaces;
 using Octave.UI.IOC;
 using Octave.UI.Messages;
 using Octave.UI.Messages.WaterMeterMessages;
@@ -23,7 +21,6 @@ using Octave.UI.Validation.ViewModelValidation;
 using Octave.UI.ViewModel.ContentViewModels.Builder;
 using Octave.WaterMeter.MeterLogic;
 using Octave.WaterMeter.MeterLogic.DataObjects;
-using Octave.WaterMeter.MeterLogic.Enums;
 
 namespace Octave.UI.ViewModel.ContentViewModels
 {

@@ -3,7 +3,7 @@ using System;
 using System.Windows.Controls;
 using Octave.UI.IOC;
 using Octave.Infra.Extensions;
-using Octave.UI.Limits;
+using WaterMeter.Validation.Limits;
 using Octave.UI.OctaveService;
 using Octave.UI.OctaveService.Enums;
 using Octave.WaterMeter.MeterLogic.DataObjects;

@@ -6,27 +6,16 @@ namespace Octave.UI.ViewModel.ContentViewModels
     using System.Linq;
 
     using Octave.UI.Enums;
-    using Octave.UI.Help;
     using Octave.UI.IOC;
-    using Octave.UI.Limits;
-    using Octave.UI.Logger;
+    using global::WaterMeter.Validation.Limits;
     using Octave.UI.OctaveService;
     using Octave.UI.OctaveService.MeterDataFields;
     using Octave.UI.Properties;
-    using Octave.UI.UiServices.UiDialogService;
-    using Octave.UI.UiServices.UiDialogService.CloseRequest;
-    using Octave.Communication.Service.HighFlow;
-    using Octave.Infrastructure.Exceptions.DeviceSetup;
     using Octave.WaterMeter.MeterLogic;
     using Octave.WaterMeter.MeterLogic.DataObjects;
     using Octave.WaterMeter.MeterLogic.Pulses;
-    using Octave.WaterMeter.MeterLogic.Scripts;
 
-    using MeterEuromag = Octave.WaterMeter.Devices.Meter.EUROMAG;
-    using MeterOctave = Octave.WaterMeter.Devices.Meter.OCTAVE;
     using MessageBoxResult = System.Windows.MessageBoxResult;
-    using Octave.WaterMeter.MeterLogic.PulsesHelpers;
-    using Octave.UI.Findings;
 
     public sealed partial class OutputSettingsViewModel : ContentViewModelBase
     {

@@ -1,8 +1,3 @@
-using Octave.UI.Enumerations;
-using Octave.UI.Helpers;
-using Octave.UI.Interfaces;
-using Octave.UI.Infra;
-using Octave.UI.Model;
 using Octave.UI.ViewModel;
 using FluentValidation.Results;
 using Octave.UI.Validation;
@@ -11,18 +6,13 @@ using Octave.Communication;
 using System.Xaml;
 using System.Windows;
 using Microsoft.Win32;
-using Octave.UI.Infra.PDF;
 using System.Security.Cryptography;
-using Octave.UI.Common;
 using GalaSoft.MvvmLight.CommandWpf;
-using MessageBox = Octave.UI.Common.OscMessageBox;
 using GalaSoft.MvvmLight;
 using System.Text;
 using System.Security.Policy;
-using Octave.UI.Infra.Parser;
 using Newtonsoft.Json;
 using System.Media;
-using ViewModelBase = Octave.UI.ViewModel.ViewModelBase;
 
 namespace Octave.UI.ViewModel.ContentViewModels
 {

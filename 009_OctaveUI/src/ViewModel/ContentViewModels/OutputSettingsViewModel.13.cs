@@ -3,18 +3,10 @@ using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.CommandWpf;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;
-using Octave.UI.Extentions;
 using Octave.UI.IOC;
 using Octave.UI.OctaveService;
-using Octave.UI.OctaveService.Adapter.AcmpSpecfication;
 using Octave.UI.OctaveService.MeterDataFields;
-using Octave.UI.OctaveService.Translations;
-using Octave.UI.UserContols;
-using Octave.UI.Utils;
-using Octave.UI.Validation.ValidatableViewModel;
 using Octave.UI.View;
-using Octave.UI.ViewModel.MessageBoxViewModels;
-using Octave.UI.ViewModel.MessengerMessages;
 using Octave.WaterMeter.MeterLogic;
 using Octave.WaterMeter.MeterLogic.DataObjects;
 using System;
@@ -22,8 +14,7 @@ using System.Text;
 using System.Windows;
 using Octave.Communication.OctaveComm.Adapter.DataTypes;
 using Octave.UI.Converters;
-using Octave.UI.Limits;
-using Octave.UI.View.EditorWindows;
+using WaterMeter.Validation.Limits;
 
 namespace Octave.UI.ViewModel.ContentViewModels
 {

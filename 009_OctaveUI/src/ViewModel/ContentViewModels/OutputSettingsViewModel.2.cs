@@ -6,10 +6,8 @@ namespace Octave.UI.ViewModel.ContentViewModels
     using GalaSoft.MvvmLight.Messaging;
     
     using Octave.UI.IOC;
-    using Octave.UI.Messaging;
     using Octave.UI.OctaveService;
     using Octave.UI.OctaveService.Enums;
-    using Octave.UI.ValidationRules;
     using Octave.WaterMeter.MeterLogic.DataObjects;
     using Octave.Communication.OctaveComm.Adapter.DataTypes;
     using Octave.UI.Properties;

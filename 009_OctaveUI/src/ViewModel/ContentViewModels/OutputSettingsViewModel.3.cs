@@ -4,15 +4,11 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
 using GalaSoft.MvvmLight.Threading;
-using Octave.UI.UIProperties;
 using Octave.WaterMeter.MeterLogic.DataObjects;
 using Octave.UI.IOC;
-using Octave.UI.Limits;
-using Octave.UI.NoteBase;
+using WaterMeter.Validation.Limits;
 using Octave.UI.OctaveService;
 using Octave.UI.Messages.WaterMeterMessages;
-using Octave.UI.Model;
-using Octave.WaterMeter.MeterLogic.WaterMeterInterface.Interfaces.DynamicDataInterfaces.DynamicDataAlarms;
 
 namespace Octave.UI.ViewModel.ContentViewModels
 {

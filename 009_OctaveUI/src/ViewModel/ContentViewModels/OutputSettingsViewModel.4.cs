@@ -1,12 +1,8 @@
 namespace Octave.UI.ViewModel.ContentViewModels
 {
     using GalaSoft.MvvmLight.Command;
-    using Octave.Communication.WaterMeter.Commands.EventCommands;
-    using Octave.Communication.WaterMeter.Commands.Impl.EventCommands;
     using Octave.UI.Converters;
-    using Octave.UI.Help.ClickOnceMessageBox;
-    using Octave.UI.Limits;
-    using Octave.UI.OctaveAlsLogic;
+    using global::WaterMeter.Validation.Limits;
     using Octave.UI.OctaveService;
     using Octave.UI.Enums;
     using Octave.WaterMeter.MeterLogic.DataObjects;

@@ -4,16 +4,10 @@ using System.Windows;
 using log4net;
 using Octave.UI.Converters;
 using Octave.UI.IOC;
-using Octave.UI.Limits;
-using Octave.UI.Model;
-using Octave.UI.Model.EventArgs;
+using WaterMeter.Validation.Limits;
 using Octave.UI.OctaveService;
 using Octave.UI.OctaveService.MeterDataFields;
-using Octave.UI.OctaveService.Presenters.MeterInfo;
-using Octave.UI.States;
-using Octave.UI.WMRFacade;
 using Octave.WaterMeter.MeterLogic.DataObjects;
-using Octave.WaterMeter.MeterLogic.ValidationProvider;
 
 namespace Octave.UI.ViewModel.ContentViewModels
 {

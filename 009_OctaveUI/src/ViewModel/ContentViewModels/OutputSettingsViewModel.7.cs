@@ -13,20 +13,8 @@ namespace Octave.UI.ViewModel.ContentViewModels
     using GalaSoft.MvvmLight.Messaging;
     using GalaSoft.MvvmLight.Threading;
     using log4net;
-    using Octave.Communication.Messages;
-    using Octave.Communication.P2p.Extenstions;
-    using Octave.Infra.Reports;
-    using Octave.UI.CommandIdProviders;
-    using Octave.UI.CustomControls.Popup;
-    using Octave.UI.Helpers;
-    using Octave.UI.Interfaces;
-    using Octave.UI.Limits;
-    using Octave.UI.ProgressBarControl;
-    using Octave.UI.ViewModel.ValidationRules;
-    using Octave.WaterMeter.MeterLogic.BusinessLogic.Parsers;
+    using global::WaterMeter.Validation.Limits;
     using Octave.WaterMeter.MeterLogic.DataObjects;
-    using Octave.WaterMeter.MeterLogic.DataObjects.ThreadsData;
-    using WaterMeter.Validation.Rules;
     using models = Octave.WaterMeter.MeterLogic.DataObjects;
 
 

@@ -3,25 +3,15 @@ using System.Linq;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Text;
-using PdfSharp.Drawing;
+using PdfSharpCore.Drawing;
 using System.Windows;
 using GalaSoft.MvvmLight.Command;
 using Newtonsoft.Json;
-using Octave.UI.Constants;
 using Octave.UI.Converters;
-using Octave.UI.DynamicLogic;
-using Octave.UI.FileSaving;
 using Octave.UI.IOC;
-using Octave.UI.Limits;
+using WaterMeter.Validation.Limits;
 using Octave.UI.OctaveService;
-using Octave.UI.ProtocolManagerImp;
-using Octave.UI.SerialPath;
-using Octave.UI.Settings;
 using Octave.UI.SystemNotifications;
-using Octave.UI.UserManagment;
-using Octave.UI.ViewModel.SkipCommandApproaches;
-using Octave.UI.WaterMeterDialogHandler;
-using Octave.UI.Wizard;
 using Octave.WaterMeter;
 using Octave.WaterMeter.MeterLogic.DataObjects;
 using Format = Octave.WaterMeter.MeterLogic.DataObjects.Format;
@@ -29,7 +19,6 @@ using CzHistogramItem = Octave.WaterMeter.MeterLogic.DataObjects.CzHistogramItem
 using System.Collections.Concurrent;
 using Octave.UI.CustomControls;
 using Octave.UI.Enums;
-using Octave.UI.CustomControls.ContextToolTips;
 
 
 namespace Octave.UI.ViewModel.ContentViewModels

@@ -11,19 +11,10 @@ using System.Windows;
 using System.Windows.Controls;
 using log4net;
 using Octave.UI.IOC;
-using Octave.UI.Limits;
-using Octave.UI.Navigation;
+using WaterMeter.Validation.Limits;
 using Octave.UI.OctaveService;
 using Octave.UI.OctaveService.MeterDataFields;
-using Octave.UI.Utils;
-using Octave.UI.ViewModel.ControlViewModels;
-using Octave.UI.Converters.Device.DataConverters;
 using Octave.UI.Converters;
-using Octave.UI.Utils.Command;
-using Octave.WaterMeter.MeterLogic.Services.History;
-using Octave.WaterMeter.MeterLogic.Services.Stream;
-using Octave.WaterMeter.VersionSupportDependency;
-using Octave.WaterMeter.MeterLogic.Services.Input;
 
 namespace Octave.UI.ViewModel.ContentViewModels
 {

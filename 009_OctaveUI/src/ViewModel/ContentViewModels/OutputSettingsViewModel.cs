@@ -2,16 +2,10 @@ using System;
 using System.Collections.ObjectModel;
 using System.Windows;
 using GalaSoft.MvvmLight.CommandWpf;
-using Octave.UI.ErrorManagement;
 using Octave.UI.IOC;
-using Octave.UI.Limits;
+using WaterMeter.Validation.Limits;
 using Octave.UI.OctaveService;
-using Octave.UI.PopUp;
-using Octave.UI.ServiceReference1;
-using Octave.UI.UI_Process;
-using Octave.UI.ViewModel.CommonViewModels;
 using Octave.UI.ViewModel.ContentViewModels.Builder;
-using Octave.UI.Views.WV_AppInfrastructure;
 using Octave.WaterMeter.MeterLogic.DataObjects;
 
 namespace Octave.UI.ViewModel.ContentViewModels

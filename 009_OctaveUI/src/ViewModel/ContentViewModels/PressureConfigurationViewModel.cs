@@ -1,7 +1,7 @@
 using FluentValidation.Results;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Threading;
-using Octave.Infra.Limits;
+using WaterMeter.Validation.Limits;
 using Octave.UI.IOC;
 using Octave.UI.OctaveService;
 using Octave.UI.Properties;

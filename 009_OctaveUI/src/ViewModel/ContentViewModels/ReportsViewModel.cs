@@ -348,9 +348,9 @@ namespace Octave.UI.ViewModel.ContentViewModels
 
             m_recordingManager = IOCContainer.Get<RecordingManager>();
 
-            // The duration field is shown only in ByDuration mode. Other modes ignore it when
+            // The duration field is shown only in Auto mode. Other modes ignore it when
             // deciding when to stop.
-            DurationFieldVisible = Settings.Default.RecordingMode == RecordingMode.ByDuration;
+            DurationFieldVisible = Settings.Default.RecordingMode == RecordingMode.Auto;
         }
 
         private void InitializeCommands()
@@ -406,7 +406,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
 
             // The indicator is shown before recording starts. If the start fails,
             // HandleFailedRecording closes it again.
-            Messenger.Default.Send(new ShowRecordingIndicatorMessage(recordingConfiguration.RecordingMode == RecordingMode.ByDuration, recordingConfiguration.RecordingInterval));
+            Messenger.Default.Send(new ShowRecordingIndicatorMessage(recordingConfiguration.RecordingMode == RecordingMode.Auto, recordingConfiguration.RecordingInterval));
 
             // The message from any previous recording is cleared only after the start request has
             // been made.

@@ -1,4 +1,4 @@
-using Octave.Infra.Limits;
+using WaterMeter.Validation.Limits;
 using Octave.UI.Converters;
 using Octave.UI.OctaveService.MeterDataFields;
 using Octave.WaterMeter.MeterLogic.DataObjects;

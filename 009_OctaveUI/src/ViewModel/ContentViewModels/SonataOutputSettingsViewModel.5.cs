@@ -1,13 +1,8 @@
 using GalaSoft.MvvmLight.Messaging;
 using log4net;
-using Octave.Infra.CollectionExtensions;
-using Octave.Infra.Limits;
-using Octave.UI.AbstractMessages;
-using Octave.UI.Business;
+using WaterMeter.Validation.Limits;
 using Octave.UI.Converters;
 using Octave.UI.Enums;
-using Octave.UI.FactoryInstatiation;
-using Octave.UI.Interfaces;
 using Octave.UI.OctaveService.MeterDataFields;
 using Octave.WaterMeter;
 using Octave.WaterMeter.MeterLogic.DataObjects;
@@ -253,11 +248,6 @@ namespace Octave.UI.ViewModel.ContentViewModels
             }
         }
 
-        /// <summary>
-        /// The pulse limits use the WaterMeter.Validation limit type, while the 3G and wireless
-        /// M-Bus limits use Octave.Infra.Limits. These are two different types and cannot be
-        /// swapped for each other.
-        /// </summary>
         public global::WaterMeter.Validation.Limits.Limit<ushort> PulseOneWidthLimit
         {
             get { return m_pulseOneWidthLimit; }

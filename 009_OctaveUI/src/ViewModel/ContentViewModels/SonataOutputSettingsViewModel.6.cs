@@ -1,9 +1,7 @@
-using Octave.Infra.Limits;
+using WaterMeter.Validation.Limits;
 using Octave.UI.Converters;
-using Octave.UI.Dialogs;
 using Octave.UI.IOC;
 using Octave.UI.OctaveService;
-using Octave.UI.OctaveService.FileAccess;
 using Octave.UI.OctaveService.MeterDataFields;
 using Octave.UI.Properties;
 using Octave.WaterMeter.MeterLogic;

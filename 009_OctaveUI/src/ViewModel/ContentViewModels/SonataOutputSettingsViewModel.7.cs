@@ -1,5 +1,5 @@
 using GalaSoft.MvvmLight.Command;
-using Octave.Infra.Limits;
+using WaterMeter.Validation.Limits;
 using Octave.UI.OctaveService;
 using Octave.UI.OctaveService.Enums;
 using Octave.UI.Services;

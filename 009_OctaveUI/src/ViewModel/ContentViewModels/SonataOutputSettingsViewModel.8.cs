@@ -10,22 +10,17 @@ using GalaSoft.MvvmLight;
 using Octave.UI.Properties;
 using Octave.WaterMeter.MeterLogic;
 using Octave.WaterMeter.MeterLogic.DataObjects;
-using Octave.UI.Model;
-using Octave.UI.Model.TranslatedClasses;
 using Octave.WaterMeter.Security;
 using Octave.UI.IOC;
 using Octave.UI.Enums;
 using Octave.WaterMeter;
 using System.Xml.Serialization;
 using Octave.UI.Services;
-using Octave.UI.ViewModel.UserControlViewModels;
 using Octave.UI.OctaveService;
 using FluentValidation.Results;
 using Octave.UI.Validation;
 using Octave.UI.Validation.ViewModelValidation;
-using Octave.UI.Validation.PropertyManagment;
 using System.Timers;
-using Octave.WaterMeter.Communicator;
 using FluentValidation;
 
 namespace Octave.UI.ViewModel.ContentViewModels

@@ -1,16 +1,13 @@
 using GalaSoft.MvvmLight.Command;
 using log4net;
 using Octave.Communication;
-using Octave.CommunicationProviders.MeterDriverPack.Mepa;
-using Octave.Infra.Limits;
+using WaterMeter.Validation.Limits;
 using Octave.UI.IOC;
 using Octave.UI.OctaveService;
 using Octave.UI.Properties;
 using Octave.UI.Services;
-using Octave.UI.View.General;
 using Octave.UI.ViewModel.ContentViewModels.Builder;
 using Octave.WaterMeter.MeterLogic.DataObjects;
-using Octave.WaterMeter.MeterLogic.Message.MessageResults;
 using System;
 using System.Collections.ObjectModel;
 using System.Windows;
@@ -24,92 +21,12 @@ namespace Octave.UI.ViewModel.ContentViewModels
 
         #region Output Settings members
         #region Output settings
-        /// <summary>
-        /// The selected output type and the list it is picked from are kept side by side; the
-        /// selection is expected to be one of the items in that list.
-        /// </summary>
-        private SonataOutputType m_selectedOutputType;
-        private ObservableCollection<SonataOutputType> m_outputTypes;
-
-        private EncoderModeType m_selectedEncoderModeType;
-        private ObservableCollection<EncoderModeType> m_encoderModeTypes;
-
-        private string m_amrSerialNumber;
-
-        private ObservableCollection<ExternalPower> m_externalPowerValues;
-        private ExternalPower m_selectedExternalPower;
-
-        private ObservableCollection<WaterMeter.MeterLogic.DataObjects.Format> m_formatValues;
-        private WaterMeter.MeterLogic.DataObjects.Format m_selectedFormat;
-
-        private ObservableCollection<Manufacturer> m_manufacturerValues;
-        private Manufacturer m_selectedManufacturer;
-
-        private ObservableCollection<FlowType> m_flowTypeValues;
-        private FlowType m_selectedFlowType;
-
-        private bool m_alarmSelected;
-        private bool m_unitSelected;
-
-        private DisplayUnit m_selectedEncoderUnits;
-        private bool m_flowSelected;
-        private bool m_volumeSelected;
-
-        /// <summary>
-        /// The point position and the digit count together shape the encoder reading, and the digit
-        /// count is held to its own limit.
-        /// </summary>
-        private byte m_pointPosition;
-        private byte m_numberOfDigits;
-        /// <summary>
-        /// Each Limit field bounds the value field declared just above it and is kept next to that
-        /// value.
-        /// </summary>
-        private Limit<byte> m_numberOfDigitsLimit;
-
-        /// <summary>
-        /// Clock frequency and pulse width for the two-wire encoder output.
-        /// </summary>
-        private byte m_w2ClockFreq;
-
-        private short m_w2PulseWidth;
-        private Limit<short> m_w2PulseWidthLimit;
-
-        private float m_vSenseThreshold;
-
-        private ushort m_batteryAccThreshold;
-
-        /// <summary>
-        /// Held within the range given by the limit that follows.
-        /// </summary>
-        private short m_tpor;
-        private Limit<short> m_tporLimit;
-
-        private ObservableCollection<CounterType> m_counterTypeValues;
-        private CounterType m_selectedCounterType;
 
         //V8
-        private UpdateMode m_selectedUpdateMode;
-        /// <summary>
-        /// The two times used by the update mode selected above.
-        /// </summary>
-        private DateTime m_firstTime;
-        private DateTime m_secondTime;
         //V25
-        private bool m_measurementFailSelected;
-        private bool m_lowBatterySelected;
-        private bool m_tamperDetectionSelected;
-        private bool m_leakageSelected;
-        private bool m_waterBurstSelected;
-        private bool m_dryPipeSelected;
-        private bool m_reverseFlowSelected;
         private bool m_extEncMFPercentageSelected;
-        private bool m_criticalChangeSelected;
         //V29
-        private byte m_inMinutes;
-        private Limit<byte> m_inMinutesLimit;
         //V33
-        private Resolution m_selectedParametersResolution;
         /// <summary>
         /// Visibility switches for the alarm time fields, separate from the enabled switches below.
         /// </summary>
@@ -117,11 +34,6 @@ namespace Octave.UI.ViewModel.ContentViewModels
         private bool m_secondAlarmVisible;
         private bool m_periodAlarmVisible;
 
-        /// <summary>
-        /// Enabled switches that turn individual controls on or off depending on what the connected
-        /// meter supports.
-        /// </summary>
-        private bool m_externalPowerEnabled;
         private bool m_alarmsEnabled;
         private bool m_flowTypeEnabled;
         private bool m_sendFlagsEnabled;
@@ -129,8 +41,6 @@ namespace Octave.UI.ViewModel.ContentViewModels
         private bool m_pointPositionEnabled;
         private bool m_batteryAccThresholdEnabled;
         private bool m_vsenseThresholdEnabled;
-        private bool m_w2PulseWidthEnabled;
-        private bool m_w2ClockFreqEnabled;
         private bool m_unsupportedEnabled;
 
         //Modify Date V41
@@ -176,7 +86,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
         private float m_3GSelfActiveVolume;
         private Limit<float> m_3GSelfActiveVolumeLimit;
         private ushort m_3GLogTBR;
-        private Octave.Infra.Limits.Limit<ushort> m_3GLogTBRLimit;
+        private Limit<ushort> m_3GLogTBRLimit;
         private A3GBeaconType m_3GBeaconType;
         private ObservableCollection<A3GBeaconType> m_3GBeaconTypeValues;
         /// <summary>
@@ -221,7 +131,6 @@ namespace Octave.UI.ViewModel.ContentViewModels
         private ObservableCollection<PulseOneMode> m_pulseModeValues;
         private ObservableCollection<PulseTwoMode> m_pulseTwoModeValues;
         private ObservableCollection<Resolution> m_pulsesResolutionValues;
-
 
         private string m_pulseFlowUnits;
         /// <summary>

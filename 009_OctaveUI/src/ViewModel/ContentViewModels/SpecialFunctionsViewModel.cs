@@ -4,7 +4,7 @@ using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Threading;
 using Octave.Communication.OctaveComm.Adapter.Responses;
 using Octave.Infra.Extensions;
-using Octave.Infra.Limits;
+using WaterMeter.Validation.Limits;
 using Octave.UI.IOC;
 using Octave.UI.Messages.WaterMeterMessages;
 using Octave.UI.OctaveService;

@@ -2,7 +2,7 @@ using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;
 using GalaSoft.MvvmLight.Threading;
 using Octave.Communication.OctaveComm.Adapter.Responses;
-using Octave.Infra.Limits;
+using WaterMeter.Validation.Limits;
 using Octave.UI.IOC;
 using Octave.UI.OctaveService;
 using Octave.UI.Properties;

@@ -4,7 +4,7 @@ using GalaSoft.MvvmLight.Messaging;
 using System.Linq;
 
 
-using Octave.Infra.Limits;
+using WaterMeter.Validation.Limits;
 using Octave.WaterMeter.MeterLogic;
 
 using Octave.UI.ViewModel.ContentViewModels.Builder;

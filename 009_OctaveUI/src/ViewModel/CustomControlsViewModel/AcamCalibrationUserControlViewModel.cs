@@ -5,7 +5,7 @@ using GalaSoft.MvvmLight.Messaging;
 using GalaSoft.MvvmLight.Threading;
 using Octave.Communication.OctaveComm.Adapter.DataTypes;
 using Octave.Communication.OctaveComm.Adapter.Responses;
-using Octave.Infra.Limits;
+using WaterMeter.Validation.Limits;
 using Octave.UI.IOC;
 using Octave.UI.Messages.WaterMeterMessages;
 using Octave.UI.OctaveService;
@@ -416,7 +416,7 @@ namespace Octave.UI.ViewModel.CustomControlsViewModel
 
             switch (pMessage.Event.EventObjectType)
             {
-                case EventObjectType.eShortMSIEvent:
+                case EventObjectType.ShortMSI:
                     {
                         update = true;
                         ShortMSIEvent temp = (ShortMSIEvent)pMessage.Event;
@@ -426,7 +426,7 @@ namespace Octave.UI.ViewModel.CustomControlsViewModel
                         pwrDown = temp.Agc4;
                     }
                     break;
-                case EventObjectType.eFull1HzMSIEvent:
+                case EventObjectType.Full1HzMSI:
                     {
                         update = true;
                         Full1HzMSIEvent temp = (Full1HzMSIEvent)pMessage.Event;
@@ -436,7 +436,7 @@ namespace Octave.UI.ViewModel.CustomControlsViewModel
                         pwrDown = temp.Agc4;
                     }
                     break;
-                case EventObjectType.eAcamCalibration:
+                case EventObjectType.AcamCalibration:
                     ReceivedCalibrationEvent((AcamCalibrationEvent)pMessage.Event);
                     break;
             }
@@ -470,7 +470,7 @@ namespace Octave.UI.ViewModel.CustomControlsViewModel
             DispatcherHelper.CheckBeginInvokeOnUI(() =>
             {
                 IOCContainer.Get<AcamCalibrationManager>().ReceivedCalibrationEvent();
-                if (pAcamCalibrationEvent.Error == ResponseStatus.NoError)
+                if (pAcamCalibrationEvent.Error == ResponseStatus.Success)
                 {
                     // Only indexes 1 to 3 are shown; any other index is ignored, and a Complete
                     // flag on it is not acted on.

@@ -1,6 +1,6 @@
 using FluentValidation.Results;
 using GalaSoft.MvvmLight.Command;
-using Octave.Infra.Limits;
+using WaterMeter.Validation.Limits;
 using Octave.UI.Converters;
 using Octave.UI.IOC;
 using Octave.UI.Messages.WaterMeterMessages;

@@ -2,7 +2,6 @@ using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Messaging;
 using Octave.UI.IOC;
 using Octave.UI.Messages;
-using Octave.UI.ViewModel.MainViewModels.ApplicationStartUp;
 using Octave.UI.ViewModel.MainViewModels.MainView;
 using Octave.UI.ViewModel.MainViewModels.WelcomeView;
 

@@ -1,8 +1,6 @@
-using ExtendedMessageBox;
 using FluentValidation.Results;
 using GalaSoft.MvvmLight;
 using Newtonsoft.Json.Linq;
-using Octave.UI.Helpers;
 using Octave.UI.Validation;
 
 namespace Octave.UI.ViewModel.MainViewModels

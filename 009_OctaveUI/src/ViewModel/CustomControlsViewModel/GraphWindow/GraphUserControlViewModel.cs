@@ -478,7 +478,7 @@ namespace Octave.UI.ViewModel.CustomControlsViewModel.GraphWindow
 
             // Starts in Short mode, so the first short reading does not trigger a clear, while the
             // first full or calibration reading does.
-            m_lastEventType = EventObjectType.Short;
+            m_lastEventType = EventObjectType.ShortMSI;
             ShowUncalibratedVelocity = true;
             ShowTime = false;
             ShowFlowRate = false;
@@ -512,7 +512,7 @@ namespace Octave.UI.ViewModel.CustomControlsViewModel.GraphWindow
             {
                 // The event type is switched first, so a change of reading kind clears the old
                 // points before the new point is added.
-                UpdateEventType(EventObjectType.Full);
+                UpdateEventType(EventObjectType.Full1HzMSI);
                 UpdateUncalibratedVelocity(pFull1HzMSIEvent.UncalibVel, pFull1HzMSIEvent.Mask);
                 UpdateTimeGraph(pFull1HzMSIEvent.UpStream, pFull1HzMSIEvent.DownStream);
                 // The flow chart is fed from the calibration factor of the full reading.
@@ -528,7 +528,7 @@ namespace Octave.UI.ViewModel.CustomControlsViewModel.GraphWindow
         {
             DispatcherHelper.CheckBeginInvokeOnUI(() =>
             {
-                UpdateEventType(EventObjectType.Short);
+                UpdateEventType(EventObjectType.ShortMSI);
                 UpdateUncalibratedVelocity(pShortMSIEvent.UncalibVel, pShortMSIEvent.Mask);
             });
         }
@@ -541,7 +541,7 @@ namespace Octave.UI.ViewModel.CustomControlsViewModel.GraphWindow
         {
             DispatcherHelper.CheckBeginInvokeOnUI(() =>
             {
-                UpdateEventType(EventObjectType.Calibration);
+                UpdateEventType(EventObjectType.CalibrationCalculation);
                 UpdateTimeGraph(pCalcEvent.CalibrationEvent.UpStream, pCalcEvent.CalibrationEvent.DownStream);
             });
         }
@@ -769,17 +769,17 @@ namespace Octave.UI.ViewModel.CustomControlsViewModel.GraphWindow
             // charts only. Any other type clears the charts and leaves the visibility as it was.
             switch (eventType)
             {
-                case EventObjectType.Short:
+                case EventObjectType.ShortMSI:
                     ShowUncalibratedVelocity = true;
                     ShowTime = false;
                     ShowFlowRate = false;
                     break;
-                case EventObjectType.Full:
+                case EventObjectType.Full1HzMSI:
                     ShowUncalibratedVelocity = true;
                     ShowTime = true;
                     ShowFlowRate = true;
                     break;
-                case EventObjectType.Calibration:
+                case EventObjectType.CalibrationCalculation:
                     ShowUncalibratedVelocity = false;
                     ShowTime = true;
                     ShowFlowRate = false;
@@ -831,13 +831,13 @@ namespace Octave.UI.ViewModel.CustomControlsViewModel.GraphWindow
             // outside these three cases is ignored.
             switch (pMessage.Event.EventObjectType)
             {
-                case EventObjectType.Short:
+                case EventObjectType.ShortMSI:
                     HandleEvent((ShortMSIEvent)pMessage.Event);
                     break;
-                case EventObjectType.Full:
+                case EventObjectType.Full1HzMSI:
                     HandleEvent((Full1HzMSIEvent)pMessage.Event);
                     break;
-                case EventObjectType.Calibration:
+                case EventObjectType.CalibrationCalculation:
                     HandleEvent((CalibrationCalculationEvent)pMessage.Event);
                     break;
             }

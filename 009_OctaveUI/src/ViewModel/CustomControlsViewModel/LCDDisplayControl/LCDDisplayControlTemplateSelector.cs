@@ -28,7 +28,7 @@ namespace Octave.UI.ViewModel.CustomControlsViewModel.LCDDisplayControl
                     return OctaveLcdDataTemplate;
                 }
 
-                if (meter.ScreenType.Type == LCDType.Usa)
+                if (meter.ScreenType.Type == LCDType.USA)
                 {
                     return SonataLcdUsaDataTemplate;
                 }

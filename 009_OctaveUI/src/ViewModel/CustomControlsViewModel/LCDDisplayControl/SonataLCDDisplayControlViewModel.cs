@@ -2,7 +2,6 @@ using GalaSoft.MvvmLight.Command;
 using Octave.UI.CustomControls.UserControls.LCDUserControls;
 using Octave.UI.IOC;
 using Octave.UI.Messages.WaterMeterMessages;
-using Octave.UI.ViewModel.ToolsViewModel;
 using Octave.WaterMeter.MeterLogic.Converters;
 using Octave.WaterMeter.MeterLogic.DataObjects;
 using System;

@@ -827,7 +827,7 @@ namespace Octave.UI.ViewModel.MainViewModels.MainView
                 // Events are switched on before the window is created, so the graph receives data
                 // from its first frame.
                 Messenger.Default.Send(new EnableEventsMessage(true));
-                m_graphWindow = new GraphWindow {Owner = Application.Current.MainWindow};
+                m_graphWindow = new GraphWindow {Owner = System.Windows.Application.Current.MainWindow};
                 m_graphWindow.Show();
             }
             m_graphWindow.WindowState = WindowState.Normal;

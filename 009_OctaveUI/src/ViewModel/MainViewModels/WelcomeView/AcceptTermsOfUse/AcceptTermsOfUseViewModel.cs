@@ -7,6 +7,8 @@ using Octave.UI.Properties;
 
 namespace Octave.UI.ViewModel.MainViewModels.WelcomeView.AcceptTermsOfUse
 {
+    using Settings = Octave.UI.Properties.Settings;
+
     /// <summary>
     /// Welcome-screen step where the user accepts the terms of use; the choice persists in
     /// application settings across runs.

@@ -19,6 +19,17 @@ namespace Octave.UI.ViewModel.MainViewModels.WelcomeView.AutoUpdates
     {
         private UpdateController controller = new UpdateController();
 
+        public override ContentViewModels.Builder.ContentViewType ViewType
+        {
+            get
+            {
+                throw new NotImplementedException();
+            }
+        }
+
+        public override string HeaderTitle => Properties.Resources.Update;
+        public override string HeaderImage => "../Images/BtnIcons58X50/advanced_icon.png";
+
         #region Commands
 
         public RelayCommand CheckForUpdatesCommand { get; private set; }

@@ -238,7 +238,7 @@ namespace Octave.UI.ViewModel.MainViewModels.WelcomeView.Debug
             IOCContainer.Get<MeterServiceManager>().GetDebugParameters((pResult, pData) =>
             {
                 // The callback may run off the UI thread; SetRegisters marshals its own updates.
-                if (pResult == ResponseStatus.Ok)
+                if (pResult == ResponseStatus.Success)
                     SetRegisters(pData);
 
 

@@ -11,7 +11,6 @@ using Octave.WaterMeter.MeterLogic;
 using Octave.WaterMeter.Users;
 using System.Collections.Generic;
 using Octave.Infra;
-using Octave.UI.Infra;
 using log4net;
 using Octave.UI.SystemNotifications;
 
@@ -65,10 +64,10 @@ namespace Octave.UI.ViewModel.MainViewModels.WelcomeView.Login
             // an empty, valid result.
             if (!SelfValidate().IsValid)
                 return;
-            // forceComOperation is passed as true for both the login and the following connect
+            // pShowProgressIndicator is passed as true for both the login and the following connect
             // steps.
             m_octaveServiceManager.Login(Roles, OnLoginOperationCompletionDelegate,
-                forceComOperation: true);
+                pShowProgressIndicator: true);
         }
 
         private void OnLoginOperationCompletionDelegate(MeterCommandType pType, ResponseStatus pStatus)
@@ -82,7 +81,7 @@ namespace Octave.UI.ViewModel.MainViewModels.WelcomeView.Login
                 var user = new User(LoginUserName, Role);
                 m_octaveServiceManager.ConnectAndAcquireMeterData(user,
                     OnConnectAcquireMeterDataCompletedDelegate,
-                    forceComOperation: true);
+                    pShowProgressIndicator: true);
             }
         }
 

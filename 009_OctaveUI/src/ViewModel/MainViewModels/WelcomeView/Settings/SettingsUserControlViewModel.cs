@@ -345,11 +345,11 @@ namespace Octave.UI.ViewModel.MainViewModels.WelcomeView.Settings
         /// </summary>
         public bool OutputStreamChecked
         {
-            get => Settings.Default.RecordingType.HasFlag(RecordingType.MeterDataStream);
+            get => Settings.Default.RecordingType.HasFlag(RecordingType.OutputStream);
             set
             {
                 Settings.Default.RecordingType = Settings.Default.RecordingType
-                    .SetFlag(RecordingType.MeterDataStream, value);
+                    .SetFlag(RecordingType.OutputStream, value);
                 Settings.Default.Save();
                 RaisePropertyChanged(() => OutputStreamChecked);
             }
@@ -369,11 +369,11 @@ namespace Octave.UI.ViewModel.MainViewModels.WelcomeView.Settings
 
         public bool DebugTraceChecked
         {
-            get => Settings.Default.RecordingType.HasFlag(RecordingType.Debug);
+            get => Settings.Default.RecordingType.HasFlag(RecordingType.DebugTrace);
             set
             {
                 Settings.Default.RecordingType = Settings.Default.RecordingType
-                    .SetFlag(RecordingType.Debug, value);
+                    .SetFlag(RecordingType.DebugTrace, value);
                 Settings.Default.Save();
                 RaisePropertyChanged(() => DebugTraceChecked);
             }
@@ -382,7 +382,7 @@ namespace Octave.UI.ViewModel.MainViewModels.WelcomeView.Settings
         /// <summary>
         /// The stop-after value only applies when recording runs for a limited time.
         /// </summary>
-        public bool StopsAfterEnabled => SelectedRecordingMode == RecordingMode.RunForLimitedTime;
+        public bool StopsAfterEnabled => SelectedRecordingMode == RecordingMode.Auto;
 
         public double ExternalLimitLow
         {

@@ -19,6 +19,10 @@ namespace Octave.UI.ViewModel.MainViewModels.WelcomeView.TermsOfUse
 
         #region Public properties
 
+        public override ContentViewModels.Builder.ContentViewType ViewType => ContentViewModels.Builder.ContentViewType.TermsOfUse;
+        public override string HeaderTitle => Properties.Resources.TermsOfUse;
+        public override string HeaderImage => "../Images/BtnIcons58X50/advanced_icon.png";
+
         public FlowDocument TermsOfUseText
         {
             get { return _termsOfUseText; }
