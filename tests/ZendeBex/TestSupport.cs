@@ -83,9 +83,9 @@ namespace Octave.Tests.ZendeBex
         public string Reply = "reply";
         public string Url { get; }
 
-        public LoopbackHttpServer()
+        public LoopbackHttpServer(string url = null)
         {
-            Url = $"http://127.0.0.1:{TestConfig.FreePort()}/";
+            Url = url ?? $"http://127.0.0.1:{TestConfig.FreePort()}/";
             _listener.Prefixes.Add(Url);
             _listener.Start();
             Task.Run(Serve);
