@@ -39,12 +39,16 @@ namespace Kjs.AppLife.Update.Controller
         public bool EnableAutoChaining { get; set; }
         public UpdateInformation CurrentUpdate { get; private set; }
 
+        /// <summary>Set (by tests) to make CheckForUpdate fail as an unreachable update service does.</summary>
+        public static Exception CheckFailure { get; set; }
+
         public event EventHandler<CheckForUpdateCompletedEventArgs> CheckForUpdateCompleted;
         public event AsyncCompletedEventHandler DownloadUpdateCompleted;
         public event EventHandler<DownloadUpdateProgressChangedEventArgs> DownloadUpdateProgressChanged;
 
         public bool CheckForUpdate()
         {
+            if (CheckFailure != null) throw CheckFailure;
             CurrentUpdate = null;
             return false;
         }

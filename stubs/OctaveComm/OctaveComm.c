@@ -42,7 +42,8 @@ static long fota_bytes;
 static notify_t cb;
 static float cal_temp;
 static double vol_pos, vol_neg, vol_last;
-static int log_count[4] = { 48, 24, 12, 6 }; /* FirstLog, SecondLog, FlowEvent, SystemEvent */
+static const int log_full[4] = { 48, 24, 12, 6 }; /* FirstLog, SecondLog, FlowEvent, SystemEvent */
+static int log_count[4] = { 48, 24, 12, 6 }; /* a new connection finds the logs full again */
 static uint8_t fw[28] = { 4, 0, 17, 0, 0, 0, 0x2F, 0x1E, 0x3C, 0x5A, 'J', 'a', 'n', ' ', '1', '5', ' ', '2', '0', '2', '4', 0, 0, 0, 0, 0, 3, 0 };
 static uint8_t backup[2048], tunnel_req[60], fota_hdr[16];
 static FILE *rec;
@@ -137,6 +138,7 @@ __attribute__((constructor)) static void init(void)
     strcpy((char *)pw + 13, "distrib1"), strcpy((char *)pw + 26, "admin2"), strcpy((char *)pw + 39, "super3");
     put("MeterIDInfo", id, 40), put("AsicVersion", asic, 6), put("SecurityPasswords", pw, 52), put("EventType", &evtype, 2);
     put("BatteryADC", &batt, 2), put("PressureValue", &bar, 4), put("LoraDeveUi", eui, 8), put("AccelerometerParameters", accm, 7);
+    memcpy(backup, id, 40); /* the NFC backup opens with the meter's id (DEV_ID) */
     mem[1] = mem[2] = mem[0];
 }
 
@@ -230,7 +232,7 @@ static int define(void)
     int id = 0;
     for (int i = 1; i < MAXDEV && !id; i++, next_dev = next_dev % (MAXDEV - 1) + 1)
         if (!open_dev[next_dev]) id = next_dev;
-    if (id) open_dev[id] = 1, seclvl = 0;
+    if (id) open_dev[id] = 1, seclvl = 0, memcpy(log_count, log_full, sizeof log_count);
     pthread_mutex_unlock(&mx);
     return id ? id : INIT_PORT_FAIL;
 }

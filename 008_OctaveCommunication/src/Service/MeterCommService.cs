@@ -1335,8 +1335,11 @@ namespace Octave.Communication.Service
             pConfigurationDTO.SystemTicksDTO = SystemTicksDTO.From(bckUp.Param_SysTick_NFC);
             pConfigurationDTO.DisplayPropertiesDTO = DisplayPropertiesDTO.From(bckUp.Param_DysplayMode_NFC);
             pConfigurationDTO.GeometryDTO = GeometryDTO.From(bckUp.Param_Geometry_NFC);
-            // The encoder, Modbus and over-pulse holders are assigned into. They are not created
-            // here, so a new ConfigurationDTO must already hold these nested objects.
+            // The encoder, Modbus, over-pulse and security holders are created before their parts are filled.
+            pConfigurationDTO.EncoderInterfaceDTO = new EncoderInterfaceDTO { EncoderConfigParamsDTO = new EncoderConfigParamsDTO() };
+            pConfigurationDTO.ModbusInterfaceDTO = new ModbusMbusInterfaceDTO();
+            pConfigurationDTO.AlarmOverPulseDTO = new AlarmOverPulseDTO();
+            pFunctionsDTO.SecurityConfigurationDTO = new SecurityConfigurationDTO();
             pConfigurationDTO.EncoderInterfaceDTO.EncoderModeDTO = EncoderModeDTO.From(bckUp.Param_EncoderMode_NFC);
             pConfigurationDTO.EncoderInterfaceDTO.EncoderConfigParamsDTO.EncoderConfigurationDTO = EncoderConfigurationDTO.From(bckUp.Param_EncoderConfig_NFC);
             pConfigurationDTO.EncoderInterfaceDTO.EncoderConfigParamsDTO.EncoderParametersDTO = EncoderParametersDTO.From(bckUp.Param_Encoder_NFC);
@@ -1403,6 +1406,11 @@ namespace Octave.Communication.Service
             pConfigurationDTO.SystemTicksDTO = SystemTicksDTO.From(bckUp.Param_SysTick_NFC);
             pConfigurationDTO.DisplayPropertiesDTO = DisplayPropertiesDTO.From(bckUp.Param_DysplayMode_NFC);
             pConfigurationDTO.GeometryDTO = GeometryDTO.From(bckUp.Param_Geometry_NFC);
+            pConfigurationDTO.EncoderInterfaceDTO = new EncoderInterfaceDTO { EncoderConfigParamsDTO = new EncoderConfigParamsDTO() };
+            pConfigurationDTO.ModbusInterfaceDTO = new ModbusMbusInterfaceDTO();
+            pConfigurationDTO.AlarmOverPulseDTO = new AlarmOverPulseDTO();
+            pFunctionsDTO.SecurityConfigurationDTO = new SecurityConfigurationDTO();
+            pConfigurationDTO.MbusInterfaceDTO = new ModbusMbusInterfaceDTO();
             pConfigurationDTO.EncoderInterfaceDTO.EncoderModeDTO = EncoderModeDTO.From(bckUp.Param_EncoderMode_NFC);
             pConfigurationDTO.EncoderInterfaceDTO.EncoderConfigParamsDTO.EncoderConfigurationDTO = EncoderConfigurationDTO.From(bckUp.Param_EncoderConfig_NFC);
             pConfigurationDTO.EncoderInterfaceDTO.EncoderConfigParamsDTO.EncoderParametersDTO = EncoderParametersDTO.From(bckUp.Param_Encoder_NFC);
@@ -2146,7 +2154,7 @@ namespace Octave.Communication.Service
                 if (asicHighLowSetupResponse.ResponseStatus == ResponseStatus.Success)
                 {
                     pConfigurationDTO.AsicHighLowSetupDTO = asicHighLowSetupResponse.AsicHighLowSetupDTO;
-                    NotifyProgress(pProgressUpdateCallback, dflowParametersResponse.ResponseType);
+                    NotifyProgress(pProgressUpdateCallback, asicHighLowSetupResponse.ResponseType);
                     configResponse = asicHighLowSetupResponse;
                 }
                 else
@@ -2506,7 +2514,7 @@ namespace Octave.Communication.Service
                         if (acamAdvConfigResponse.ResponseStatus == ResponseStatus.Success)
                         {
                             pConfigurationDTO.AcamAdvCnfgDTO = acamAdvConfigResponse.AcamAdvCnfgDTO;
-                            NotifyProgress(pProgressUpdateCallback, acamRegistersResponse.ResponseType);
+                            NotifyProgress(pProgressUpdateCallback, acamAdvConfigResponse.ResponseType);
                             configResponse = acamAdvConfigResponse;
                         }
                         else

@@ -29,263 +29,264 @@ namespace Octave.UI.Enums
             // use it directly.
             TranslationsDictionary = new Dictionary<Type, Dictionary<Enum, string>>();
 
-            // Several commands share one text, for example SecuritySettings and SecurityStatus.
+            // Several commands share one text, for example SecurityConfig and GetSecurityLevel.
             // The text therefore cannot be used to recover the command.
             CreateDictionary(typeof(MeterCommandType));
             // Literal text, unlike most entries, so it does not change with the UI culture.
-            AddTranslation(MeterCommandType.Verbose, "General");
+            AddTranslation(MeterCommandType.General, "General");
             AddTranslation(MeterCommandType.SimulationParameters, Resources.SimulationParameters);
-            AddTranslation(MeterCommandType.EventDataLog, Resources.EventType);
+            AddTranslation(MeterCommandType.EventType, Resources.EventType);
             AddTranslation(MeterCommandType.Holiday, Resources.Holiday);
-            AddTranslation(MeterCommandType.SecuritySettings, Resources.SecuritySettings);
-            AddTranslation(MeterCommandType.Password, Resources.Passwords);
-            AddTranslation(MeterCommandType.SecurityStatus, Resources.SecuritySettings);
-            AddTranslation(MeterCommandType.Temperature, Resources.Temperature);
-            AddTranslation(MeterCommandType.SleepMode, Resources.SleepMode);
-            AddTranslation(MeterCommandType.Pulses, Resources.Pulses);
-            AddTranslation(MeterCommandType.DataLog, Resources.Calibration);
-            AddTranslation(MeterCommandType.A420, Resources.MA420);
-            AddTranslation(MeterCommandType.Encoder, Resources.EncoderConfiguration);
-            AddTranslation(MeterCommandType.DFlow, Resources.DFlow);
-            AddTranslation(MeterCommandType.GeneralStatus, Resources.CommunicationMode);
-            AddTranslation(MeterCommandType.RTCDateTime, Resources.RTCDateTime);
-            AddTranslation(MeterCommandType.Table3, Resources.Table3);
+            AddTranslation(MeterCommandType.SecurityConfig, Resources.SecuritySettings);
+            AddTranslation(MeterCommandType.SecurityPasswords, Resources.Passwords);
+            AddTranslation(MeterCommandType.GetSecurityLevel, Resources.SecuritySettings);
+            AddTranslation(MeterCommandType.TemperatureConfig, Resources.Temperature);
+            AddTranslation(MeterCommandType.SleepModeConfig, Resources.SleepMode);
+            AddTranslation(MeterCommandType.PulseParameters, Resources.Pulses);
+            AddTranslation(MeterCommandType.CalibrationParameters, Resources.Calibration);
+            AddTranslation(MeterCommandType.Q420MParameters, Resources.MA420);
+            AddTranslation(MeterCommandType.EncoderInterface, Resources.EncoderConfiguration);
+            AddTranslation(MeterCommandType.DFlowParameters, Resources.DFlow);
+            AddTranslation(MeterCommandType.CommMode, Resources.CommunicationMode);
+            AddTranslation(MeterCommandType.RTCDataTime, Resources.RTCDateTime);
+            AddTranslation(MeterCommandType.Table3Params, Resources.Table3);
             AddTranslation(MeterCommandType.Table3Point, Resources.Table3);
-            AddTranslation(MeterCommandType.DisplaySettings, Resources.DisplaySettings);
-            AddTranslation(MeterCommandType.Communication, Resources.CommunicationTimeout);
-            AddTranslation(MeterCommandType.MeterID, Resources.MeterID);
-            AddTranslation(MeterCommandType.FWVer, Resources.FWVer);
-            AddTranslation(MeterCommandType.ASICVer, Resources.AsicVersion);
-            AddTranslation(MeterCommandType.FlowRateAlarm, Resources.FlowRateAlarm);
-            AddTranslation(MeterCommandType.FlowRateCutoff, Resources.FlowRateCutoff);
-            AddTranslation(MeterCommandType.Pipe, Resources.Pipe);
-            AddTranslation(MeterCommandType.TicksCount, Resources.Ticks);
-            AddTranslation(MeterCommandType.ModbusConfiguration, Resources.ModbusConfiguration);
-            AddTranslation(MeterCommandType.MbusConfiguration, Resources.MbusConfiguration);
-            AddTranslation(MeterCommandType.PulsesAlarms, Resources.PulsesAlarms);
-            AddTranslation(MeterCommandType.MbusPulsesAlarms, Resources.PulsesAlarms);
+            AddTranslation(MeterCommandType.DisplayProperties, Resources.DisplaySettings);
+            AddTranslation(MeterCommandType.CommTimeout, Resources.CommunicationTimeout);
+            AddTranslation(MeterCommandType.MeterIDInfo, Resources.MeterID);
+            AddTranslation(MeterCommandType.GetFWVersion, Resources.FWVer);
+            AddTranslation(MeterCommandType.GetAsicVersion, Resources.AsicVersion);
+            AddTranslation(MeterCommandType.FlowAlarms, Resources.FlowRateAlarm);
+            AddTranslation(MeterCommandType.FlowLimits, Resources.FlowRateCutoff);
+            AddTranslation(MeterCommandType.GeometryMeasurement, Resources.Pipe);
+            AddTranslation(MeterCommandType.SystemTicks, Resources.Ticks);
+            AddTranslation(MeterCommandType.ModbusInterface, Resources.ModbusConfiguration);
+            AddTranslation(MeterCommandType.MbusInterface, Resources.MbusConfiguration);
+            AddTranslation(MeterCommandType.AlarmOverPulse, Resources.PulsesAlarms);
+            AddTranslation(MeterCommandType.MbusPulseAlarm, Resources.PulsesAlarms);
             AddTranslation(MeterCommandType.DisplayFactor, Resources.DisplayFactor);
-            AddTranslation(MeterCommandType.CzBaseConfiguration, Resources.BellanorBaseConfiguration);
-            AddTranslation(MeterCommandType.CzConfiguration, Resources.BellanorConfiguration);
-            AddTranslation(MeterCommandType.Alarms, Resources.Alarms);
+            AddTranslation(MeterCommandType.CzBaseConfig, Resources.BellanorBaseConfiguration);
+            AddTranslation(MeterCommandType.CzConfig, Resources.BellanorConfiguration);
+            AddTranslation(MeterCommandType.AlarmConfig, Resources.Alarms);
             AddTranslation(MeterCommandType.FlowAlarmDuration, Resources.FlowAlarmDuration);
-            AddTranslation(MeterCommandType.LogAlarm, Resources.LogAlarm);
+            AddTranslation(MeterCommandType.LogAlarmConfig, Resources.LogAlarm);
             AddTranslation(MeterCommandType.A3GConfiguration, Resources.A3GConfiguration);
             AddTranslation(MeterCommandType.A3GAdvConfiguration, Resources.A3GAdvConfiguration);
-            AddTranslation(MeterCommandType.A3GAdvConfigurationWrite, Resources.A3GAdvConfiguration);
+            AddTranslation(MeterCommandType.A3GAdv2Configuration, Resources.A3GAdvConfiguration);
             AddTranslation(MeterCommandType.A3GDsParameters, Resources.A3GDsParameters);
-            AddTranslation(MeterCommandType.ScreenType, Resources.ScreenType);
-            AddTranslation(MeterCommandType.FlowSamples, Resources.DFlow);
-            AddTranslation(MeterCommandType.FlowSamplesPoint, Resources.DFlow);
-            AddTranslation(MeterCommandType.PressureValue, Resources.PressureValue);
+            AddTranslation(MeterCommandType.SonataLCDType, Resources.ScreenType);
+            AddTranslation(MeterCommandType.DFlowAsicMemory, Resources.DFlow);
+            AddTranslation(MeterCommandType.DFlowAsicRegister, Resources.DFlow);
+            AddTranslation(MeterCommandType.GetGetPressureValue, Resources.PressureValue);
             AddTranslation(MeterCommandType.MbusAdvConfiguration, Resources.MbusAdvConfiguration);
-            AddTranslation(MeterCommandType.FlowFilter, Resources.FlowDisplayFilter);
-            AddTranslation(MeterCommandType.PressureSensorConfig, Resources.PressureSensorConfig);
-            AddTranslation(MeterCommandType.LeakageThresholdOutput, Resources.LogAlarm);
-            AddTranslation(MeterCommandType.WmbusConfiguration, Resources.WmbusConfiguration);
-            AddTranslation(MeterCommandType.WmbusInformation, Resources.WmbusInfo);
+            AddTranslation(MeterCommandType.FlowDisplayFilter, Resources.FlowDisplayFilter);
+            AddTranslation(MeterCommandType.PressureSensorCfg, Resources.PressureSensorConfig);
+            AddTranslation(MeterCommandType.LogAlarmConfig2, Resources.LogAlarm);
+            AddTranslation(MeterCommandType.WmbusConfig, Resources.WmbusConfiguration);
+            AddTranslation(MeterCommandType.GetWmbusInfo, Resources.WmbusInfo);
             AddTranslation(MeterCommandType.TestMode, Resources.TestMode);
-            AddTranslation(MeterCommandType.CloseThresholdPulse, Resources.Pulses);
+            AddTranslation(MeterCommandType.PulseParametersAdv, Resources.Pulses);
             AddTranslation(MeterCommandType.ResetAccumulation, Resources.ResetAccumulation);
             AddTranslation(MeterCommandType.SaveFactorySettings, Resources.SavingFactorySettings);
             AddTranslation(MeterCommandType.RestoreFactorySettings, Resources.RestoringFactorySettings);
-            AddTranslation(MeterCommandType.SaveDistributorySettings, Resources.SavingDistributorSettings);
-            AddTranslation(MeterCommandType.RestoreBackup, Resources.Restore);
-            AddTranslation(MeterCommandType.LCDTest, Resources.LCDTest);
+            AddTranslation(MeterCommandType.SaveDistributorSettings, Resources.SavingDistributorSettings);
+            AddTranslation(MeterCommandType.RestoreDistributorSettings, Resources.Restore);
+            AddTranslation(MeterCommandType.SetLCDWorkMode, Resources.LCDTest);
             AddTranslation(MeterCommandType.AccelerometerCalibration, Resources.AccelerometerCalibration);
-            AddTranslation(MeterCommandType.ResetAllAlarms, Resources.ResetAllAlarms);
+            AddTranslation(MeterCommandType.ResetAlarms, Resources.ResetAllAlarms);
             AddTranslation(MeterCommandType.ResetSpecificAlarms, Resources.ResetSpecificAlarms);
-            AddTranslation(MeterCommandType.EventsMode, Resources.EventsMode);
-            AddTranslation(MeterCommandType.CreateConnection, Resources.Connection);
+            AddTranslation(MeterCommandType.SetEventsMode, Resources.EventsMode);
+            AddTranslation(MeterCommandType.Connection, Resources.Connection);
             AddTranslation(MeterCommandType.CloseConnection, Resources.CloseConnection);
             AddTranslation(MeterCommandType.StartMSIMode, Resources.StartMSIMode);
             AddTranslation(MeterCommandType.StopMSIMode, Resources.StopMSIMode);
             AddTranslation(MeterCommandType.CheckPassword, Resources.CheckPassword);
-            AddTranslation(MeterCommandType.ClearLogs, Resources.ClearLogs);
-            AddTranslation(MeterCommandType.StartRecording, Resources.Recording);
-            AddTranslation(MeterCommandType.TestThreshold, Resources.ZeroFlowCalibration);
-            AddTranslation(MeterCommandType.Reads, Resources.AcamRegisters);
-            AddTranslation(MeterCommandType.ReadData, Resources.AsicType);
-            AddTranslation(MeterCommandType.S2Calibration, Resources.Stage2Calibration);
-            AddTranslation(MeterCommandType.BlockConfiguration, Resources.AcamAdvConfig);
-            AddTranslation(MeterCommandType.EnableCalibration, Resources.EnableAcamCalibration);
-            AddTranslation(MeterCommandType.DebugParamsWrite, Resources.DebugParams);
-            AddTranslation(MeterCommandType.DebugParamsRead, Resources.DebugParams);
-            AddTranslation(MeterCommandType.WriteRegisters, Resources.AcamTestRegister);
-            AddTranslation(MeterCommandType.PulseAndQ420, Resources.PulseAndQ420);
-            AddTranslation(MeterCommandType.ExtendedEncoder, Resources.ExtendedEncoder);
-            AddTranslation(MeterCommandType.PipeStandard, Resources.PipeStandard);
+            AddTranslation(MeterCommandType.ClearDataLog, Resources.ClearLogs);
+            AddTranslation(MeterCommandType.Recording, Resources.Recording);
+            AddTranslation(MeterCommandType.StartAutoCalibration, Resources.ZeroFlowCalibration);
+            AddTranslation(MeterCommandType.AcamRegisters, Resources.AcamRegisters);
+            AddTranslation(MeterCommandType.AsicType, Resources.AsicType);
+            AddTranslation(MeterCommandType.Stage2Calibration, Resources.Stage2Calibration);
+            AddTranslation(MeterCommandType.AcamAdvConfig, Resources.AcamAdvConfig);
+            AddTranslation(MeterCommandType.EnableAcamCalibration, Resources.EnableAcamCalibration);
+            AddTranslation(MeterCommandType.DebugParams, Resources.DebugParams);
+            AddTranslation(MeterCommandType.DebugParams, Resources.DebugParams);
+            AddTranslation(MeterCommandType.AcamTestRegister, Resources.AcamTestRegister);
+            AddTranslation(MeterCommandType.PulseAndQ420M, Resources.PulseAndQ420);
+            AddTranslation(MeterCommandType.EncoderExtConfig, Resources.ExtendedEncoder);
+            AddTranslation(MeterCommandType.PipeStandardType, Resources.PipeStandard);
             // Literal text, shown the same in every culture.
             AddTranslation(MeterCommandType.GetIsAllegroMeter, "GetIsAllegroMeter");
-            AddTranslation(MeterCommandType.AllegroConfiguration, Resources.AllegroConfiguration);
-            AddTranslation(MeterCommandType.Table3Extended, Resources.Table3Extended);
+            AddTranslation(MeterCommandType.AllegroConfig, Resources.AllegroConfiguration);
+            AddTranslation(MeterCommandType.Table3ExtendedParams, Resources.Table3Extended);
             AddTranslation(MeterCommandType.Table3ExtendedPoint, "Table3ExtendedPoint");
             AddTranslation(MeterCommandType.MainHostConfig, "Main Host Config");
             AddTranslation(MeterCommandType.FlowTimingParam, "Flow Timing Param");
             // This value maps to a full user message rather than a command name. Whatever shows
             // command text will show this sentence.
-            AddTranslation(MeterCommandType.NotOctaveUser, "Please make sure that a role has been assigned to you.");
-            AddTranslation(MeterCommandType.LoraConfiguration, "Lora Configuration");
+            AddTranslation(MeterCommandType.RoleNotDefined, "Please make sure that a role has been assigned to you.");
+            AddTranslation(MeterCommandType.LoraParameters, "Lora Configuration");
             AddTranslation(MeterCommandType.LoraConfig, "Lora Config");
-            AddTranslation(MeterCommandType.LoraRtcDateTime, "Lora RTC Date Time");
+            AddTranslation(MeterCommandType.LoraRTC, "Lora RTC Date Time");
 
             // Several statuses share "General", so the text alone cannot tell which status was
             // returned.
             CreateDictionary(typeof(ResponseStatus));
             AddTranslation(ResponseStatus.Success, "Success");
-            AddTranslation(ResponseStatus.OperationFail, "Operation Fail");
-            AddTranslation(ResponseStatus.IllegalInputPointer, "Illegal Input Pointer");
-            AddTranslation(ResponseStatus.IllegalInputValue, "Illegal Input Value");
-            AddTranslation(ResponseStatus.UnknowCommandID, "Unknown Command ID");
-            AddTranslation(ResponseStatus.ParseRespFail, "Parse Response Fail");
-            AddTranslation(ResponseStatus.InManualAction, "In Inactivity Action");
-            AddTranslation(ResponseStatus.VerifySetValues, "Verify Set Values");
+            AddTranslation(ResponseStatus.Failure, "Operation Fail");
+            AddTranslation(ResponseStatus.IlegalInputPtr, "Illegal Input Pointer");
+            AddTranslation(ResponseStatus.IlegalInputValue, "Illegal Input Value");
+            AddTranslation(ResponseStatus.UnknownCommandId, "Unknown Command ID");
+            AddTranslation(ResponseStatus.ParseResponseError, "Parse Response Fail");
+            AddTranslation(ResponseStatus.InInActivityAction, "In Inactivity Action");
+            AddTranslation(ResponseStatus.SetVerifyValues, "Verify Set Values");
             AddTranslation(ResponseStatus.CommandFail, "Command Fail");
             AddTranslation(ResponseStatus.AlreadyInit, "Already Init");
-            AddTranslation(ResponseStatus.NotInMSIMode, "Not in MSI Mode");
+            AddTranslation(ResponseStatus.NotMSIMode, "Not in MSI Mode");
+            AddTranslation(ResponseStatus.VERSION_NOT_SUPPORTED, "Version Not Supported");
             AddTranslation(ResponseStatus.InitPortFail, "Init Port Fail");
-            AddTranslation(ResponseStatus.StartPortMonitorFail, "Start Port Monitor Fail");
+            AddTranslation(ResponseStatus.StartMonitorPort, "Start Port Monitor Fail");
             AddTranslation(ResponseStatus.ClosePortFail, "Close Porte Fail");
-            AddTranslation(ResponseStatus.TimeoutResp, "Time out Response");
-            AddTranslation(ResponseStatus.SendingCmdToMeter, "Send Command to Meter");
-            AddTranslation(ResponseStatus.SetUpPort, "Setup Port");
-            AddTranslation(ResponseStatus.PurgePort, "Purge Port");
-            AddTranslation(ResponseStatus.BreakPort, "Break Port");
-            AddTranslation(ResponseStatus.InvalidPassword, "Invalid Password");
-            AddTranslation(ResponseStatus.BiddingSessionIssue, "General");
+            AddTranslation(ResponseStatus.TimeOutResponse, "Time out Response");
+            AddTranslation(ResponseStatus.SendFail, "Send Command to Meter");
+            AddTranslation(ResponseStatus.SetupPortFail, "Setup Port");
+            AddTranslation(ResponseStatus.PurgePortFail, "Purge Port");
+            AddTranslation(ResponseStatus.BreakFail, "Break Port");
+            AddTranslation(ResponseStatus.WrongPassword, "Invalid Password");
+            AddTranslation(ResponseStatus.SecurityLock, "General");
             AddTranslation(ResponseStatus.AlreadyRecording, "Already Recording");
             AddTranslation(ResponseStatus.CreateFolderFail, "Create Folder Fail");
             AddTranslation(ResponseStatus.UnknownEventFormat, "Unknown Event Format");
-            AddTranslation(ResponseStatus.RestoreDefaultsFail, "Restore Defaults Fail");
-            AddTranslation(ResponseStatus.ModuleCommTimeout, "Module Communication Timeout");
-            AddTranslation(ResponseStatus.GeneralError, "General");
-            AddTranslation(ResponseStatus.BrokenOperationTimeout, "General");
+            AddTranslation(ResponseStatus.RestoreDefaultFail, "Restore Defaults Fail");
+            AddTranslation(ResponseStatus.ModuleCommunicationTimeout, "Module Communication Timeout");
+            AddTranslation(ResponseStatus.SimInitFail, "General");
+            AddTranslation(ResponseStatus.SimCommandServer, "General");
 
             // Registration order does not matter, since lookups go by key and the table is never
             // enumerated. Each text is the step size written out, for example "0.01" for High.
             CreateDictionary(typeof(Resolution));
-            AddTranslation(Resolution.ThaoudSandExtraLarge, "100");
-            AddTranslation(Resolution.Low, "1");
-            AddTranslation(Resolution.Medium, "0.1");
-            AddTranslation(Resolution.High, "0.01");
-            AddTranslation(Resolution.VeryHigh, "0.001");
-            AddTranslation(Resolution.Ultra, "0.0001");
-            AddTranslation(Resolution.ThaoudSandLarge, "10");
-            AddTranslation(Resolution.ThaoudSandMedium, "1000");
-            AddTranslation(Resolution.ThaoudSandSmall, "10000");
+            AddTranslation(Resolution.Hundred, "100");
+            AddTranslation(Resolution.One, "1");
+            AddTranslation(Resolution.Point1, "0.1");
+            AddTranslation(Resolution.Point1Zero1, "0.01");
+            AddTranslation(Resolution.Point2Zero1, "0.001");
+            AddTranslation(Resolution.Point3Zero1, "0.0001");
+            AddTranslation(Resolution.Ten, "10");
+            AddTranslation(Resolution.Thousand, "1000");
+            AddTranslation(Resolution.TenThousand, "10000");
 
             CreateDictionary(typeof(DisplayMode));
             AddTranslation(DisplayMode.Alternate, Resources.DisplayAlternate);
             AddTranslation(DisplayMode.Forward, Resources.DisplayForward);
-            AddTranslation(DisplayMode.Net, Resources.DisplayNetSigned);
-            AddTranslation(DisplayMode.ABS, Resources.DiaplayNetUnsigned);
+            AddTranslation(DisplayMode.NetSigned, Resources.DisplayNetSigned);
+            AddTranslation(DisplayMode.NetUnsigned, Resources.DiaplayNetUnsigned);
 
             CreateDictionary(typeof(DisplayUnit));
             // Each entry is built as flow-rate label, unit, " - ", volume label, unit.
             // DisplayUnit1 reads like "<FlowRate>: <M3H> - <Volume>: <M3>", with each part taken
             // from the current culture's resources.
-            AddTranslation(DisplayUnit.DisplayUnit1, Resources.FlowRate + ": " + Resources.M3H + " - " + Resources.Volume + ": " + Resources.M3);
-            AddTranslation(DisplayUnit.DisplayUnit2, Resources.FlowRate + ": " + Resources.LiterSec + " - " + Resources.Volume + ": " + Resources.M3);
-            AddTranslation(DisplayUnit.DisplayUnit6, Resources.FlowRate + ": " + Resources.IGPM + " - " + Resources.Volume + ": " + Resources.IGAL);
-            AddTranslation(DisplayUnit.DisplayUnit3, Resources.FlowRate + ": " + Resources.GPM + " - " + Resources.Volume + ": " + Resources.GAL);
-            AddTranslation(DisplayUnit.DisplayUnit4, Resources.FlowRate + ": " + Resources.GPM + " - " + Resources.Volume + ": " + Resources.Ft3);
-            AddTranslation(DisplayUnit.DisplayUnit8, Resources.FlowRate + ": " + Resources.BPM + " - " + Resources.Volume + ": " + Resources.Barrel);
-            AddTranslation(DisplayUnit.DisplayUnit7, Resources.FlowRate + ": " + Resources.GPM + " - " + Resources.Volume + ": " + Resources.AI);
-            AddTranslation(DisplayUnit.DisplayUnit5, Resources.FlowRate + ": " + Resources.GPM + " - " + Resources.Volume + ": " + Resources.AF);
-            AddTranslation(DisplayUnit.DisplayUnit9, Resources.FlowRate + ": " + Resources.LiterMin + " - " + Resources.Volume + ": " + Resources.M3);
-            AddTranslation(DisplayUnit.DisplayUnit10, Resources.FlowRate + ": " + Resources.LiterHour + " - " + Resources.Volume + ": " + Resources.M3);
-            AddTranslation(DisplayUnit.DisplayUnit12, Resources.FlowRate + ": " + Resources.LiterHour + " - " + Resources.Volume + ": " + Resources.Litters);
-            AddTranslation(DisplayUnit.DisplayUnit13, Resources.FlowRate + ": " + Resources.LiterSec + " - " + Resources.Volume + ": " + Resources.Litters);
+            AddTranslation(DisplayUnit.FlowRateM3HVolumem3, Resources.FlowRate + ": " + Resources.M3H + " - " + Resources.Volume + ": " + Resources.M3);
+            AddTranslation(DisplayUnit.FlowRateltSVolumem3, Resources.FlowRate + ": " + Resources.LiterSec + " - " + Resources.Volume + ": " + Resources.M3);
+            AddTranslation(DisplayUnit.FlowRateIGPMVolumeImpGal, Resources.FlowRate + ": " + Resources.IGPM + " - " + Resources.Volume + ": " + Resources.IGAL);
+            AddTranslation(DisplayUnit.FlowRateGPMVolumeGal, Resources.FlowRate + ": " + Resources.GPM + " - " + Resources.Volume + ": " + Resources.GAL);
+            AddTranslation(DisplayUnit.FlowRateGPMVolumeFT3, Resources.FlowRate + ": " + Resources.GPM + " - " + Resources.Volume + ": " + Resources.Ft3);
+            AddTranslation(DisplayUnit.FlowRateBPMVolumeBarrel, Resources.FlowRate + ": " + Resources.BPM + " - " + Resources.Volume + ": " + Resources.Barrel);
+            AddTranslation(DisplayUnit.FlowRateGPMVolumeAI, Resources.FlowRate + ": " + Resources.GPM + " - " + Resources.Volume + ": " + Resources.AI);
+            AddTranslation(DisplayUnit.FlowRateGPMVolumeAF, Resources.FlowRate + ": " + Resources.GPM + " - " + Resources.Volume + ": " + Resources.AF);
+            AddTranslation(DisplayUnit.FlowRateLtMVolumem3, Resources.FlowRate + ": " + Resources.LiterMin + " - " + Resources.Volume + ": " + Resources.M3);
+            AddTranslation(DisplayUnit.FlowRateLtHVolumem3, Resources.FlowRate + ": " + Resources.LiterHour + " - " + Resources.Volume + ": " + Resources.M3);
+            AddTranslation(DisplayUnit.FlowRateLtHVolumeL, Resources.FlowRate + ": " + Resources.LiterHour + " - " + Resources.Volume + ": " + Resources.Litters);
+            AddTranslation(DisplayUnit.FlowRateLtSVolumeL, Resources.FlowRate + ": " + Resources.LiterSec + " - " + Resources.Volume + ": " + Resources.Litters);
 
             CreateDictionary(typeof(DisplayFactorMode));
-            AddTranslation(DisplayFactorMode.Disabled, Resources.Disable);
-            AddTranslation(DisplayFactorMode.Enabled, Resources.Enable);
+            AddTranslation(DisplayFactorMode.Disable, Resources.Disable);
+            AddTranslation(DisplayFactorMode.Enable, Resources.Enable);
 
             CreateDictionary(typeof(CounterType));
             AddTranslation(CounterType.Backward, Resources.Backward);
             AddTranslation(CounterType.Forward, Resources.Forward);
-            AddTranslation(CounterType.SignedNet, Resources.NetSigned);
-            AddTranslation(CounterType.UnsignedNet, Resources.NetUnsigned);
+            AddTranslation(CounterType.NetSigned, Resources.NetSigned);
+            AddTranslation(CounterType.NetUnsigned, Resources.NetUnsigned);
 
             CreateDictionary(typeof(EncoderModeType));
-            AddTranslation(EncoderModeType.Encoders, Resources.Encoder);
+            AddTranslation(EncoderModeType.EncoderOnly, Resources.Encoder);
             // Combined modes join two resource texts with " + ". The result depends on both
             // strings at start-up.
-            AddTranslation(EncoderModeType.EncodersAndPulse, Resources.Encoder + " + " + Resources.Pulse);
-            AddTranslation(EncoderModeType.Pulses, Resources.Pulses);
+            AddTranslation(EncoderModeType.EncoderPulses, Resources.Encoder + " + " + Resources.Pulse);
+            AddTranslation(EncoderModeType.PulseOnly, Resources.Pulses);
 
             CreateDictionary(typeof(ModulVolumeUnit));
-            AddTranslation(ModulVolumeUnit.m3, Resources.M3);
-            AddTranslation(ModulVolumeUnit.CFt3, Resources.Ft3);
-            AddTranslation(ModulVolumeUnit.Gal, Resources.GAL);
-            AddTranslation(ModulVolumeUnit.IGal, Resources.IGAL);
-            AddTranslation(ModulVolumeUnit.Af, Resources.AF);
-            AddTranslation(ModulVolumeUnit.Ai, Resources.AI);
+            AddTranslation(ModulVolumeUnit.M3, Resources.M3);
+            AddTranslation(ModulVolumeUnit.Ft3, Resources.Ft3);
+            AddTranslation(ModulVolumeUnit.USGallon, Resources.GAL);
+            AddTranslation(ModulVolumeUnit.ImpGallon, Resources.IGAL);
+            AddTranslation(ModulVolumeUnit.AcreFeet, Resources.AF);
+            AddTranslation(ModulVolumeUnit.AcreInch, Resources.AI);
             AddTranslation(ModulVolumeUnit.Barrel, Resources.Barrel);
-            AddTranslation(ModulVolumeUnit.Litters, Resources.Litters);
+            AddTranslation(ModulVolumeUnit.Liters, Resources.Litters);
 
             CreateDictionary(typeof(FlowUnit));
-            AddTranslation(FlowUnit.M3PerHour, Resources.M3H);
-            AddTranslation(FlowUnit.LiterPerSec, Resources.LiterSec);
-            AddTranslation(FlowUnit.GallonPerMinute, Resources.GPM);
-            AddTranslation(FlowUnit.ImpGallonPerMinute, Resources.IGPM);
-            AddTranslation(FlowUnit.LiterPerMinute, Resources.LiterMin);
-            AddTranslation(FlowUnit.BarrelPerMinute, Resources.BPM);
-            AddTranslation(FlowUnit.LiterPerHour, Resources.LiterHour);
+            AddTranslation(FlowUnit.M3H, Resources.M3H);
+            AddTranslation(FlowUnit.LtrsSec, Resources.LiterSec);
+            AddTranslation(FlowUnit.GalMin, Resources.GPM);
+            AddTranslation(FlowUnit.ImpGalMin, Resources.IGPM);
+            AddTranslation(FlowUnit.LiterMin, Resources.LiterMin);
+            AddTranslation(FlowUnit.BarrelMin, Resources.BPM);
+            AddTranslation(FlowUnit.LiterHour, Resources.LiterHour);
 
             CreateDictionary(typeof(PulseOneMode));
             AddTranslation(PulseOneMode.Forward, Resources.Forward);
-            AddTranslation(PulseOneMode.Net, Resources.Net);
-            AddTranslation(PulseOneMode.Disabled, Resources.Disable);
+            AddTranslation(PulseOneMode.NetForward, Resources.Net);
+            AddTranslation(PulseOneMode.None, Resources.Disable);
             AddTranslation(PulseOneMode.Reverse, Resources.Reverse);
             AddTranslation(PulseOneMode.ForwardAndReverse, Resources.ForwardAndReverse);
 
             CreateDictionary(typeof(PulseTwoMode));
             AddTranslation(PulseTwoMode.Forward, Resources.Forward);
-            AddTranslation(PulseTwoMode.Net, Resources.Net);
-            AddTranslation(PulseTwoMode.Disabled, Resources.Disable);
+            AddTranslation(PulseTwoMode.NetForward, Resources.Net);
+            AddTranslation(PulseTwoMode.None, Resources.Disable);
             AddTranslation(PulseTwoMode.Reverse, Resources.Reverse);
 
             CreateDictionary(typeof(PulseUnit));
-            AddTranslation(PulseUnit.Af, Resources.AF);
-            AddTranslation(PulseUnit.Ai, Resources.AI);
-            AddTranslation(PulseUnit.IGal, Resources.IGAL);
+            AddTranslation(PulseUnit.AF, Resources.AF);
+            AddTranslation(PulseUnit.AI, Resources.AI);
+            AddTranslation(PulseUnit.ImpGal, Resources.IGAL);
             AddTranslation(PulseUnit.Barrel, Resources.Barrel);
-            AddTranslation(PulseUnit.CFt3, Resources.Ft3);
+            AddTranslation(PulseUnit.FT3, Resources.Ft3);
             AddTranslation(PulseUnit.Gal, Resources.GAL);
             AddTranslation(PulseUnit.M3, Resources.M3);
 
             CreateDictionary(typeof(OutputType));
             AddTranslation(OutputType.Encoder, Resources.Encoder);
-            AddTranslation(OutputType.A420, Resources.MA420);
+            AddTranslation(OutputType.MA420, Resources.MA420);
             AddTranslation(OutputType.NoOutput, Resources.NoOutput);
-            AddTranslation(OutputType.Pulses, Resources.Pulses);
+            AddTranslation(OutputType.Pulse, Resources.Pulses);
             AddTranslation(OutputType.Modbus, Resources.Modbus);
-            AddTranslation(OutputType.CZModule, Resources.CZModule);
+            AddTranslation(OutputType.Contazara, Resources.CZModule);
             AddTranslation(OutputType.Mbus, Resources.Mbus);
-            AddTranslation(OutputType.PulseAndQ420, Resources.PulseAndQ420);
+            AddTranslation(OutputType.PulseAndMA420, Resources.PulseAndQ420);
             AddTranslation(OutputType.ExtendedEncoder, Resources.ExtendedEncoder);
 
             CreateDictionary(typeof(SonataOutputType));
             AddTranslation(SonataOutputType.Encoder, Resources.Encoder);
             AddTranslation(SonataOutputType.NoOutput, Resources.NoOutput);
-            AddTranslation(SonataOutputType.A3G_NB, Resources.A3G_NB);
-            AddTranslation(SonataOutputType.A3G_DS, Resources.A3G_DS);
-            AddTranslation(SonataOutputType.Pulses, Resources.Pulses);
-            AddTranslation(SonataOutputType.CZModule, Resources.CZModule);
+            AddTranslation(SonataOutputType.A3gNB, Resources.A3G_NB);
+            AddTranslation(SonataOutputType.A3gDS, Resources.A3G_DS);
+            AddTranslation(SonataOutputType.Pulse, Resources.Pulses);
+            AddTranslation(SonataOutputType.Contazara, Resources.CZModule);
             AddTranslation(SonataOutputType.ExtendedEncoder, Resources.ExtendedEncoder);
             AddTranslation(SonataOutputType.Allegro, Resources.Allegro);
-            AddTranslation(SonataOutputType.CZ_NB_IoT, Resources.CzNBIoT);
-            AddTranslation(SonataOutputType.WT_NB_IoT, Resources.WtNBIoT);
-            AddTranslation(SonataOutputType.Lora, Resources.LORA);
+            AddTranslation(SonataOutputType.CzNBIoT, Resources.CzNBIoT);
+            AddTranslation(SonataOutputType.WtNBIoT, Resources.WtNBIoT);
+            AddTranslation(SonataOutputType.LORA, Resources.LORA);
 
             CreateDictionary(typeof(SimulationMode));
-            AddTranslation(SimulationMode.Off, Resources.Off);
-            AddTranslation(SimulationMode.On, Resources.On);
+            AddTranslation(SimulationMode.Measurement, Resources.Off);
+            AddTranslation(SimulationMode.Simulator, Resources.On);
 
             CreateDictionary(typeof(ModbusModeType));
-            AddTranslation(ModbusModeType.Modbus, Resources.Modbus);
-            AddTranslation(ModbusModeType.ModbusAndPulse, Resources.Modbus + " + " + Resources.Pulse);
+            AddTranslation(ModbusModeType.ModbusOnly, Resources.Modbus);
+            AddTranslation(ModbusModeType.ModbusPulses, Resources.Modbus + " + " + Resources.Pulse);
 
             CreateDictionary(typeof(ModbusProtocol));
             AddTranslation(ModbusProtocol.Rtu, Resources.RTU);
@@ -296,20 +297,20 @@ namespace Octave.UI.Enums
             AddTranslation(ModbusParity.Odd, Resources.Odd);
             AddTranslation(ModbusParity.None, Resources.None);
 
-            // The text is the baud rate as digits, for example "9600" for BR9600. It is for
+            // The text is the baud rate as digits, for example "9600" for BaudRate9600. It is for
             // display only, and the enum value itself goes to the meter.
             CreateDictionary(typeof(ModbusBaudRate));
-            AddTranslation(ModbusBaudRate.BR2400, "2400");
-            AddTranslation(ModbusBaudRate.BR4800, "4800");
-            AddTranslation(ModbusBaudRate.BR9600, "9600");
+            AddTranslation(ModbusBaudRate.BaudRate2400, "2400");
+            AddTranslation(ModbusBaudRate.BaudRate4800, "4800");
+            AddTranslation(ModbusBaudRate.BaudRate9600, "9600");
 
             CreateDictionary(typeof(ModbusDataRepresentation));
             AddTranslation(ModbusDataRepresentation.Long, Resources.Long);
             AddTranslation(ModbusDataRepresentation.Short, Resources.Short);
 
             CreateDictionary(typeof(ModbusStopBit));
-            AddTranslation(ModbusStopBit.StopBits1, Resources.StopBit1);
-            AddTranslation(ModbusStopBit.StopBits2, Resources.StopBit2);
+            AddTranslation(ModbusStopBit.StopBit1, Resources.StopBit1);
+            AddTranslation(ModbusStopBit.StopBit2, Resources.StopBit2);
 
             CreateDictionary(typeof(ModbusMbusWorkMode));
             AddTranslation(ModbusMbusWorkMode.ByRequest, Resources.ByRequest);
@@ -321,20 +322,20 @@ namespace Octave.UI.Enums
 
             CreateDictionary(typeof(DayLightMode));
             AddTranslation(DayLightMode.Disable, Resources.Disable);
-            AddTranslation(DayLightMode.EuDst, Resources.EUZone);
-            AddTranslation(DayLightMode.UsDst, Resources.USZone);
+            AddTranslation(DayLightMode.EuZone, Resources.EUZone);
+            AddTranslation(DayLightMode.UsZone, Resources.USZone);
 
             CreateDictionary(typeof(LoraDayLightMode));
             AddTranslation(LoraDayLightMode.Disable, Resources.Disable);
-            AddTranslation(LoraDayLightMode.Enabled, Resources.Enable);
+            AddTranslation(LoraDayLightMode.Enable, Resources.Enable);
 
             CreateDictionary(typeof(CzUnits));
             AddTranslation(CzUnits.M3, Resources.M3);
-            AddTranslation(CzUnits.Af, Resources.AF);
-            AddTranslation(CzUnits.ImpGal, Resources.IGAL);
-            AddTranslation(CzUnits.Gal, Resources.GAL);
-            AddTranslation(CzUnits.Cft3, Resources.Ft3);
-            AddTranslation(CzUnits.Litters, Resources.Litters);
+            AddTranslation(CzUnits.AcreFeet, Resources.AF);
+            AddTranslation(CzUnits.ImpGallon, Resources.IGAL);
+            AddTranslation(CzUnits.USGallon, Resources.GAL);
+            AddTranslation(CzUnits.Ft3, Resources.Ft3);
+            AddTranslation(CzUnits.Liters, Resources.Litters);
 
             CreateDictionary(typeof(CzSavePeriod));
             AddTranslation(CzSavePeriod.Weekly, Resources.Weekly);
@@ -345,7 +346,7 @@ namespace Octave.UI.Enums
             CreateDictionary(typeof(CzAlarmPeriod));
             AddTranslation(CzAlarmPeriod.Seconds, Resources.Seconds);
             AddTranslation(CzAlarmPeriod.Minutes, Resources.Minutes);
-            AddTranslation(CzAlarmPeriod.TenMinutes, Resources.TenMinutes);
+            AddTranslation(CzAlarmPeriod.ThenMinutes, Resources.TenMinutes);
             AddTranslation(CzAlarmPeriod.Hours, Resources.Hours);
             AddTranslation(CzAlarmPeriod.Weeks, Resources.Weeks);
             AddTranslation(CzAlarmPeriod.Days, Resources.Days);
@@ -353,36 +354,35 @@ namespace Octave.UI.Enums
 
             CreateDictionary(typeof(CzAlarmType));
             AddTranslation(CzAlarmType.None, Resources.None);
-            AddTranslation(CzAlarmType.VacuumAlarm, Resources.ACUUMALARM);
+            AddTranslation(CzAlarmType.AcuumAlarm, Resources.ACUUMALARM);
             AddTranslation(CzAlarmType.AutoSetAlarm, Resources.AUTOSETALARM);
 
             CreateDictionary(typeof(MbusModeType));
-            AddTranslation(MbusModeType.MbusEnable, Resources.Mbus);
-            AddTranslation(MbusModeType.MbusAndPulse, Resources.Mbus + " + " + Resources.Pulse);
+            AddTranslation(MbusModeType.MbusOnly, Resources.Mbus);
+            AddTranslation(MbusModeType.MbusPulses, Resources.Mbus + " + " + Resources.Pulse);
 
             CreateDictionary(typeof(MbusDisplayUnit));
             // Uses the same layout as the DisplayUnit texts, so matching units read the same on
             // both screens.
-            AddTranslation(MbusDisplayUnit.m3h, Resources.FlowRate + ": " + Resources.M3H + " - " + Resources.Volume + ": " + Resources.M3);
-            AddTranslation(MbusDisplayUnit.GpmGal, Resources.FlowRate + ": " + Resources.GPM + " - " + Resources.Volume + ": " + Resources.GAL);
-            AddTranslation(MbusDisplayUnit.GpmCft3, Resources.FlowRate + ": " + Resources.GPM + " - " + Resources.Volume + ": " + Resources.Ft3);
+            AddTranslation(MbusDisplayUnit.FlowRateM3HVolumem3, Resources.FlowRate + ": " + Resources.M3H + " - " + Resources.Volume + ": " + Resources.M3);
+            AddTranslation(MbusDisplayUnit.FlowRateGPMVolumeGal, Resources.FlowRate + ": " + Resources.GPM + " - " + Resources.Volume + ": " + Resources.GAL);
+            AddTranslation(MbusDisplayUnit.FlowRateGPMVolumeFT3, Resources.FlowRate + ": " + Resources.GPM + " - " + Resources.Volume + ": " + Resources.Ft3);
            
-            // The text is the step size as digits. It does not follow the order of the member
-            // names, for example Large is "100" and ExtraLarge is "10".
+            // The text is the step size as digits.
             CreateDictionary(typeof(MbusFlowResolution));
-            AddTranslation(MbusFlowResolution.Large, "100");
-            AddTranslation(MbusFlowResolution.Medium, "1");
-            AddTranslation(MbusFlowResolution.Small, "0.1");
-            AddTranslation(MbusFlowResolution.VerySmall, "0.01");
-            AddTranslation(MbusFlowResolution.Tiny, "0.001");
-            AddTranslation(MbusFlowResolution.ExtraLarge, "10");
-            AddTranslation(MbusFlowResolution.ExtraLargeMedium, "1000");
-            AddTranslation(MbusFlowResolution.ExtraLargeSmall, "10000");
+            AddTranslation(MbusFlowResolution.Hundred, "100");
+            AddTranslation(MbusFlowResolution.One, "1");
+            AddTranslation(MbusFlowResolution.Point1, "0.1");
+            AddTranslation(MbusFlowResolution.Point1Zero1, "0.01");
+            AddTranslation(MbusFlowResolution.Point2Zero1, "0.001");
+            AddTranslation(MbusFlowResolution.Ten, "10");
+            AddTranslation(MbusFlowResolution.Thousand, "1000");
+            AddTranslation(MbusFlowResolution.TenThousand, "10000");
 
             CreateDictionary(typeof(MbusBaudRate));
-            AddTranslation(MbusBaudRate.BR300, "300");
-            AddTranslation(MbusBaudRate.BR2400, "2400");
-            AddTranslation(MbusBaudRate.BR9600, "9600");
+            AddTranslation(MbusBaudRate.BaudRate300, "300");
+            AddTranslation(MbusBaudRate.BaudRate2400, "2400");
+            AddTranslation(MbusBaudRate.BaudRate9600, "9600");
 
             CreateDictionary(typeof(HolidayMode));
             AddTranslation(HolidayMode.Off, Resources.Off);
@@ -401,8 +401,8 @@ namespace Octave.UI.Enums
             AddTranslation(TemperatureMode.Fahrenheit, Resources.Fahrenheit);
 
             CreateDictionary(typeof(LogMode));
-            AddTranslation(LogMode.Off, Resources.Disable);
-            AddTranslation(LogMode.On, Resources.Enable);
+            AddTranslation(LogMode.Disable, Resources.Disable);
+            AddTranslation(LogMode.Enable, Resources.Enable);
 
             CreateDictionary(typeof(UpdateMode));
             AddTranslation(UpdateMode.Once, Resources.Once);
@@ -410,7 +410,7 @@ namespace Octave.UI.Enums
             AddTranslation(UpdateMode.Twice, Resources.Twice);
 
             CreateDictionary(typeof(ModulePulseMode));
-            AddTranslation(ModulePulseMode.Off, Resources.Disable);
+            AddTranslation(ModulePulseMode.Disable, Resources.Disable);
             AddTranslation(ModulePulseMode.Forward, Resources.Forward);
             AddTranslation(ModulePulseMode.Net, Resources.Net);
             AddTranslation(ModulePulseMode.Reverse, Resources.Reverse);
@@ -430,8 +430,8 @@ namespace Octave.UI.Enums
             AddTranslation(FlowType.Minimum, Resources.Minimum);
 
             CreateDictionary(typeof(ExternalPower));
-            AddTranslation(ExternalPower.Off, Resources.Disable);
-            AddTranslation(ExternalPower.On, Resources.Enable);
+            AddTranslation(ExternalPower.Disable, Resources.Disable);
+            AddTranslation(ExternalPower.Enable, Resources.Enable);
 
             CreateDictionary(typeof(SleepModeEnable));
             AddTranslation(SleepModeEnable.Off, Resources.Off);
@@ -442,64 +442,64 @@ namespace Octave.UI.Enums
             AddTranslation(RecordingMode.Manual, Resources.Manual);
 
             CreateDictionary(typeof(A3GTxMode));
-            AddTranslation(A3GTxMode.Off, Resources.Disable);
-            AddTranslation(A3GTxMode.On, Resources.Enable);
+            AddTranslation(A3GTxMode.Disable, Resources.Disable);
+            AddTranslation(A3GTxMode.Enable, Resources.Enable);
 
             // The largest step here is "100000". Screens that size a field to these texts must fit
             // six digits.
             CreateDictionary(typeof(A3GResolutionDisplay));
-            AddTranslation(A3GResolutionDisplay.ExtraExtraLarge, "100");
-            AddTranslation(A3GResolutionDisplay.Medium, "1");
-            AddTranslation(A3GResolutionDisplay.Small, "0.1");
-            AddTranslation(A3GResolutionDisplay.VerySmall, "0.01");
-            AddTranslation(A3GResolutionDisplay.ExtraLarge, "10");
-            AddTranslation(A3GResolutionDisplay.ExtraLargeMedium, "1000");
-            AddTranslation(A3GResolutionDisplay.ExtraLargeSmall, "10000");
-            AddTranslation(A3GResolutionDisplay.ExtraLargeSmall2, "100000");
+            AddTranslation(A3GResolutionDisplay.Hundred, "100");
+            AddTranslation(A3GResolutionDisplay.One, "1");
+            AddTranslation(A3GResolutionDisplay.Point1, "0.1");
+            AddTranslation(A3GResolutionDisplay.Point1Zero1, "0.01");
+            AddTranslation(A3GResolutionDisplay.Ten, "10");
+            AddTranslation(A3GResolutionDisplay.Thousand, "1000");
+            AddTranslation(A3GResolutionDisplay.TenThousand, "10000");
+            AddTranslation(A3GResolutionDisplay.HundredThousand, "100000");
 
             // Frequencies are kept as exact decimal strings, so the text shows every digit of the
             // member name, for example "909.05925", with no rounding.
             CreateDictionary(typeof(A3GDsFrequency));
-            AddTranslation(A3GDsFrequency.d905_4375, "905.4375");
-            AddTranslation(A3GDsFrequency.d909_05925, "909.05925");
-            AddTranslation(A3GDsFrequency.d912_681, "912.681");
-            AddTranslation(A3GDsFrequency.d916_302, "916.302");
-            AddTranslation(A3GDsFrequency.d919_9245, "919.9245");
-            AddTranslation(A3GDsFrequency.d923_54625, "923.54625");
+            AddTranslation(A3GDsFrequency.Fq905P4375, "905.4375");
+            AddTranslation(A3GDsFrequency.Fq909P05925, "909.05925");
+            AddTranslation(A3GDsFrequency.Fq912P681, "912.681");
+            AddTranslation(A3GDsFrequency.Fq916P302, "916.302");
+            AddTranslation(A3GDsFrequency.Fq919P9245, "919.9245");
+            AddTranslation(A3GDsFrequency.Fq923P54625, "923.54625");
 
             CreateDictionary(typeof(A3GSelfActiveMode));
             AddTranslation(A3GSelfActiveMode.Off, Resources.Off);
             AddTranslation(A3GSelfActiveMode.On, Resources.On);
 
             CreateDictionary(typeof(A3GAutoResetAlarmMode));
-            AddTranslation(A3GAutoResetAlarmMode.Off, Resources.Disable);
-            AddTranslation(A3GAutoResetAlarmMode.On, Resources.Enable);
+            AddTranslation(A3GAutoResetAlarmMode.Disable, Resources.Disable);
+            AddTranslation(A3GAutoResetAlarmMode.Enable, Resources.Enable);
 
             CreateDictionary(typeof(A3GBeaconType));
-            AddTranslation(A3GBeaconType.Current, Resources.ReadCurrent);
+            AddTranslation(A3GBeaconType.ReadCurrent, Resources.ReadCurrent);
             AddTranslation(A3GBeaconType.TBR, Resources.TBR);
-            AddTranslation(A3GBeaconType.SwitchedTBR, Resources.TBRSwitched);
+            AddTranslation(A3GBeaconType.TBRSwitched, Resources.TBRSwitched);
 
             CreateDictionary(typeof(A3GReadTimeMode));
-            AddTranslation(A3GReadTimeMode.Off, Resources.Disable);
-            AddTranslation(A3GReadTimeMode.On, Resources.Enable);
+            AddTranslation(A3GReadTimeMode.Disable, Resources.Disable);
+            AddTranslation(A3GReadTimeMode.Enable, Resources.Enable);
 
             CreateDictionary(typeof(A3GCcwUpdateMode));
-            AddTranslation(A3GCcwUpdateMode.Off, Resources.Disable);
-            AddTranslation(A3GCcwUpdateMode.On, Resources.Enable);
+            AddTranslation(A3GCcwUpdateMode.Disable, Resources.Disable);
+            AddTranslation(A3GCcwUpdateMode.Enable, Resources.Enable);
 
             CreateDictionary(typeof(FlowDisplayFilterMode));
             AddTranslation(FlowDisplayFilterMode.Off, Resources.Off);
             AddTranslation(FlowDisplayFilterMode.On, Resources.On);
 
             CreateDictionary(typeof(PressureReadMode));
-            AddTranslation(PressureReadMode.ReadByRequest, Resources.ByRequest);
-            AddTranslation(PressureReadMode.ReadPeriodically, Resources.Periodically);
-            AddTranslation(PressureReadMode.ReadByTime, Resources.ByTime);
+            AddTranslation(PressureReadMode.ByRequest, Resources.ByRequest);
+            AddTranslation(PressureReadMode.Periodically, Resources.Periodically);
+            AddTranslation(PressureReadMode.ByTime, Resources.ByTime);
 
             CreateDictionary(typeof(PressureSensorType));
-            AddTranslation(PressureSensorType.s20Bar, Resources.s20Bar);
-            AddTranslation(PressureSensorType.s50Bar, Resources.s50Bar);
+            AddTranslation(PressureSensorType.Type20Bar, Resources.s20Bar);
+            AddTranslation(PressureSensorType.Type50Bar, Resources.s50Bar);
 
             CreateDictionary(typeof(PressureValueType));
             AddTranslation(PressureValueType.BAR, Resources.BAR);
@@ -507,13 +507,13 @@ namespace Octave.UI.Enums
             AddTranslation(PressureValueType.None, Resources.None);
 
             CreateDictionary(typeof(PressureSensorReadTimeMode));
-            AddTranslation(PressureSensorReadTimeMode.On, Resources.Enable);
-            AddTranslation(PressureSensorReadTimeMode.Off, Resources.Disable);
+            AddTranslation(PressureSensorReadTimeMode.Enable, Resources.Enable);
+            AddTranslation(PressureSensorReadTimeMode.Disable, Resources.Disable);
 
             CreateDictionary(typeof(LCDType));
             AddTranslation(LCDType.Alpha, Resources.AlphaVersion);
             AddTranslation(LCDType.USA, Resources.USAVersion);
-            AddTranslation(LCDType.ROW, Resources.RestOfTheWorld);
+            AddTranslation(LCDType.Raw, Resources.RestOfTheWorld);
 
             CreateDictionary(typeof(WmbusMode));
             AddTranslation(WmbusMode.C1, "C1");
@@ -525,18 +525,18 @@ namespace Octave.UI.Enums
             AddTranslation(WmbusHeaderData.Short, Resources.Short);
 
             CreateDictionary(typeof(WmbusResolution));
-            AddTranslation(WmbusResolution.Large, "100");
-            AddTranslation(WmbusResolution.Medium, "1");
-            AddTranslation(WmbusResolution.Small, "0.1");
-            AddTranslation(WmbusResolution.VerySmall, "0.01");
-            AddTranslation(WmbusResolution.Tiny, "0.001");
-            AddTranslation(WmbusResolution.ExtraLarge, "10");
-            AddTranslation(WmbusResolution.ExtraLargeMedium, "1000");
-            AddTranslation(WmbusResolution.ExtraLargeSmall, "10000");
+            AddTranslation(WmbusResolution.Hundred, "100");
+            AddTranslation(WmbusResolution.One, "1");
+            AddTranslation(WmbusResolution.Point1, "0.1");
+            AddTranslation(WmbusResolution.Point1Zero1, "0.01");
+            AddTranslation(WmbusResolution.Point2Zero1, "0.001");
+            AddTranslation(WmbusResolution.Ten, "10");
+            AddTranslation(WmbusResolution.Thousand, "1000");
+            AddTranslation(WmbusResolution.TenThousand, "10000");
 
             CreateDictionary(typeof(WmbusTxEnableMode));
-            AddTranslation(WmbusTxEnableMode.Off, Resources.Disable);
-            AddTranslation(WmbusTxEnableMode.On, Resources.Enable);
+            AddTranslation(WmbusTxEnableMode.Disable, Resources.Disable);
+            AddTranslation(WmbusTxEnableMode.Enable, Resources.Enable);
 
             CreateDictionary(typeof(WmbusSelfActiveMode));
             AddTranslation(WmbusSelfActiveMode.Off, Resources.Off);
@@ -553,8 +553,8 @@ namespace Octave.UI.Enums
             AddTranslation(SystemNotificationType.Warning, Resources.Warning);
 
             CreateDictionary(typeof(PulseAndQ420Type));
-            AddTranslation(PulseAndQ420Type.PulseAndQ420, Resources.PulseAndQ420);
-            AddTranslation(PulseAndQ420Type.I420mA, Resources.I4_20mA);
+            AddTranslation(PulseAndQ420Type.PulseAndQ420mA, Resources.PulseAndQ420);
+            AddTranslation(PulseAndQ420Type.Q420mAOnly, Resources.I4_20mA);
 
             CreateDictionary(typeof(EncoderExtMessageType));
             AddTranslation(EncoderExtMessageType.Standard, Resources.Standard);
@@ -564,67 +564,67 @@ namespace Octave.UI.Enums
             // The text is fixed per member and is not computed from the member name. Edit this
             // table directly to change what a screen shows.
             CreateDictionary(typeof(EncoderExtNumDigits));
-            AddTranslation(EncoderExtNumDigits.Eight, "1");
-            AddTranslation(EncoderExtNumDigits.Seven, "2");
-            AddTranslation(EncoderExtNumDigits.Six, "3");
-            AddTranslation(EncoderExtNumDigits.Five, "4");
-            AddTranslation(EncoderExtNumDigits.Four, "5");
-            AddTranslation(EncoderExtNumDigits.Three, "6");
-            AddTranslation(EncoderExtNumDigits.Two, "7");
-            AddTranslation(EncoderExtNumDigits.Zero, "9");
+            AddTranslation(EncoderExtNumDigits.ExtNumDigits_1, "1");
+            AddTranslation(EncoderExtNumDigits.ExtNumDigits_2, "2");
+            AddTranslation(EncoderExtNumDigits.ExtNumDigits_3, "3");
+            AddTranslation(EncoderExtNumDigits.ExtNumDigits_4, "4");
+            AddTranslation(EncoderExtNumDigits.ExtNumDigits_5, "5");
+            AddTranslation(EncoderExtNumDigits.ExtNumDigits_6, "6");
+            AddTranslation(EncoderExtNumDigits.ExtNumDigits_7, "7");
+            AddTranslation(EncoderExtNumDigits.ExtNumDigits_9, "9");
 
             // Bare numbers with no unit. Any unit label has to come from the screen showing them.
             CreateDictionary(typeof(AlarmLeakageStop));
-            AddTranslation(AlarmLeakageStop.Time15, "15");
-            AddTranslation(AlarmLeakageStop.Time30, "30");
-            AddTranslation(AlarmLeakageStop.Time45, "45");
-            AddTranslation(AlarmLeakageStop.Time60, "60");
+            AddTranslation(AlarmLeakageStop.Minutes_15, "15");
+            AddTranslation(AlarmLeakageStop.Minutes_30, "30");
+            AddTranslation(AlarmLeakageStop.Minutes_45, "45");
+            AddTranslation(AlarmLeakageStop.Minutes_60, "60");
 
-            // Bare percentage numbers without a "%" sign, for example "2" for Percentage2.
+            // Bare minute counts without a unit, for example "2" for Minutes_2.
             CreateDictionary(typeof(AlarmPipeBurstStop));
-            AddTranslation(AlarmPipeBurstStop.Percentage2, "2");
-            AddTranslation(AlarmPipeBurstStop.Percentage4, "4");
-            AddTranslation(AlarmPipeBurstStop.Percentage6, "6");
-            AddTranslation(AlarmPipeBurstStop.Percentage8, "8");
-            AddTranslation(AlarmPipeBurstStop.Percentage10, "10");
+            AddTranslation(AlarmPipeBurstStop.Minutes_2, "2");
+            AddTranslation(AlarmPipeBurstStop.Minutes_4, "4");
+            AddTranslation(AlarmPipeBurstStop.Minutes_6, "6");
+            AddTranslation(AlarmPipeBurstStop.Minutes_8, "8");
+            AddTranslation(AlarmPipeBurstStop.Minutes_10, "10");
 
             CreateDictionary(typeof(AlarmPipeBurstStart));
-            AddTranslation(AlarmPipeBurstStart.Percentage10, "10");
-            AddTranslation(AlarmPipeBurstStart.Percentage12, "12");
-            AddTranslation(AlarmPipeBurstStart.Percentage14, "14");
-            AddTranslation(AlarmPipeBurstStart.Percentage16, "16");
-            AddTranslation(AlarmPipeBurstStart.Percentage18, "18");
-            AddTranslation(AlarmPipeBurstStart.Percentage20, "20");
-            AddTranslation(AlarmPipeBurstStart.Percentage30, "30");
-            AddTranslation(AlarmPipeBurstStart.Percentage40, "40");
-            AddTranslation(AlarmPipeBurstStart.Percentage50, "50");
-            AddTranslation(AlarmPipeBurstStart.Percentage60, "60");
+            AddTranslation(AlarmPipeBurstStart.Minutes_10, "10");
+            AddTranslation(AlarmPipeBurstStart.Minutes_12, "12");
+            AddTranslation(AlarmPipeBurstStart.Minutes_14, "14");
+            AddTranslation(AlarmPipeBurstStart.Minutes_16, "16");
+            AddTranslation(AlarmPipeBurstStart.Minutes_18, "18");
+            AddTranslation(AlarmPipeBurstStart.Minutes_20, "20");
+            AddTranslation(AlarmPipeBurstStart.Minutes_30, "30");
+            AddTranslation(AlarmPipeBurstStart.Minutes_40, "40");
+            AddTranslation(AlarmPipeBurstStart.Minutes_50, "50");
+            AddTranslation(AlarmPipeBurstStart.Minutes_60, "60");
 
             // Runs from "0.0001" up to "10000", one power of ten per member.
             CreateDictionary(typeof(AllegroResolutionDisplay));
-            AddTranslation(AllegroResolutionDisplay.ExtraSmall, "0.0001");
-            AddTranslation(AllegroResolutionDisplay.Small, "0.001");
-            AddTranslation(AllegroResolutionDisplay.Medium, "0.01");
-            AddTranslation(AllegroResolutionDisplay.Large, "0.1");
-            AddTranslation(AllegroResolutionDisplay.ExtraLarge, "1");
-            AddTranslation(AllegroResolutionDisplay.ExtraExtraLarge, "10");
-            AddTranslation(AllegroResolutionDisplay.ExtraExtraExtraLarge, "100");
-            AddTranslation(AllegroResolutionDisplay.Level4, "1000");
-            AddTranslation(AllegroResolutionDisplay.Level5, "10000");
+            AddTranslation(AllegroResolutionDisplay.Point3Zero1, "0.0001");
+            AddTranslation(AllegroResolutionDisplay.Point2Zero1, "0.001");
+            AddTranslation(AllegroResolutionDisplay.Point1Zero1, "0.01");
+            AddTranslation(AllegroResolutionDisplay.Point1, "0.1");
+            AddTranslation(AllegroResolutionDisplay.One, "1");
+            AddTranslation(AllegroResolutionDisplay.Ten, "10");
+            AddTranslation(AllegroResolutionDisplay.Hundred, "100");
+            AddTranslation(AllegroResolutionDisplay.Thousand, "1000");
+            AddTranslation(AllegroResolutionDisplay.TenThousand, "10000");
 
             // Covers eleven powers of ten, from "0.00001" to "100000".
             CreateDictionary(typeof(LoraResolutionDisplay));
-            AddTranslation(LoraResolutionDisplay.ExtraSmall, "0.00001");
-            AddTranslation(LoraResolutionDisplay.LowSmall, "0.0001");
-            AddTranslation(LoraResolutionDisplay.Small, "0.001");
-            AddTranslation(LoraResolutionDisplay.Medium, "0.01");
-            AddTranslation(LoraResolutionDisplay.Large, "0.1");
+            AddTranslation(LoraResolutionDisplay.Point4Zero1, "0.00001");
+            AddTranslation(LoraResolutionDisplay.Point3Zero1, "0.0001");
+            AddTranslation(LoraResolutionDisplay.Point2Zero1, "0.001");
+            AddTranslation(LoraResolutionDisplay.Point1Zero1, "0.01");
+            AddTranslation(LoraResolutionDisplay.Point1, "0.1");
             AddTranslation(LoraResolutionDisplay.One, "1");
-            AddTranslation(LoraResolutionDisplay.Two, "10");
-            AddTranslation(LoraResolutionDisplay.Three, "100");
-            AddTranslation(LoraResolutionDisplay.Four, "1000");
-            AddTranslation(LoraResolutionDisplay.Five, "10000");
-            AddTranslation(LoraResolutionDisplay.Six, "100000");
+            AddTranslation(LoraResolutionDisplay.Ten, "10");
+            AddTranslation(LoraResolutionDisplay.Hundred, "100");
+            AddTranslation(LoraResolutionDisplay.Thousand, "1000");
+            AddTranslation(LoraResolutionDisplay.TenThousand, "10000");
+            AddTranslation(LoraResolutionDisplay.hundredThousand, "100000");
 
             // Literal English text, so it does not follow the UI culture.
             CreateDictionary(typeof(RadioModuleStatus));

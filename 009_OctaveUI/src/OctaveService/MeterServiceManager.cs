@@ -250,7 +250,7 @@ namespace Octave.UI.OctaveService
                                                             // Manufacturer and service levels are allowed only
                                                             // when ApplicationHelper.PrivilegeExists. Other
                                                             // levels pass through without this check.
-                                                            if (securityLevel.Level == SecLevel.SL_MANUFACTURER || securityLevel.Level == SecLevel.SL_SERVICE)
+                                                            if (securityLevel.Level == SecLevel.Supervisor || securityLevel.Level == SecLevel.Administrator)
                                                             {
                                                                 if (!ApplicationHelper.PrivilegeExists)
                                                                 {
@@ -339,7 +339,7 @@ namespace Octave.UI.OctaveService
                                                                                                                                                                                     Settings.Default.
                                                                                                                                                                                         ConfigurationFileBaseName,
                                                                                                                                                                                     MeterState.
-                                                                                                                                                                                        ACTIVE);
+                                                                                                                                                                                        Started);
                                                                             }
                                                                             catch (Exception e)
                                                                             {
@@ -362,7 +362,7 @@ namespace Octave.UI.OctaveService
                                                                             // The LoRaWAN check is a warning only. It shows an
                                                                             // error but does not change pStatus, so the
                                                                             // connection still completes as successful.
-                                                                            if (pData.CommunicationModeDTO.Mode == (uint)OutputType.LoRaWAN)
+                                                                            if (pData.CommunicationModeDTO.Mode == (uint)SonataOutputType.LORA)
                                                                             {                                                                              
                                                                               
                                                                                 // The && binds tighter than ||. The warning shows
@@ -409,21 +409,21 @@ namespace Octave.UI.OctaveService
                                                                                 CalibrationCalculationEvent calcultationEvent = (CalibrationCalculationEvent)pEvent;
                                                                                 manager.ReceivedCalibrationEvent(calcultationEvent);
                                                                                 break;
-                                                                            case EventObjectType.AcamReadRegister:
+                                                                            case EventObjectType.AcamCalibration:
                                                                                 AcamCalibrationEvent acamCalibrationEvent = (AcamCalibrationEvent)pEvent;
                                                                                 break;
-                                                                            // A lost connection and a memory read error produce
+                                                                            // A communication timeout and an inactivity event produce
                                                                             // the same message, so listeners treat both as a
                                                                             // dropped link.
-                                                                            case EventObjectType.ConnectionLost:
+                                                                            case EventObjectType.CommTimeout:
                                                                                 Messenger.Default.Send(new WaterMeterLostConnectionMessage());
                                                                                 break;
-                                                                            case EventObjectType.ReadMemoryError:
+                                                                            case EventObjectType.Inactivity:
                                                                                 Messenger.Default.Send(new WaterMeterLostConnectionMessage());
                                                                                 break;
                                                                             // Tells the shared RecordingManager that the device
                                                                             // has finished recording.
-                                                                            case EventObjectType.RecordingFinish:
+                                                                            case EventObjectType.EndLimitRec:
                                                                                 RecordingManager manager2 = IOCContainer.Get<RecordingManager>();
                                                                                 manager2.RecordingCompleted();
                                                                                 break;
@@ -523,7 +523,7 @@ namespace Octave.UI.OctaveService
                                                                                                             ConfigurationFileFolder,
                                                                                                         Settings.Default.
                                                                                                             ConfigurationFileBaseName,
-                                                                                                        MeterState.INACTIVE);
+                                                                                                        MeterState.Stopped);
                     }
 
                 }
@@ -723,7 +723,7 @@ namespace Octave.UI.OctaveService
 
                     // Display factor and flow display filter are applied only for DFLOW meters.
                     // For other types those DTOs are ignored.
-                    if (meter.MeterType == MeterType.DFLOW)
+                    if (meter.MeterType == MeterType.Octave)
                     {
                         meter.DisplayFactor.Update(finalOperation.DisplayFactorDTO);
                         meter.FlowDisplayFilter.Update(finalOperation.FlowDisplayFilterDTO);
@@ -808,7 +808,7 @@ namespace Octave.UI.OctaveService
 
             // The operation is told up front whether the meter is DFLOW, which decides whether
             // pipe standard data is requested.
-            var operation = new GetMeterInfoOperation(waterMeter.MeterType == MeterType.DFLOW);
+            var operation = new GetMeterInfoOperation(waterMeter.MeterType == MeterType.Octave);
 
             GetCurrentMeterCommService().ExecuteOperationAsync(operation,(OperationBase pOperation) =>
                                                                                                                  {
@@ -821,7 +821,7 @@ namespace Octave.UI.OctaveService
 
                                                                                                                          // Pipe standard is applied only for DFLOW, matching
                                                                                                                          // what the operation was asked to read.
-                                                                                                                         if (waterMeter.MeterType == MeterType.DFLOW)
+                                                                                                                         if (waterMeter.MeterType == MeterType.Octave)
                                                                                                                          {
                                                                                                                              waterMeter.PipeStandard.Update(finalOperation.PipeStandardTypeDTO);
                                                                                                                          }
@@ -1812,7 +1812,7 @@ namespace Octave.UI.OctaveService
                     aEncoderExtDTO = waterMeter.EncoderExtInterface.ToDTO();
                 }
 
-                if (waterMeter.CommunicationMode.Mode == OutputType.A3G_DATA_SERVICE || waterMeter.CommunicationMode.Mode == OutputType.A3G_APP)
+                if (waterMeter.CommunicationMode.Mode == (OutputType)SonataOutputType.A3gDS || waterMeter.CommunicationMode.Mode == (OutputType)SonataOutputType.A3gNB)
                 {
                     waterMeter.A3GConfiguration.A3GAppParameters.Units = waterMeter.DisplayProperties.Units;
                     a3GConfigurationDTO = waterMeter.A3GConfiguration.ToDTO();
@@ -1826,7 +1826,7 @@ namespace Octave.UI.OctaveService
                     waterMeter.AllegroConfiguration.allegroCommonConfig.DisplayResolution = waterMeter.DisplayProperties.Precision;
                 }
 
-                if (waterMeter.CommunicationMode.Mode == OutputType.MAIN_HOST)
+                if (waterMeter.CommunicationMode.Mode == (OutputType)SonataOutputType.LORA)
                 {
                     // The main host stores units as a byte, so the display unit is narrowed to its
                     // numeric value.
@@ -1933,7 +1933,7 @@ namespace Octave.UI.OctaveService
             var operation = new SetMeterInfoOperation(devIdChanged ? waterMeter.DeviceID.ToDTO() : null,
                                                       geomChanged ? waterMeter.Geometry.ToDTO() : null,
                                                       pipeTypeChanged ? waterMeter.PipeStandard.ToDTO() : null,
-                                                      waterMeter.MeterType == MeterType.DFLOW);
+                                                      waterMeter.MeterType == MeterType.Octave);
 
             GetCurrentMeterCommService().ExecuteOperationAsync(operation,(OperationBase pOperation) =>
                                                                                                                  {
@@ -2546,7 +2546,7 @@ namespace Octave.UI.OctaveService
 
                         // Switching to LoRaWAN needs the LoRa data returned with the write. Each
                         // section is applied only if the model holds it.
-                        if (finalOperation.CommunicationModeDTOResult.Mode == (uint)OutputType.LoRaWAN)
+                        if (finalOperation.CommunicationModeDTOResult.Mode == (uint)SonataOutputType.LORA)
                         {
                             
                                 if (finalOperation.CanUpdateLoRa())

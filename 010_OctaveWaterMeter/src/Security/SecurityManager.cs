@@ -15,9 +15,9 @@ namespace Octave.WaterMeter.Security
 
         public UserLevel UserLevel
         {
-            // The Distributor and Error security levels both map to Distributor, so an unreadable
-            // level never grants Administrator rights.
-            get { return m_waterMeter.SecurityLevel.Level == SecLevel.Distributor || m_waterMeter.SecurityLevel.Level == SecLevel.Error ? UserLevel.Distributor : UserLevel.Administrator; }
+            // The User and Distributor security levels both map to Distributor, so only the two
+            // upper levels grant Administrator rights.
+            get { return m_waterMeter.SecurityLevel.Level == SecLevel.Distributor || m_waterMeter.SecurityLevel.Level == SecLevel.User ? UserLevel.Distributor : UserLevel.Administrator; }
         }
 
         public bool IsModuleLocked(SecurityModule pSecurityModule)

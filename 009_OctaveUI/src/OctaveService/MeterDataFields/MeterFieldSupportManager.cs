@@ -33,10 +33,10 @@ namespace Octave.UI.OctaveService.MeterDataFields
 
         static MeterFieldSupportManager()
         {
-            m_meterFieldSupport.Add(MeterFieldType.PulseAndQ420Type, MeterCommandType.CommandWriteOutputSettings80);
-            m_meterFieldSupport.Add(MeterFieldType.ExtEncManufacturer, MeterCommandType.CommandWriteOutputSettings81);     
-            m_meterFieldSupport.Add(MeterFieldType.PulseMaxFlow, MeterCommandType.CommandWriteOutputSettings45);
-            m_meterFieldSupport.Add(MeterFieldType.PipeStandardType, MeterCommandType.CommandWriteOutputSettings82);
+            m_meterFieldSupport.Add(MeterFieldType.PulseAndQ420Type, MeterCommandType.PulseAndQ420M);
+            m_meterFieldSupport.Add(MeterFieldType.ExtEncManufacturer, MeterCommandType.EncoderExtConfig);     
+            m_meterFieldSupport.Add(MeterFieldType.PulseMaxFlow, MeterCommandType.PulseParametersAdv);
+            m_meterFieldSupport.Add(MeterFieldType.PipeStandardType, MeterCommandType.PipeStandardType);
 
             // HighestDeviceVersion makes the field supported only on firmware at or above that
             // version. The version is defined elsewhere.

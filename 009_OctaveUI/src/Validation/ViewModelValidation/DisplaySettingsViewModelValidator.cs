@@ -27,7 +27,7 @@ namespace Octave.UI.Validation.ViewModelValidation
             // AlternateTimer is validated only while the display is in alternate mode; in any
             // other mode an out-of-range timer is accepted.
             this.When(
-                p => p.DisplayMode == DisplayMode.AlternateMode,
+                p => p.DisplayMode == DisplayMode.Alternate,
                 () =>
                     {
                         this.RuleFor(p => p.AlternateTimer)

@@ -24,7 +24,7 @@ namespace Octave.UI.Validation.ViewModelValidation
 
             // The meter type is read once, when the validator is built. The rules for a meter type
             // that is connected later only apply if a new validator is created.
-            if (IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter().MeterType == MeterType.OCTAVE5)
+            if (IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter().MeterType == MeterType.Octave)
             {
                 // These range checks apply only to OCTAVE5 meters. Each value is paired with its
                 // own limit property, so a new setting needs a new rule and a new limit.
@@ -39,10 +39,10 @@ namespace Octave.UI.Validation.ViewModelValidation
             }
             else
             {
-                // The hex rules exist only for OCTGEN chips on meters that are not OCTAVE5. Any
+                // The hex rules exist only for ACAM chips on meters that are not OCTAVE5. Any
                 // other chip type on a non-OCTAVE5 meter gets only the System and Measurement
                 // range checks.
-                if (IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter().AsicType == Octave.Communication.OctaveComm.Adapter.DataTypes.AsicType.OCTGEN)
+                if (IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter().AsicType == Octave.Communication.OctaveComm.Adapter.DataTypes.AsicType.ACAM)
                 {
                     // Every register field, including the address and value registers, uses the
                     // same predicate and the ValueMustHex message.

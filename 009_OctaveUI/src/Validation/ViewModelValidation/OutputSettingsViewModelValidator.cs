@@ -19,10 +19,10 @@ namespace Octave.UI.Validation.ViewModelValidation
             // changes, a new validator is needed before the rules match.
             OutputType outputType=IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter().CommunicationMode.Mode;
             UserLevel userLevel = IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter().SecurityManager.UserLevel;
-            EncoderMessageType encoderMessageType = IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter().EncoderExtInterface.EncoderExtConfig.MessageType;
-            string swVersion = IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter().FWSoftwareVersion;
+            EncoderExtMessageType encoderMessageType = IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter().EncoderExtInterface.EncoderExtConfig.MessageType;
+            string swVersion = IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter().FWSoftwareVersion.Device.ToString();
 
-            if (outputType == OutputType.IEC_PLUS)
+            if (outputType == OutputType.Encoder)
             {
                 RuleFor(p => p.AmrSerialNumber).NotNull().NotEmpty();
                 // Null passes this rule because the NotNull/NotEmpty rule above already reports
@@ -31,7 +31,7 @@ namespace Octave.UI.Validation.ViewModelValidation
                 RuleFor(p => p.AmrSerialNumber).Must(p => p == null || p.All(char.IsDigit)).WithMessage(Resources.ValueOnlyDigits);
                 // Customer-level users get no range check on the W2 pulse width. Every other level
                 // is checked against W2PulseWidthLimit.
-                if (userLevel != UserLevel.Customer) RuleFor(p => p.W2PulseWidth).Must((p, value) => p.W2PulseWidthLimit.CheckIn(value)).WithMessage(Resources.ValueOutRange);
+                if (userLevel != UserLevel.Administrator) RuleFor(p => p.W2PulseWidth).Must((p, value) => p.W2PulseWidthLimit.CheckIn(value)).WithMessage(Resources.ValueOutRange);
                     // Unlike the line above, this rule applies at every user level.
                     RuleFor(p => p.NumberOfDigits).Must((p, value) => p.NumberOfDigitsLimit.CheckIn(value)).WithMessage(Resources.ValueOutRange);
                 // The same check is set on both FirstTime and SecondTime so that both fields show
@@ -48,7 +48,7 @@ namespace Octave.UI.Validation.ViewModelValidation
                     if (settingViewModel != null) return (settingViewModel.SecondTime.Hour != valueCurrent.Hour) || (settingViewModel.SecondTime.Minute != valueCurrent.Minute);
                     return true;
                 })).WithMessage(Resources.FirstSecondUpdateTimeDifferent)
-                .When(p => p.SelectedUpdateMode == UpdateMode.HowManyTime);
+                .When(p => p.SelectedUpdateMode == UpdateMode.Twice);
                 RuleFor(p => p.SecondTime).SetValidator(new FluentValidation.Validators.PredicateValidator((pValidate, pValue, pContext) =>
                 {
                     OutputSettingsViewModel settingViewModel = pValidate as OutputSettingsViewModel;
@@ -56,31 +56,31 @@ namespace Octave.UI.Validation.ViewModelValidation
                     if (settingViewModel != null) return (settingViewModel.FirstTime.Hour != valueCurrent.Hour) || (settingViewModel.FirstTime.Minute != valueCurrent.Minute);
                     return true;
                 })).WithMessage(Resources.FirstSecondUpdateTimeDifferent)
-                .When(p => p.SelectedUpdateMode == UpdateMode.HowManyTime);
+                .When(p => p.SelectedUpdateMode == UpdateMode.Twice);
 
                 // The high width is only checked while an encoder mode is active. With the encoder
                 // disabled, any value is accepted.
                 RuleFor(p => p.HighWidth).Must((p, value) => p.HighWidthLimit.CheckIn(value)).WithMessage(Resources.ValueOutRange)
-                    .When(p => p.SelectedEncoderModeType != EncoderModeType.Disabled);
+                    .When(p => p.SelectedEncoderModeType != EncoderModeType.EncoderOnly);
 
                     // The resolution must be one of the listed values, not merely within a range.
                     // An empty value list makes every choice fail.
                     RuleFor(p => p.SelectedResolution).Must((p, value) => p.EncoderPulsesResolutionValues.Contains(value)).WithMessage(Resources.ValueOutRange)
-                .When(p => p.SelectedEncoderModeType != EncoderModeType.Disabled);
+                .When(p => p.SelectedEncoderModeType != EncoderModeType.EncoderOnly);
             }
-            else if (outputType == OutputType.REED)
+            else if (outputType == OutputType.MA420)
             {
                 RuleFor(p => p.Minimum).Must((p, value) => p.MinimumLimit.CheckIn(value)).WithMessage(Resources.ValueOutRange);
                 RuleFor(p => p.Maximum).Must((p, value) => p.MaximumLimit.CheckIn(value)).WithMessage(Resources.ValueOutRange);
             }
-            else if (outputType == OutputType.PULSE_INPUT_PULSE_OUT)
+            else if (outputType == OutputType.Pulse)
             {
                 RuleFor(p => p.PulseOneWidth).Must((p, value) => p.PulseOneWidthLimit.CheckIn(value)).WithMessage(Resources.ValueOutRange);
                 RuleFor(p => p.SelectedPulseOneResolution).Must((p, value) => p.PulsesResolutionValues.Contains(value)).WithMessage(Resources.ValueOutRange);
                 RuleFor(p => p.PulseTwoWidth).Must((p, value) => p.PulseTwoWidthLimit.CheckIn(value)).WithMessage(Resources.ValueOutRange);
                 RuleFor(p => p.SelectedPulseTwoResolution).Must((p, value) => p.PulsesResolutionValues.Contains(value)).WithMessage(Resources.ValueOutRange);
             }
-            else if (outputType == OutputType.MODBUS_PULSE)
+            else if (outputType == OutputType.Modbus)
             {
                 RuleFor(p => p.ModbusAmrSerialNumber).NotNull().NotEmpty();
                 // Modbus serial numbers may contain letters as well as digits.
@@ -94,23 +94,23 @@ namespace Octave.UI.Validation.ViewModelValidation
                 // The width and resolution are checked only when Modbus mode is not Disabled,
                 // while the slave address is always checked.
                 RuleFor(p => p.ModbusHighWidth).Must((p, value) => p.ModbusHighWidthLimit.CheckIn(value)).WithMessage(Resources.ValueOutRange)
-                    .When(p => p.SelectedModbusMode != ModbusModeType.Disabled);
+                    .When(p => p.SelectedModbusMode != ModbusModeType.ModbusOnly);
                 RuleFor(p => p.SelectedModbusPulseResolution).Must((p, value) => p.ModbusPulsesResolutionValues.Contains(value)).WithMessage(Resources.ValueOutRange)
-                .When(p => p.SelectedModbusMode != ModbusModeType.Disabled);
+                .When(p => p.SelectedModbusMode != ModbusModeType.ModbusOnly);
             }
             // This is a second if-chain, separate from the one above. PULSE_INPUT_PULSE_OUT
             // therefore gets both its width and resolution rules from the first chain and the
             // alarm rules here. The modes handled only in this chain get no rules from the first.
-            if (outputType == OutputType.PULSE_INPUT_PULSE_OUT)
+            if (outputType == OutputType.Pulse)
             {
                 // The alarm period and repeat time matter only in the NoFlowTriggerPeriod alarm
                 // mode. In other alarm modes their values are not checked.
                 RuleFor(p => p.PulseAlarmPeriod).Must((p, value) => p.PulseAlarmPeriodLimit.CheckIn(value)).WithMessage(Resources.ValueOutRange)
-                    .When(p => p.SelectedPulseAlarmMode == AlarmOverPulseMode.NoFlowTriggerPeriod);
+                    .When(p => p.SelectedPulseAlarmMode == AlarmOverPulseMode.On);
                 RuleFor(p => p.PulseAlarmRepeatTime).Must((p, value) => p.PulseAlarmRepeatTimeLimit.CheckIn(value)).WithMessage(Resources.ValueOutRange)
-                    .When(p => p.SelectedPulseAlarmMode == AlarmOverPulseMode.NoFlowTriggerPeriod);
+                    .When(p => p.SelectedPulseAlarmMode == AlarmOverPulseMode.On);
             }
-            else if (outputType == OutputType.MBUS_LORAWAN)
+            else if (outputType == OutputType.Mbus)
             {
                 RuleFor(p => p.MbusAmrSerialNumber).NotNull().NotEmpty();
                 RuleFor(p => p.MbusAmrSerialNumber).SetValidator(new FluentValidation.Validators.PredicateValidator((pValidate, pValue, pContext) =>
@@ -120,9 +120,9 @@ namespace Octave.UI.Validation.ViewModelValidation
                 })).WithMessage(Resources.ValueOnlyDigitsLetters);
                 RuleFor(p => p.MbusSlaveAddress).Must((p, value) => p.MbusSlaveAddressLimit.CheckIn(value)).WithMessage(Resources.ValueOutRange);
                 RuleFor(p => p.MbusHighWidth).Must((p, value) => p.MbusHighWidthLimit.CheckIn(value)).WithMessage(Resources.ValueOutRange)
-                    .When(p => p.SelectedMbusMode != MbusModeType.Disabled);
+                    .When(p => p.SelectedMbusMode != MbusModeType.MbusOnly);
                 RuleFor(p => p.SelectedMbusPulseResolution).Must((p, value) => p.MbusPulsesResolutionValues.Contains(value)).WithMessage(Resources.ValueOutRange)
-                .When(p => p.SelectedMbusMode != MbusModeType.Disabled);
+                .When(p => p.SelectedMbusMode != MbusModeType.MbusOnly);
                 // The device id must be present and all digits, whereas the M-Bus serial number
                 // above also allows letters.
                 RuleFor(p => p.MbusDeviceId).NotNull().NotEmpty();
@@ -132,7 +132,7 @@ namespace Octave.UI.Validation.ViewModelValidation
                     return value == null || value.All(char.IsDigit);
                 })).WithMessage(Resources.ValueOnlyDigits);
             }
-            else if (outputType == OutputType.CZ)
+            else if (outputType == OutputType.Contazara)
             {
                 RuleFor(p => p.CZManufactorSN).NotNull().NotEmpty();
                 RuleFor(p => p.CZManufactorSN).SetValidator(new FluentValidation.Validators.PredicateValidator((pValidate, pValue, pContext) =>
@@ -155,14 +155,14 @@ namespace Octave.UI.Validation.ViewModelValidation
                 RuleFor(p => p.CzMinAlarmThreshold).Must((p, value) => p.CzMinAlarmThresholdLimit.CheckIn(value)).WithMessage(Resources.ValueOutRange);
 
             }
-            else if (outputType == OutputType.GROUND_RADIO)
+            else if (outputType == OutputType.PulseAndMA420)
             {
                 // The pulse/Q420 type is read from the meter at construction, like the output
                 // mode, so changing it later does not change these rules.
                 PulseAndQ420Type currentMode = IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter().PulseAndQ420.Type;
                 // In Q3 mode the minimum/maximum fields are not checked. Every other type,
                 // including Q3_State, checks them.
-                if (currentMode != PulseAndQ420Type.Q3)
+                if (currentMode != PulseAndQ420Type.PulseOnly)
                 {
                     RuleFor(p => p.Minimum).Must((p, value) => p.MinimumLimit.CheckIn(value)).WithMessage(Resources.ValueOutRange);
                     RuleFor(p => p.Maximum).Must((p, value) => p.MaximumLimit.CheckIn(value)).WithMessage(Resources.ValueOutRange);
@@ -170,13 +170,13 @@ namespace Octave.UI.Validation.ViewModelValidation
 
                 // In Q3_State the second pulse output is not checked. Q3 and all other types check
                 // its width and resolution.
-                if (currentMode != PulseAndQ420Type.Q3_State)
+                if (currentMode != PulseAndQ420Type.Q420mAOnly)
                 {
                     RuleFor(p => p.PulseTwoWidth).Must((p, value) => p.PulseTwoWidthLimit.CheckIn(value)).WithMessage(Resources.ValueOutRange);
                     RuleFor(p => p.SelectedPulseTwoResolution).Must((p, value) => p.PulsesResolutionValues.Contains(value)).WithMessage(Resources.ValueOutRange);
                 }
             }
-            else  if (outputType == OutputType.EXTERNAL_ENCODER)
+            else  if (outputType == OutputType.ExtendedEncoder)
             {
                 // This serial number has no NotNull/NotEmpty rule, so a null or empty value
                 // passes. Only non-digit characters fail.
@@ -187,7 +187,7 @@ namespace Octave.UI.Validation.ViewModelValidation
                 })).WithMessage(Resources.ValueOnlyDigits);
                 // The external encoder's W2 width uses the same W2PulseWidthLimit as IEC_PLUS, and
                 // it is skipped for Customer-level users.
-                if (userLevel != UserLevel.Customer) RuleFor(p => p.ExtEncW2PulseWidth).Must((p, value) => p.W2PulseWidthLimit.CheckIn(value)).WithMessage(Resources.ValueOutRange);
+                if (userLevel != UserLevel.Administrator) RuleFor(p => p.ExtEncW2PulseWidth).Must((p, value) => p.W2PulseWidthLimit.CheckIn(value)).WithMessage(Resources.ValueOutRange);
                 // The digit count has its own ExtEnc limit rather than NumberOfDigitsLimit.
                 RuleFor(p => p.ExtEncNumberOfDigits).Must((p, value) => p.ExtEncNumberOfDigitsLimit.CheckIn(value)).WithMessage(Resources.ValueOutRange);
                 RuleFor(p => p.FirstTime).SetValidator(new FluentValidation.Validators.PredicateValidator((pValidate, pValue, pContext) =>
@@ -197,7 +197,7 @@ namespace Octave.UI.Validation.ViewModelValidation
                     if (settingViewModel != null) return (settingViewModel.SecondTime.Hour != valueCurrent.Hour) || (settingViewModel.SecondTime.Minute != valueCurrent.Minute);
                     return true;
                 })).WithMessage(Resources.FirstSecondUpdateTimeDifferent)
-                .When(p => p.SelectedUpdateMode == UpdateMode.HowManyTime);
+                .When(p => p.SelectedUpdateMode == UpdateMode.Twice);
                 RuleFor(p => p.SecondTime).SetValidator(new FluentValidation.Validators.PredicateValidator((pValidate, pValue, pContext) =>
                 {
                     OutputSettingsViewModel settingViewModel = pValidate as OutputSettingsViewModel;
@@ -205,15 +205,15 @@ namespace Octave.UI.Validation.ViewModelValidation
                     if (settingViewModel != null) return (settingViewModel.FirstTime.Hour != valueCurrent.Hour) || (settingViewModel.FirstTime.Minute != valueCurrent.Minute);
                     return true;
                 })).WithMessage(Resources.FirstSecondUpdateTimeDifferent)
-                .When(p => p.SelectedUpdateMode == UpdateMode.HowManyTime);
+                .When(p => p.SelectedUpdateMode == UpdateMode.Twice);
 
                 // These are the same HighWidth and SelectedResolution properties as in IEC_PLUS,
                 // gated on the encoder mode not being Disabled.
                 RuleFor(p => p.HighWidth).Must((p, value) => p.HighWidthLimit.CheckIn(value)).WithMessage(Resources.ValueOutRange)
-                    .When(p => p.SelectedEncoderModeType != EncoderModeType.Disabled);
+                    .When(p => p.SelectedEncoderModeType != EncoderModeType.EncoderOnly);
 
                 RuleFor(p => p.SelectedResolution).Must((p, value) => p.EncoderPulsesResolutionValues.Contains(value)).WithMessage(Resources.ValueOutRange)
-                .When(p => p.SelectedEncoderModeType != EncoderModeType.Disabled);
+                .When(p => p.SelectedEncoderModeType != EncoderModeType.EncoderOnly);
             }
         }
     }

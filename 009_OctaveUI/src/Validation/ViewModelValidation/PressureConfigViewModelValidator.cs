@@ -12,7 +12,7 @@ namespace Octave.UI.Validation.ViewModelValidation
         {
             // The meter type is read once, when the validator is built, so rules exist only if the
             // current meter was a pressure meter at that moment.
-            if (IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter().MeterType == MeterType.Pressure)
+            if (IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter().MeterType == MeterType.Octave)
             {
                 // Both properties are checked against limits held on the same view model; an
                 // out-of-range value shows ValueOutRange.

@@ -25,31 +25,31 @@ namespace Octave.UI.Validation.ViewModelValidation
         {
             // Reads the meter through the container each time; rules are only added for the mode
             // seen here, other modes get no rules at all.
-            SonataOutputType selectedOutputType = IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter().CommunicationMode.Mode;
+            SonataOutputType selectedOutputType = (SonataOutputType)IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter().CommunicationMode.Mode;
             UserLevel CurrentLogin = IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter().SecurityManager.UserLevel;
 
             // Default stays in place for every mode but encoder extension, so the message type
             // check below only applies there.
-            EncoderExtMessageType extEndMsgType = EncoderExtMessageType._zero;
+            EncoderExtMessageType extEndMsgType = EncoderExtMessageType.Standard;
 
-            if(selectedOutputType == SonataOutputType._12_ENCODER_EXTENSION)
+            if(selectedOutputType == SonataOutputType.ExtendedEncoder)
             {
                 extEndMsgType = IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter().EncoderExtInterface.EncoderExtConfig.MessageType;
             }
 
-            if (selectedOutputType == SonataOutputType._3_AMR_IR_RADIO_QUEBEC)
+            if (selectedOutputType == SonataOutputType.Encoder)
             {
                 // Only one of the two serial number rules applies per instance, chosen by
                 // SelectedFormat at validation time rather than at construction.
                 RuleFor(p => p.AmrSerialNumber).SetValidator(new FluentValidation.Validators.PredicateValidator(
                  (pValidate, pValue, pContext) => ((string)pValue).All(char.IsDigit)))
-                 .WithMessage(Resources.ValueOnlyDigits).When(p => (p.SelectedFormat == Format.NUMERIC));
+                 .WithMessage(Resources.ValueOnlyDigits).When(p => (p.SelectedFormat == Format.Back));
                 RuleFor(p => p.AmrSerialNumber).SetValidator(new FluentValidation.Validators.PredicateValidator(
                     (pValidate, pValue, pContext) => ((string)pValue).All(char.IsLetterOrDigit)))
-                    .WithMessage(Resources.ValueOnlyDigitsLetters).When(p => (p.SelectedFormat != Format.NUMERIC));
+                    .WithMessage(Resources.ValueOnlyDigitsLetters).When(p => (p.SelectedFormat != Format.Back));
                 // Service level users may enter any W2 pulse width; every other level is held to
                 // the limit.
-                if (CurrentLogin != UserLevel.Service)
+                if (CurrentLogin != UserLevel.Administrator)
                 {
                     RuleFor(p => p.W2PulseWidth).Must((p, value) => p.W2PulseWidthLimit.CheckIn(value)).WithMessage(Resources.ValueOutRange);
                 }
@@ -71,7 +71,7 @@ namespace Octave.UI.Validation.ViewModelValidation
                         {
                             return true;
                         }
-                    })).WithMessage(Resources.FirstSecondUpdateTimeDifferent).When(p => p.SelectedUpdateMode == UpdateMode.PERIODIC);
+                    })).WithMessage(Resources.FirstSecondUpdateTimeDifferent).When(p => p.SelectedUpdateMode == UpdateMode.Twice);
                 // Mirrors the first time rule so both fields show the error, not just the one last
                 // edited.
                 RuleFor(p => p.SecondTime).SetValidator(new FluentValidation.Validators.PredicateValidator(
@@ -87,18 +87,18 @@ namespace Octave.UI.Validation.ViewModelValidation
                         {
                             return true;
                         }
-                    })).WithMessage(Resources.FirstSecondUpdateTimeDifferent).When(p => p.SelectedUpdateMode == UpdateMode.PERIODIC);
+                    })).WithMessage(Resources.FirstSecondUpdateTimeDifferent).When(p => p.SelectedUpdateMode == UpdateMode.Twice);
             }
 
             // Both A3G variants share the same three range checks.
-            if (selectedOutputType == SonataOutputType._7_A3G || selectedOutputType == SonataOutputType._5_KIKUSUI_A3G)
+            if (selectedOutputType == SonataOutputType.A3gDS || selectedOutputType == SonataOutputType.A3gNB)
             {
                 RuleFor(p => p.A3GUserId).Must((p, value) => p.A3GUserIdLimit.CheckIn(value)).WithMessage(Resources.ValueOutRange);
                 RuleFor(p => p.A3GTxCounter).Must((p, value) => p.A3GTxCounterLimit.CheckIn(value)).WithMessage(Resources.ValueOutRange);
                 RuleFor(p => p.A3GSelfActiveVolume).Must((p, value) => p.A3GSelfActiveVolumeLimit.CheckIn(value)).WithMessage(Resources.ValueOutRange);
             }
 
-            if (selectedOutputType == SonataOutputType._1_PULSES)
+            if (selectedOutputType == SonataOutputType.Pulse)
             {
                 RuleFor(p => p.PulseOneWidth).Must((p, value) => p.PulseOneWidthLimit.CheckIn(value)).WithMessage(Resources.ValueOutRange);
                 RuleFor(p => p.PulseTwoWidth).Must((p, value) => p.PulseTwoWidthLimit.CheckIn(value)).WithMessage(Resources.ValueOutRange);
@@ -108,10 +108,10 @@ namespace Octave.UI.Validation.ViewModelValidation
                 RuleFor(p => p.PulseMaxFlow).Must((p, value) => p.PulseMaxFlowLimit.CheckIn(value)).WithMessage(Resources.ValueOutRange);
             }
 
-            if (selectedOutputType == SonataOutputType._12_ENCODER_EXTENSION)
+            if (selectedOutputType == SonataOutputType.ExtendedEncoder)
             {
                 RuleFor(p => p.ExtEncNumberOfDigits).Must((p, value) => p.ExtEncNumberOfDigitsLimit.CheckIn(value)).WithMessage(Resources.ValueOutRange);
-                if (extEndMsgType == EncoderExtMessageType._1)
+                if (extEndMsgType == EncoderExtMessageType.Extended)
                 {
                     // With message type one, pressure may not be selected.
                     RuleFor(p => p.ExtEncPressureSelected).Must((p, value) => !value).WithMessage(string.Format(Resources.MustNotBeSelected,Resources.Pressure));

@@ -143,7 +143,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
         {
             get
             {
-                return CurrentMeter.MeterType == MeterType.DR3 || (CurrentMeter.MeterType == MeterType.DR2 & DeviceVersion >= DeviceVersion.SonataVersion_5_3);
+                return CurrentMeter.MeterType == MeterType.Allegro || (CurrentMeter.MeterType == MeterType.Sonata & DeviceVersion >= DeviceVersion.SonataVersion_5_3);
             }
         }
 
@@ -151,7 +151,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
         {
             get
             {
-                return CurrentMeter.MeterType == MeterType.DR3;
+                return CurrentMeter.MeterType == MeterType.Allegro;
             }
         }
 
@@ -159,7 +159,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
         {
             get
             {
-                return CurrentMeter.MeterType == MeterType.DR2 & DeviceVersion >= DeviceVersion.SonataVersion_5_3;
+                return CurrentMeter.MeterType == MeterType.Sonata & DeviceVersion >= DeviceVersion.SonataVersion_5_3;
             }
         }
 
@@ -1307,8 +1307,8 @@ namespace Octave.UI.ViewModel.ContentViewModels
                 // The older dry-pipe layout shows on DR3 and on DR2 before Sonata 5.3.
                 // DryPipeForSonata53Visible covers the remaining DR2 versions, so exactly one of
                 // the two applies on DR2.
-                return (CurrentMeter.MeterType == MeterType.DR3)
-                    || (CurrentMeter.MeterType == MeterType.DR2 & DeviceVersion < DeviceVersion.SonataVersion_5_3);
+                return (CurrentMeter.MeterType == MeterType.Allegro)
+                    || (CurrentMeter.MeterType == MeterType.Sonata & DeviceVersion < DeviceVersion.SonataVersion_5_3);
             }
         }
 
@@ -1316,7 +1316,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
         {
             get
             {
-                return CurrentMeter.MeterType == MeterType.DR2 && DeviceVersion >= DeviceVersion.SonataVersion_5_3;
+                return CurrentMeter.MeterType == MeterType.Sonata && DeviceVersion >= DeviceVersion.SonataVersion_5_3;
             }
         }
 
@@ -1325,7 +1325,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
         {
             get
             {
-                return CurrentMeter.MeterType == MeterType.DR2 && DeviceVersion >= DeviceVersion.SonataVersion_5_3;
+                return CurrentMeter.MeterType == MeterType.Sonata && DeviceVersion >= DeviceVersion.SonataVersion_5_3;
             }
         }
         #endregion
@@ -1342,7 +1342,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
         {
             get
             {
-                return CurrentMeter.MeterType != MeterType.DR3;
+                return CurrentMeter.MeterType != MeterType.Allegro;
             }
         }
 
@@ -1350,7 +1350,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
         {
             get
             {
-                return (CurrentMeter.MeterType == MeterType.IU1 & DeviceVersion >= DeviceVersion.OctaveVersion_4_3);
+                return (CurrentMeter.MeterType == MeterType.Octave & DeviceVersion >= DeviceVersion.OctaveVersion_4_3);
             }
         }
 
@@ -1358,7 +1358,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
         {
             get
             {
-                return CurrentMeter.SecurityManager.UserLevel != UserLevel.Customer && DeviceVersion >= DeviceVersion.OctaveVersion_4_3;
+                return CurrentMeter.SecurityManager.UserLevel != UserLevel.Distributor && DeviceVersion >= DeviceVersion.OctaveVersion_4_3;
             }
         }
 
@@ -1366,7 +1366,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
         {
             get
             {
-                return (CurrentMeter.MeterType == MeterType.IU1 & DeviceVersion >= DeviceVersion.OctaveVersion_4_3);
+                return (CurrentMeter.MeterType == MeterType.Octave & DeviceVersion >= DeviceVersion.OctaveVersion_4_3);
             }
         }
 
@@ -1376,7 +1376,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
             {
                 // This uses IsVersion rather than >=, unlike LowPressureFilterVisible. The save
                 // and load paths use the same IsVersion check for the pressure group.
-                return CurrentMeter.SecurityManager.UserLevel != UserLevel.Customer && DeviceVersion.IsVersion(DeviceVersion.OctaveVersion_4_3);
+                return CurrentMeter.SecurityManager.UserLevel != UserLevel.Distributor && DeviceVersion.IsVersion(DeviceVersion.OctaveVersion_4_3);
             }
         }
 
@@ -1384,7 +1384,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
         {
             get
             {
-                return IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter().MeterType != MeterType.IU1;
+                return IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter().MeterType != MeterType.Octave;
             }
         }
 
@@ -1392,7 +1392,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
         {
             get
             {
-                return IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter().SecurityManager.UserLevel != UserLevel.Customer &&
+                return IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter().SecurityManager.UserLevel != UserLevel.Distributor &&
                     MeterFieldSupportManager.IsFieldSupport(MeterFieldType.AlarmLeakageFilter);
             }
         }
@@ -1401,7 +1401,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
         {
             get
             {
-                return IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter().SecurityManager.UserLevel != UserLevel.Customer &&
+                return IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter().SecurityManager.UserLevel != UserLevel.Distributor &&
                     MeterFieldSupportManager.IsFieldSupport(MeterFieldType.AlarmPipeFilter);
             }
         }
@@ -1410,7 +1410,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
         {
             get
             {
-                return IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter().SecurityManager.UserLevel != UserLevel.Customer &&
+                return IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter().SecurityManager.UserLevel != UserLevel.Distributor &&
                     MeterFieldSupportManager.IsFieldSupport(MeterFieldType.AlarmReverseFilter);
             }
         }
@@ -1421,7 +1421,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
             {
                 // Minute-list selectors are used when this is true. The same condition chooses
                 // between the enum and numeric paths in load and save.
-                return IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter().MeterType == MeterType.DR2 &&
+                return IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter().MeterType == MeterType.Sonata &&
                     MeterFieldSupportManager.IsFieldSupport(MeterFieldType.AlarmLeakageFilter);
             }
         }
@@ -1442,7 +1442,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
         {
             get
             {
-                return IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter().MeterType != MeterType.IU1;
+                return IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter().MeterType != MeterType.Octave;
             }
         }
 
@@ -1452,7 +1452,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
             {
                 // IU1 flow durations are in seconds, while all other types use minutes, matching
                 // their different limits in InitLimits.
-                if (IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter().MeterType != MeterType.IU1)
+                if (IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter().MeterType != MeterType.Octave)
                 {
                     return Resources.StartDurationMin + ":";
                 }
@@ -1467,7 +1467,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
         {
             get
             {
-                if (IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter().MeterType != MeterType.IU1)
+                if (IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter().MeterType != MeterType.Octave)
                 {
                     return Resources.StopDurationMin + ":";
                 }
@@ -1539,7 +1539,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
             var currentMeter = IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter();
             DisplayUnit displayUnits = currentMeter.DisplayProperties.Units;
 
-            if (currentMeter.MeterType == MeterType.DR2 && currentMeter.FWSoftwareVersion.Device >= DeviceVersion.SonataVersion_5_3)
+            if (currentMeter.MeterType == MeterType.Sonata && currentMeter.FWSoftwareVersion.Device >= DeviceVersion.SonataVersion_5_3)
             {
                 // The measurement-fail percentage group exists only on DR2 from Sonata 5.3 onward,
                 // matching MFPercentageAlarmVisible and the save and load paths.
@@ -1552,7 +1552,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
                 MeasurementFailPercentageOffLimit = new Limit<byte>(1, (byte)(MeasurementFailPercentageOn - 1), "");
             }
 
-            if (currentMeter.MeterType == MeterType.IU1)
+            if (currentMeter.MeterType == MeterType.Octave)
             {
                 // IU1 shows the flow durations in seconds (see FlowRateStartDurationUnits), so its
                 // range differs from DR2.
@@ -1568,7 +1568,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
                     UpdateHighPressureLimits();
                 }
             }
-            else if (currentMeter.MeterType == MeterType.DR2)
+            else if (currentMeter.MeterType == MeterType.Sonata)
             {
                 // DR2 flow durations are in minutes and accept the full ushort range.
                 FlowAlarmStartDurationLimit = new Limit<ushort>(1, UInt16.MaxValue, "");
@@ -1582,7 +1582,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
                     FreezeCounterLimit = new Limit<ushort>((ushort)1, (ushort)3600, "");
                 }
             }
-            else if (currentMeter.MeterType == MeterType.DR3)
+            else if (currentMeter.MeterType == MeterType.Allegro)
             {
                 FreezeThresholdLimit = new Limit<byte>((byte)0, (byte)10, "");
                 FreezeCounterLimit = new Limit<ushort>((ushort)1, (ushort)3600, "");
@@ -1591,7 +1591,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
             // Customers get a lower maximum leakage start duration than other user levels.
             ushort leakageStartDurationMax = 1000;
 
-            if (currentMeter.SecurityManager.UserLevel != UserLevel.Customer)
+            if (currentMeter.SecurityManager.UserLevel != UserLevel.Distributor)
             {
                 leakageStartDurationMax = 1059;
             }
@@ -1605,7 +1605,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
 
             // DR2 from Sonata 5.3 accepts long dry-pipe durations. Other meters are limited to a
             // byte range.
-            if (currentMeter.MeterType == MeterType.DR2 && currentMeter.FWSoftwareVersion.Device >= DeviceVersion.SonataVersion_5_3)
+            if (currentMeter.MeterType == MeterType.Sonata && currentMeter.FWSoftwareVersion.Device >= DeviceVersion.SonataVersion_5_3)
             {
                 DryStartDurationLimit = new Limit<ushort>(1, 18000, "");
                 DryStopDurationLimit = new Limit<ushort>(1, 18000, "");
@@ -1634,7 +1634,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
 
             // On DR2 the minimum activation quantity of 1 is converted to display units. The cast
             // to uint truncates, so a unit where 1 converts below 1 gives a minimum of 0.
-            if (currentMeter.MeterType == MeterType.DR2)
+            if (currentMeter.MeterType == MeterType.Sonata)
             {
                 alarmsActiveQuantityLimitMin = (uint)UnitsConverter.FromMeterCubicHour(displayUnits, alarmsActiveQuantityLimitMin);
             }
@@ -1663,10 +1663,8 @@ namespace Octave.UI.ViewModel.ContentViewModels
         public override void RevertChanges()
         {
             base.RevertChanges();
-            // After the base revert, the thresholds are read again from the meter. throwException:
-            // true lets a read failure surface to the caller rather than leave stale values
-            // unnoticed.
-            IOCContainer.Get<MeterServiceManager>().GetAlarmThreshold(throwException:true);
+            // After the base revert, the thresholds are read again from the meter.
+            IOCContainer.Get<MeterServiceManager>().GetAlarmThreshold(null, true);
         }
 
         /// <summary>
@@ -1696,14 +1694,14 @@ namespace Octave.UI.ViewModel.ContentViewModels
                 waterMeter.AlarmConfig.Leakage.Threshold = LeakageThreshold;
                 waterMeter.AlarmConfig.Leakage.StartDuration = LeakageStartDuration;
 
-                if (waterMeter.MeterType == MeterType.DR2 && DeviceVersion >= DeviceVersion.SonataVersion_5_3)
+                if (waterMeter.MeterType == MeterType.Sonata && DeviceVersion >= DeviceVersion.SonataVersion_5_3)
                 {
                     waterMeter.AlarmConfig.AlarmCfgMeasurementFailPercentage.EventThresholdON = MeasurementFailPercentageOn;
                     waterMeter.AlarmConfig.AlarmCfgMeasurementFailPercentage.EventThresholdOFF = MeasurementFailPercentageOff;
                 }
 
                 /* In case this field are not support by meter FW that use Leakage StopDuration as a 2 bytes for setting*/
-                if (waterMeter.MeterType == MeterType.DR2
+                if (waterMeter.MeterType == MeterType.Sonata
                     && MeterFieldSupportManager.IsFieldSupport(MeterFieldType.AlarmLeakageFilter))
                 {
                     // On this firmware, stop and start durations are chosen from enum lists and
@@ -1743,8 +1741,8 @@ namespace Octave.UI.ViewModel.ContentViewModels
 
                 // Freeze settings apply to DR3 and to DR2 from Sonata 5.3 only. On other meters
                 // the Temperature values are left as read.
-                if (waterMeter.MeterType == MeterType.DR3 ||
-                    ((waterMeter.MeterType == MeterType.DR2) && (DeviceVersion >= DeviceVersion.SonataVersion_5_3)))
+                if (waterMeter.MeterType == MeterType.Allegro ||
+                    ((waterMeter.MeterType == MeterType.Sonata) && (DeviceVersion >= DeviceVersion.SonataVersion_5_3)))
                 {
                     waterMeter.AlarmConfig.Temperature.CounterRead = FreezeCounter;
                     waterMeter.AlarmConfig.Temperature.ThresholdOn = FreezeThreshold;
@@ -1764,7 +1762,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
 
                 // Pressure config is compared only for IU1 at this version. Otherwise
                 // savePressureAlarm stays false and the pressure group is never written.
-                if (waterMeter.MeterType == MeterType.IU1 && DeviceVersion.IsVersion(DeviceVersion.OctaveVersion_4_3))
+                if (waterMeter.MeterType == MeterType.Octave && DeviceVersion.IsVersion(DeviceVersion.OctaveVersion_4_3))
                 {
                     PressureSensorConfig oldPressureConfig = new PressureSensorConfig(waterMeter.PressureSensorConfig);
 
@@ -1802,7 +1800,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
 
                 High = currentMeter.FlowAlarm.High;
                 Low = currentMeter.FlowAlarm.Low;
-                if (currentMeter.MeterType == MeterType.DR2 && DeviceVersion >= DeviceVersion.SonataVersion_5_3)
+                if (currentMeter.MeterType == MeterType.Sonata && DeviceVersion >= DeviceVersion.SonataVersion_5_3)
                 {
                     // Off is set before On so that the On setter can narrow the Off range. Off
                     // itself does not affect On.
@@ -1815,7 +1813,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
                 PipeBurstThreshold = currentMeter.AlarmConfig.PipeBurst.Threshold;
                 PipeBurstAverageFilter = currentMeter.AlarmConfig.PipeBurst.FilterDurationTime;
 
-                if (currentMeter.MeterType == MeterType.DR2 && MeterFieldSupportManager.IsFieldSupport(MeterFieldType.AlarmLeakageFilter))
+                if (currentMeter.MeterType == MeterType.Sonata && MeterFieldSupportManager.IsFieldSupport(MeterFieldType.AlarmLeakageFilter))
                 {
                     // The stored duration is read as an enum index. A value with no matching enum
                     // member still casts without error and shows as a bare number.
@@ -1850,7 +1848,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
                 FlowAlarmStartDuration = currentMeter.FlowAlarmDuration.StartEvent;
                 FlowAlarmStopDuration = currentMeter.FlowAlarmDuration.StopEvent;
 
-                if (currentMeter.MeterType == MeterType.IU1 && DeviceVersion.IsVersion(DeviceVersion.OctaveVersion_4_3))
+                if (currentMeter.MeterType == MeterType.Octave && DeviceVersion.IsVersion(DeviceVersion.OctaveVersion_4_3))
                 {
                     PSLowPressureThreshold = currentMeter.PressureSensorConfig.LowAlarm.ActThreshold;
                     // Each pressure duration setter rebuilds limits from the durations set so far,
@@ -1869,8 +1867,8 @@ namespace Octave.UI.ViewModel.ContentViewModels
                     CurrentPressureUnits = EnumTranslator.TranslateEnum((Enum)currentMeter.PressureSensorConfig.ValueType);
                 }
 
-                if (currentMeter.MeterType == MeterType.DR3 ||
-                    ((currentMeter.MeterType == MeterType.DR2) && (DeviceVersion >= DeviceVersion.SonataVersion_5_3)))
+                if (currentMeter.MeterType == MeterType.Allegro ||
+                    ((currentMeter.MeterType == MeterType.Sonata) && (DeviceVersion >= DeviceVersion.SonataVersion_5_3)))
                 {
                     FreezeThreshold = currentMeter.AlarmConfig.Temperature.ThresholdOn;
                     FreezeCounter = currentMeter.AlarmConfig.Temperature.CounterRead;

@@ -105,7 +105,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
 
             // This reads the settings again from the meter and does not use the cached copy, so
             // any edits made on this screen are dropped.
-            IOCContainer.Get<MeterServiceManager>().GetAllegroOutputSettings(readFromMeter: true);
+            IOCContainer.Get<MeterServiceManager>().GetAllegroOutputSettings(null, true);
         }
         public override void SaveChanges()
         {
@@ -126,7 +126,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
                 CommunicationMode communicationMode = new CommunicationMode(waterMeter.CommunicationMode);
                 // This needs SelectedOutputType to have a value. LoadViewModelData leaves it unset
                 // when the meter's mode is neither RF nor SonataPulse.
-                waterMeter.CommunicationMode.Mode = this.SelectedOutputType.Value;
+                waterMeter.CommunicationMode.Mode = (OutputType)this.SelectedOutputType.Value;
                 mask = mask.SetFlag(AllegroOutputMask.CommunicationMode, CommunicationMode.NotEquals(waterMeter.CommunicationMode, communicationMode));
 
 
@@ -140,14 +140,14 @@ namespace Octave.UI.ViewModel.ContentViewModels
                 // Each SetFlag call sets or clears one alarm bit to match its checkbox. Bits in
                 // AlarmEnable that have no checkbox keep the value read from the meter.
                 waterMeter.AllegroConfiguration.allegroMBPartConfig.AlarmEnable = waterMeter.AllegroConfiguration.allegroMBPartConfig.AlarmEnable.SetFlag(AlarmDef.Battery, BatterySelected);
-                waterMeter.AllegroConfiguration.allegroMBPartConfig.AlarmEnable = waterMeter.AllegroConfiguration.allegroMBPartConfig.AlarmEnable.SetFlag(AlarmDef.LeakageProtect, LeakageSelected);
-                waterMeter.AllegroConfiguration.allegroMBPartConfig.AlarmEnable = waterMeter.AllegroConfiguration.allegroMBPartConfig.AlarmEnable.SetFlag(AlarmDef.PipeBurstProtect, PipeBurstSelected);
-                waterMeter.AllegroConfiguration.allegroMBPartConfig.AlarmEnable = waterMeter.AllegroConfiguration.allegroMBPartConfig.AlarmEnable.SetFlag(AlarmDef.FlowConfigAlarm, CriticalCnfgSelected);
+                waterMeter.AllegroConfiguration.allegroMBPartConfig.AlarmEnable = waterMeter.AllegroConfiguration.allegroMBPartConfig.AlarmEnable.SetFlag(AlarmDef.Leakage, LeakageSelected);
+                waterMeter.AllegroConfiguration.allegroMBPartConfig.AlarmEnable = waterMeter.AllegroConfiguration.allegroMBPartConfig.AlarmEnable.SetFlag(AlarmDef.PipeBurst, PipeBurstSelected);
+                waterMeter.AllegroConfiguration.allegroMBPartConfig.AlarmEnable = waterMeter.AllegroConfiguration.allegroMBPartConfig.AlarmEnable.SetFlag(AlarmDef.CriticalCnfg, CriticalCnfgSelected);
                 waterMeter.AllegroConfiguration.allegroMBPartConfig.AlarmEnable = waterMeter.AllegroConfiguration.allegroMBPartConfig.AlarmEnable.SetFlag(AlarmDef.ReverseFlow, ReverseFlowSelected);
-                waterMeter.AllegroConfiguration.allegroMBPartConfig.AlarmEnable = waterMeter.AllegroConfiguration.allegroMBPartConfig.AlarmEnable.SetFlag(AlarmDef.MeasureFailure, MeasFailSelected);
-                waterMeter.AllegroConfiguration.allegroMBPartConfig.AlarmEnable = waterMeter.AllegroConfiguration.allegroMBPartConfig.AlarmEnable.SetFlag(AlarmDef.FlowLimitBlock, FlowRateCutOffSelected);
-                waterMeter.AllegroConfiguration.allegroMBPartConfig.AlarmEnable = waterMeter.AllegroConfiguration.allegroMBPartConfig.AlarmEnable.SetFlag(AlarmDef.NoFLow, DryPipeSelected);
-                waterMeter.AllegroConfiguration.allegroMBPartConfig.AlarmEnable = waterMeter.AllegroConfiguration.allegroMBPartConfig.AlarmEnable.SetFlag(AlarmDef.InFreezeCondition, FreezeSelected);
+                waterMeter.AllegroConfiguration.allegroMBPartConfig.AlarmEnable = waterMeter.AllegroConfiguration.allegroMBPartConfig.AlarmEnable.SetFlag(AlarmDef.MeasurementFail, MeasFailSelected);
+                waterMeter.AllegroConfiguration.allegroMBPartConfig.AlarmEnable = waterMeter.AllegroConfiguration.allegroMBPartConfig.AlarmEnable.SetFlag(AlarmDef.FlowAlarm, FlowRateCutOffSelected);
+                waterMeter.AllegroConfiguration.allegroMBPartConfig.AlarmEnable = waterMeter.AllegroConfiguration.allegroMBPartConfig.AlarmEnable.SetFlag(AlarmDef.Dry, DryPipeSelected);
+                waterMeter.AllegroConfiguration.allegroMBPartConfig.AlarmEnable = waterMeter.AllegroConfiguration.allegroMBPartConfig.AlarmEnable.SetFlag(AlarmDef.Temperature, FreezeSelected);
 
 
                 // One comparison covers the whole configuration: units, resolution, send interval
@@ -355,9 +355,9 @@ namespace Octave.UI.ViewModel.ContentViewModels
                 OutputType output = waterMeter.CommunicationMode.Mode;
                 // For any other mode, SelectedOutputType is not assigned and keeps its previous
                 // value, which may be null.
-                if (output == OutputType.RF || output == OutputType.SonataPulse)
+                if (output == (OutputType)SonataOutputType.QMOD || output == (OutputType)SonataOutputType.Q4_20)
                 {
-                    SelectedOutputType = waterMeter.CommunicationMode.Mode;
+                    SelectedOutputType = (SonataOutputType)waterMeter.CommunicationMode.Mode;
                 }
 
                 SelectedUnits = waterMeter.AllegroConfiguration.allegroCommonConfig.DisplayUnit;
@@ -373,14 +373,14 @@ namespace Octave.UI.ViewModel.ContentViewModels
                 // Each checkbox mirrors one bit of AlarmEnable. SaveChanges writes back exactly
                 // these nine bits.
                 BatterySelected = waterMeter.AllegroConfiguration.allegroMBPartConfig.AlarmEnable.HasFlag(AlarmDef.Battery);
-                LeakageSelected = waterMeter.AllegroConfiguration.allegroMBPartConfig.AlarmEnable.HasFlag(AlarmDef.LeakageProtect);
-                PipeBurstSelected = waterMeter.AllegroConfiguration.allegroMBPartConfig.AlarmEnable.HasFlag(AlarmDef.PipeBurstProtect);
-                CriticalCnfgSelected = waterMeter.AllegroConfiguration.allegroMBPartConfig.AlarmEnable.HasFlag(AlarmDef.FlowConfigAlarm);
+                LeakageSelected = waterMeter.AllegroConfiguration.allegroMBPartConfig.AlarmEnable.HasFlag(AlarmDef.Leakage);
+                PipeBurstSelected = waterMeter.AllegroConfiguration.allegroMBPartConfig.AlarmEnable.HasFlag(AlarmDef.PipeBurst);
+                CriticalCnfgSelected = waterMeter.AllegroConfiguration.allegroMBPartConfig.AlarmEnable.HasFlag(AlarmDef.CriticalCnfg);
                 ReverseFlowSelected = waterMeter.AllegroConfiguration.allegroMBPartConfig.AlarmEnable.HasFlag(AlarmDef.ReverseFlow);
-                MeasFailSelected = waterMeter.AllegroConfiguration.allegroMBPartConfig.AlarmEnable.HasFlag(AlarmDef.MeasureFailure);
-                FlowRateCutOffSelected = waterMeter.AllegroConfiguration.allegroMBPartConfig.AlarmEnable.HasFlag(AlarmDef.FlowLimitBlock);
-                DryPipeSelected = waterMeter.AllegroConfiguration.allegroMBPartConfig.AlarmEnable.HasFlag(AlarmDef.NoFLow);
-                FreezeSelected = waterMeter.AllegroConfiguration.allegroMBPartConfig.AlarmEnable.HasFlag(AlarmDef.InFreezeCondition);
+                MeasFailSelected = waterMeter.AllegroConfiguration.allegroMBPartConfig.AlarmEnable.HasFlag(AlarmDef.MeasurementFail);
+                FlowRateCutOffSelected = waterMeter.AllegroConfiguration.allegroMBPartConfig.AlarmEnable.HasFlag(AlarmDef.FlowAlarm);
+                DryPipeSelected = waterMeter.AllegroConfiguration.allegroMBPartConfig.AlarmEnable.HasFlag(AlarmDef.Dry);
+                FreezeSelected = waterMeter.AllegroConfiguration.allegroMBPartConfig.AlarmEnable.HasFlag(AlarmDef.Temperature);
 
                 // Every setter above calls Dirty, so the dirty state is cleared last. Loaded
                 // values must not count as user edits.
@@ -516,13 +516,13 @@ namespace Octave.UI.ViewModel.ContentViewModels
             {
                 // This reads the current meter from the container each time, so it follows
                 // whichever meter is current when the binding is evaluated.
-                return IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter().SecurityManager.UserLevel != Octave.WaterMeter.Security.UserLevel.Supplier
+                return IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter().SecurityManager.UserLevel != Octave.WaterMeter.Security.UserLevel.Distributor
                 && Converters.SecurityLevelToIsEnabledConverter.IsEnabled(Octave.UI.OctaveService.MeterDataFields.MeterFieldType.CommType);
             }
         }
 
-        public bool SonataPropertiesViewVisible => SelectedOutputType.HasValue && SelectedOutputType == SonataOutputType.SonataPulse;
-        public bool RFPropertiesViewVisible => SelectedOutputType.HasValue && SelectedOutputType == SonataOutputType.SonataPulse;
+        public bool SonataPropertiesViewVisible => SelectedOutputType.HasValue && SelectedOutputType == SonataOutputType.Q4_20;
+        public bool RFPropertiesViewVisible => SelectedOutputType.HasValue && SelectedOutputType == SonataOutputType.QMOD;
 
         public bool BatterySelected
         {

@@ -185,11 +185,11 @@ namespace Octave.UI.ViewModel.ContentViewModels
         {
             get
             {
-                return (CurrentMeter.MeterType != MeterType.OctaveLTG && 
-                        CurrentMeter.MeterType != MeterType.OctaveHUM &&
+                return (CurrentMeter.MeterType != MeterType.Sonata && 
+                        CurrentMeter.MeterType != MeterType.Allegro &&
                         SecurityLevelToIsEnabledConverter.IsEnabled(MeterFieldType.Holiday) &&
                         HolidayMode != HolidayMode.Off &&
-                        HolidayMode != HolidayMode.ByVolume);
+                        HolidayMode != HolidayMode.Halperin);
             }
         }
 
@@ -197,8 +197,8 @@ namespace Octave.UI.ViewModel.ContentViewModels
         {
             get
             {
-                return (CurrentMeter.MeterType == MeterType.OctaveLTG ||
-                        CurrentMeter.MeterType == MeterType.OctaveHUM);
+                return (CurrentMeter.MeterType == MeterType.Sonata ||
+                        CurrentMeter.MeterType == MeterType.Allegro);
             }
         }
 
@@ -206,7 +206,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
         {
             get
             {
-                return (CurrentMeter.MeterType == MeterType.OctaveLTG || CurrentMeter.MeterType == MeterType.OctaveHUM);
+                return (CurrentMeter.MeterType == MeterType.Sonata || CurrentMeter.MeterType == MeterType.Allegro);
             }
         }
 
@@ -214,7 +214,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
         {
             get
             {
-                return (CurrentMeter.MeterType == MeterType.OctaveLTG);
+                return (CurrentMeter.MeterType == MeterType.Sonata);
             }
         }
 
@@ -222,13 +222,13 @@ namespace Octave.UI.ViewModel.ContentViewModels
         {
             get
             {
-                return (CurrentMeter.MeterType == MeterType.OctaveLTG);
+                return (CurrentMeter.MeterType == MeterType.Sonata);
             }
         }
 
         public bool CommTimeoutVisible
         {
-            get { return IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter().SecurityManager.UserLevel != UserLevel.Endurance; }
+            get { return IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter().SecurityManager.UserLevel != UserLevel.Distributor; }
         }
 
         /// <summary>
@@ -239,7 +239,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
         {
             get { return SecurityLevelToIsEnabledConverter.IsEnabled(MeterFieldType.RTCDate) &&
                         (IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter().Holiday.Mode == HolidayMode.Off 
-                         || CurrentMeter.MeterType == MeterType.OctaveRCM); }
+                         || CurrentMeter.MeterType == MeterType.Octave); }
         }
 
         public string TodayContent
@@ -302,7 +302,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
                 // zero, so 14:37:52 on the fifteenth becomes 14:37:00 on that day.
                 DateTime vNewRTC = new DateTime(Date.Year, Date.Month, Date.Day, Time.Hour, Time.Minute, 0);
                 // Ask user if he really wants to change the RTC field
-                if (lCurWaterMeter.MeterType == MeterType.OctaveHUM)
+                if (lCurWaterMeter.MeterType == MeterType.Allegro)
                 {
                     // On HUM meters, changing the clock or the daylight mode needs confirmation
                     // because the logs are erased; declining leaves the meter object untouched.
@@ -350,25 +350,25 @@ namespace Octave.UI.ViewModel.ContentViewModels
 
                 HolidayModes = new ObservableCollection<HolidayMode>(Enum.GetValues(typeof(HolidayMode)).Cast<HolidayMode>());
                 // ByVolume is always removed from the list, whatever the meter type.
-                HolidayModes.Remove(HolidayMode.ByVolume);//VIB don't take this parameter
-                if (vCurWaterMeter.MeterType == MeterType.OctaveLTG)
+                HolidayModes.Remove(HolidayMode.Halperin);//VIB don't take this parameter
+                if (vCurWaterMeter.MeterType == MeterType.Sonata)
                 {
                     // On LTG meters ByDays is offered only when the display volume unit converts
                     // to cubic units, and Shabat is never offered.
-                    if (UnitsConverter.VolumeUnitsFromDisplayUnits(vCurWaterMeter.DisplayProperties.Units) != ModulVolumeUnit.Cube)
+                    if (UnitsConverter.VolumeUnitsFromDisplayUnits(vCurWaterMeter.DisplayProperties.Units) != ModulVolumeUnit.M3)
                     {
-                        HolidayModes.Remove(HolidayMode.ByDays);
+                        HolidayModes.Remove(HolidayMode.Glat);
                     }
-                    HolidayModes.Remove(HolidayMode.Shabat);
+                    HolidayModes.Remove(HolidayMode.Zomet);
                 }
-                if (vCurWaterMeter.MeterType == MeterType.OctaveHUM)
+                if (vCurWaterMeter.MeterType == MeterType.Allegro)
                 {
                     // On HUM meters both ByDays and Shabat are dropped unless the volume unit is
                     // cubic.
-                    if(UnitsConverter.VolumeUnitsFromDisplayUnits(vCurWaterMeter.DisplayProperties.Units) != ModulVolumeUnit.Cube)
+                    if(UnitsConverter.VolumeUnitsFromDisplayUnits(vCurWaterMeter.DisplayProperties.Units) != ModulVolumeUnit.M3)
                     {
-                        HolidayModes.Remove(HolidayMode.ByDays);
-                        HolidayModes.Remove(HolidayMode.Shabat);
+                        HolidayModes.Remove(HolidayMode.Glat);
+                        HolidayModes.Remove(HolidayMode.Zomet);
                     }
                 }
 

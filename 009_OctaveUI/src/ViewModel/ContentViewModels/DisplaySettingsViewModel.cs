@@ -187,9 +187,9 @@ namespace Octave.UI.ViewModel.ContentViewModels
                             // precision, on a SonataOctaveR3 output whose encoder extension
                             // message type is Type4. The null-conditional operators cover a meter
                             // with no encoder extension.
-                            if (p == ResponseStatus.Success && volumeResolutionDigitsChanged && waterMeter.CommunicationMode.Mode == OutputType.SonataOctaveR3)
+                            if (p == ResponseStatus.Success && volumeResolutionDigitsChanged && waterMeter.CommunicationMode.Mode == OutputType.ExtendedEncoder)
                             {
-                                if (waterMeter.EncoderExtInterface?.EncoderExtConfig?.MessageType == EncoderExtMessageType.Type4)
+                                if (waterMeter.EncoderExtInterface?.EncoderExtConfig?.MessageType == EncoderExtMessageType.ExtendedMM)
                                 {
                                     SystemNotification.ShowWarning(Resources.Encoder_Resolution_Should_Be_Changed);
                                 }
@@ -206,9 +206,9 @@ namespace Octave.UI.ViewModel.ContentViewModels
                         UpdateEncoderDigits(VolumeResolution);
                         IOCContainer.Get<MeterServiceManager>().SetSonataDisplaySettings(wasUnitsChanged, displayPropertyChanged, meterEventPropertyChanged, screenTypePropertyChanged, false, true, (p) =>
                         {
-                            if (p == ResponseStatus.Success && volumeResolutionDigitsChanged && waterMeter.CommunicationMode.Mode == OutputType.SonataOctaveR3)
+                            if (p == ResponseStatus.Success && volumeResolutionDigitsChanged && waterMeter.CommunicationMode.Mode == OutputType.ExtendedEncoder)
                             {
-                                if (waterMeter.EncoderExtInterface?.EncoderExtConfig?.MessageType == EncoderExtMessageType.Type4)
+                                if (waterMeter.EncoderExtInterface?.EncoderExtConfig?.MessageType == EncoderExtMessageType.ExtendedMM)
                                 {
                                     SystemNotification.ShowWarning(Resources.Encoder_Resolution_Should_Be_Changed);
                                 }
@@ -293,7 +293,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
 
                 FlowDysplayFilterPeriodLimit = new Limit<byte>(1, 255);
                 UpdateVolumeUnits = false;
-                bool hasEncDisplay = waterMeter.CommunicationMode.Mode == OutputType.Octave1RTC || waterMeter.CommunicationMode.Mode == OutputType.SonataOctaveR3;
+                bool hasEncDisplay = waterMeter.CommunicationMode.Mode == OutputType.Encoder || waterMeter.CommunicationMode.Mode == OutputType.ExtendedEncoder;
                 // The "update volume units" option starts checked only for an encoder-display
                 // output within the 4_02_26 to 4_02_95 version window. IsUpdateVolumeUnitsEnabled
                 // is the inverse of this condition.
@@ -313,7 +313,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
             get
             {
                 var waterMeter = IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter();
-                bool hasEncDisplay = waterMeter.CommunicationMode.Mode == OutputType.Octave1RTC || waterMeter.CommunicationMode.Mode == OutputType.SonataOctaveR3;
+                bool hasEncDisplay = waterMeter.CommunicationMode.Mode == OutputType.Encoder || waterMeter.CommunicationMode.Mode == OutputType.ExtendedEncoder;
                 bool inRange = !(DeviceVersion >= DeviceVersion.OctaveVersion_4_02_26 && DeviceVersion < DeviceVersion.OctaveVersion_4_02_95);
 
                 // The option is editable everywhere except where it was forced on during load. For
@@ -828,11 +828,11 @@ namespace Octave.UI.ViewModel.ContentViewModels
         {
             IWaterMeter waterMeter = IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter();
             DisplayModes = new ObservableCollection<DisplayMode>(typeof(DisplayMode).GetEnumValues().Cast<DisplayMode>());
-            EventTypeValues = new ObservableCollection<EventType>(new List<EventType>() { EventType.Tampering, EventType.BackFlow });
+            EventTypeValues = new ObservableCollection<EventType>(new List<EventType>() { EventType.Short, EventType.Long });
             // LowConsumption is offered only on Octave meters at version 4_3 or later.
             if (waterMeter.MeterType == MeterType.Octave && DeviceVersion >= DeviceVersion.OctaveVersion_4_3)
             {
-                EventTypeValues.Add(EventType.LowConsumption);
+                EventTypeValues.Add(EventType.ExtendedLong);
             }
             DisplayFactorModes = new ObservableCollection<DisplayFactorMode>(typeof(DisplayFactorMode).GetEnumValues().Cast<DisplayFactorMode>());
             TemperatureModes = new ObservableCollection<TemperatureMode>(typeof(TemperatureMode).GetEnumValues().Cast<TemperatureMode>());

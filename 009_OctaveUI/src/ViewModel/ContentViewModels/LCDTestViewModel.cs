@@ -113,22 +113,22 @@ namespace Octave.UI.ViewModel.ContentViewModels
 
         private void TestAllOn()
         {
-            SetLCDMode(LCDWorkModeType.AllSegmentsOn);
+            SetLCDMode(LCDWorkModeType.AllOn);
         }
 
         private void TestAllOff()
         {
-            SetLCDMode(LCDWorkModeType.AllSegmentsOff);
+            SetLCDMode(LCDWorkModeType.AllOff);
         }
 
         private void TestOdd()
         {
-            SetLCDMode(LCDWorkModeType.OddSegmentsOn);
+            SetLCDMode(LCDWorkModeType.Odd);
         }
 
         private void TestEven()
         {
-            SetLCDMode(LCDWorkModeType.EvenSegmentsOn);
+            SetLCDMode(LCDWorkModeType.Even);
         }
 
         #endregion

@@ -84,13 +84,13 @@ namespace Octave.UI.ViewModel.ContentViewModels
         /// Pressure alarms appear only for OctaveWM meters with firmware 4.3 or later, the same
         /// condition SaveChanges and LoadViewModelData use for the pressure bits.
         /// </summary>
-        public bool IsPressureAlarmVisible => CurrentMeter.MeterType == MeterType.OctaveWM && DeviceVersion >= DeviceVersion.OctaveVersion_4_3;
+        public bool IsPressureAlarmVisible => CurrentMeter.MeterType == MeterType.Octave && DeviceVersion >= DeviceVersion.OctaveVersion_4_3;
 
         #endregion
 
         #region CC counter alarm
 
-        public bool IsCCcounterAlaramVisible => CurrentMeter.MeterType == MeterType.Ultraflex;
+        public bool IsCCcounterAlaramVisible => CurrentMeter.MeterType == MeterType.Allegro;
         public bool CCcounterSelected
         {
             get
@@ -108,7 +108,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
         #endregion
 
         #region Flow_Alarm
-        public bool IsReverseFlowEnabled => CurrentMeter.MeterType != MeterType.OctaveWM;
+        public bool IsReverseFlowEnabled => CurrentMeter.MeterType != MeterType.Octave;
 
         /// <summary>
         /// Flow alarm logging depends on the user's security level for LogFlowAlarms and is never
@@ -119,14 +119,14 @@ namespace Octave.UI.ViewModel.ContentViewModels
             get
             {
                 return SecurityLevelToIsEnabledConverter.IsEnabled(MeterFieldType.LogFlowAlarms)
-                    && CurrentMeter.MeterType != MeterType.Ultraflex;
+                    && CurrentMeter.MeterType != MeterType.Allegro;
             }
         }
         #endregion
 
         #region Freeze_alarm
 
-        public bool IsFreezeAlarmVisible => CurrentMeter.MeterType == MeterType.Sonata || CurrentMeter.MeterType == MeterType.Ultraflex;
+        public bool IsFreezeAlarmVisible => CurrentMeter.MeterType == MeterType.Sonata || CurrentMeter.MeterType == MeterType.Allegro;
         /// <summary>
         /// Freeze alarm is enabled for every type except Sonata, where firmware 5.3 or later is
         /// required.
@@ -149,9 +149,9 @@ namespace Octave.UI.ViewModel.ContentViewModels
         /// <summary>
         /// Dry pipe is available on Ultraflex and on Sonata from firmware 5.3.
         /// </summary>
-        public bool IsDryPipeEnabled => CurrentMeter.MeterType == MeterType.Ultraflex || (CurrentMeter.MeterType == MeterType.Sonata && DeviceVersion >= DeviceVersion.SonataVersion_5_3);
+        public bool IsDryPipeEnabled => CurrentMeter.MeterType == MeterType.Allegro || (CurrentMeter.MeterType == MeterType.Sonata && DeviceVersion >= DeviceVersion.SonataVersion_5_3);
 
-        public bool IsFlowRateAlaramEnable => CurrentMeter.MeterType != MeterType.Ultraflex;
+        public bool IsFlowRateAlaramEnable => CurrentMeter.MeterType != MeterType.Allegro;
 
         /// <summary>
         /// Critical change is editable only on Sonata meters with firmware older than 5.1.
@@ -318,7 +318,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
                 RaisePropertyChanged(() => PSCommunicationErrorSelected);
             }
         }
-        public bool IsPSCommunicationErrorEnabled => IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter().MeterType == MeterType.OctaveWM && DeviceVersion >= DeviceVersion.OctaveVersion_4_3 && SecurityLevelToIsEnabledConverter.IsEnabled(MeterFieldType.LogSystemAlarms);
+        public bool IsPSCommunicationErrorEnabled => IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter().MeterType == MeterType.Octave && DeviceVersion >= DeviceVersion.OctaveVersion_4_3 && SecurityLevelToIsEnabledConverter.IsEnabled(MeterFieldType.LogSystemAlarms);
         #endregion
 
         #region Pressyre_Alarms
@@ -504,13 +504,13 @@ namespace Octave.UI.ViewModel.ContentViewModels
         public bool ReverseFlowEnabled => IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter().MeterType == MeterType.Sonata && SecurityLevelToIsEnabledConverter.IsEnabled(MeterFieldType.LogSystemAlarms);
 
         public bool PipeBurstEnabled => (IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter().MeterType == MeterType.Sonata
-            || CurrentMeter.MeterType == MeterType.Ultraflex) && SecurityLevelToIsEnabledConverter.IsEnabled(MeterFieldType.LogSystemAlarms);
+            || CurrentMeter.MeterType == MeterType.Allegro) && SecurityLevelToIsEnabledConverter.IsEnabled(MeterFieldType.LogSystemAlarms);
 
 
 
 
 
-        public bool FirstLogsEnabled => IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter().MeterType == MeterType.OctaveWM && SecurityLevelToIsEnabledConverter.IsEnabled(MeterFieldType.FirstLogEnable);
+        public bool FirstLogsEnabled => IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter().MeterType == MeterType.Octave && SecurityLevelToIsEnabledConverter.IsEnabled(MeterFieldType.FirstLogEnable);
 
         /// <summary>
         /// FilePath must be non-null here; a null setting value would make this getter throw when
@@ -532,7 +532,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
             InitializeViewModel();
             LoadViewModelData();
             FilePath = Settings.Default.MeterLogsPath;
-            FirstLogDownload = IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter().MeterType == MeterType.OctaveWM;
+            FirstLogDownload = IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter().MeterType == MeterType.Octave;
             SecondLogDownload = true;
             FlowEventsDownload = true;
             SystemEventsDownload = true;
@@ -585,36 +585,36 @@ namespace Octave.UI.ViewModel.ContentViewModels
             // screen does not show are kept as they were read from the meter.
             waterMeter.LogParamConfig.LogFlowAlarm.Enable = waterMeter.LogParamConfig.LogFlowAlarm.Enable.SetFlag(LogFlowAlarmMask.Leakage, LeakageSelected);
             waterMeter.LogParamConfig.LogFlowAlarm.Enable = waterMeter.LogParamConfig.LogFlowAlarm.Enable.SetFlag(LogFlowAlarmMask.ReverseFlow, ReverseFlowSelected);
-            waterMeter.LogParamConfig.LogFlowAlarm.Enable = waterMeter.LogParamConfig.LogFlowAlarm.Enable.SetFlag(LogFlowAlarmMask.DryPipe, DryPipeSelected);
-            waterMeter.LogParamConfig.LogFlowAlarm.Enable = waterMeter.LogParamConfig.LogFlowAlarm.Enable.SetFlag(LogFlowAlarmMask.FlowAlarmCutoff, FlowAlarmCutoffSelected);
-            waterMeter.LogParamConfig.LogFlowAlarm.Enable = waterMeter.LogParamConfig.LogFlowAlarm.Enable.SetFlag(LogFlowAlarmMask.WaterBurst, WaterBurstSelected);
+            waterMeter.LogParamConfig.LogFlowAlarm.Enable = waterMeter.LogParamConfig.LogFlowAlarm.Enable.SetFlag(LogFlowAlarmMask.Dry, DryPipeSelected);
+            waterMeter.LogParamConfig.LogFlowAlarm.Enable = waterMeter.LogParamConfig.LogFlowAlarm.Enable.SetFlag(LogFlowAlarmMask.FlowAlarm, FlowAlarmCutoffSelected);
+            waterMeter.LogParamConfig.LogFlowAlarm.Enable = waterMeter.LogParamConfig.LogFlowAlarm.Enable.SetFlag(LogFlowAlarmMask.PipeBurst, WaterBurstSelected);
 
             waterMeter.LogParamConfig.LogFlowAlarm.Enable = waterMeter.LogParamConfig.LogFlowAlarm.Enable.SetFlag(LogFlowAlarmMask.Freeze, FreezeAlarmSelected);
 
-            waterMeter.LogParamConfig.LogSysAlarm.Enable = waterMeter.LogParamConfig.LogSysAlarm.Enable.SetFlag(LogSysAlarmMask.LowBattery, LowBatterySelected);
-            waterMeter.LogParamConfig.LogSysAlarm.Enable = waterMeter.LogParamConfig.LogSysAlarm.Enable.SetFlag(LogSysAlarmMask.CriticalChange, CriticalChangeSelected);
-            waterMeter.LogParamConfig.LogSysAlarm.Enable = waterMeter.LogParamConfig.LogSysAlarm.Enable.SetFlag(LogSysAlarmMask.MeasurementError, MeasurementFailSelected);
-            waterMeter.LogParamConfig.LogSysAlarm.Enable = waterMeter.LogParamConfig.LogSysAlarm.Enable.SetFlag(LogSysAlarmMask.Service, ServiceRequiredSelected);
+            waterMeter.LogParamConfig.LogSysAlarm.Enable = waterMeter.LogParamConfig.LogSysAlarm.Enable.SetFlag(LogSysAlarmMask.Battery, LowBatterySelected);
+            waterMeter.LogParamConfig.LogSysAlarm.Enable = waterMeter.LogParamConfig.LogSysAlarm.Enable.SetFlag(LogSysAlarmMask.CriticalCnfg, CriticalChangeSelected);
+            waterMeter.LogParamConfig.LogSysAlarm.Enable = waterMeter.LogParamConfig.LogSysAlarm.Enable.SetFlag(LogSysAlarmMask.MeasFail, MeasurementFailSelected);
+            waterMeter.LogParamConfig.LogSysAlarm.Enable = waterMeter.LogParamConfig.LogSysAlarm.Enable.SetFlag(LogSysAlarmMask.ServiceRequired, ServiceRequiredSelected);
             waterMeter.LogParamConfig.LogSysAlarm.Enable = waterMeter.LogParamConfig.LogSysAlarm.Enable.SetFlag(LogSysAlarmMask.Tamper, TamperDetectionSelected);
-            waterMeter.LogParamConfig.LogSysAlarm.Enable = waterMeter.LogParamConfig.LogSysAlarm.Enable.SetFlag(LogSysAlarmMask.UnitChange, UnitsChangedSelected);
-            waterMeter.LogParamConfig.LogSysAlarm.Enable = waterMeter.LogParamConfig.LogSysAlarm.Enable.SetFlag(LogSysAlarmMask.Watchdog, WatchdogSelected);
+            waterMeter.LogParamConfig.LogSysAlarm.Enable = waterMeter.LogParamConfig.LogSysAlarm.Enable.SetFlag(LogSysAlarmMask.UnitsChange, UnitsChangedSelected);
+            waterMeter.LogParamConfig.LogSysAlarm.Enable = waterMeter.LogParamConfig.LogSysAlarm.Enable.SetFlag(LogSysAlarmMask.WatchDog, WatchdogSelected);
 
             // Pressure-sensor bits are written only for OctaveWM at firmware 4.3 or later,
             // matching the condition under which they are loaded, so other meters keep whatever
             // those bits already held.
-            if (waterMeter.MeterType == MeterType.OctaveWM && waterMeter.FWSoftwareVersion.Device >= DeviceVersion.OctaveVersion_4_3)
+            if (waterMeter.MeterType == MeterType.Octave && waterMeter.FWSoftwareVersion.Device >= DeviceVersion.OctaveVersion_4_3)
             {
-                waterMeter.LogParamConfig.LogSysAlarm.Enable = waterMeter.LogParamConfig.LogSysAlarm.Enable.SetFlag(LogSysAlarmMask.PressureSensorCommError, PSCommunicationErrorSelected);
+                waterMeter.LogParamConfig.LogSysAlarm.Enable = waterMeter.LogParamConfig.LogSysAlarm.Enable.SetFlag(LogSysAlarmMask.PressureCommError, PSCommunicationErrorSelected);
 
-                waterMeter.LogParamConfig.LogFlowAlarm.Enable = waterMeter.LogParamConfig.LogFlowAlarm.Enable.SetFlag(LogFlowAlarmMask.PSLowPressure, PSLowPressureSelected);
-                waterMeter.LogParamConfig.LogFlowAlarm.Enable = waterMeter.LogParamConfig.LogFlowAlarm.Enable.SetFlag(LogFlowAlarmMask.PSHighPressure, PSHighPressureSelected);
+                waterMeter.LogParamConfig.LogFlowAlarm.Enable = waterMeter.LogParamConfig.LogFlowAlarm.Enable.SetFlag(LogFlowAlarmMask.LowPressure, PSLowPressureSelected);
+                waterMeter.LogParamConfig.LogFlowAlarm.Enable = waterMeter.LogParamConfig.LogFlowAlarm.Enable.SetFlag(LogFlowAlarmMask.HighPressure, PSHighPressureSelected);
             }
 
             // The CC counter bit is written only for Ultraflex meters; for other types the bit is
             // left untouched.
-            if (waterMeter.MeterType == MeterType.Ultraflex)
+            if (waterMeter.MeterType == MeterType.Allegro)
             {
-                waterMeter.LogParamConfig.LogSysAlarm.Enable = waterMeter.LogParamConfig.LogSysAlarm.Enable.SetFlag(LogSysAlarmMask.CCcounter, CCcounterSelected);
+                waterMeter.LogParamConfig.LogSysAlarm.Enable = waterMeter.LogParamConfig.LogSysAlarm.Enable.SetFlag(LogSysAlarmMask.CC_Counter, CCcounterSelected);
             }
 
             // The meter is written only when the edited configuration differs from the copy taken
@@ -652,38 +652,38 @@ namespace Octave.UI.ViewModel.ContentViewModels
 
                 LeakageSelected = waterMeter.LogParamConfig.LogFlowAlarm.Enable.HasFlag(LogFlowAlarmMask.Leakage);
                 ReverseFlowSelected = waterMeter.LogParamConfig.LogFlowAlarm.Enable.HasFlag(LogFlowAlarmMask.ReverseFlow);
-                DryPipeSelected = waterMeter.LogParamConfig.LogFlowAlarm.Enable.HasFlag(LogFlowAlarmMask.DryPipe);
-                FlowAlarmCutoffSelected = waterMeter.LogParamConfig.LogFlowAlarm.Enable.HasFlag(LogFlowAlarmMask.FlowAlarmCutoff);
-                WaterBurstSelected = waterMeter.LogParamConfig.LogFlowAlarm.Enable.HasFlag(LogFlowAlarmMask.WaterBurst);
+                DryPipeSelected = waterMeter.LogParamConfig.LogFlowAlarm.Enable.HasFlag(LogFlowAlarmMask.Dry);
+                FlowAlarmCutoffSelected = waterMeter.LogParamConfig.LogFlowAlarm.Enable.HasFlag(LogFlowAlarmMask.FlowAlarm);
+                WaterBurstSelected = waterMeter.LogParamConfig.LogFlowAlarm.Enable.HasFlag(LogFlowAlarmMask.PipeBurst);
 
                 FreezeAlarmSelected = waterMeter.LogParamConfig.LogFlowAlarm.Enable.HasFlag(LogFlowAlarmMask.Freeze);
 
-                LowBatterySelected = waterMeter.LogParamConfig.LogSysAlarm.Enable.HasFlag(LogSysAlarmMask.LowBattery);
-                CriticalChangeSelected = waterMeter.LogParamConfig.LogSysAlarm.Enable.HasFlag(LogSysAlarmMask.CriticalChange);
-                MeasurementFailSelected = waterMeter.LogParamConfig.LogSysAlarm.Enable.HasFlag(LogSysAlarmMask.MeasurementError);
-                ServiceRequiredSelected = waterMeter.LogParamConfig.LogSysAlarm.Enable.HasFlag(LogSysAlarmMask.Service);
+                LowBatterySelected = waterMeter.LogParamConfig.LogSysAlarm.Enable.HasFlag(LogSysAlarmMask.Battery);
+                CriticalChangeSelected = waterMeter.LogParamConfig.LogSysAlarm.Enable.HasFlag(LogSysAlarmMask.CriticalCnfg);
+                MeasurementFailSelected = waterMeter.LogParamConfig.LogSysAlarm.Enable.HasFlag(LogSysAlarmMask.MeasFail);
+                ServiceRequiredSelected = waterMeter.LogParamConfig.LogSysAlarm.Enable.HasFlag(LogSysAlarmMask.ServiceRequired);
                 TamperDetectionSelected = waterMeter.LogParamConfig.LogSysAlarm.Enable.HasFlag(LogSysAlarmMask.Tamper);
-                UnitsChangedSelected = waterMeter.LogParamConfig.LogSysAlarm.Enable.HasFlag(LogSysAlarmMask.UnitChange);
-                WatchdogSelected = waterMeter.LogParamConfig.LogSysAlarm.Enable.HasFlag(LogSysAlarmMask.Watchdog);
+                UnitsChangedSelected = waterMeter.LogParamConfig.LogSysAlarm.Enable.HasFlag(LogSysAlarmMask.UnitsChange);
+                WatchdogSelected = waterMeter.LogParamConfig.LogSysAlarm.Enable.HasFlag(LogSysAlarmMask.WatchDog);
 
                 // Pressure flags are read only for OctaveWM at firmware 4.3 or later; on other
                 // meters the corresponding checkboxes keep their previous values.
-                if (waterMeter.MeterType == MeterType.OctaveWM && waterMeter.FWSoftwareVersion.Device >= DeviceVersion.OctaveVersion_4_3)
+                if (waterMeter.MeterType == MeterType.Octave && waterMeter.FWSoftwareVersion.Device >= DeviceVersion.OctaveVersion_4_3)
                 {
-                    PSCommunicationErrorSelected = waterMeter.LogParamConfig.LogSysAlarm.Enable.HasFlag(LogSysAlarmMask.PressureSensorCommError);
+                    PSCommunicationErrorSelected = waterMeter.LogParamConfig.LogSysAlarm.Enable.HasFlag(LogSysAlarmMask.PressureCommError);
 
 
-                    PSLowPressureSelected = waterMeter.LogParamConfig.LogFlowAlarm.Enable.HasFlag(LogFlowAlarmMask.PSLowPressure);
-                    PSHighPressureSelected = waterMeter.LogParamConfig.LogFlowAlarm.Enable.HasFlag(LogFlowAlarmMask.PSHighPressure);
+                    PSLowPressureSelected = waterMeter.LogParamConfig.LogFlowAlarm.Enable.HasFlag(LogFlowAlarmMask.LowPressure);
+                    PSHighPressureSelected = waterMeter.LogParamConfig.LogFlowAlarm.Enable.HasFlag(LogFlowAlarmMask.HighPressure);
                 }
-                if (waterMeter.MeterType == MeterType.Ultraflex)
+                if (waterMeter.MeterType == MeterType.Allegro)
                 {
-                    CCcounterSelected = waterMeter.LogParamConfig.LogSysAlarm.Enable.HasFlag(LogSysAlarmMask.CCcounter);
+                    CCcounterSelected = waterMeter.LogParamConfig.LogSysAlarm.Enable.HasFlag(LogSysAlarmMask.CC_Counter);
                 }
 
-                if (waterMeter.MeterType == MeterType.Ultraflex)
+                if (waterMeter.MeterType == MeterType.Allegro)
                 {
-                    CCcounterSelected = waterMeter.LogParamConfig.LogSysAlarm.Enable.HasFlag(LogSysAlarmMask.CCcounter);
+                    CCcounterSelected = waterMeter.LogParamConfig.LogSysAlarm.Enable.HasFlag(LogSysAlarmMask.CC_Counter);
                 }
                 ClearDirty();
             });
@@ -735,7 +735,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
 
             IOCContainer.Get<LogsDownloadManager>().ClearLogs(pResult =>
                 {
-                    if (pResult.ResponseStatus == ResponseStatus.OK)
+                    if (pResult.ResponseStatus == ResponseStatus.Success)
                     {
                         SystemNotification.ShowInfo(Resources.ClearLogsSuccess);
                     }
@@ -770,11 +770,11 @@ namespace Octave.UI.ViewModel.ContentViewModels
             // "GPM" selects IMPERIAL, and every other unit, including an unexpected one, falls
             // back to METRIC.
             logDownloadManager.LogFormat = DisplayUnitsConverter.CurrentFlowUnit() == "GPM"
-                ? LogFormat.IMPERIAL
-                : LogFormat.METRIC;
+                ? LogFormat.American
+                : LogFormat.European;
             // LocalTime true means timestamps in system time; otherwise the meter's RTC time is
             // used. RtcTime is the inverse view of the same field.
-            logDownloadManager.LogTime = LocalTime ? LogTime.SYSTEM : LogTime.RTC;
+            logDownloadManager.LogTime = LocalTime ? LogTime.Local : LogTime.Meter;
             logDownloadManager.LogPrecision = waterMeter.DisplayProperties.Precision;
             // The file name is built from the first meter ID plus the current time, so each
             // download writes a new file rather than overwriting an earlier one taken in a
@@ -800,7 +800,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
                     {
                         SystemNotification.ShowError(Resources.DownloadLogsFailed);
                     }
-                    else if (operationExtendedStatus == OperationExtendedStatus.FINISHED)
+                    else if (operationExtendedStatus == OperationExtendedStatus.Success)
                     {
                         SystemNotification.ShowInfo(Resources.DownloadLogsSuccess);
                     }

@@ -77,13 +77,13 @@ namespace Octave.UI.ViewModel.ContentViewModels
         {
             base.RevertChanges();
 
-            if (IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter().MeterType == MeterType.M4)
+            if (IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter().MeterType == MeterType.Octave)
             {
-                IOCContainer.Get<MeterServiceManager>().GetMeasurementParameters(completionDelegate: null, waitForPreviousCallToEnd: true);
+                IOCContainer.Get<MeterServiceManager>().GetMeasurementParameters(null, true);
             }
             else
             {
-                IOCContainer.Get<MeterServiceManager>().GetSonataMeasurementParameters(completionDelegate: null, waitForPreviousCallToEnd: true);
+                IOCContainer.Get<MeterServiceManager>().GetSonataMeasurementParameters(null, true);
             }
         }
 
@@ -108,7 +108,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
                 // service call whether the tick block needs sending.
                 bool hasSystemTicksChange = SystemTicks.NotEquals(currentWm.SystemTicks, currSystemTicks);
 
-                if (currentWm.MeterType == MeterType.M4)
+                if (currentWm.MeterType == MeterType.Octave)
                 {
                     // Same snapshot-then-compare pattern as the system ticks, applied to the whole
                     // M4 chip configuration block.
@@ -129,7 +129,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
                     // blocks differ from the values before editing.
                     bool hasAsciConfigurationSetChange = AsicConfigurationSet.NotEquals(currentWm.AsicConfigurationSet, currAsicConfigurationSet);
 
-                    IOCContainer.Get<MeterServiceManager>().SetMeasurementParameters(hasSystemTicksChange, hasAsciConfigurationSetChange, waitForPreviousCallToEnd: true);
+                    IOCContainer.Get<MeterServiceManager>().SetMeasurementParameters(hasSystemTicksChange, hasAsciConfigurationSetChange, true);
                 }
                 else
                 {
@@ -167,7 +167,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
                         hasAcamRegistersChange = AcamRegisters.NotEquals(currentWm.AcamRegisters, currAcamRegisters);
                     }
 
-                    IOCContainer.Get<MeterServiceManager>().SetSonataMeasurementParameters(hasSystemTicksChange, hasAcamRegistersChange, waitForPreviousCallToEnd: true);
+                    IOCContainer.Get<MeterServiceManager>().SetSonataMeasurementParameters(hasSystemTicksChange, hasAcamRegistersChange, true);
                 }
             }
         }
@@ -187,7 +187,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
 
                 // Non-M4 meters without an ACAM chip load only System and Measurement. The chip
                 // fields keep whatever they held before.
-                if (currentWm.MeterType == MeterType.M4)
+                if (currentWm.MeterType == MeterType.Octave)
                 {
                     Smark = currentWm.AsicConfigurationSet.Smark;
                     Sspace = currentWm.AsicConfigurationSet.Sspace;
@@ -591,8 +591,8 @@ namespace Octave.UI.ViewModel.ContentViewModels
                 IWaterMeter currMeter = IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter();
                 // True for every meter type other than M5_BTU_Profux and EW_MP. For those two
                 // types it is true only with a DFLOW chip.
-                return ((currMeter.MeterType != MeterType.M5_BTU_Profux) && (currMeter.MeterType != MeterType.EW_MP) // M4 only
-                    || ((currMeter.MeterType == MeterType.M5_BTU_Profux) || (currMeter.MeterType == MeterType.EW_MP)) && currMeter.AsicType == AsicType.DFLOW);  // or DFlow on Sonata (DFlow and ACAM)
+                return ((currMeter.MeterType != MeterType.Sonata) && (currMeter.MeterType != MeterType.Allegro) // M4 only
+                    || ((currMeter.MeterType == MeterType.Sonata) || (currMeter.MeterType == MeterType.Allegro)) && currMeter.AsicType == AsicType.DFLOW);  // or DFlow on Sonata (DFlow and ACAM)
             }
         }
 
@@ -604,7 +604,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
 
                 // True only for M5_BTU_Profux or EW_MP with an ACAM chip. For those two types with
                 // any other chip, both this and DFlowVisible are false.
-                return ((currMeter.MeterType == MeterType.M5_BTU_Profux) || (currMeter.MeterType == MeterType.EW_MP)) && currMeter.AsicType == AsicType.ACAM;
+                return ((currMeter.MeterType == MeterType.Sonata) || (currMeter.MeterType == MeterType.Allegro)) && currMeter.AsicType == AsicType.ACAM;
             }
         }
 
@@ -964,7 +964,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
                   // Runs when the meter answers, and shows the read value as lowercase hex in the
                   // value field.
                   AcamValueRegister = HexConverter.ConvertUIntToString(pRegister.Data, uppercase:false);
-              }), waitForPreviousCallToEnd: true);
+              }), true);
         }
 
         private void RegistersSet()
@@ -978,7 +978,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
             // 32-bit register value.
             AcamRegister register = new AcamRegister() { Address = (byte)HexConverter.ConvertStringToUShort(AcamAddressRegister), Data = HexConverter.ConvertStringToUInt(AcamValueRegister) };
 
-            IOCContainer.Get<MeterServiceManager>().SetAcamRegister(register, waitForPreviousCallToEnd: true);
+            IOCContainer.Get<MeterServiceManager>().SetAcamRegister(register, true);
         }
         #endregion
 

@@ -37,7 +37,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
             get
             {
                 IWaterMeter waterMeter = IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter();
-                return waterMeter.SecurityManager.UserLevel != UserLevel.Observer;
+                return waterMeter.SecurityManager.UserLevel != UserLevel.Distributor;
             }
         }
 
@@ -135,7 +135,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
         /// <summary>
         /// The pipe fields are hidden from Observer users.
         /// </summary>
-        public bool PipeVisible => IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter().SecurityManager.UserLevel != UserLevel.Observer;
+        public bool PipeVisible => IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter().SecurityManager.UserLevel != UserLevel.Distributor;
 
         /// <summary>
         /// Whether the pipe standard field is shown depends on field support, not on the user
@@ -152,7 +152,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
             get
             {
                 IWaterMeter waterMeter = IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter();
-                return SecurityLevelToIsEnabledConverter.IsEnabled(MeterFieldType.MeterID) && waterMeter.SecurityManager.UserLevel != UserLevel.Observer;
+                return SecurityLevelToIsEnabledConverter.IsEnabled(MeterFieldType.MeterID) && waterMeter.SecurityManager.UserLevel != UserLevel.Distributor;
             }
         }
 
@@ -161,7 +161,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
             get
             {
                 IWaterMeter waterMeter = IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter();
-                return SecurityLevelToIsEnabledConverter.IsEnabled(MeterFieldType.CalibrationDate) && waterMeter.SecurityManager.UserLevel != UserLevel.Observer;
+                return SecurityLevelToIsEnabledConverter.IsEnabled(MeterFieldType.CalibrationDate) && waterMeter.SecurityManager.UserLevel != UserLevel.Distributor;
             }
         }
 
@@ -170,7 +170,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
             get
             {
                 IWaterMeter waterMeter = IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter();
-                return SecurityLevelToIsEnabledConverter.IsEnabled(MeterFieldType.HardwareID) && waterMeter.SecurityManager.UserLevel != UserLevel.Observer;
+                return SecurityLevelToIsEnabledConverter.IsEnabled(MeterFieldType.HardwareID) && waterMeter.SecurityManager.UserLevel != UserLevel.Distributor;
             }
         }
 
@@ -179,7 +179,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
             get
             {
                 IWaterMeter waterMeter = IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter();
-                return SecurityLevelToIsEnabledConverter.IsEnabled(MeterFieldType.PipeStandardType) && waterMeter.SecurityManager.UserLevel != UserLevel.Observer;
+                return SecurityLevelToIsEnabledConverter.IsEnabled(MeterFieldType.PipeStandardType) && waterMeter.SecurityManager.UserLevel != UserLevel.Distributor;
             }
         }
 
@@ -241,7 +241,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
                 // Stays false for meters that are not electromagnetic, whose pipe standard is
                 // never touched here.
                 bool isPipeStandardTypeChanged = false;
-                if(waterMeter.MeterType == MeterType.ElectroMagneticMeter)
+                if(waterMeter.MeterType == MeterType.Octave)
                 {
                     PipeStandard oldPipeStandard = new PipeStandard(waterMeter.PipeStandard);
                     waterMeter.PipeStandard.Type = PipeStandardType;
@@ -277,7 +277,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
 
                 // Only electromagnetic meters supply a pipe standard; for other meters
                 // PipeStandardType keeps its earlier value.
-                if(waterMeter.MeterType == MeterType.ElectroMagneticMeter)
+                if(waterMeter.MeterType == MeterType.Octave)
                     PipeStandardType = waterMeter.PipeStandard.Type;
 
                 // Loading marks the view dirty through the setters; this clears it so loaded

@@ -118,16 +118,16 @@ namespace Octave.UI.ViewModel.ContentViewModels
                 // Modbus output only works with the first pulse in simple volume units, so any
                 // other mode is switched here. The Pulses flag is added so the changed pulse mode
                 // is sent in the same write as the new communication mode.
-                if (updateOutputType == OutputType.Modbus && meterServiceManager.GetCurrentWaterMeter().PulseParameters.FirstPulseMode != WaterMeter.MeterLogic.DataObjects.PulseOneMode.SimpleVolumeUnits)
+                if (updateOutputType == OutputType.Modbus && meterServiceManager.GetCurrentWaterMeter().PulseParameters.FirstPulseMode != WaterMeter.MeterLogic.DataObjects.PulseOneMode.Forward)
                 {
                     meterServiceManager.GetCurrentWaterMeter().PulseParameters.FirstPulseMode =
-                        WaterMeter.MeterLogic.DataObjects.PulseOneMode.SimpleVolumeUnits;
+                        WaterMeter.MeterLogic.DataObjects.PulseOneMode.Forward;
                     updateOctaveMask = updateOctaveMask.SetFlag(OctaveOutputMask.Pulses, true);
                 }
 
                 // When the extended encoder is not configured in volume units, it takes the
                 // display units, and its section is flagged so the meter receives them.
-                if (IsExEncoderConfigurationVolumeUnit == false && updateOutputType == OutputType.Ext_Encoder)
+                if (IsExEncoderConfigurationVolumeUnit == false && updateOutputType == OutputType.ExtendedEncoder)
                 {
                     meterServiceManager.GetCurrentWaterMeter().EncoderExtInterface.EncoderExtConfig.Units =
                         meterServiceManager.GetCurrentWaterMeter().DisplayProperties.Units;

@@ -26,17 +26,17 @@ namespace Octave.UI.ViewModel.ContentViewModels
             // Outputs are listed in the order EnumHelper defines, not in declaration order as for
             // the other lists.
             this.OutputTypes = EnumHelper.ToOrderedEnumObservableCollection<OutputType>();
-            this.OutputTypes.Remove(OutputType.ContazaraPulse);
+            this.OutputTypes.Remove(OutputType.Allegro);
             // 4xPulse and EncoderExtension are offered only when the meter supports the matching
             // data field; ContazaraPulse is never offered here.
             if (!MeterFieldSupportManager.IsFieldSupport(MeterFieldType.PulseAndQ420Type))
             {
-                this.OutputTypes.Remove(OutputType._4xPulse);
+                this.OutputTypes.Remove(OutputType.PulseAndMA420);
             }
 
             if (!MeterFieldSupportManager.IsFieldSupport(MeterFieldType.ExtEncManufacturer))
             {
-                this.OutputTypes.Remove(OutputType.EncoderExtension);
+                this.OutputTypes.Remove(OutputType.ExtendedEncoder);
             }
 
             this.EncoderModeTypes =
@@ -46,7 +46,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
             this.ModulPulseUnits =
                 new ObservableCollection<ModulVolumeUnit>(
                     Enum.GetValues(typeof(ModulVolumeUnit)).Cast<ModulVolumeUnit>());
-            this.ModulPulseUnits.Remove(ModulVolumeUnit.cf);
+            this.ModulPulseUnits.Remove(ModulVolumeUnit.Ft3);
             this.ModulePulseModes =
                 new ObservableCollection<ModulePulseMode>(Enum.GetValues(typeof(ModulePulseMode)).Cast<ModulePulseMode>());
             this.ExternalPowerValues =
@@ -83,9 +83,9 @@ namespace Octave.UI.ViewModel.ContentViewModels
                 new ObservableCollection<ModbusProtocol>(Enum.GetValues(typeof(ModbusProtocol)).Cast<ModbusProtocol>());
             this.ModbusParityValues = new ObservableCollection<ModbusParity>(Enum.GetValues(typeof(ModbusParity)).Cast<ModbusParity>());
             this.ModuleUnitsValues = new ObservableCollection<DisplayUnit>(Enum.GetValues(typeof(DisplayUnit)).Cast<DisplayUnit>());
-            this.ModuleUnitsValues.Remove(DisplayUnit.Mgs);
-            this.ModuleUnitsValues.Remove(DisplayUnit.ug);
-            this.ModuleUnitsValues.Remove(DisplayUnit.NL);
+            this.ModuleUnitsValues.Remove(DisplayUnit.MBTU);
+            this.ModuleUnitsValues.Remove(DisplayUnit.KBTU);
+            this.ModuleUnitsValues.Remove(DisplayUnit.MkBTU_J);
             this.ModbusBaudRateValues =
                 new ObservableCollection<ModbusBaudRate>(Enum.GetValues(typeof(ModbusBaudRate)).Cast<ModbusBaudRate>());
             this.ModbusModeValues = new ObservableCollection<ModbusModeType>(Enum.GetValues(typeof(ModbusModeType)).Cast<ModbusModeType>());
@@ -108,7 +108,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
             this.ModbusFlowResolutionValues = new ObservableCollection<Resolution>(Enum.GetValues(typeof(Resolution)).Cast<Resolution>());
             // Modbus flow resolution excludes raw, while the pulse resolution lists of higher user
             // levels keep it.
-            this.ModbusFlowResolutionValues.Remove(Resolution.raw);
+            this.ModbusFlowResolutionValues.Remove(Resolution.Point3Zero1);
             this.MbusBaudRateValues = new ObservableCollection<MbusBaudRate>(Enum.GetValues(typeof(MbusBaudRate)).Cast<MbusBaudRate>());
             this.MbusModeValues = new ObservableCollection<MbusModeType>(Enum.GetValues(typeof(MbusModeType)).Cast<MbusModeType>());
             this.MbusFlowResolutionValues = new ObservableCollection<MbusFlowResolution>(Enum.GetValues(typeof(MbusFlowResolution)).Cast<MbusFlowResolution>());
@@ -129,13 +129,13 @@ namespace Octave.UI.ViewModel.ContentViewModels
             // Remove this extended message type for 4.2.21 and lower and 4.02.95 and newer
             if (this.DeviceVersion <= DeviceVersion.OctaveVersion_4_2_21 || this.DeviceVersion >= DeviceVersion.OctaveVersion_4_02_95)
             {
-                this.ExtEncMessageTypeValues.Remove(EncoderExtMessageType.ExtendedXTR_place);
+                this.ExtEncMessageTypeValues.Remove(EncoderExtMessageType.Extended);
             }
 
             // Only the Default user level gets resolution lists narrowed to the meter's units and
             // high flow limit; every other level is offered the full Resolution enum in all four
             // pulse lists.
-            if (waterMeter.SecurityManager.UserLevel != WaterMeter.Security.UserLevel.Default)
+            if (waterMeter.SecurityManager.UserLevel != Octave.WaterMeter.Security.UserLevel.Distributor)
             {
                 this.PulsesResolutionValues =
                     new ObservableCollection<Resolution>(Enum.GetValues(typeof(Resolution)).Cast<Resolution>());
@@ -164,11 +164,11 @@ namespace Octave.UI.ViewModel.ContentViewModels
             // display texts; the existing entry is removed first so the new text takes its place.
             if (DeviceVersion >= DeviceVersion.OctaveVersion_4_2_17)
             {
-                EnumTranslator.RemoveTranslation(EncoderExtMessageType.ExtendedXTR_place);
-                EnumTranslator.AddTranslation(EncoderExtMessageType.ExtendedXTR_place, Resources.ExtendedEncoder);
+                EnumTranslator.RemoveTranslation(EncoderExtMessageType.Extended);
+                EnumTranslator.AddTranslation(EncoderExtMessageType.Extended, Resources.ExtendedEncoder);
 
-                EnumTranslator.RemoveTranslation(EncoderExtMessageType.ExtendedXTR);
-                EnumTranslator.AddTranslation(EncoderExtMessageType.ExtendedXTR, Resources.ExtendedEncoderXTR);
+                EnumTranslator.RemoveTranslation(EncoderExtMessageType.ExtendedMM);
+                EnumTranslator.AddTranslation(EncoderExtMessageType.ExtendedMM, Resources.ExtendedEncoderXTR);
             }
         }
 
@@ -181,11 +181,11 @@ namespace Octave.UI.ViewModel.ContentViewModels
             var meterSerwiceManager = IOCContainer.Get<MeterServiceManager>();
             var meter = meterSerwiceManager.GetCurrentWaterMeter();
 
-            if (meter.SecurityManager.UserLevel == WaterMeter.Security.UserLevel.Default)
+            if (meter.SecurityManager.UserLevel == Octave.WaterMeter.Security.UserLevel.Distributor)
             {
                 // The encoder extension output uses its own resolution rule; every other output
                 // mode uses the ordinary pulse rule.
-                if (meter.CommunicationMode.Mode != OutputType.EncoderExtension)
+                if (meter.CommunicationMode.Mode != OutputType.ExtendedEncoder)
                 {
                     this.EncoderPulsesResolutionValues =
                         new ObservableCollection<Resolution>(PulsesHelper.GetValidPulseResolution(meter.DisplayProperties.Units, meter.FlowLimit.High, modulUnit));
@@ -203,7 +203,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
             var meterSerwiceManager = IOCContainer.Get<MeterServiceManager>();
             var meter = meterSerwiceManager.GetCurrentWaterMeter();
 
-            if (meter.SecurityManager.UserLevel == WaterMeter.Security.UserLevel.Default)
+            if (meter.SecurityManager.UserLevel == Octave.WaterMeter.Security.UserLevel.Distributor)
             {
                 this.ModbusPulsesResolutionValues =
                     new ObservableCollection<Resolution>(PulsesHelper.GetValidModbusMbusPulseResolution(meter.DisplayProperties.Units, meter.FlowLimit.High, modulUnit));
@@ -215,7 +215,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
             var meterSerwiceManager = IOCContainer.Get<MeterServiceManager>();
             var meter = meterSerwiceManager.GetCurrentWaterMeter();
 
-            if (meter.SecurityManager.UserLevel == WaterMeter.Security.UserLevel.Default)
+            if (meter.SecurityManager.UserLevel == Octave.WaterMeter.Security.UserLevel.Distributor)
             {
                 this.MbusPulsesResolutionValues =
                     new ObservableCollection<Resolution>(PulsesHelper.GetValidModbusMbusPulseResolution(meter.DisplayProperties.Units, meter.FlowLimit.High, modulUnit));
@@ -231,11 +231,11 @@ namespace Octave.UI.ViewModel.ContentViewModels
         {
             var meterSerwiceManager = IOCContainer.Get<MeterServiceManager>();
             var meter = meterSerwiceManager.GetCurrentWaterMeter();
-            if (meter.SecurityManager.UserLevel == WaterMeter.Security.UserLevel.Default)
+            if (meter.SecurityManager.UserLevel == Octave.WaterMeter.Security.UserLevel.Distributor)
             {
                 // Outside 4xPulse mode the ordinary pulse rule applies; in 4xPulse mode the 4-20
                 // rule is used.
-                if (meter.CommunicationMode.Mode != OutputType._4xPulse)
+                if (meter.CommunicationMode.Mode != OutputType.PulseAndMA420)
                 {
                     var pulseMaxFlow = MeterFieldSupportManager.IsFieldSupport(MeterFieldType.PulseMaxFlow)
                         ? PulseMaxFlow
@@ -275,7 +275,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
 
             this.InitResolutionValues();
 
-            if (meter.SecurityManager.UserLevel == WaterMeter.Security.UserLevel.Default)
+            if (meter.SecurityManager.UserLevel == Octave.WaterMeter.Security.UserLevel.Distributor)
             {
                 this.ResolutionValues = FlowService.LimitResolutionValues(
                     meter,
@@ -301,7 +301,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
             var meter = meterSerwiceManager.GetCurrentWaterMeter();
 
             this.ModbusPollingPeriodLimit = new Limit<byte>(1, 120, string.Empty);
-            if (this.CurrentMeter.SecurityManager.UserLevel == WaterMeter.Security.UserLevel.Default)
+            if (this.CurrentMeter.SecurityManager.UserLevel == Octave.WaterMeter.Security.UserLevel.Distributor)
             {
                 this.ModbusPollingPeriodLimit = FlowService.LimitModbusPollingPeriod(
                     meter,
@@ -320,7 +320,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
             var meter = meterSerwiceManager.GetCurrentWaterMeter();
 
             this.MbusPollingPeriodLimit = new Limit<byte>(1, 120, string.Empty);
-            if (this.CurrentMeter.SecurityManager.UserLevel == WaterMeter.Security.UserLevel.Default)
+            if (this.CurrentMeter.SecurityManager.UserLevel == Octave.WaterMeter.Security.UserLevel.Distributor)
             {
                 this.MbusPollingPeriodLimit = FlowService.LimitMbusPollingPeriod(
                     meter,

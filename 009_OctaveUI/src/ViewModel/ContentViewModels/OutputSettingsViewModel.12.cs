@@ -32,7 +32,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
             RaisePropertyChanged(() => EnoderPulseViewVisible);
             RaisePropertyChanged(() => PressureValueVisible);
             RaisePropertyChanged(() => EnoderAlarmPulseViewVisible);
-            RaisePropertyChanged(() => BellanorOutputViewVisible);
+            RaisePropertyChanged(() => ContazaraOutputViewVisible);
             RaisePropertyChanged(() => EncoderParamsViewVisible);
         }
         #endregion Encoder

@@ -53,7 +53,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
             SelectedOutputType = meter.CommunicationMode.Mode;
             // In MODIP mode the encoder mode type is read from the external encoder interface. In
             // every other mode it comes from the normal encoder interface.
-            if (SelectedOutputType == OutputType.MODIP)
+            if (SelectedOutputType == OutputType.ExtendedEncoder)
             {
                 SelectedEncoderModeType = meter.EncoderExtInterface.EncoderExtMode.EncoderModeType;
             }
@@ -86,7 +86,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
             // Each checkbox stands for one bit of the meter's send-flags value. A flag set with
             // several bits turns on several checkboxes.
             AlarmSelected = meter.EncoderInterface.EncoderConfigParams.EncoderConfiguration.UISendFlags.HasFlag(SendFlags.Alarm);
-            UnitSelected = meter.EncoderInterface.EncoderConfigParams.EncoderConfiguration.UISendFlags.HasFlag(SendFlags.Units);
+            UnitSelected = meter.EncoderInterface.EncoderConfigParams.EncoderConfiguration.UISendFlags.HasFlag(SendFlags.Unit);
             FlowSelected = meter.EncoderInterface.EncoderConfigParams.EncoderConfiguration.UISendFlags.HasFlag(SendFlags.Flow);
             VolumeSelected = meter.EncoderInterface.EncoderConfigParams.EncoderConfiguration.UISendFlags.HasFlag(SendFlags.Volume);
 
@@ -100,13 +100,13 @@ namespace Octave.UI.ViewModel.ContentViewModels
             // The alarm checkboxes mirror single bits of the enable mask. A bit that no checkbox
             // names is not shown here.
             MeasurementFailSelected = meter.EncoderInterface.EncoderConfigParams.EncoderParameters.AlarmsDisEn.HasFlag(AlarmDef.MeasurementFail);
-            LowBatterySelected = meter.EncoderInterface.EncoderConfigParams.EncoderParameters.AlarmsDisEn.HasFlag(AlarmDef.LowBattery);
-            TamperDetectionSelected = meter.EncoderInterface.EncoderConfigParams.EncoderParameters.AlarmsDisEn.HasFlag(AlarmDef.TamperDetection);
+            LowBatterySelected = meter.EncoderInterface.EncoderConfigParams.EncoderParameters.AlarmsDisEn.HasFlag(AlarmDef.Battery);
+            TamperDetectionSelected = meter.EncoderInterface.EncoderConfigParams.EncoderParameters.AlarmsDisEn.HasFlag(AlarmDef.Tamper);
             LeakageSelected = meter.EncoderInterface.EncoderConfigParams.EncoderParameters.AlarmsDisEn.HasFlag(AlarmDef.Leakage);
-            WaterBurstSelected = meter.EncoderInterface.EncoderConfigParams.EncoderParameters.AlarmsDisEn.HasFlag(AlarmDef.LeakageBurst);
-            DryPipeSelected = meter.EncoderInterface.EncoderConfigParams.EncoderParameters.AlarmsDisEn.HasFlag(AlarmDef.DryPipe);
+            WaterBurstSelected = meter.EncoderInterface.EncoderConfigParams.EncoderParameters.AlarmsDisEn.HasFlag(AlarmDef.PipeBurst);
+            DryPipeSelected = meter.EncoderInterface.EncoderConfigParams.EncoderParameters.AlarmsDisEn.HasFlag(AlarmDef.Dry);
             ReverseFlowSelected = meter.EncoderInterface.EncoderConfigParams.EncoderParameters.AlarmsDisEn.HasFlag(AlarmDef.ReverseFlow);
-            CriticalChangeSelected = meter.EncoderInterface.EncoderConfigParams.EncoderParameters.AlarmsDisEn.HasFlag(AlarmDef.CriticalChange);
+            CriticalChangeSelected = meter.EncoderInterface.EncoderConfigParams.EncoderParameters.AlarmsDisEn.HasFlag(AlarmDef.CriticalCnfg);
 
             SelectedUpdateMode = meter.EncoderInterface.EncoderConfigParams.EncoderParameters.TimeUpdateMode;
             InMinutes = meter.EncoderInterface.EncoderConfigParams.EncoderParameters.EachAlarmMinutes;
@@ -160,23 +160,23 @@ namespace Octave.UI.ViewModel.ContentViewModels
 
             // Modbus also shows the service, watchdog, units-change and flow-rate bits, which the
             // encoder section above does not.
-            ModbusAlarmServiceSelected = meter.ModbusInterface.ModbusParams.AlarmsDisEn.HasFlag(AlarmDef.ServiceAlarm);
-            ModbusAlarmLowBatterySelected = meter.ModbusInterface.ModbusParams.AlarmsDisEn.HasFlag(AlarmDef.LowBattery);
+            ModbusAlarmServiceSelected = meter.ModbusInterface.ModbusParams.AlarmsDisEn.HasFlag(AlarmDef.ServiceRequired);
+            ModbusAlarmLowBatterySelected = meter.ModbusInterface.ModbusParams.AlarmsDisEn.HasFlag(AlarmDef.Battery);
             ModbusAlarmWatchdogSelected = meter.ModbusInterface.ModbusParams.AlarmsDisEn.HasFlag(AlarmDef.WatchDog);
-            ModbusAlarmTamperSelected = meter.ModbusInterface.ModbusParams.AlarmsDisEn.HasFlag(AlarmDef.TamperDetection);
+            ModbusAlarmTamperSelected = meter.ModbusInterface.ModbusParams.AlarmsDisEn.HasFlag(AlarmDef.Tamper);
             ModbusAlarmLeakageSelected = meter.ModbusInterface.ModbusParams.AlarmsDisEn.HasFlag(AlarmDef.Leakage);
-            ModbusAlarmWaterBurstSelected = meter.ModbusInterface.ModbusParams.AlarmsDisEn.HasFlag(AlarmDef.LeakageBurst);
-            ModbusAlarmDryPipeSelected = meter.ModbusInterface.ModbusParams.AlarmsDisEn.HasFlag(AlarmDef.DryPipe);
+            ModbusAlarmWaterBurstSelected = meter.ModbusInterface.ModbusParams.AlarmsDisEn.HasFlag(AlarmDef.PipeBurst);
+            ModbusAlarmDryPipeSelected = meter.ModbusInterface.ModbusParams.AlarmsDisEn.HasFlag(AlarmDef.Dry);
             ModbusAlarmReverseSelected = meter.ModbusInterface.ModbusParams.AlarmsDisEn.HasFlag(AlarmDef.ReverseFlow);
             ModbusAlarmUnitsChangeSelected = meter.ModbusInterface.ModbusParams.AlarmsDisEn.HasFlag(AlarmDef.UnitsChange);
-            ModbusAlarmCriticalSelected = meter.ModbusInterface.ModbusParams.AlarmsDisEn.HasFlag(AlarmDef.CriticalChange);
+            ModbusAlarmCriticalSelected = meter.ModbusInterface.ModbusParams.AlarmsDisEn.HasFlag(AlarmDef.CriticalCnfg);
             ModbusMeasFailAlarmsSelected = meter.ModbusInterface.ModbusParams.AlarmsDisEn.HasFlag(AlarmDef.MeasurementFail);
-            ModbusFlowRateAlarmSelected = meter.ModbusInterface.ModbusParams.AlarmsDisEn.HasFlag(AlarmDef.FlowRate);
+            ModbusFlowRateAlarmSelected = meter.ModbusInterface.ModbusParams.AlarmsDisEn.HasFlag(AlarmDef.FlowAlarm);
 
             // The pressure-sensor alarm bits appear only in the Modbus section.
-            ModbusPSCommunicationErrorSelected = meter.ModbusInterface.ModbusParams.AlarmsDisEn.HasFlag(AlarmDef.PS_CommFailure);
-            ModbusPSLowPressureSelected = meter.ModbusInterface.ModbusParams.AlarmsDisEn.HasFlag(AlarmDef.PS_LowPressure);
-            ModbusPSHighPressureSelected = meter.ModbusInterface.ModbusParams.AlarmsDisEn.HasFlag(AlarmDef.PS_HighPressure);
+            ModbusPSCommunicationErrorSelected = meter.ModbusInterface.ModbusParams.AlarmsDisEn.HasFlag(AlarmDef.PressureCommError);
+            ModbusPSLowPressureSelected = meter.ModbusInterface.ModbusParams.AlarmsDisEn.HasFlag(AlarmDef.PressureLeak);
+            ModbusPSHighPressureSelected = meter.ModbusInterface.ModbusParams.AlarmsDisEn.HasFlag(AlarmDef.PressureBurst);
 
             //Modbus Pulse Configuration
             SelectedModbusPulseMode = meter.ModbusInterface.ModbusPulses.UchPulseMode;
@@ -200,18 +200,18 @@ namespace Octave.UI.ViewModel.ContentViewModels
             MbusFirstTime = meter.MbusInterface.MbusParams.FirstAlarm.ToDateTime();
             MbusSecondTime = meter.MbusInterface.MbusParams.SecondAlarm.ToDateTime();
 
-            MbusAlarmServiceSelected = meter.MbusInterface.MbusParams.AlarmsDisEn.HasFlag(AlarmDef.ServiceAlarm);
-            MbusAlarmLowBatterySelected = meter.MbusInterface.MbusParams.AlarmsDisEn.HasFlag(AlarmDef.LowBattery);
+            MbusAlarmServiceSelected = meter.MbusInterface.MbusParams.AlarmsDisEn.HasFlag(AlarmDef.ServiceRequired);
+            MbusAlarmLowBatterySelected = meter.MbusInterface.MbusParams.AlarmsDisEn.HasFlag(AlarmDef.Battery);
             MbusAlarmWatchdogSelected = meter.MbusInterface.MbusParams.AlarmsDisEn.HasFlag(AlarmDef.WatchDog);
-            MbusAlarmTamperSelected = meter.MbusInterface.MbusParams.AlarmsDisEn.HasFlag(AlarmDef.TamperDetection);
+            MbusAlarmTamperSelected = meter.MbusInterface.MbusParams.AlarmsDisEn.HasFlag(AlarmDef.Tamper);
             MbusAlarmLeakageSelected = meter.MbusInterface.MbusParams.AlarmsDisEn.HasFlag(AlarmDef.Leakage);
-            MbusAlarmWaterBurstSelected = meter.MbusInterface.MbusParams.AlarmsDisEn.HasFlag(AlarmDef.LeakageBurst);
-            MbusAlarmDryPipeSelected = meter.MbusInterface.MbusParams.AlarmsDisEn.HasFlag(AlarmDef.DryPipe);
+            MbusAlarmWaterBurstSelected = meter.MbusInterface.MbusParams.AlarmsDisEn.HasFlag(AlarmDef.PipeBurst);
+            MbusAlarmDryPipeSelected = meter.MbusInterface.MbusParams.AlarmsDisEn.HasFlag(AlarmDef.Dry);
             MbusAlarmReverseSelected = meter.MbusInterface.MbusParams.AlarmsDisEn.HasFlag(AlarmDef.ReverseFlow);
             MbusAlarmUnitsChangeSelected = meter.MbusInterface.MbusParams.AlarmsDisEn.HasFlag(AlarmDef.UnitsChange);
-            MbusAlarmCriticalSelected = meter.MbusInterface.MbusParams.AlarmsDisEn.HasFlag(AlarmDef.CriticalChange);
+            MbusAlarmCriticalSelected = meter.MbusInterface.MbusParams.AlarmsDisEn.HasFlag(AlarmDef.CriticalCnfg);
             MbusMeasFailAlarmsSelected = meter.MbusInterface.MbusParams.AlarmsDisEn.HasFlag(AlarmDef.MeasurementFail);
-            MbusFlowRateAlarmSelected = meter.MbusInterface.MbusParams.AlarmsDisEn.HasFlag(AlarmDef.FlowRate);
+            MbusFlowRateAlarmSelected = meter.MbusInterface.MbusParams.AlarmsDisEn.HasFlag(AlarmDef.FlowAlarm);
 
             // Mbus Pulse Configuration
             SelectedMbusPulseMode = meter.MbusInterface.MbusPulses.UchPulseMode;
@@ -226,8 +226,8 @@ namespace Octave.UI.ViewModel.ContentViewModels
             MbusTelegramFwVolume = meter.MbusAdvConfig.Telegram.HasFlag(MbusTelegram.FwVolume);
             MbusTelegramBwVolume = meter.MbusAdvConfig.Telegram.HasFlag(MbusTelegram.BwVolume);
             MbusTelegramRtcMeter = meter.MbusAdvConfig.Telegram.HasFlag(MbusTelegram.RtcMeter);
-            MbusTelegramNetUnsignedVol = meter.MbusAdvConfig.Telegram.HasFlag(MbusTelegram.NetUnsignedVol);
-            MbusTelegramNetSignedVol = meter.MbusAdvConfig.Telegram.HasFlag(MbusTelegram.NetSignedVol);
+            MbusTelegramNetUnsignedVol = meter.MbusAdvConfig.Telegram.HasFlag(MbusTelegram.NetUnsignedVolume);
+            MbusTelegramNetSignedVol = meter.MbusAdvConfig.Telegram.HasFlag(MbusTelegram.NetSignedVolume);
             MbusTelegramFlow = meter.MbusAdvConfig.Telegram.HasFlag(MbusTelegram.Flow);
 
             MbusDeviceId = meter.MbusAdvConfig.DeviceId;
@@ -237,52 +237,52 @@ namespace Octave.UI.ViewModel.ContentViewModels
             PulseAlarmPeriod = meter.AlarmOverPulse.AlarmPulse[0].Duration;
             PulseAlarmRepeatTime = meter.AlarmOverPulse.AlarmPulse[0].Polling;
 
-            PulseAlarmServiceSelected = meter.AlarmOverPulse.AlarmPulse[0].AlarmEnable.HasFlag(AlarmDef.ServiceAlarm);
-            PulseAlarmLowBatterySelected = meter.AlarmOverPulse.AlarmPulse[0].AlarmEnable.HasFlag(AlarmDef.LowBattery);
+            PulseAlarmServiceSelected = meter.AlarmOverPulse.AlarmPulse[0].AlarmEnable.HasFlag(AlarmDef.ServiceRequired);
+            PulseAlarmLowBatterySelected = meter.AlarmOverPulse.AlarmPulse[0].AlarmEnable.HasFlag(AlarmDef.Battery);
             PulseAlarmWatchdogSelected = meter.AlarmOverPulse.AlarmPulse[0].AlarmEnable.HasFlag(AlarmDef.WatchDog);
-            PulseAlarmTamperSelected = meter.AlarmOverPulse.AlarmPulse[0].AlarmEnable.HasFlag(AlarmDef.TamperDetection);
+            PulseAlarmTamperSelected = meter.AlarmOverPulse.AlarmPulse[0].AlarmEnable.HasFlag(AlarmDef.Tamper);
             PulseAlarmLeakageSelected = meter.AlarmOverPulse.AlarmPulse[0].AlarmEnable.HasFlag(AlarmDef.Leakage);
-            PulseAlarmWaterBurstSelected = meter.AlarmOverPulse.AlarmPulse[0].AlarmEnable.HasFlag(AlarmDef.LeakageBurst);
-            PulseAlarmDryPipeSelected = meter.AlarmOverPulse.AlarmPulse[0].AlarmEnable.HasFlag(AlarmDef.DryPipe);
+            PulseAlarmWaterBurstSelected = meter.AlarmOverPulse.AlarmPulse[0].AlarmEnable.HasFlag(AlarmDef.PipeBurst);
+            PulseAlarmDryPipeSelected = meter.AlarmOverPulse.AlarmPulse[0].AlarmEnable.HasFlag(AlarmDef.Dry);
             PulseAlarmReverseSelected = meter.AlarmOverPulse.AlarmPulse[0].AlarmEnable.HasFlag(AlarmDef.ReverseFlow);
             PulseAlarmUnitsChangeSelected = meter.AlarmOverPulse.AlarmPulse[0].AlarmEnable.HasFlag(AlarmDef.UnitsChange);
-            PulseAlarmCriticalSelected = meter.AlarmOverPulse.AlarmPulse[0].AlarmEnable.HasFlag(AlarmDef.CriticalChange);
+            PulseAlarmCriticalSelected = meter.AlarmOverPulse.AlarmPulse[0].AlarmEnable.HasFlag(AlarmDef.CriticalCnfg);
             PulseMeasFailAlarmsSelected = meter.AlarmOverPulse.AlarmPulse[0].AlarmEnable.HasFlag(AlarmDef.MeasurementFail);
-            PulseFlowRateAlarmSelected = meter.AlarmOverPulse.AlarmPulse[0].AlarmEnable.HasFlag(AlarmDef.FlowRate);
+            PulseFlowRateAlarmSelected = meter.AlarmOverPulse.AlarmPulse[0].AlarmEnable.HasFlag(AlarmDef.FlowAlarm);
 
             SelectedEncoderPulseAlarmMode = meter.AlarmOverPulse.AlarmPulse[1].Mode;
             EncoderPulseAlarmPeriod = meter.AlarmOverPulse.AlarmPulse[1].Duration;
             EncoderPulseAlarmRepeatTime = meter.AlarmOverPulse.AlarmPulse[1].Polling;
 
-            EncoderPulseAlarmServiceSelected = meter.AlarmOverPulse.AlarmPulse[1].AlarmEnable.HasFlag(AlarmDef.ServiceAlarm);
-            EncoderPulseAlarmLowBatterySelected = meter.AlarmOverPulse.AlarmPulse[1].AlarmEnable.HasFlag(AlarmDef.LowBattery);
+            EncoderPulseAlarmServiceSelected = meter.AlarmOverPulse.AlarmPulse[1].AlarmEnable.HasFlag(AlarmDef.ServiceRequired);
+            EncoderPulseAlarmLowBatterySelected = meter.AlarmOverPulse.AlarmPulse[1].AlarmEnable.HasFlag(AlarmDef.Battery);
             EncoderPulseAlarmWatchdogSelected = meter.AlarmOverPulse.AlarmPulse[1].AlarmEnable.HasFlag(AlarmDef.WatchDog);
-            EncoderPulseAlarmTamperSelected = meter.AlarmOverPulse.AlarmPulse[1].AlarmEnable.HasFlag(AlarmDef.TamperDetection);
+            EncoderPulseAlarmTamperSelected = meter.AlarmOverPulse.AlarmPulse[1].AlarmEnable.HasFlag(AlarmDef.Tamper);
             EncoderPulseAlarmLeakageSelected = meter.AlarmOverPulse.AlarmPulse[1].AlarmEnable.HasFlag(AlarmDef.Leakage);
-            EncoderPulseAlarmWaterBurstSelected = meter.AlarmOverPulse.AlarmPulse[1].AlarmEnable.HasFlag(AlarmDef.LeakageBurst);
-            EncoderPulseAlarmDryPipeSelected = meter.AlarmOverPulse.AlarmPulse[1].AlarmEnable.HasFlag(AlarmDef.DryPipe);
+            EncoderPulseAlarmWaterBurstSelected = meter.AlarmOverPulse.AlarmPulse[1].AlarmEnable.HasFlag(AlarmDef.PipeBurst);
+            EncoderPulseAlarmDryPipeSelected = meter.AlarmOverPulse.AlarmPulse[1].AlarmEnable.HasFlag(AlarmDef.Dry);
             EncoderPulseAlarmReverseSelected = meter.AlarmOverPulse.AlarmPulse[1].AlarmEnable.HasFlag(AlarmDef.ReverseFlow);
             EncoderPulseAlarmUnitsChangeSelected = meter.AlarmOverPulse.AlarmPulse[1].AlarmEnable.HasFlag(AlarmDef.UnitsChange);
-            EncoderPulseAlarmCriticalSelected = meter.AlarmOverPulse.AlarmPulse[1].AlarmEnable.HasFlag(AlarmDef.CriticalChange);
+            EncoderPulseAlarmCriticalSelected = meter.AlarmOverPulse.AlarmPulse[1].AlarmEnable.HasFlag(AlarmDef.CriticalCnfg);
             EncoderPulseMeasFailAlarmSelected = meter.AlarmOverPulse.AlarmPulse[1].AlarmEnable.HasFlag(AlarmDef.MeasurementFail);
-            EncoderPulseAlarmFlowRateSelected = meter.AlarmOverPulse.AlarmPulse[1].AlarmEnable.HasFlag(AlarmDef.FlowRate);
+            EncoderPulseAlarmFlowRateSelected = meter.AlarmOverPulse.AlarmPulse[1].AlarmEnable.HasFlag(AlarmDef.FlowAlarm);
 
             SelectedModbusPulseAlarmMode = meter.AlarmOverPulse.AlarmPulse[2].Mode;
             ModbusPulseAlarmPeriod = meter.AlarmOverPulse.AlarmPulse[2].Duration;
             ModbusPulseAlarmRepeatTime = meter.AlarmOverPulse.AlarmPulse[2].Polling;
 
-            ModbusPulseAlarmServiceSelected = meter.AlarmOverPulse.AlarmPulse[2].AlarmEnable.HasFlag(AlarmDef.ServiceAlarm);
-            ModbusPulseAlarmLowBatterySelected = meter.AlarmOverPulse.AlarmPulse[2].AlarmEnable.HasFlag(AlarmDef.LowBattery);
+            ModbusPulseAlarmServiceSelected = meter.AlarmOverPulse.AlarmPulse[2].AlarmEnable.HasFlag(AlarmDef.ServiceRequired);
+            ModbusPulseAlarmLowBatterySelected = meter.AlarmOverPulse.AlarmPulse[2].AlarmEnable.HasFlag(AlarmDef.Battery);
             ModbusPulseAlarmWatchdogSelected = meter.AlarmOverPulse.AlarmPulse[2].AlarmEnable.HasFlag(AlarmDef.WatchDog);
-            ModbusPulseAlarmTamperSelected = meter.AlarmOverPulse.AlarmPulse[2].AlarmEnable.HasFlag(AlarmDef.TamperDetection);
+            ModbusPulseAlarmTamperSelected = meter.AlarmOverPulse.AlarmPulse[2].AlarmEnable.HasFlag(AlarmDef.Tamper);
             ModbusPulseAlarmLeakageSelected = meter.AlarmOverPulse.AlarmPulse[2].AlarmEnable.HasFlag(AlarmDef.Leakage);
-            ModbusPulseAlarmWaterBurstSelected = meter.AlarmOverPulse.AlarmPulse[2].AlarmEnable.HasFlag(AlarmDef.LeakageBurst);
-            ModbusPulseAlarmDryPipeSelected = meter.AlarmOverPulse.AlarmPulse[2].AlarmEnable.HasFlag(AlarmDef.DryPipe);
+            ModbusPulseAlarmWaterBurstSelected = meter.AlarmOverPulse.AlarmPulse[2].AlarmEnable.HasFlag(AlarmDef.PipeBurst);
+            ModbusPulseAlarmDryPipeSelected = meter.AlarmOverPulse.AlarmPulse[2].AlarmEnable.HasFlag(AlarmDef.Dry);
             ModbusPulseAlarmReverseSelected = meter.AlarmOverPulse.AlarmPulse[2].AlarmEnable.HasFlag(AlarmDef.ReverseFlow);
             ModbusPulseAlarmUnitsChangeSelected = meter.AlarmOverPulse.AlarmPulse[2].AlarmEnable.HasFlag(AlarmDef.UnitsChange);
-            ModbusPulseAlarmCriticalSelected = meter.AlarmOverPulse.AlarmPulse[2].AlarmEnable.HasFlag(AlarmDef.CriticalChange);
+            ModbusPulseAlarmCriticalSelected = meter.AlarmOverPulse.AlarmPulse[2].AlarmEnable.HasFlag(AlarmDef.CriticalCnfg);
             ModbusPulseMeasFailAlarmSelected = meter.AlarmOverPulse.AlarmPulse[2].AlarmEnable.HasFlag(AlarmDef.MeasurementFail);
-            ModbusPulseAlarmFlowAlarmSelected = meter.AlarmOverPulse.AlarmPulse[2].AlarmEnable.HasFlag(AlarmDef.FlowRate);
+            ModbusPulseAlarmFlowAlarmSelected = meter.AlarmOverPulse.AlarmPulse[2].AlarmEnable.HasFlag(AlarmDef.FlowAlarm);
 
             // M-Bus alarm-over-pulse settings come from a single object rather than a slot in the
             // shared array.
@@ -290,18 +290,18 @@ namespace Octave.UI.ViewModel.ContentViewModels
             MbusPulseAlarmPeriod = meter.MbusAlarmOverPulse.Duration;
             MbusPulseAlarmRepeatTime = meter.MbusAlarmOverPulse.Polling;
 
-            MbusPulseAlarmServiceSelected = meter.MbusAlarmOverPulse.AlarmEnable.HasFlag(AlarmDef.ServiceAlarm);
-            MbusPulseAlarmLowBatterySelected = meter.MbusAlarmOverPulse.AlarmEnable.HasFlag(AlarmDef.LowBattery);
+            MbusPulseAlarmServiceSelected = meter.MbusAlarmOverPulse.AlarmEnable.HasFlag(AlarmDef.ServiceRequired);
+            MbusPulseAlarmLowBatterySelected = meter.MbusAlarmOverPulse.AlarmEnable.HasFlag(AlarmDef.Battery);
             MbusPulseAlarmWatchdogSelected = meter.MbusAlarmOverPulse.AlarmEnable.HasFlag(AlarmDef.WatchDog);
-            MbusPulseAlarmTamperSelected = meter.MbusAlarmOverPulse.AlarmEnable.HasFlag(AlarmDef.TamperDetection);
+            MbusPulseAlarmTamperSelected = meter.MbusAlarmOverPulse.AlarmEnable.HasFlag(AlarmDef.Tamper);
             MbusPulseAlarmLeakageSelected = meter.MbusAlarmOverPulse.AlarmEnable.HasFlag(AlarmDef.Leakage);
-            MbusPulseAlarmWaterBurstSelected = meter.MbusAlarmOverPulse.AlarmEnable.HasFlag(AlarmDef.LeakageBurst);
-            MbusPulseAlarmDryPipeSelected = meter.MbusAlarmOverPulse.AlarmEnable.HasFlag(AlarmDef.DryPipe);
+            MbusPulseAlarmWaterBurstSelected = meter.MbusAlarmOverPulse.AlarmEnable.HasFlag(AlarmDef.PipeBurst);
+            MbusPulseAlarmDryPipeSelected = meter.MbusAlarmOverPulse.AlarmEnable.HasFlag(AlarmDef.Dry);
             MbusPulseAlarmReverseSelected = meter.MbusAlarmOverPulse.AlarmEnable.HasFlag(AlarmDef.ReverseFlow);
             MbusPulseAlarmUnitsChangeSelected = meter.MbusAlarmOverPulse.AlarmEnable.HasFlag(AlarmDef.UnitsChange);
-            MbusPulseAlarmCriticalSelected = meter.MbusAlarmOverPulse.AlarmEnable.HasFlag(AlarmDef.CriticalChange);
+            MbusPulseAlarmCriticalSelected = meter.MbusAlarmOverPulse.AlarmEnable.HasFlag(AlarmDef.CriticalCnfg);
             MbusPulseMeasFailAlarmSelected = meter.MbusAlarmOverPulse.AlarmEnable.HasFlag(AlarmDef.MeasurementFail);
-            MbusPulseAlarmFlowRateSelected = meter.MbusAlarmOverPulse.AlarmEnable.HasFlag(AlarmDef.FlowRate);
+            MbusPulseAlarmFlowRateSelected = meter.MbusAlarmOverPulse.AlarmEnable.HasFlag(AlarmDef.FlowAlarm);
 
             //Czech Configuration
             CZManufactorSN = meter.CzBaseConfig.ManufacturSerialNumber;
@@ -391,8 +391,8 @@ namespace Octave.UI.ViewModel.ContentViewModels
             
             ExtEncVolumeSelected = meter.EncoderExtInterface.EncoderExtConfig.SendFlags.HasFlag(EncoderExtSendFlags.Volume);
             ExtEncAlarmSelected = meter.EncoderExtInterface.EncoderExtConfig.SendFlags.HasFlag(EncoderExtSendFlags.Alarms);
-            ExtEncPressureSelected = meter.EncoderExtInterface.EncoderExtConfig.SendFlags.HasFlag(EncoderExtSendFlags.Pressure);
-            ExtEncTemperatureSelected = meter.EncoderExtInterface.EncoderExtConfig.SendFlags.HasFlag(EncoderExtSendFlags.Temperature);
+            ExtEncPressureSelected = meter.EncoderExtInterface.EncoderExtConfig.SendFlags.HasFlag(EncoderExtSendFlags.PressureValue);
+            ExtEncTemperatureSelected = meter.EncoderExtInterface.EncoderExtConfig.SendFlags.HasFlag(EncoderExtSendFlags.TemperatureValue);
 
             // The same send-flags byte is read differently depending on the device version. From
             // 4.02.29 onward the checkbox shows the MaxFlow bit. On older devices it shows the
@@ -405,7 +405,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
             else
             {
                 ExtEncMaxFlowSelected = meter.EncoderExtInterface.EncoderExtConfig.SendFlags.
-                        HasFlag(EncoderExtSendFlags.Diagnostics);
+                        HasFlag(EncoderExtSendFlags.CurrentFlow);
             }
                 
 

@@ -35,7 +35,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
                 // below all come before the first edit, so a declined warning leaves the model
                 // exactly as it was.
                 var waterMeter = IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter();
-                if (SelectedOutputType == OutputType.OutputTypePulse)
+                if (SelectedOutputType == OutputType.Pulse)
                 {
                     // A first pulse width under 10 asks the user to confirm. Declining cancels the
                     // whole save, not just the pulse section.
@@ -58,8 +58,8 @@ namespace Octave.UI.ViewModel.ContentViewModels
                 // In the combined pulse and 4–20 mA output, only the second pulse width is
                 // checked, and only when a combined type is selected. The same threshold of 10 and
                 // the same warning text apply.
-                if (SelectedOutputType == OutputType.OutputTypePulseAndQ420
-                    && SelectedPulseAndQ420Type != PulseAndQ420Type.None
+                if (SelectedOutputType == OutputType.PulseAndMA420
+                    && SelectedPulseAndQ420Type != PulseAndQ420Type.Q420mAOnly
                     && PulseTwoWidth < 10
                     && !SystemNotification.ShowQuestion(Resources.PulseMinWarning))
                 {
@@ -284,15 +284,15 @@ namespace Octave.UI.ViewModel.ContentViewModels
                 // Each telegram checkbox sets or clears one MbusTelegram bit. Bits not listed here
                 // are kept.
                 waterMeter.MbusAdvConfig.Telegram = waterMeter.MbusAdvConfig.Telegram
-                    .SetFlag(MbusTelegram.MbusAdvAlarm, MbusTelegramAlarms)
-                    .SetFlag(MbusTelegram.MbusAdvTemperature, MbusTelegramTemperature)
-                    .SetFlag(MbusTelegram.MbusAdvSupplierInfo, MbusTelegramSupplierInfo)
-                    .SetFlag(MbusTelegram.MbusAdvFwVolume, MbusTelegramFwVolume)
-                    .SetFlag(MbusTelegram.MbusAdvBwVolume, MbusTelegramBwVolume)
-                    .SetFlag(MbusTelegram.MbusAdvRtcMeter, MbusTelegramRtcMeter)
-                    .SetFlag(MbusTelegram.MbusAdvNetUnsignedVol, MbusTelegramNetUnsignedVol)
-                    .SetFlag(MbusTelegram.MbusAdvNetSignedVol, MbusTelegramNetSignedVol)
-                    .SetFlag(MbusTelegram.MbusAdvFlow, MbusTelegramFlow);
+                    .SetFlag(MbusTelegram.Alarms, MbusTelegramAlarms)
+                    .SetFlag(MbusTelegram.Temperature, MbusTelegramTemperature)
+                    .SetFlag(MbusTelegram.SupplierInfo, MbusTelegramSupplierInfo)
+                    .SetFlag(MbusTelegram.FwVolume, MbusTelegramFwVolume)
+                    .SetFlag(MbusTelegram.BwVolume, MbusTelegramBwVolume)
+                    .SetFlag(MbusTelegram.RtcMeter, MbusTelegramRtcMeter)
+                    .SetFlag(MbusTelegram.NetUnsignedVolume, MbusTelegramNetUnsignedVol)
+                    .SetFlag(MbusTelegram.NetSignedVolume, MbusTelegramNetSignedVol)
+                    .SetFlag(MbusTelegram.Flow, MbusTelegramFlow);
                 waterMeter.MbusAdvConfig.DeviceId = MbusDeviceId;
                 outputMask = outputMask.SetFlag(OctaveOutputMask.MbusAdvanced, MbusAdvConfig.NotEquals(waterMeter.MbusAdvConfig, oldMbusAvdConfig));
                 #endregion
@@ -307,49 +307,49 @@ namespace Octave.UI.ViewModel.ContentViewModels
                 waterMeter.AlarmOverPulse.AlarmPulse[0].Duration = PulseAlarmPeriod;
                 waterMeter.AlarmOverPulse.AlarmPulse[0].Polling = PulseAlarmRepeatTime;
                 waterMeter.AlarmOverPulse.AlarmPulse[0].AlarmEnable = waterMeter.AlarmOverPulse.AlarmPulse[0].AlarmEnable
-                    .SetFlag(AlarmDef.ServiceAlarm, PulseAlarmServiceSelected)
-                    .SetFlag(AlarmDef.LowBatteryAlarm, PulseAlarmLowBatterySelected)
-                    .SetFlag(AlarmDef.WatchdogAlarm, PulseAlarmWatchdogSelected)
-                    .SetFlag(AlarmDef.TamperAlarm, PulseAlarmTamperSelected)
-                    .SetFlag(AlarmDef.LeakageAlarm, PulseAlarmLeakageSelected)
-                    .SetFlag(AlarmDef.WaterBurstAlarm, PulseAlarmWaterBurstSelected)
-                    .SetFlag(AlarmDef.DryPipeAlarm, PulseAlarmDryPipeSelected)
+                    .SetFlag(AlarmDef.ServiceRequired, PulseAlarmServiceSelected)
+                    .SetFlag(AlarmDef.Battery, PulseAlarmLowBatterySelected)
+                    .SetFlag(AlarmDef.WatchDog, PulseAlarmWatchdogSelected)
+                    .SetFlag(AlarmDef.Tamper, PulseAlarmTamperSelected)
+                    .SetFlag(AlarmDef.Leakage, PulseAlarmLeakageSelected)
+                    .SetFlag(AlarmDef.PipeBurst, PulseAlarmWaterBurstSelected)
+                    .SetFlag(AlarmDef.Dry, PulseAlarmDryPipeSelected)
                     .SetFlag(AlarmDef.ReverseFlow, PulseAlarmReverseSelected)
-                    .SetFlag(AlarmDef.UnitsChangeAlarm, PulseAlarmUnitsChangeSelected)
-                    .SetFlag(AlarmDef.CriticalAlarm, PulseAlarmCriticalSelected)
-                    .SetFlag(AlarmDef.MeasFailAlarm, PulseMeasFailAlarmsSelected)
+                    .SetFlag(AlarmDef.UnitsChange, PulseAlarmUnitsChangeSelected)
+                    .SetFlag(AlarmDef.CriticalCnfg, PulseAlarmCriticalSelected)
+                    .SetFlag(AlarmDef.MeasurementFail, PulseMeasFailAlarmsSelected)
                     .SetFlag(AlarmDef.FlowAlarm, PulseFlowRateAlarmSelected);
                 waterMeter.AlarmOverPulse.AlarmPulse[1].Mode = SelectedEncoderPulseAlarmMode;
                 waterMeter.AlarmOverPulse.AlarmPulse[1].Duration = EncoderPulseAlarmPeriod;
                 waterMeter.AlarmOverPulse.AlarmPulse[1].Polling = EncoderPulseAlarmRepeatTime;
                 waterMeter.AlarmOverPulse.AlarmPulse[1].AlarmEnable = waterMeter.AlarmOverPulse.AlarmPulse[1].AlarmEnable
-                    .SetFlag(AlarmDef.ServiceAlarm, EncoderPulseAlarmServiceSelected)
-                    .SetFlag(AlarmDef.LowBatteryAlarm, EncoderPulseAlarmLowBatterySelected)
-                    .SetFlag(AlarmDef.WatchdogAlarm, EncoderPulseAlarmWatchdogSelected)
-                    .SetFlag(AlarmDef.TamperAlarm, EncoderPulseAlarmTamperSelected)
-                    .SetFlag(AlarmDef.LeakageAlarm, EncoderPulseAlarmLeakageSelected)
-                    .SetFlag(AlarmDef.WaterBurstAlarm, EncoderPulseAlarmWaterBurstSelected)
-                    .SetFlag(AlarmDef.DryPipeAlarm, EncoderPulseAlarmDryPipeSelected)
+                    .SetFlag(AlarmDef.ServiceRequired, EncoderPulseAlarmServiceSelected)
+                    .SetFlag(AlarmDef.Battery, EncoderPulseAlarmLowBatterySelected)
+                    .SetFlag(AlarmDef.WatchDog, EncoderPulseAlarmWatchdogSelected)
+                    .SetFlag(AlarmDef.Tamper, EncoderPulseAlarmTamperSelected)
+                    .SetFlag(AlarmDef.Leakage, EncoderPulseAlarmLeakageSelected)
+                    .SetFlag(AlarmDef.PipeBurst, EncoderPulseAlarmWaterBurstSelected)
+                    .SetFlag(AlarmDef.Dry, EncoderPulseAlarmDryPipeSelected)
                     .SetFlag(AlarmDef.ReverseFlow, EncoderPulseAlarmReverseSelected)
-                    .SetFlag(AlarmDef.UnitsChangeAlarm, EncoderPulseAlarmUnitsChangeSelected)
-                    .SetFlag(AlarmDef.CriticalAlarm, EncoderPulseAlarmCriticalSelected)
-                    .SetFlag(AlarmDef.MeasFailAlarm, EncoderPulseMeasFailAlarmSelected)
+                    .SetFlag(AlarmDef.UnitsChange, EncoderPulseAlarmUnitsChangeSelected)
+                    .SetFlag(AlarmDef.CriticalCnfg, EncoderPulseAlarmCriticalSelected)
+                    .SetFlag(AlarmDef.MeasurementFail, EncoderPulseMeasFailAlarmSelected)
                     .SetFlag(AlarmDef.FlowAlarm, EncoderPulseAlarmFlowRateSelected);
                 waterMeter.AlarmOverPulse.AlarmPulse[2].Mode = SelectedModbusPulseAlarmMode;
                 waterMeter.AlarmOverPulse.AlarmPulse[2].Duration = ModbusPulseAlarmPeriod;
                 waterMeter.AlarmOverPulse.AlarmPulse[2].Polling = ModbusPulseAlarmRepeatTime;
                 waterMeter.AlarmOverPulse.AlarmPulse[2].AlarmEnable = waterMeter.AlarmOverPulse.AlarmPulse[2].AlarmEnable
-                    .SetFlag(AlarmDef.ServiceAlarm, ModbusPulseAlarmServiceSelected)
-                    .SetFlag(AlarmDef.LowBatteryAlarm, ModbusPulseAlarmLowBatterySelected)
-                    .SetFlag(AlarmDef.WatchdogAlarm, ModbusPulseAlarmWatchdogSelected)
-                    .SetFlag(AlarmDef.TamperAlarm, ModbusPulseAlarmTamperSelected)
-                    .SetFlag(AlarmDef.LeakageAlarm, ModbusPulseAlarmLeakageSelected)
-                    .SetFlag(AlarmDef.WaterBurstAlarm, ModbusPulseAlarmWaterBurstSelected)
-                    .SetFlag(AlarmDef.DryPipeAlarm, ModbusPulseAlarmDryPipeSelected)
+                    .SetFlag(AlarmDef.ServiceRequired, ModbusPulseAlarmServiceSelected)
+                    .SetFlag(AlarmDef.Battery, ModbusPulseAlarmLowBatterySelected)
+                    .SetFlag(AlarmDef.WatchDog, ModbusPulseAlarmWatchdogSelected)
+                    .SetFlag(AlarmDef.Tamper, ModbusPulseAlarmTamperSelected)
+                    .SetFlag(AlarmDef.Leakage, ModbusPulseAlarmLeakageSelected)
+                    .SetFlag(AlarmDef.PipeBurst, ModbusPulseAlarmWaterBurstSelected)
+                    .SetFlag(AlarmDef.Dry, ModbusPulseAlarmDryPipeSelected)
                     .SetFlag(AlarmDef.ReverseFlow, ModbusPulseAlarmReverseSelected)
-                    .SetFlag(AlarmDef.UnitsChangeAlarm, ModbusPulseAlarmUnitsChangeSelected)
-                    .SetFlag(AlarmDef.CriticalAlarm, ModbusPulseAlarmCriticalSelected)
-                    .SetFlag(AlarmDef.MeasFailAlarm, ModbusPulseMeasFailAlarmSelected)
+                    .SetFlag(AlarmDef.UnitsChange, ModbusPulseAlarmUnitsChangeSelected)
+                    .SetFlag(AlarmDef.CriticalCnfg, ModbusPulseAlarmCriticalSelected)
+                    .SetFlag(AlarmDef.MeasurementFail, ModbusPulseMeasFailAlarmSelected)
                     .SetFlag(AlarmDef.FlowAlarm, ModbusPulseAlarmFlowAlarmSelected);
                 outputMask = outputMask.SetFlag(OctaveOutputMask.AlarmOverPulse,
                     AlarmOverPulse.NotEquals(waterMeter.AlarmOverPulse, oldAlarmOverPulse));
@@ -363,17 +363,17 @@ namespace Octave.UI.ViewModel.ContentViewModels
                 waterMeter.MbusAlarmOverPulse.Duration = MbusPulseAlarmPeriod;
                 waterMeter.MbusAlarmOverPulse.Polling = MbusPulseAlarmRepeatTime;
                 waterMeter.MbusAlarmOverPulse.AlarmEnable = waterMeter.MbusAlarmOverPulse.AlarmEnable
-                    .SetFlag(AlarmDef.ServiceAlarm, MbusPulseAlarmServiceSelected)
-                    .SetFlag(AlarmDef.LowBatteryAlarm, MbusPulseAlarmLowBatterySelected)
-                    .SetFlag(AlarmDef.WatchdogAlarm, MbusPulseAlarmWatchdogSelected)
-                    .SetFlag(AlarmDef.TamperAlarm, MbusPulseAlarmTamperSelected)
-                    .SetFlag(AlarmDef.LeakageAlarm, MbusPulseAlarmLeakageSelected)
-                    .SetFlag(AlarmDef.WaterBurstAlarm, MbusPulseAlarmWaterBurstSelected)
-                    .SetFlag(AlarmDef.DryPipeAlarm, MbusPulseAlarmDryPipeSelected)
+                    .SetFlag(AlarmDef.ServiceRequired, MbusPulseAlarmServiceSelected)
+                    .SetFlag(AlarmDef.Battery, MbusPulseAlarmLowBatterySelected)
+                    .SetFlag(AlarmDef.WatchDog, MbusPulseAlarmWatchdogSelected)
+                    .SetFlag(AlarmDef.Tamper, MbusPulseAlarmTamperSelected)
+                    .SetFlag(AlarmDef.Leakage, MbusPulseAlarmLeakageSelected)
+                    .SetFlag(AlarmDef.PipeBurst, MbusPulseAlarmWaterBurstSelected)
+                    .SetFlag(AlarmDef.Dry, MbusPulseAlarmDryPipeSelected)
                     .SetFlag(AlarmDef.ReverseFlow, MbusPulseAlarmReverseSelected)
-                    .SetFlag(AlarmDef.UnitsChangeAlarm, MbusPulseAlarmUnitsChangeSelected)
-                    .SetFlag(AlarmDef.CriticalAlarm, MbusPulseAlarmCriticalSelected)
-                    .SetFlag(AlarmDef.MeasFailAlarm, MbusPulseMeasFailAlarmSelected)
+                    .SetFlag(AlarmDef.UnitsChange, MbusPulseAlarmUnitsChangeSelected)
+                    .SetFlag(AlarmDef.CriticalCnfg, MbusPulseAlarmCriticalSelected)
+                    .SetFlag(AlarmDef.MeasurementFail, MbusPulseMeasFailAlarmSelected)
                     .SetFlag(AlarmDef.FlowAlarm, MbusPulseAlarmFlowRateSelected);
                 outputMask = outputMask.SetFlag(OctaveOutputMask.MbusAlarmOverPulse,
                     AlarmPulseCnfg.NotEquals(waterMeter.MbusAlarmOverPulse, oldMbusAlarmOverPulse));
@@ -462,10 +462,10 @@ namespace Octave.UI.ViewModel.ContentViewModels
                 // Each send-flag checkbox sets or clears one EncoderExtSendFlags bit. The
                 // remaining bits keep their current values.
                 waterMeter.EncoderExtInterface.EncoderExtConfig.SendFlags = waterMeter.EncoderExtInterface.EncoderExtConfig.SendFlags.SetFlag(EncoderExtSendFlags.Volume, ExtEncVolumeSelected);
-                waterMeter.EncoderExtInterface.EncoderExtConfig.SendFlags = waterMeter.EncoderExtInterface.EncoderExtConfig.SendFlags.SetFlag(EncoderExtSendFlags.MessageType, ExtEncAlarmSelected);
-                waterMeter.EncoderExtInterface.EncoderExtConfig.SendFlags = waterMeter.EncoderExtInterface.EncoderExtConfig.SendFlags.SetFlag(EncoderExtSendFlags.ConfigFormat, ExtEncAlarmSelected);
-                waterMeter.EncoderExtInterface.EncoderExtConfig.SendFlags = waterMeter.EncoderExtInterface.EncoderExtConfig.SendFlags.SetFlag(EncoderExtSendFlags.Pressure, ExtEncPressureSelected);
-                waterMeter.EncoderExtInterface.EncoderExtConfig.SendFlags = waterMeter.EncoderExtInterface.EncoderExtConfig.SendFlags.SetFlag(EncoderExtSendFlags.Temperature, ExtEncTemperatureSelected);
+                waterMeter.EncoderExtInterface.EncoderExtConfig.SendFlags = waterMeter.EncoderExtInterface.EncoderExtConfig.SendFlags.SetFlag(EncoderExtSendFlags.Alarms, ExtEncAlarmSelected);
+                waterMeter.EncoderExtInterface.EncoderExtConfig.SendFlags = waterMeter.EncoderExtInterface.EncoderExtConfig.SendFlags.SetFlag(EncoderExtSendFlags.F708, ExtEncAlarmSelected);
+                waterMeter.EncoderExtInterface.EncoderExtConfig.SendFlags = waterMeter.EncoderExtInterface.EncoderExtConfig.SendFlags.SetFlag(EncoderExtSendFlags.PressureValue, ExtEncPressureSelected);
+                waterMeter.EncoderExtInterface.EncoderExtConfig.SendFlags = waterMeter.EncoderExtInterface.EncoderExtConfig.SendFlags.SetFlag(EncoderExtSendFlags.TemperatureValue, ExtEncTemperatureSelected);
                 // The same checkbox drives a different bit depending on the device version. From
                 // 4.02.29 onward it sets MaxFlow; on older devices it sets AltitudeSelected. Only
                 // one of the two is written on each save, and the other keeps its earlier value.
@@ -475,7 +475,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
                 }
                 else
                 {
-                    waterMeter.EncoderExtInterface.EncoderExtConfig.SendFlags = waterMeter.EncoderExtInterface.EncoderExtConfig.SendFlags.SetFlag(EncoderExtSendFlags.AltitudeSelected, ExtEncMaxFlowSelected);
+                    waterMeter.EncoderExtInterface.EncoderExtConfig.SendFlags = waterMeter.EncoderExtInterface.EncoderExtConfig.SendFlags.SetFlag(EncoderExtSendFlags.CurrentFlow, ExtEncMaxFlowSelected);
                 }
                 // This is the last comparison. Every extended-encoder assignment above, including
                 // the alarm parameters mirrored earlier, is already in place.

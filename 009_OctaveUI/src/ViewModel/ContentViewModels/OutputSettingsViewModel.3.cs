@@ -16,15 +16,15 @@ namespace Octave.UI.ViewModel.ContentViewModels
     {
         public override void LoadViewModelData()
         {
-            // Loading runs only once per instance. Later calls return here, so InitData cannot run
+            // Loading runs only once per instance. Later calls return here, so LoadOutputSettings cannot run
             // twice or overwrite values the user has already edited.
             if (m_loadModel) return;
             m_loadModel = true;
             base.LoadViewModelData();
-            // InitData is queued on the UI dispatcher, or runs at once if already on it. It may
+            // LoadOutputSettings is queued on the UI dispatcher, or runs at once if already on it. It may
             // therefore finish after this method returns, so bound collections must not be assumed
             // filled yet.
-            DispatcherHelper.CheckBeginInvokeOnUI(InitData);
+            DispatcherHelper.CheckBeginInvokeOnUI(LoadOutputSettings);
         }
 
         public override void WaterMeterDataUpdatedMessage(WaterMeterDataUpdatedMessage pMessage)
@@ -92,8 +92,8 @@ namespace Octave.UI.ViewModel.ContentViewModels
                 if (SelectedOutputType == OutputType.Encoder
                     && DeviceVersion >= DeviceVersion.OctaveVersion_4_02_26)
                 {
-                    return new ObservableCollection<EncoderModeType>(m_encoderModeTypes.Where(x=> x != EncoderModeType.EnNone &&
-                                                                                                   x != EncoderModeType.EnBoth));
+                    return new ObservableCollection<EncoderModeType>(m_encoderModeTypes.Where(x=> x != EncoderModeType.PulseOnly &&
+                                                                                                   x != EncoderModeType.EncoderPulses));
                 }
 
                 return m_encoderModeTypes;
@@ -272,7 +272,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
                 RaisePropertyChanged(() => SelectedFormat);
                 // Backward compatible replacement locks most legacy fields and loads their fixed
                 // defaults. Each assignment below also marks the screen as changed.
-                if (value == Format.BackwardCompatibleReplacement)
+                if (value == Format.Back)
                 {
                     // 2W pulse width configurable while encoder enabled same as backward 
                     W2PulseWidthEnabled = true;
@@ -301,7 +301,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
                     SelectedManufacturer = config.ManufacturerID;
                     SelectedFlowType = config.FlowType;
                     AlarmSelected = config.UISendFlags.HasFlag(SendFlags.Alarm);
-                    UnitSelected = config.UISendFlags.HasFlag(SendFlags.Units);
+                    UnitSelected = config.UISendFlags.HasFlag(SendFlags.Unit);
                     FlowSelected = config.UISendFlags.HasFlag(SendFlags.Flow);
                     VolumeSelected = config.UISendFlags.HasFlag(SendFlags.Volume);
                     // Forward is not offered in this format. Remove does nothing if Forward is
@@ -311,7 +311,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
                     // BackwardOr4000.
                     if (SelectedCounterType == CounterType.Forward)
                     {
-                        SelectedCounterType = CounterType.BackwardOr4000;
+                        SelectedCounterType = CounterType.Backward;
                     }
                 }
                 else
@@ -615,7 +615,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
                 switch (value)
                 {
                     // Daily budget uses only the first alarm.
-                    case UpdateMode.DailyBudget:
+                    case UpdateMode.Once:
                         FirstAlarmVisible = true;
                         SecondAlarmVisible = false;
                         PeriodAlarmVisible = false;
@@ -627,7 +627,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
                         PeriodAlarmVisible = true;
                         break;
                     // Period and daily budget uses both time alarms but not the period alarm.
-                    case UpdateMode.PeriodAndDailyBudget:
+                    case UpdateMode.Twice:
                         FirstAlarmVisible = true;
                         SecondAlarmVisible = true;
                         PeriodAlarmVisible = false;

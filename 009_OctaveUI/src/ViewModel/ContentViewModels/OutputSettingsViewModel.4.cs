@@ -103,7 +103,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
         {
             get
             {
-                return SelectedOutputType == OutputType.Encoder || SelectedOutputType == OutputType.Encoder_Pulse;
+                return SelectedOutputType == OutputType.Encoder || SelectedOutputType == OutputType.ExtendedEncoder;
             }
         }
 
@@ -115,7 +115,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
         {
             get
             {
-                 return SelectedOutputType == OutputType.Encoder && (SelectedEncoderModeType == EncoderModeType.Same_Connection || SelectedEncoderModeType == EncoderModeType.Pulse_Config);
+                 return SelectedOutputType == OutputType.Encoder && (SelectedEncoderModeType == EncoderModeType.EncoderOnly || SelectedEncoderModeType == EncoderModeType.EncoderPulses);
             }
            
         }
@@ -129,7 +129,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
             get
             {
                 x++;
-                bool encoderViewVisible = (SelectedOutputType == OutputType.Encoder || SelectedOutputType == OutputType.Encoder_Pulse) && (SelectedEncoderModeType == EncoderModeType.Same_Connection || SelectedEncoderModeType == EncoderModeType.Pulse_Config);
+                bool encoderViewVisible = (SelectedOutputType == OutputType.Encoder || SelectedOutputType == OutputType.ExtendedEncoder) && (SelectedEncoderModeType == EncoderModeType.EncoderOnly || SelectedEncoderModeType == EncoderModeType.EncoderPulses);
                 return encoderViewVisible;
             }        
         }
@@ -142,7 +142,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
         {
             get
             {
-                return (SelectedOutputType == OutputType.Encoder || SelectedOutputType == OutputType.Encoder_Pulse) && (SelectedEncoderModeType == EncoderModeType.Pulse_Out || SelectedEncoderModeType == EncoderModeType.Pulse_Config);
+                return (SelectedOutputType == OutputType.Encoder || SelectedOutputType == OutputType.ExtendedEncoder) && (SelectedEncoderModeType == EncoderModeType.PulseOnly || SelectedEncoderModeType == EncoderModeType.EncoderPulses);
             }
         }
 
@@ -437,12 +437,12 @@ namespace Octave.UI.ViewModel.ContentViewModels
                 this.RaisePropertyChanged(() => this.SelectedPulseOneMode);
                 // This must be set before PulseTwoDirectionVisible is raised below, because that
                 // property is derived from it.
-                this.PulseFieldsVisible = (this.m_selectedPulseOneMode != PulseOneMode.BothDirection);
-                if (this.m_selectedPulseOneMode == PulseOneMode.BothDirection)
+                this.PulseFieldsVisible = (this.m_selectedPulseOneMode != PulseOneMode.ForwardAndReverse);
+                if (this.m_selectedPulseOneMode == PulseOneMode.ForwardAndReverse)
                 {
                     // The value is assigned through the property, not the field, so pulse two also
                     // marks dirty and notifies the view.
-                    this.SelectedPulseTwoMode = PulseTwoMode.Neutral;
+                    this.SelectedPulseTwoMode = PulseTwoMode.None;
                 }
 
                 this.RaisePropertyChanged(() => this.PulseTwoDirectionVisible);
@@ -905,7 +905,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
         {
             get
             {
-                return (SelectedOutputType == OutputType.MA420ma || SelectedOutputType == OutputType.Pulse_MA420ma && SelectedPulseAndQ420Type != PulseAndQ420Type.QPulses);
+                return (SelectedOutputType == OutputType.MA420 || SelectedOutputType == OutputType.PulseAndMA420 && SelectedPulseAndQ420Type != PulseAndQ420Type.PulseOnly);
             }
         }
 

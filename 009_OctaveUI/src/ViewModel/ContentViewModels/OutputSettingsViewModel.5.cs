@@ -163,23 +163,23 @@ namespace Octave.UI.ViewModel.ContentViewModels
                 // mode that was handled.
                 switch (value)
                 {
-                    // In Period mode only the first alarm field is shown.
-                    case UpdateMode.Period:
+                    // In Once mode only the first alarm field is shown.
+                    case UpdateMode.Once:
 
                         ModbusFirstAlarmVisible = true;
                         ModbusSecondAlarmVisible = false;
                         ModbusPeriodAlarmVisible = false;
                         break;
-                    // In AtSecondAlarm mode only the period field is shown, and both the first and
+                    // In Period mode only the period field is shown, and both the first and
                     // second alarm fields are hidden.
-                    case UpdateMode.AtSecondAlarm:
+                    case UpdateMode.Period:
                         ModbusFirstAlarmVisible = false;
                         ModbusSecondAlarmVisible = false;
                         ModbusPeriodAlarmVisible = true;
                         break;
-                    // In AtFirstAndSecondAlarms mode both alarm time fields are shown and the
+                    // In Twice mode both alarm time fields are shown and the
                     // period field is hidden.
-                    case UpdateMode.AtFirstAndSecondAlarms:
+                    case UpdateMode.Twice:
                         ModbusFirstAlarmVisible = true;
                         ModbusSecondAlarmVisible = true;
                         ModbusPeriodAlarmVisible = false;
@@ -989,7 +989,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
         {
             // This is true only for Modbus output in Pulse mode. It depends on both
             // SelectedOutputType and SelectedModbusMode.
-            get { return (SelectedOutputType == OutputType.Modbus) && (SelectedModbusMode == ModbusModeType.Pulse);  }
+            get { return (SelectedOutputType == OutputType.Modbus) && (SelectedModbusMode == ModbusModeType.ModbusPulses);  }
         }
 
         /// <summary>
@@ -1014,7 +1014,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
         {
             // This is true for Modbus output when the mode is Pulse or Modbus. Any other mode
             // hides the view.
-            get { return (SelectedOutputType == OutputType.Modbus) && ((SelectedModbusMode == ModbusModeType.Pulse) || (SelectedModbusMode == ModbusModeType.Modbus)); }
+            get { return (SelectedOutputType == OutputType.Modbus) && ((SelectedModbusMode == ModbusModeType.ModbusPulses) || (SelectedModbusMode == ModbusModeType.ModbusOnly)); }
         }
        
         /// <summary>
@@ -1058,7 +1058,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
             {
                 // The polling period can only be edited when the user's security level allows this
                 // field and the working mode is AmrPush. Both conditions must hold.
-                return SecurityLevelToIsEnabledConverter.IsEnabled(MeterFieldType.ModbusConfiguratioPollingPeriod) && ModbusWorkingMode == ModbusMbusWorkMode.AmrPush;
+                return SecurityLevelToIsEnabledConverter.IsEnabled(MeterFieldType.ModbusConfiguratioPollingPeriod) && ModbusWorkingMode == ModbusMbusWorkMode.Polling;
             }
         }
 

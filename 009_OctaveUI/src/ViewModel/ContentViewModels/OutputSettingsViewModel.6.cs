@@ -30,17 +30,17 @@ namespace Octave.UI.ViewModel.ContentViewModels
                 {
                     case UpdateMode.None:
                         break;
-                    case UpdateMode.TimeChange:
+                    case UpdateMode.Once:
                         MbusFirstAlarmVisible = true;
                         MbusSecondAlarmVisible = false;
                         MbusPeriodAlarmVisible = false;
                         break;
-                    case UpdateMode.IntervalChange:
+                    case UpdateMode.Period:
                         MbusFirstAlarmVisible = false;
                         MbusSecondAlarmVisible = false;
                         MbusPeriodAlarmVisible = true;
                         break;
-                    case UpdateMode.FixedTime:
+                    case UpdateMode.Twice:
                         MbusFirstAlarmVisible = true;
                         MbusSecondAlarmVisible = true;
                         MbusPeriodAlarmVisible = false;
@@ -568,7 +568,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
             get
             {
                 // The pulse section needs M-Bus output and the Pulse mode together.
-                return SelectedOutputType == OutputType.Mbus && SelectedMbusMode == MbusModeType.Pulse;
+                return SelectedOutputType == OutputType.Mbus && SelectedMbusMode == MbusModeType.MbusPulses;
             }
         }
         public bool MbusPulseAlarmViewVisible
@@ -585,7 +585,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
             {
                 // This section is shown for M-Bus output in either Pulse or Reporting mode; any
                 // other mode hides it.
-                return SelectedOutputType == OutputType.Mbus && (SelectedMbusMode == MbusModeType.Pulse || SelectedMbusMode == MbusModeType.Reporting); 
+                return SelectedOutputType == OutputType.Mbus && (SelectedMbusMode == MbusModeType.MbusPulses || SelectedMbusMode == MbusModeType.MbusOnly); 
             }
         }
         public bool MbusParametersVisible
@@ -817,7 +817,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
             {
                 // The pulse alarm settings are shown only when the alarm-over-pulse mode is
                 // AlarmOn.
-                return SelectedPulseAlarmMode == AlarmOverPulseMode.AlarmOn;
+                return SelectedPulseAlarmMode == AlarmOverPulseMode.On;
             }
         }
 

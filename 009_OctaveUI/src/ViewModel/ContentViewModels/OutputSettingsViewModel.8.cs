@@ -416,7 +416,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
                 // The units field is enabled only when the stored flag is set and the current
                 // security level allows editing the CzUnits field. Setting the flag alone does not
                 // enable it.
-                return m_czSelectedUnitsEnabled && SecurityLevelToIsEnabledConverter.IsEnabled(MeterDataFields.MeterFieldType.CzUnits);
+                return m_czSelectedUnitsEnabled && SecurityLevelToIsEnabledConverter.IsEnabled(OctaveService.MeterDataFields.MeterFieldType.CzUnits);
             }
             set
             {
@@ -474,7 +474,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
             {
                 // The pulse and 4-20 mA details are hidden when the type is None, even while this
                 // output type is selected.
-                return (SelectedOutputType == OutputType.Pulse_and_4_20) && (SelectedPulseAndQ420Type != PulseAndQ420Type.None);
+                return (SelectedOutputType == OutputType.PulseAndMA420) && (SelectedPulseAndQ420Type != PulseAndQ420Type.Q420mAOnly);
             }
         }
 
@@ -482,7 +482,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
         {
             get
             {
-                return SelectedOutputType == OutputType.Pulse_and_4_20;
+                return SelectedOutputType == OutputType.PulseAndMA420;
             }
         }
 
@@ -492,7 +492,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
             {
                 // The max flow field also depends on the meter reporting that it supports
                 // PulseMaxFlow.
-                return (PulseAndQ420OutputViewVisible && MeterDataFields.MeterFieldSupportManager.IsFieldSupport(MeterDataFields.MeterFieldType.PulseMaxFlow));
+                return (PulseAndQ420OutputViewVisible && OctaveService.MeterDataFields.MeterFieldSupportManager.IsFieldSupport(OctaveService.MeterDataFields.MeterFieldType.PulseMaxFlow));
             }
         }
 
@@ -564,7 +564,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
 
         public void ValidateExtendedEncodingAlarmsCombination()
         {
-            if (SelectedOutputType == OutputType.Extended_Encoder)
+            if (SelectedOutputType == OutputType.ExtendedEncoder)
             {
                 // Those bits are related. Only two combinations allowed:
                 //  - F707 "High Alarm" is not activated, F708 "High Alarm reported through ext ENC" is not activated
@@ -573,7 +573,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
                 //  - F707 "High Alarm" is not activated, F708 "High Alarm reported through ext ENC" is activated
                 //  - F707 "High Alarm" is activated, F708 "High Alarm reported through ext ENC" is not activated
                 var flags = IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter().EncoderExtInterface.EncoderExtConfig.SendFlags;
-                bool isExtEncAlarmFlagSet = flags.HasFlag(EncoderExtSendFlags.F707);
+                bool isExtEncAlarmFlagSet = flags.HasFlag(EncoderExtSendFlags.Alarms);
                 bool isSendOnAlarmFlagSet = flags.HasFlag(EncoderExtSendFlags.F708);
 
                 // A warning is raised only when F707 and F708 differ. The flags are read from the
@@ -592,11 +592,11 @@ namespace Octave.UI.ViewModel.ContentViewModels
             _validateNumOfDigits = true;
             // The check only warns. ExtEncNumberOfDigits is left unchanged even when it is outside
             // the recomputed limit.
-            if (m_extEncMessageType == EncoderExtMessageType.Mode_04 && SelectedOutputType == OutputType.Extended_Encoder)
+            if (m_extEncMessageType == EncoderExtMessageType.ExtendedMM && SelectedOutputType == OutputType.ExtendedEncoder)
             {
                 var volPrecision = IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter().DisplayProperties.Precision;
                 ExtEncNumberOfDigitsLimit = GetExtEncNumberOfDigitsLimit(SelectedParametersResolution);
-                if (ExtEncNumberOfDigitsLimit.Check(ExtEncNumberOfDigits) != NumericLimitCheckResult.InLimit)
+                if (ExtEncNumberOfDigitsLimit.Check(ExtEncNumberOfDigits) != LimitResult.In)
                 {
                     SystemNotification.ShowWarning(
                         $"Configuration mismatch: when volume resolution is {volPrecision} digits and resolution is {SelectedParametersResolution.TranslateEnum()} – NumOfDigits must be between {ExtEncNumberOfDigitsLimit.Min} and {ExtEncNumberOfDigitsLimit.Max}."
@@ -620,14 +620,14 @@ namespace Octave.UI.ViewModel.ContentViewModels
 
                 // The extra message fields are shown only for Mode_01 and Mode_04; every other
                 // message type hides them.
-                ExtEncExtMessageVisible = (m_extEncMessageType == EncoderExtMessageType.Mode_01) || (m_extEncMessageType == EncoderExtMessageType.Mode_04);
+                ExtEncExtMessageVisible = (m_extEncMessageType == EncoderExtMessageType.Extended) || (m_extEncMessageType == EncoderExtMessageType.ExtendedMM);
 
                 // Only Mode_04 has a digit-count limit that depends on resolution and volume
                 // precision, and it also forces the manufacturer to Infinity. Any other mode
                 // resets the limit to the fixed 1 to 12 range and the manufacturer to AelNeptune.
-                if (m_extEncMessageType == EncoderExtMessageType.Mode_04)
+                if (m_extEncMessageType == EncoderExtMessageType.ExtendedMM)
                 {
-                    if (SelectedOutputType == OutputType.Extended_Encoder)
+                    if (SelectedOutputType == OutputType.ExtendedEncoder)
                     {
                         var volPrecision = IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter().DisplayProperties.Precision;
                         ExtEncNumberOfDigitsLimit = GetExtEncNumberOfDigitsLimit(SelectedParametersResolution);
@@ -635,7 +635,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
                         // _validateNumOfDigits. Until then, assigning the message type while
                         // values are being filled in recomputes the limit without showing a
                         // warning.
-                        if (_validateNumOfDigits && ExtEncNumberOfDigitsLimit.Check(ExtEncNumberOfDigits) != NumericLimitCheckResult.InLimit)
+                        if (_validateNumOfDigits && ExtEncNumberOfDigitsLimit.Check(ExtEncNumberOfDigits) != LimitResult.In)
                         {
                             SystemNotification.ShowWarning(
                                 $"Configuration mismatch: when volume resolution is {volPrecision} digits and resolution is {SelectedParametersResolution.TranslateEnum()} – NumOfDigits must be between {ExtEncNumberOfDigitsLimit.Min} and {ExtEncNumberOfDigitsLimit.Max}."
@@ -676,7 +676,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
             // The full resolution list is returned unless the extended encoder output, Mode_04 and
             // a device version in the range from 4_02_26 (inclusive) to 4_02_95 (exclusive) all
             // apply together.
-            if ((SelectedOutputType != OutputType.Extended_Encoder) || (ExtEncMessageType != EncoderExtMessageType.Mode_04) || !isBackwardLimit)
+            if ((SelectedOutputType != OutputType.ExtendedEncoder) || (ExtEncMessageType != EncoderExtMessageType.ExtendedMM) || !isBackwardLimit)
             {
                 // No extra limitation for numOfDigits.
                 return new ObservableCollection<Resolution>(Enum.GetValues(typeof(Resolution)).Cast<Resolution>());
@@ -744,7 +744,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
         {
             // Non-Mode_04 limits are set directly by the ExtEncMessageType setter, so a resolution
             // change must not overwrite them here.
-            if (ExtEncMessageType != EncoderExtMessageType.Mode_04)
+            if (ExtEncMessageType != EncoderExtMessageType.ExtendedMM)
             {
                 return;
             }

@@ -247,7 +247,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
 				// Temperature can be chosen only when the meter type is not flow-only. The current
 				// meter is read on every get, so no change notification is raised when the meter
 				// changes.
-				return IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter().MeterType != MeterType.WaterMeterOnlyFlow;
+				return IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter().MeterType != MeterType.Allegro;
 			}
 		}
 
@@ -273,8 +273,8 @@ namespace Octave.UI.ViewModel.ContentViewModels
 			{
 				// Shown only for IEC15 output with a 4-wire or 5-wire IEC205 encoder mode. Callers
 				// must raise change notification when either of those changes.
-				bool visible = (SelectedOutputType == OutputType.IEC15) &&
-					(SelectedEncoderModeType == EncoderModeType.IEC205_5Wires || SelectedEncoderModeType == EncoderModeType.IEC205_4Wires);
+				bool visible = (SelectedOutputType == OutputType.ExtendedEncoder) &&
+					(SelectedEncoderModeType == EncoderModeType.EncoderOnly || SelectedEncoderModeType == EncoderModeType.EncoderPulses);
 				return visible;
 			}
 
@@ -290,7 +290,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
 				// Requires both field-level permission and the extended message type. Other
 				// message types fix the digit count.
 				bool ret = SecurityLevelToIsEnabledConverter.IsEnabled(MeterFieldType.ExtEncNumberOfDigits) &&
-					ExtEncMessageType == EncoderExtMessageType.ExtendedMessage;
+					ExtEncMessageType == EncoderExtMessageType.ExtendedMM;
 				return ret;
 			}
 		}
@@ -468,10 +468,10 @@ namespace Octave.UI.ViewModel.ContentViewModels
 			// The loaded message type is checked first, and then the connected meter's own mode
 			// and message type. The digit limit depends on the current resolution, so it is only
 			// recomputed when both the view model and the meter use the bit set protocol on IEC15.
-			if (m_extEncMessageType == EncoderExtMessageType.BitSetGenericProtocol)
+			if (m_extEncMessageType == EncoderExtMessageType.ExtendedMM)
 			{
 				IWaterMeter waterMeter = IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter();
-				if ((waterMeter.CommunicationMode.Mode == OutputType.IEC15) && (waterMeter.EncoderExtInterface.EncoderExtConfig.MessageType == EncoderExtMessageType.BitSetGenericProtocol))
+				if ((waterMeter.CommunicationMode.Mode == OutputType.ExtendedEncoder) && (waterMeter.EncoderExtInterface.EncoderExtConfig.MessageType == EncoderExtMessageType.ExtendedMM))
 				{
 					this.ExtEncNumberOfDigitsLimit = GetExtEncNumberOfDigitsLimit(this.SelectedParametersResolution);
 				}
@@ -485,7 +485,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
 		private void UpdatePulse1WidthLimits(PulseUnit unit, Resolution res)
 		{
 			var waterMeter = IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter();
-			if (waterMeter.SecurityManager.UserLevel == UserLevel.Level2)
+			if (waterMeter.SecurityManager.UserLevel == UserLevel.Distributor)
 			{
 			    // The pulse max flow field is used when the firmware supports it; otherwise the
 			    // meter's high flow limit is used. This bounds the width so pulses at top flow do
@@ -510,7 +510,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
 
 			if (waterMeter.CommunicationMode.Mode != OutputType.Encoder)
 			{
-				if (waterMeter.SecurityManager.UserLevel == UserLevel.Level2)
+				if (waterMeter.SecurityManager.UserLevel == UserLevel.Distributor)
 				{
                     var maxFlow = MeterFieldSupportManager.IsFieldSupport(MeterFieldType.PulseMaxFlow) ? PulseMaxFlow : waterMeter.FlowLimit.High;
                     ushort max = PulsesHelper.GetMaxPulseWidth(waterMeter.DisplayProperties.Units,
@@ -527,7 +527,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
 			}
 			else
 			{
-				if (waterMeter.SecurityManager.UserLevel == UserLevel.Level2)
+				if (waterMeter.SecurityManager.UserLevel == UserLevel.Distributor)
 				{
                     // Encoder mode computes the same maximum as the other outputs, but only the
                     // range is set. No extra values are attached.
@@ -553,9 +553,9 @@ namespace Octave.UI.ViewModel.ContentViewModels
 		{
 			IWaterMeter waterMeter = IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter();
 
-			if (waterMeter.CommunicationMode.Mode == OutputType.IEC15)
+			if (waterMeter.CommunicationMode.Mode == OutputType.ExtendedEncoder)
 			{
-				if (waterMeter.SecurityManager.UserLevel == UserLevel.Level2)
+				if (waterMeter.SecurityManager.UserLevel == UserLevel.Distributor)
 				{
 					// This always uses the meter's high flow limit and never PulseMaxFlow. No
 					// device version is passed, unlike the pulse output calculation.
@@ -571,7 +571,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
 			}
 			else
 			{
-				if (waterMeter.SecurityManager.UserLevel == UserLevel.Level2)
+				if (waterMeter.SecurityManager.UserLevel == UserLevel.Distributor)
 				{
 					// The overload without DeviceVersion is called here, so this result does not
 					// vary with firmware version.
@@ -595,7 +595,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
 		{
 			IWaterMeter waterMeter = IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter();
 
-			if (waterMeter.SecurityManager.UserLevel == UserLevel.Level2)
+			if (waterMeter.SecurityManager.UserLevel == UserLevel.Distributor)
 			{
 				// The minimum of 10 and the Modbus/M-Bus maximum match the IEC15 encoder case.
 				ushort maxWidthValue = PulsesHelper.GetModbusMbusMaxPulseWidth(waterMeter.DisplayProperties.Units,
@@ -613,7 +613,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
 		{
 			IWaterMeter waterMeter = IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter();
 
-			if (waterMeter.SecurityManager.UserLevel == UserLevel.Level2)
+			if (waterMeter.SecurityManager.UserLevel == UserLevel.Distributor)
 			{
 				ushort maxWidthValue = PulsesHelper.GetModbusMbusMaxPulseWidth(waterMeter.DisplayProperties.Units,
 					waterMeter.FlowLimit.High, unit, res);		

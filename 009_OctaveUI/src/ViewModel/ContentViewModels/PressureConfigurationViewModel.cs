@@ -115,13 +115,13 @@ namespace Octave.UI.ViewModel.ContentViewModels
 
             // Only the four combinations of LogCommands and RuntimeData change the upper bound.
             // Any other pair of modes keeps DefaultIntervalTimeForSampling.
-            if (firstLogMode == LogMode.LogCommands && secondLogMode == LogMode.RuntimeData)
+            if (firstLogMode == LogMode.Enable && secondLogMode == LogMode.Disable)
             {
                 // FirstLog.Duration is read as minutes here. For example, 60 minutes gives 3600 s,
                 // and 3600 / 3 gives an upper bound of 1200.
                 longestTimeForRead = (ushort)((TimeSpan.FromMinutes((double)currentWaterMeter.LogParamConfig.FirstLog.Duration).TotalSeconds) / IntervalTimeToleranceForSampling);
             }
-            else if (firstLogMode == LogMode.RuntimeData && secondLogMode == LogMode.LogCommands)
+            else if (firstLogMode == LogMode.Disable && secondLogMode == LogMode.Enable)
             {
                 // SecondLog.Duration is read as hours, not minutes. For example, 2 hours gives
                 // 7200 s, and 7200 / 3 gives an upper bound of 2400.
@@ -129,11 +129,11 @@ namespace Octave.UI.ViewModel.ContentViewModels
             }
             // This starts a new if, not an else-if of the chain above. Its conditions cannot
             // overlap with those two branches, so at most one assignment takes effect.
-            if (firstLogMode == LogMode.RuntimeData && secondLogMode == LogMode.RuntimeData)
+            if (firstLogMode == LogMode.Disable && secondLogMode == LogMode.Disable)
             {
                 longestTimeForRead = DefaultIntervalTimeForSampling;
             }
-            else if (firstLogMode == LogMode.LogCommands && secondLogMode == LogMode.LogCommands)
+            else if (firstLogMode == LogMode.Enable && secondLogMode == LogMode.Enable)
             {
                 longestTimeForRead = (ushort)((TimeSpan.FromMinutes((double)currentWaterMeter.LogParamConfig.FirstLog.Duration).TotalSeconds) / IntervalTimeToleranceForSampling);
             }
@@ -222,7 +222,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
         /// </summary>
         public bool ShowRtcProperties
         {
-            get { return this.ReadModeSelected == Octave.WaterMeter.MeterLogic.DataObjects.PressureReadMode.ByRtcTime; }
+            get { return this.ReadModeSelected == Octave.WaterMeter.MeterLogic.DataObjects.PressureReadMode.ByTime; }
         }
         public ObservableCollection<PressureReadMode> ReadModeValues
         {
@@ -381,7 +381,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
         {
             get
             {
-                return PressureSensorFirstTimeReadTimeMode == PressureSensorReadTimeMode.ByTime;
+                return PressureSensorFirstTimeReadTimeMode == PressureSensorReadTimeMode.Enable;
             }
         }
 
@@ -419,7 +419,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
         {
             get
             {
-                return PressureSensorSecondTimeReadTimeMode == PressureSensorReadTimeMode.ByTime;
+                return PressureSensorSecondTimeReadTimeMode == PressureSensorReadTimeMode.Enable;
             }
         }
 
@@ -457,7 +457,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
         {
             get
             {
-                return PressureSensorThirdTimeReadTimeMode == PressureSensorReadTimeMode.ByTime;
+                return PressureSensorThirdTimeReadTimeMode == PressureSensorReadTimeMode.Enable;
             }
         }
 
@@ -495,7 +495,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
         {
             get
             {
-                return PressureSensorFourthTimeReadTimeMode == PressureSensorReadTimeMode.ByTime;
+                return PressureSensorFourthTimeReadTimeMode == PressureSensorReadTimeMode.Enable;
             }
         }
 
@@ -533,7 +533,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
         {
             get
             {
-                return PressureSensorFifthTimeReadTimeMode == PressureSensorReadTimeMode.ByTime;
+                return PressureSensorFifthTimeReadTimeMode == PressureSensorReadTimeMode.Enable;
             }
         }
 
@@ -571,7 +571,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
         {
             get
             {
-                return PressureSensorSixthTimeReadTimeMode == PressureSensorReadTimeMode.ByTime;
+                return PressureSensorSixthTimeReadTimeMode == PressureSensorReadTimeMode.Enable;
             }
         }
 
@@ -599,7 +599,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
             base.RevertChanges();
 
             var meterServiceManager = IOCContainer.Get<MeterServiceManager>();
-            if (meterServiceManager.GetCurrentWaterMeter().MeterType == MeterType.PressureSensor)
+            if (meterServiceManager.GetCurrentWaterMeter().MeterType == MeterType.Octave)
             {
                 meterServiceManager.GetPressureSettings(null, true);
             }
@@ -614,7 +614,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
             if (this.IsValid)
             {
                 var wm = IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter();
-                if (wm.MeterType == MeterType.PressureSensor)
+                if (wm.MeterType == MeterType.Octave)
                 {
                     wm.PressureSensorConfig.ValueType = this.ValueTypeSelected;
                     wm.PressureSensorConfig.ReadMode = this.ReadModeSelected;
@@ -623,14 +623,14 @@ namespace Octave.UI.ViewModel.ContentViewModels
 
                     // In RTC mode with slots two to six all set to NoRead, slot one is forced to
                     // ByTime. This guarantees that at least one daily reading time is saved.
-                    if (ReadModeSelected == Octave.WaterMeter.MeterLogic.DataObjects.PressureReadMode.ByRtcTime &&
-                        PressureSensorSecondTimeReadTimeMode == PressureSensorReadTimeMode.NoRead &&
-                        PressureSensorThirdTimeReadTimeMode == PressureSensorReadTimeMode.NoRead &&
-                        PressureSensorFourthTimeReadTimeMode == PressureSensorReadTimeMode.NoRead &&
-                        PressureSensorFifthTimeReadTimeMode == PressureSensorReadTimeMode.NoRead &&
-                        PressureSensorSixthTimeReadTimeMode == PressureSensorReadTimeMode.NoRead)
+                    if (ReadModeSelected == Octave.WaterMeter.MeterLogic.DataObjects.PressureReadMode.ByTime &&
+                        PressureSensorSecondTimeReadTimeMode == PressureSensorReadTimeMode.Disable &&
+                        PressureSensorThirdTimeReadTimeMode == PressureSensorReadTimeMode.Disable &&
+                        PressureSensorFourthTimeReadTimeMode == PressureSensorReadTimeMode.Disable &&
+                        PressureSensorFifthTimeReadTimeMode == PressureSensorReadTimeMode.Disable &&
+                        PressureSensorSixthTimeReadTimeMode == PressureSensorReadTimeMode.Disable)
                     {
-                        PressureSensorFirstTimeReadTimeMode = PressureSensorReadTimeMode.ByTime;
+                        PressureSensorFirstTimeReadTimeMode = PressureSensorReadTimeMode.Enable;
                     }
 
                     // Duplicates must be switched off before the modes are copied to the meter
@@ -671,22 +671,22 @@ namespace Octave.UI.ViewModel.ContentViewModels
             PressureSensorReadingTime readingTimes = IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter().PressureSensorConfig.RtcParam.ReadingTime;
             List<DateTime> times = new List<DateTime>();
 
-            if (readingTimes.FirstTimeMode == PressureSensorReadTimeMode.ByTime) times.Add(PressureSensorFirstTime);
-            if (readingTimes.SecondTimeMode == PressureSensorReadTimeMode.ByTime) times.Add(PressureSensorSecondTime);
-            if (readingTimes.ThirdTimeMode == PressureSensorReadTimeMode.ByTime) times.Add(PressureSensorThirdTime);
-            if (readingTimes.FourthTimeMode == PressureSensorReadTimeMode.ByTime) times.Add(PressureSensorFourthTime);
-            if (readingTimes.FifthTimeMode == PressureSensorReadTimeMode.ByTime) times.Add(PressureSensorFifthTime);
-            if (readingTimes.SixthTimeMode == PressureSensorReadTimeMode.ByTime) times.Add(PressureSensorSixthTime);
+            if (readingTimes.FirstTimeMode == PressureSensorReadTimeMode.Enable) times.Add(PressureSensorFirstTime);
+            if (readingTimes.SecondTimeMode == PressureSensorReadTimeMode.Enable) times.Add(PressureSensorSecondTime);
+            if (readingTimes.ThirdTimeMode == PressureSensorReadTimeMode.Enable) times.Add(PressureSensorThirdTime);
+            if (readingTimes.FourthTimeMode == PressureSensorReadTimeMode.Enable) times.Add(PressureSensorFourthTime);
+            if (readingTimes.FifthTimeMode == PressureSensorReadTimeMode.Enable) times.Add(PressureSensorFifthTime);
+            if (readingTimes.SixthTimeMode == PressureSensorReadTimeMode.Enable) times.Add(PressureSensorSixthTime);
 
             // The comparison uses TimeOfDay only, so the date part of each DateTime has no effect
             // on the order.
             times.Sort(new Comparison<DateTime>((x, y) => { return x.TimeOfDay.CompareTo(y.TimeOfDay); }));
-            if (readingTimes.FirstTimeMode == PressureSensorReadTimeMode.ByTime && times.Count > 0) { PressureSensorFirstTime = times[0]; times.RemoveAt(0); }
-            if (readingTimes.SecondTimeMode == PressureSensorReadTimeMode.ByTime && times.Count > 0) { PressureSensorSecondTime = times[0]; times.RemoveAt(0); }
-            if (readingTimes.ThirdTimeMode == PressureSensorReadTimeMode.ByTime && times.Count > 0) { PressureSensorThirdTime = times[0]; times.RemoveAt(0); }
-            if (readingTimes.FourthTimeMode == PressureSensorReadTimeMode.ByTime && times.Count > 0) { PressureSensorFourthTime = times[0]; times.RemoveAt(0); }
-            if (readingTimes.FifthTimeMode == PressureSensorReadTimeMode.ByTime && times.Count > 0) { PressureSensorFifthTime = times[0]; times.RemoveAt(0); }
-            if (readingTimes.SixthTimeMode == PressureSensorReadTimeMode.ByTime && times.Count > 0) { PressureSensorSixthTime = times[0]; times.RemoveAt(0); }
+            if (readingTimes.FirstTimeMode == PressureSensorReadTimeMode.Enable && times.Count > 0) { PressureSensorFirstTime = times[0]; times.RemoveAt(0); }
+            if (readingTimes.SecondTimeMode == PressureSensorReadTimeMode.Enable && times.Count > 0) { PressureSensorSecondTime = times[0]; times.RemoveAt(0); }
+            if (readingTimes.ThirdTimeMode == PressureSensorReadTimeMode.Enable && times.Count > 0) { PressureSensorThirdTime = times[0]; times.RemoveAt(0); }
+            if (readingTimes.FourthTimeMode == PressureSensorReadTimeMode.Enable && times.Count > 0) { PressureSensorFourthTime = times[0]; times.RemoveAt(0); }
+            if (readingTimes.FifthTimeMode == PressureSensorReadTimeMode.Enable && times.Count > 0) { PressureSensorFifthTime = times[0]; times.RemoveAt(0); }
+            if (readingTimes.SixthTimeMode == PressureSensorReadTimeMode.Enable && times.Count > 0) { PressureSensorSixthTime = times[0]; times.RemoveAt(0); }
         }
 
         /// <summary>
@@ -696,7 +696,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
         /// </summary>
         private bool IsPressureSensorsEquals(DateTime time, DateTime pressureSensorTime, PressureSensorReadTimeMode pressureSensorMode)
         {
-            return time == pressureSensorTime && pressureSensorMode == PressureSensorReadTimeMode.ByTime;
+            return time == pressureSensorTime && pressureSensorMode == PressureSensorReadTimeMode.Enable;
         }
 
         /// <summary>
@@ -708,20 +708,20 @@ namespace Octave.UI.ViewModel.ContentViewModels
         {
             if (IsPressureSensorsEquals(PressureSensorSecondTime, PressureSensorFirstTime, PressureSensorFirstTimeReadTimeMode))
             {
-                PressureSensorSecondTimeReadTimeMode = PressureSensorReadTimeMode.NoRead;
+                PressureSensorSecondTimeReadTimeMode = PressureSensorReadTimeMode.Disable;
             }
 
             if (IsPressureSensorsEquals(PressureSensorThirdTime, PressureSensorFirstTime, PressureSensorFirstTimeReadTimeMode)
                 || IsPressureSensorsEquals(PressureSensorThirdTime, PressureSensorSecondTime, PressureSensorSecondTimeReadTimeMode))
             {
-                PressureSensorThirdTimeReadTimeMode = PressureSensorReadTimeMode.NoRead;
+                PressureSensorThirdTimeReadTimeMode = PressureSensorReadTimeMode.Disable;
             }
 
             if (IsPressureSensorsEquals(PressureSensorFourthTime, PressureSensorFirstTime, PressureSensorFirstTimeReadTimeMode)
                 || IsPressureSensorsEquals(PressureSensorFourthTime, PressureSensorSecondTime, PressureSensorSecondTimeReadTimeMode)
                 || IsPressureSensorsEquals(PressureSensorFourthTime, PressureSensorThirdTime, PressureSensorThirdTimeReadTimeMode))
             {
-                PressureSensorFourthTimeReadTimeMode = PressureSensorReadTimeMode.NoRead;
+                PressureSensorFourthTimeReadTimeMode = PressureSensorReadTimeMode.Disable;
             }
 
             if (IsPressureSensorsEquals(PressureSensorFifthTime, PressureSensorFirstTime, PressureSensorFirstTimeReadTimeMode)
@@ -729,7 +729,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
                 || IsPressureSensorsEquals(PressureSensorFifthTime, PressureSensorThirdTime, PressureSensorThirdTimeReadTimeMode)
                 || IsPressureSensorsEquals(PressureSensorFifthTime, PressureSensorFourthTime, PressureSensorFourthTimeReadTimeMode))
             {
-                PressureSensorFifthTimeReadTimeMode = PressureSensorReadTimeMode.NoRead;
+                PressureSensorFifthTimeReadTimeMode = PressureSensorReadTimeMode.Disable;
             }
 
             if (IsPressureSensorsEquals(PressureSensorSixthTime, PressureSensorFirstTime, PressureSensorFirstTimeReadTimeMode)
@@ -738,7 +738,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
                 || IsPressureSensorsEquals(PressureSensorSixthTime, PressureSensorFourthTime, PressureSensorFourthTimeReadTimeMode)
                 || IsPressureSensorsEquals(PressureSensorSixthTime, PressureSensorFifthTime, PressureSensorFifthTimeReadTimeMode))
             {
-                PressureSensorSixthTimeReadTimeMode = PressureSensorReadTimeMode.NoRead;
+                PressureSensorSixthTimeReadTimeMode = PressureSensorReadTimeMode.Disable;
             }
         }
         /// <summary>
@@ -752,7 +752,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
             DispatcherHelper.CheckBeginInvokeOnUI(() =>
             {
                 var wm = IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter();
-                if (wm.MeterType == MeterType.PressureSensor)
+                if (wm.MeterType == MeterType.Octave)
                 {
                     this.ValueTypeSelected = wm.PressureSensorConfig.ValueType;
                     this.ReadModeSelected = wm.PressureSensorConfig.ReadMode;

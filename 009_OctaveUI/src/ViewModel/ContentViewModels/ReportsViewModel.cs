@@ -126,7 +126,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
 
             // Only recording events end a recording here. The indicator is closed first and then
             // the finished time is stamped.
-            if (pMessage.Event.EventObjectType == EventObjectType.Recording)
+            if (pMessage.Event.EventObjectType == EventObjectType.EndLimitRec)
             {
                 Messenger.Default.Send(new CloseRecordingIndicatorMessage());
 
@@ -410,7 +410,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
 
             // The message from any previous recording is cleared only after the start request has
             // been made.
-            m_recordingManager.StartRecording(recordingConfiguration, selectedEventType_: SelectedEventType, startRecordingDelegate_: HandleFailedRecording);
+            m_recordingManager.StartRecording(recordingConfiguration, SelectedEventType, HandleFailedRecording);
 
             RecordingFinishedMessage = string.Empty;
         }

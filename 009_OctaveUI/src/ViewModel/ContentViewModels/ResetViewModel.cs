@@ -74,30 +74,30 @@ namespace Octave.UI.ViewModel.ContentViewModels
         }
 
         /// <summary>
-        /// Every operation passes broadcastResult_: true so that MeterServiceManager publishes the
+        /// Every operation passes pShowProgressIndicator true so that MeterServiceManager shows the
         /// outcome. This view shows no result of its own and depends on that broadcast for
         /// feedback.
         /// </summary>
         private void RestoreDistributor()
         {
-            IOCContainer.Get<MeterServiceManager>().RestoreDistributor(broadcastResult_: true);
+            IOCContainer.Get<MeterServiceManager>().RestoreDistributor(true);
         }
 
         private void SaveDistributor()
         {
-            IOCContainer.Get<MeterServiceManager>().SaveDistributor(broadcastResult_: true);
+            IOCContainer.Get<MeterServiceManager>().SaveDistributor(true);
         }
 
         private void RestoreFactory()
         {
             // Restoring overwrites the meter's current settings with the saved factory set. No
             // confirmation is asked for here.
-            IOCContainer.Get<MeterServiceManager>().RestoreFactorySettings(broadcastResult_: true);
+            IOCContainer.Get<MeterServiceManager>().RestoreFactorySettings(true);
         }
 
         private void SaveFactory()
         {
-            IOCContainer.Get<MeterServiceManager>().SaveFactorySettings(broadcastResult_: true);
+            IOCContainer.Get<MeterServiceManager>().SaveFactorySettings(true);
         }
         #endregion
 

@@ -149,9 +149,9 @@ namespace Octave.UI.ViewModel.ContentViewModels
                 waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.User, SecurityModule.LogAlarm)] = UserLogAlarm;
                 waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.User, SecurityModule.LockingLocks)] = UserLockingLocks;
                 waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.User, SecurityModule.QMinMax)] = UserQMinMax;
-                waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.User, SecurityModule.Accumulation)] = UserAccumulation;
+                waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.User, SecurityModule.Accumulator)] = UserAccumulation;
                 waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.User, SecurityModule.Units)] = UserUnits;
-                waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.User, SecurityModule.DatTime)] = UserDatTime;
+                waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.User, SecurityModule.DateTime)] = UserDatTime;
                 waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.User, SecurityModule.Alarms)] = UserAlarms;
                 waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.User, SecurityModule.Display)] = UserDisplay;
                 waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.User, SecurityModule.OutputModules)] = UserOutputModules;
@@ -161,9 +161,9 @@ namespace Octave.UI.ViewModel.ContentViewModels
                 waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Distributor, SecurityModule.LogAlarm)] = DistLogAlarm;
                 waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Distributor, SecurityModule.LockingLocks)] = DistLockingLocks;
                 waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Distributor, SecurityModule.QMinMax)] = DistQMinMax;
-                waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Distributor, SecurityModule.Accumulation)] = DistAccumulation;
+                waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Distributor, SecurityModule.Accumulator)] = DistAccumulation;
                 waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Distributor, SecurityModule.Units)] = DistUnits;
-                waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Distributor, SecurityModule.DatTime)] = DistDatTime;
+                waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Distributor, SecurityModule.DateTime)] = DistDatTime;
                 waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Distributor, SecurityModule.Alarms)] = DistAlarms;
                 waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Distributor, SecurityModule.Display)] = DistDisplay;
                 waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Distributor, SecurityModule.OutputModules)] = DistOutputModules;
@@ -173,9 +173,9 @@ namespace Octave.UI.ViewModel.ContentViewModels
                 waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Administrator, SecurityModule.LogAlarm)] = AdminLogAlarm;
                 waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Administrator, SecurityModule.LockingLocks)] = AdminLockingLocks;
                 waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Administrator, SecurityModule.QMinMax)] = AdminQMinMax;
-                waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Administrator, SecurityModule.Accumulation)] = AdminAccumulation;
+                waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Administrator, SecurityModule.Accumulator)] = AdminAccumulation;
                 waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Administrator, SecurityModule.Units)] = AdminUnits;
-                waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Administrator, SecurityModule.DatTime)] = AdminDatTime;
+                waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Administrator, SecurityModule.DateTime)] = AdminDatTime;
                 waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Administrator, SecurityModule.Alarms)] = AdminAlarms;
                 waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Administrator, SecurityModule.Display)] = AdminDisplay;
                 waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Administrator, SecurityModule.OutputModules)] = AdminOutputModules;
@@ -183,18 +183,18 @@ namespace Octave.UI.ViewModel.ContentViewModels
                 // The Super level has one more module, SecuritySettings, than the other three
                 // levels. User, Distributor and Administrator have eleven cells each and Super has
                 // twelve, 45 writes in all.
-                waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Super, SecurityModule.MeterSize)] = SuperMeterSize;
-                waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Super, SecurityModule.Calibration)] = SuperCalibration;
-                waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Super, SecurityModule.LogAlarm)] = SuperLogAlarm;
-                waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Super, SecurityModule.LockingLocks)] = SuperLockingLocks;
-                waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Super, SecurityModule.QMinMax)] = SuperQMinMax;
-                waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Super, SecurityModule.Accumulation)] = SuperAccumulation;
-                waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Super, SecurityModule.Units)] = SuperUnits;
-                waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Super, SecurityModule.DatTime)] = SuperDatTime;
-                waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Super, SecurityModule.Alarms)] = SuperAlarms;
-                waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Super, SecurityModule.Display)] = SuperDisplay;
-                waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Super, SecurityModule.OutputModules)] = SuperOutputModules;
-                waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Super, SecurityModule.SecuritySettings)] = SuperSecuritySettings;
+                waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Supervisor, SecurityModule.MeterSize)] = SuperMeterSize;
+                waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Supervisor, SecurityModule.Calibration)] = SuperCalibration;
+                waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Supervisor, SecurityModule.LogAlarm)] = SuperLogAlarm;
+                waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Supervisor, SecurityModule.LockingLocks)] = SuperLockingLocks;
+                waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Supervisor, SecurityModule.QMinMax)] = SuperQMinMax;
+                waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Supervisor, SecurityModule.Accumulator)] = SuperAccumulation;
+                waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Supervisor, SecurityModule.Units)] = SuperUnits;
+                waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Supervisor, SecurityModule.DateTime)] = SuperDatTime;
+                waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Supervisor, SecurityModule.Alarms)] = SuperAlarms;
+                waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Supervisor, SecurityModule.Display)] = SuperDisplay;
+                waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Supervisor, SecurityModule.OutputModules)] = SuperOutputModules;
+                waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Supervisor, SecurityModule.SecuritySettings)] = SuperSecuritySettings;
 
                 // This runs after all 45 cells are written, so the send carries the whole grid and
                 // never a partly updated one.
@@ -227,9 +227,9 @@ namespace Octave.UI.ViewModel.ContentViewModels
                 UserLogAlarm = waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.User, SecurityModule.LogAlarm)];
                 UserLockingLocks = waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.User, SecurityModule.LockingLocks)];
                 UserQMinMax = waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.User, SecurityModule.QMinMax)];
-                UserAccumulation = waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.User, SecurityModule.Accumulation)];
+                UserAccumulation = waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.User, SecurityModule.Accumulator)];
                 UserUnits = waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.User, SecurityModule.Units)];
-                UserDatTime = waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.User, SecurityModule.DatTime)];
+                UserDatTime = waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.User, SecurityModule.DateTime)];
                 UserAlarms = waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.User, SecurityModule.Alarms)];
                 UserDisplay = waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.User, SecurityModule.Display)];
                 UserOutputModules = waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.User, SecurityModule.OutputModules)];
@@ -239,9 +239,9 @@ namespace Octave.UI.ViewModel.ContentViewModels
                 DistLogAlarm = waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Distributor, SecurityModule.LogAlarm)];
                 DistLockingLocks = waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Distributor, SecurityModule.LockingLocks)];
                 DistQMinMax = waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Distributor, SecurityModule.QMinMax)];
-                DistAccumulation = waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Distributor, SecurityModule.Accumulation)];
+                DistAccumulation = waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Distributor, SecurityModule.Accumulator)];
                 DistUnits = waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Distributor, SecurityModule.Units)];
-                DistDatTime = waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Distributor, SecurityModule.DatTime)];
+                DistDatTime = waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Distributor, SecurityModule.DateTime)];
                 DistAlarms = waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Distributor, SecurityModule.Alarms)];
                 DistDisplay = waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Distributor, SecurityModule.Display)];
                 DistOutputModules = waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Distributor, SecurityModule.OutputModules)];
@@ -252,9 +252,9 @@ namespace Octave.UI.ViewModel.ContentViewModels
                 AdminLogAlarm = waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Administrator, SecurityModule.LogAlarm)];
                 AdminLockingLocks = waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Administrator, SecurityModule.LockingLocks)];
                 AdminQMinMax = waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Administrator, SecurityModule.QMinMax)];
-                AdminAccumulation = waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Administrator, SecurityModule.Accumulation)];
+                AdminAccumulation = waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Administrator, SecurityModule.Accumulator)];
                 AdminUnits = waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Administrator, SecurityModule.Units)];
-                AdminDatTime = waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Administrator, SecurityModule.DatTime)];
+                AdminDatTime = waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Administrator, SecurityModule.DateTime)];
                 AdminAlarms = waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Administrator, SecurityModule.Alarms)];
                 AdminDisplay = waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Administrator, SecurityModule.Display)];
                 AdminOutputModules = waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Administrator, SecurityModule.OutputModules)];
@@ -262,18 +262,18 @@ namespace Octave.UI.ViewModel.ContentViewModels
 
                 // The Super level reads the extra SecuritySettings cell, matching the twelfth
                 // write in SaveChanges.
-                SuperMeterSize = waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Super, SecurityModule.MeterSize)];
-                SuperCalibration = waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Super, SecurityModule.Calibration)];
-                SuperLogAlarm = waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Super, SecurityModule.LogAlarm)];
-                SuperLockingLocks = waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Super, SecurityModule.LockingLocks)];
-                SuperQMinMax = waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Super, SecurityModule.QMinMax)];
-                SuperAccumulation = waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Super, SecurityModule.Accumulation)];
-                SuperUnits = waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Super, SecurityModule.Units)];
-                SuperDatTime = waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Super, SecurityModule.DatTime)];
-                SuperAlarms = waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Super, SecurityModule.Alarms)];
-                SuperDisplay = waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Super, SecurityModule.Display)];
-                SuperOutputModules = waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Super, SecurityModule.OutputModules)];
-                SuperSecuritySettings = waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Super, SecurityModule.SecuritySettings)];
+                SuperMeterSize = waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Supervisor, SecurityModule.MeterSize)];
+                SuperCalibration = waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Supervisor, SecurityModule.Calibration)];
+                SuperLogAlarm = waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Supervisor, SecurityModule.LogAlarm)];
+                SuperLockingLocks = waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Supervisor, SecurityModule.LockingLocks)];
+                SuperQMinMax = waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Supervisor, SecurityModule.QMinMax)];
+                SuperAccumulation = waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Supervisor, SecurityModule.Accumulator)];
+                SuperUnits = waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Supervisor, SecurityModule.Units)];
+                SuperDatTime = waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Supervisor, SecurityModule.DateTime)];
+                SuperAlarms = waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Supervisor, SecurityModule.Alarms)];
+                SuperDisplay = waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Supervisor, SecurityModule.Display)];
+                SuperOutputModules = waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Supervisor, SecurityModule.OutputModules)];
+                SuperSecuritySettings = waterMeter.SecurityConfiguration.SecurityTable[new System.Tuple<SecLevel, SecurityModule>(SecLevel.Supervisor, SecurityModule.SecuritySettings)];
 
                 // This must stay last. Every setter above has just called Dirty(), so clearing any
                 // earlier would leave freshly loaded meter data flagged as unsaved user edits.
@@ -868,7 +868,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
         {
             // This needs a current water meter with a security level. It calls through the
             // container each time and stores nothing.
-            get { return IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter().SecurityLevel.Level == SecLevel.Super; }
+            get { return IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter().SecurityLevel.Level == SecLevel.Supervisor; }
         }
 
 

@@ -66,7 +66,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
 
                 //communication mode
                 CommunicationMode preCommunicationMode = new CommunicationMode(waterMeter.CommunicationMode);
-                waterMeter.CommunicationMode.Mode = SelectedOutputType;
+                waterMeter.CommunicationMode.Mode = (OutputType)SelectedOutputType;
                 // SetFlag returns a new enum value, because enums are value types, so the result
                 // has to be assigned back. The same applies to every flag field below. The boolean
                 // chooses whether the bit is set or cleared.
@@ -101,21 +101,21 @@ namespace Octave.UI.ViewModel.ContentViewModels
                 waterMeter.EncoderInterface.EncoderConfigParams.EncoderParameters.CounterType = SelectedCounterType;
                 waterMeter.EncoderInterface.EncoderConfigParams.EncoderParameters.Resolution = SelectedParametersResolution;
                 waterMeter.EncoderInterface.EncoderConfigParams.EncoderParameters.AlarmsDisEn =
-                    waterMeter.EncoderInterface.EncoderConfigParams.EncoderParameters.AlarmsDisEn.SetFlag(AlarmDef.MeasFailDis, MeasurementFailSelected);
+                    waterMeter.EncoderInterface.EncoderConfigParams.EncoderParameters.AlarmsDisEn.SetFlag(AlarmDef.MeasurementFail, MeasurementFailSelected);
                 waterMeter.EncoderInterface.EncoderConfigParams.EncoderParameters.AlarmsDisEn =
-                    waterMeter.EncoderInterface.EncoderConfigParams.EncoderParameters.AlarmsDisEn.SetFlag(AlarmDef.LowBatteryDis, LowBatterySelected);
+                    waterMeter.EncoderInterface.EncoderConfigParams.EncoderParameters.AlarmsDisEn.SetFlag(AlarmDef.Battery, LowBatterySelected);
                 waterMeter.EncoderInterface.EncoderConfigParams.EncoderParameters.AlarmsDisEn =
-                    waterMeter.EncoderInterface.EncoderConfigParams.EncoderParameters.AlarmsDisEn.SetFlag(AlarmDef.TamperDis, TamperDetectionSelected);
+                    waterMeter.EncoderInterface.EncoderConfigParams.EncoderParameters.AlarmsDisEn.SetFlag(AlarmDef.Tamper, TamperDetectionSelected);
                 waterMeter.EncoderInterface.EncoderConfigParams.EncoderParameters.AlarmsDisEn =
-                    waterMeter.EncoderInterface.EncoderConfigParams.EncoderParameters.AlarmsDisEn.SetFlag(AlarmDef.LeakageDis, LeakageSelected);
+                    waterMeter.EncoderInterface.EncoderConfigParams.EncoderParameters.AlarmsDisEn.SetFlag(AlarmDef.Leakage, LeakageSelected);
                 waterMeter.EncoderInterface.EncoderConfigParams.EncoderParameters.AlarmsDisEn =
-                    waterMeter.EncoderInterface.EncoderConfigParams.EncoderParameters.AlarmsDisEn.SetFlag(AlarmDef.WaterBurstDis, WaterBurstSelected);
+                    waterMeter.EncoderInterface.EncoderConfigParams.EncoderParameters.AlarmsDisEn.SetFlag(AlarmDef.PipeBurst, WaterBurstSelected);
                 waterMeter.EncoderInterface.EncoderConfigParams.EncoderParameters.AlarmsDisEn =
-                    waterMeter.EncoderInterface.EncoderConfigParams.EncoderParameters.AlarmsDisEn.SetFlag(AlarmDef.DryPipeDis, DryPipeSelected);
+                    waterMeter.EncoderInterface.EncoderConfigParams.EncoderParameters.AlarmsDisEn.SetFlag(AlarmDef.Dry, DryPipeSelected);
                 waterMeter.EncoderInterface.EncoderConfigParams.EncoderParameters.AlarmsDisEn =
-                    waterMeter.EncoderInterface.EncoderConfigParams.EncoderParameters.AlarmsDisEn.SetFlag(AlarmDef.RevFlowDis, ReverseFlowSelected);
+                    waterMeter.EncoderInterface.EncoderConfigParams.EncoderParameters.AlarmsDisEn.SetFlag(AlarmDef.ReverseFlow, ReverseFlowSelected);
                 waterMeter.EncoderInterface.EncoderConfigParams.EncoderParameters.AlarmsDisEn =
-                    waterMeter.EncoderInterface.EncoderConfigParams.EncoderParameters.AlarmsDisEn.SetFlag(AlarmDef.CriticalErrorDis, CriticalChangeSelected);
+                    waterMeter.EncoderInterface.EncoderConfigParams.EncoderParameters.AlarmsDisEn.SetFlag(AlarmDef.CriticalCnfg, CriticalChangeSelected);
                 waterMeter.EncoderInterface.EncoderConfigParams.EncoderParameters.TimeUpdateMode = SelectedUpdateMode;
                 waterMeter.EncoderInterface.EncoderConfigParams.EncoderParameters.EachAlarmMinutes = InMinutes;
                 // FromDateTime is called on the existing alarm time objects instead of assigning
@@ -142,17 +142,17 @@ namespace Octave.UI.ViewModel.ContentViewModels
                 waterMeter.A3GConfiguration.A3GAppParameters.TxCounter = A3GTxCounter;
                 waterMeter.A3GConfiguration.A3GAppParameters.Units = A3GUnits;
                 waterMeter.A3GConfiguration.A3GAppParameters.AlarmDef =
-                    waterMeter.A3GConfiguration.A3GAppParameters.AlarmDef.SetFlag(AlarmDef.LowBatteryDis, A3GLowBatterySelected);
+                    waterMeter.A3GConfiguration.A3GAppParameters.AlarmDef.SetFlag(AlarmDef.Battery, A3GLowBatterySelected);
                 waterMeter.A3GConfiguration.A3GAppParameters.AlarmDef =
-                    waterMeter.A3GConfiguration.A3GAppParameters.AlarmDef.SetFlag(AlarmDef.LeakageDis, A3GLeakageSelected);
+                    waterMeter.A3GConfiguration.A3GAppParameters.AlarmDef.SetFlag(AlarmDef.Leakage, A3GLeakageSelected);
                 waterMeter.A3GConfiguration.A3GAppParameters.AlarmDef =
-                    waterMeter.A3GConfiguration.A3GAppParameters.AlarmDef.SetFlag(AlarmDef.MeasFailDis, A3GMeasurementFailSelected);
+                    waterMeter.A3GConfiguration.A3GAppParameters.AlarmDef.SetFlag(AlarmDef.MeasurementFail, A3GMeasurementFailSelected);
                 waterMeter.A3GConfiguration.A3GAppParameters.AlarmDef =
-                    waterMeter.A3GConfiguration.A3GAppParameters.AlarmDef.SetFlag(AlarmDef.RevFlowDis, A3GReverseFlowSelected);
+                    waterMeter.A3GConfiguration.A3GAppParameters.AlarmDef.SetFlag(AlarmDef.ReverseFlow, A3GReverseFlowSelected);
                 waterMeter.A3GConfiguration.A3GAppParameters.AlarmDef =
-                    waterMeter.A3GConfiguration.A3GAppParameters.AlarmDef.SetFlag(AlarmDef.TamperDis, A3GTamperSelected);
+                    waterMeter.A3GConfiguration.A3GAppParameters.AlarmDef.SetFlag(AlarmDef.Tamper, A3GTamperSelected);
                 waterMeter.A3GConfiguration.A3GAppParameters.AlarmDef =
-                    waterMeter.A3GConfiguration.A3GAppParameters.AlarmDef.SetFlag(AlarmDef.WaterBurstDis, A3GPipeBurstSelected);
+                    waterMeter.A3GConfiguration.A3GAppParameters.AlarmDef.SetFlag(AlarmDef.PipeBurst, A3GPipeBurstSelected);
                 // The Resolution change that can erase logs belongs to this group, so after the
                 // user confirms the prompt, this bit will be set if Resolution differs.
                 sonataOutputMask = sonataOutputMask.SetFlag(SonataOutputMask.A3g, A3GConfiguration.NotEquals(waterMeter.A3GConfiguration, preA3GConfiguration));
@@ -212,32 +212,32 @@ namespace Octave.UI.ViewModel.ContentViewModels
                 waterMeter.AlarmOverPulse.AlarmPulse[0].Duration = PulseAlarmPeriod;
                 waterMeter.AlarmOverPulse.AlarmPulse[0].Polling = PulseAlarmRepeatTime;
                 waterMeter.AlarmOverPulse.AlarmPulse[0].AlarmEnable =
-                    waterMeter.AlarmOverPulse.AlarmPulse[0].AlarmEnable.SetFlag(AlarmDef.ServReq, PulseAlarmServiceSelected);
+                    waterMeter.AlarmOverPulse.AlarmPulse[0].AlarmEnable.SetFlag(AlarmDef.ServiceRequired, PulseAlarmServiceSelected);
                 waterMeter.AlarmOverPulse.AlarmPulse[0].AlarmEnable =
-                    waterMeter.AlarmOverPulse.AlarmPulse[0].AlarmEnable.SetFlag(AlarmDef.LowBatteryDis, PulseAlarmLowBatterySelected);
+                    waterMeter.AlarmOverPulse.AlarmPulse[0].AlarmEnable.SetFlag(AlarmDef.Battery, PulseAlarmLowBatterySelected);
                 waterMeter.AlarmOverPulse.AlarmPulse[0].AlarmEnable =
-                    waterMeter.AlarmOverPulse.AlarmPulse[0].AlarmEnable.SetFlag(AlarmDef.Watchdog, PulseAlarmWatchdogSelected);
+                    waterMeter.AlarmOverPulse.AlarmPulse[0].AlarmEnable.SetFlag(AlarmDef.WatchDog, PulseAlarmWatchdogSelected);
                 waterMeter.AlarmOverPulse.AlarmPulse[0].AlarmEnable =
-                    waterMeter.AlarmOverPulse.AlarmPulse[0].AlarmEnable.SetFlag(AlarmDef.TamperDis, PulseAlarmTamperSelected);
+                    waterMeter.AlarmOverPulse.AlarmPulse[0].AlarmEnable.SetFlag(AlarmDef.Tamper, PulseAlarmTamperSelected);
                 waterMeter.AlarmOverPulse.AlarmPulse[0].AlarmEnable =
-                    waterMeter.AlarmOverPulse.AlarmPulse[0].AlarmEnable.SetFlag(AlarmDef.LeakageDis, PulseAlarmLeakageSelected);
+                    waterMeter.AlarmOverPulse.AlarmPulse[0].AlarmEnable.SetFlag(AlarmDef.Leakage, PulseAlarmLeakageSelected);
                 waterMeter.AlarmOverPulse.AlarmPulse[0].AlarmEnable =
-                    waterMeter.AlarmOverPulse.AlarmPulse[0].AlarmEnable.SetFlag(AlarmDef.WaterBurstDis, PulseAlarmWaterBurstSelected);
+                    waterMeter.AlarmOverPulse.AlarmPulse[0].AlarmEnable.SetFlag(AlarmDef.PipeBurst, PulseAlarmWaterBurstSelected);
                 waterMeter.AlarmOverPulse.AlarmPulse[0].AlarmEnable =
-                    waterMeter.AlarmOverPulse.AlarmPulse[0].AlarmEnable.SetFlag(AlarmDef.DryPipeDis, PulseAlarmDryPipeSelected);
+                    waterMeter.AlarmOverPulse.AlarmPulse[0].AlarmEnable.SetFlag(AlarmDef.Dry, PulseAlarmDryPipeSelected);
                 waterMeter.AlarmOverPulse.AlarmPulse[0].AlarmEnable =
-                    waterMeter.AlarmOverPulse.AlarmPulse[0].AlarmEnable.SetFlag(AlarmDef.RevFlowDis, PulseAlarmReverseSelected);
+                    waterMeter.AlarmOverPulse.AlarmPulse[0].AlarmEnable.SetFlag(AlarmDef.ReverseFlow, PulseAlarmReverseSelected);
                 waterMeter.AlarmOverPulse.AlarmPulse[0].AlarmEnable =
-                    waterMeter.AlarmOverPulse.AlarmPulse[0].AlarmEnable.SetFlag(AlarmDef.UnitsChgDis, PulseAlarmUnitsChangeSelected);
+                    waterMeter.AlarmOverPulse.AlarmPulse[0].AlarmEnable.SetFlag(AlarmDef.UnitsChange, PulseAlarmUnitsChangeSelected);
                 waterMeter.AlarmOverPulse.AlarmPulse[0].AlarmEnable =
-                    waterMeter.AlarmOverPulse.AlarmPulse[0].AlarmEnable.SetFlag(AlarmDef.CriticalErrorDis, PulseAlarmCriticalSelected);
+                    waterMeter.AlarmOverPulse.AlarmPulse[0].AlarmEnable.SetFlag(AlarmDef.CriticalCnfg, PulseAlarmCriticalSelected);
                 waterMeter.AlarmOverPulse.AlarmPulse[0].AlarmEnable =
-                    waterMeter.AlarmOverPulse.AlarmPulse[0].AlarmEnable.SetFlag(AlarmDef.MeasFailDis, PulseMeasFailAlarmsSelected);
+                    waterMeter.AlarmOverPulse.AlarmPulse[0].AlarmEnable.SetFlag(AlarmDef.MeasurementFail, PulseMeasFailAlarmsSelected);
                 waterMeter.AlarmOverPulse.AlarmPulse[0].AlarmEnable =
-                    waterMeter.AlarmOverPulse.AlarmPulse[0].AlarmEnable.SetFlag(AlarmDef.FlowRateAlarmDis, PulseFlowRateAlarmSelected);
+                    waterMeter.AlarmOverPulse.AlarmPulse[0].AlarmEnable.SetFlag(AlarmDef.FlowAlarm, PulseFlowRateAlarmSelected);
                 sonataOutputMask = sonataOutputMask.SetFlag(SonataOutputMask.AlermOverPulses, AlarmOverPulse.NotEquals(waterMeter.AlarmOverPulse, preAlarmOverPulse));
                 //Encoder Extended
-                if (waterMeter.MeterType == MeterType.Encoder)
+                if (waterMeter.MeterType == MeterType.Sonata)
                 {
                     // The extended encoder group is edited and compared only for Encoder meters on
                     // firmware 5.3 or later. On any other meter the EncoderExtended bit stays
@@ -247,7 +247,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
                         EncoderExtInterface preEncoderExtInterface = new EncoderExtInterface(waterMeter.EncoderExtInterface);
                         // The mode is always forced to Ext here, whatever the user selected for
                         // the main encoder interface.
-                        waterMeter.EncoderExtInterface.EncoderExtMode.EncoderModeType = EncoderModeType.Ext;
+                        waterMeter.EncoderExtInterface.EncoderExtMode.EncoderModeType = EncoderModeType.EncoderOnly;
                         waterMeter.EncoderExtInterface.EncoderExtConfig.AMRSerialNumber = ExtEncAmrSerialNumber;
                         waterMeter.EncoderExtInterface.EncoderExtConfig.Format = ExtEncSelectedFormat;
                         waterMeter.EncoderExtInterface.EncoderExtConfig.MessageType = ExtEncMessageType;
@@ -263,17 +263,17 @@ namespace Octave.UI.ViewModel.ContentViewModels
                         waterMeter.EncoderExtInterface.EncoderExtConfig.SendFlags =
                           waterMeter.EncoderExtInterface.EncoderExtConfig.SendFlags.SetFlag(EncoderExtSendFlags.Volume, ExtEncVolumeSelected);
                         waterMeter.EncoderExtInterface.EncoderExtConfig.SendFlags =
-                            waterMeter.EncoderExtInterface.EncoderExtConfig.SendFlags.SetFlag(EncoderExtSendFlags.Alarm, ExtEncAlarmSelected);
+                            waterMeter.EncoderExtInterface.EncoderExtConfig.SendFlags.SetFlag(EncoderExtSendFlags.Alarms, ExtEncAlarmSelected);
                         waterMeter.EncoderExtInterface.EncoderExtConfig.SendFlags =
-                            waterMeter.EncoderExtInterface.EncoderExtConfig.SendFlags.SetFlag(EncoderExtSendFlags.Unit, ExtEncAlarmSelected);
+                            waterMeter.EncoderExtInterface.EncoderExtConfig.SendFlags.SetFlag(EncoderExtSendFlags.F708, ExtEncAlarmSelected);
                         waterMeter.EncoderExtInterface.EncoderExtConfig.SendFlags =
-                          waterMeter.EncoderExtInterface.EncoderExtConfig.SendFlags.SetFlag(EncoderExtSendFlags.Pressure, ExtEncPressureSelected);
+                          waterMeter.EncoderExtInterface.EncoderExtConfig.SendFlags.SetFlag(EncoderExtSendFlags.PressureValue, ExtEncPressureSelected);
                         waterMeter.EncoderExtInterface.EncoderExtConfig.SendFlags =
-                            waterMeter.EncoderExtInterface.EncoderExtConfig.SendFlags.SetFlag(EncoderExtSendFlags.Temperature, ExtEncTemperatureSelected);
+                            waterMeter.EncoderExtInterface.EncoderExtConfig.SendFlags.SetFlag(EncoderExtSendFlags.TemperatureValue, ExtEncTemperatureSelected);
                         // The MaxFlow bit sits at a different position depending on firmware. From
                         // 5.60.31 on, the current enum member is used. Older devices get the
-                        // deprecated member cast into EncoderExtSendFlags, so the same checkbox
-                        // sets the bit that firmware expects.
+                        // CurrentFlow bit the load reads, so the same checkbox sets the bit that
+                        // firmware expects.
                         if (DeviceVersion >= DeviceVersion.SonataVersion_5_60_31)
                         {
                             waterMeter.EncoderExtInterface.EncoderExtConfig.SendFlags =
@@ -282,7 +282,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
                         else
                         {
                             waterMeter.EncoderExtInterface.EncoderExtConfig.SendFlags =
-                                waterMeter.EncoderExtInterface.EncoderExtConfig.SendFlags.SetFlag((EncoderExtSendFlags)EncoderSendFlagsDeprecated.MaxFlow, ExtEncMaxFlowSelected);
+                                waterMeter.EncoderExtInterface.EncoderExtConfig.SendFlags.SetFlag(EncoderExtSendFlags.CurrentFlow, ExtEncMaxFlowSelected);
                         }
                         // The extended encoder parameters take the same screen values as the main
                         // encoder parameters above, so both groups carry the same counter,
@@ -290,21 +290,21 @@ namespace Octave.UI.ViewModel.ContentViewModels
                         waterMeter.EncoderExtInterface.EncoderParams.CounterType = SelectedCounterType;
                         waterMeter.EncoderExtInterface.EncoderParams.Resolution = SelectedParametersResolution;
                         waterMeter.EncoderExtInterface.EncoderParams.AlarmsDisEn =
-                            waterMeter.EncoderExtInterface.EncoderParams.AlarmsDisEn.SetFlag(AlarmDef.MeasFailDis, MeasurementFailSelected);
+                            waterMeter.EncoderExtInterface.EncoderParams.AlarmsDisEn.SetFlag(AlarmDef.MeasurementFail, MeasurementFailSelected);
                         waterMeter.EncoderExtInterface.EncoderParams.AlarmsDisEn =
-                            waterMeter.EncoderExtInterface.EncoderParams.AlarmsDisEn.SetFlag(AlarmDef.LowBatteryDis, LowBatterySelected);
+                            waterMeter.EncoderExtInterface.EncoderParams.AlarmsDisEn.SetFlag(AlarmDef.Battery, LowBatterySelected);
                         waterMeter.EncoderExtInterface.EncoderParams.AlarmsDisEn =
-                            waterMeter.EncoderExtInterface.EncoderParams.AlarmsDisEn.SetFlag(AlarmDef.TamperDis, TamperDetectionSelected);
+                            waterMeter.EncoderExtInterface.EncoderParams.AlarmsDisEn.SetFlag(AlarmDef.Tamper, TamperDetectionSelected);
                         waterMeter.EncoderExtInterface.EncoderParams.AlarmsDisEn =
-                            waterMeter.EncoderExtInterface.EncoderParams.AlarmsDisEn.SetFlag(AlarmDef.LeakageDis, LeakageSelected);
+                            waterMeter.EncoderExtInterface.EncoderParams.AlarmsDisEn.SetFlag(AlarmDef.Leakage, LeakageSelected);
                         waterMeter.EncoderExtInterface.EncoderParams.AlarmsDisEn =
-                            waterMeter.EncoderExtInterface.EncoderParams.AlarmsDisEn.SetFlag(AlarmDef.WaterBurstDis, WaterBurstSelected);
+                            waterMeter.EncoderExtInterface.EncoderParams.AlarmsDisEn.SetFlag(AlarmDef.PipeBurst, WaterBurstSelected);
                         waterMeter.EncoderExtInterface.EncoderParams.AlarmsDisEn =
-                            waterMeter.EncoderExtInterface.EncoderParams.AlarmsDisEn.SetFlag(AlarmDef.DryPipeDis, DryPipeSelected);
+                            waterMeter.EncoderExtInterface.EncoderParams.AlarmsDisEn.SetFlag(AlarmDef.Dry, DryPipeSelected);
                         waterMeter.EncoderExtInterface.EncoderParams.AlarmsDisEn =
-                            waterMeter.EncoderExtInterface.EncoderParams.AlarmsDisEn.SetFlag(AlarmDef.RevFlowDis, ReverseFlowSelected);
+                            waterMeter.EncoderExtInterface.EncoderParams.AlarmsDisEn.SetFlag(AlarmDef.ReverseFlow, ReverseFlowSelected);
                         waterMeter.EncoderExtInterface.EncoderParams.AlarmsDisEn =
-                            waterMeter.EncoderExtInterface.EncoderParams.AlarmsDisEn.SetFlag(AlarmDef.CriticalErrorDis, CriticalChangeSelected);
+                            waterMeter.EncoderExtInterface.EncoderParams.AlarmsDisEn.SetFlag(AlarmDef.CriticalCnfg, CriticalChangeSelected);
                         waterMeter.EncoderExtInterface.EncoderParams.TimeUpdateMode = SelectedUpdateMode;
                         waterMeter.EncoderExtInterface.EncoderParams.EachAlarmMinutes = InMinutes;
                         waterMeter.EncoderExtInterface.EncoderParams.FirstAlarm.FromDateTime(FirstTime);
@@ -320,18 +320,18 @@ namespace Octave.UI.ViewModel.ContentViewModels
                     // The display value is narrowed to a byte. Under the default unchecked
                     // arithmetic, values above 255 wrap around; for example, 300 becomes 44.
                     waterMeter.MainHostConfiguration.MainExtraHostConfiguration.amr_factor = (byte)LoraResolutionDisplay;
-                    waterMeter.MainHostConfiguration.AlarmsEnable = waterMeter.MainHostConfiguration.AlarmsEnable.SetFlag(AlarmDef.LeakageDis, LoraLeakageSelected);
-                    waterMeter.MainHostConfiguration.AlarmsEnable = waterMeter.MainHostConfiguration.AlarmsEnable.SetFlag(AlarmDef.WaterBurstDis, LoraPipeBurstSelected);
-                    waterMeter.MainHostConfiguration.AlarmsEnable = waterMeter.MainHostConfiguration.AlarmsEnable.SetFlag(AlarmDef.RevFlowDis, LoraReverseFlowSelected);
-                    waterMeter.MainHostConfiguration.AlarmsEnable = waterMeter.MainHostConfiguration.AlarmsEnable.SetFlag(AlarmDef.DryPipeDis, LoraAlarmDryPipeSelected);
-                    waterMeter.MainHostConfiguration.AlarmsEnable = waterMeter.MainHostConfiguration.AlarmsEnable.SetFlag(AlarmDef.CriticalErrorDis, LoraAlarmCriticalSelected);
-                    waterMeter.MainHostConfiguration.AlarmsEnable = waterMeter.MainHostConfiguration.AlarmsEnable.SetFlag(AlarmDef.MeasFailDis, LoraMeasurementFailSelected);
-                    waterMeter.MainHostConfiguration.AlarmsEnable = waterMeter.MainHostConfiguration.AlarmsEnable.SetFlag(AlarmDef.Watchdog, LoraAlarmWatchdogSelected);
-                    waterMeter.MainHostConfiguration.AlarmsEnable = waterMeter.MainHostConfiguration.AlarmsEnable.SetFlag(AlarmDef.FlowRateAlarmDis, LoraFlowRateAlarmSelected);
-                    waterMeter.MainHostConfiguration.AlarmsEnable = waterMeter.MainHostConfiguration.AlarmsEnable.SetFlag(AlarmDef.Freeze, LoraFreezeAlarmSelected);
-                    waterMeter.MainHostConfiguration.AlarmsEnable = waterMeter.MainHostConfiguration.AlarmsEnable.SetFlag(AlarmDef.LowBatteryDis, LoraLowBatterySelected);
-                    waterMeter.MainHostConfiguration.AlarmsEnable = waterMeter.MainHostConfiguration.AlarmsEnable.SetFlag(AlarmDef.UnitsChgDis, LoraAlarmUnitsChangeSelected);
-                    waterMeter.MainHostConfiguration.AlarmsEnable = waterMeter.MainHostConfiguration.AlarmsEnable.SetFlag(AlarmDef.ServReq, LoraAlarmServiceRequiredSelected);
+                    waterMeter.MainHostConfiguration.AlarmsEnable = waterMeter.MainHostConfiguration.AlarmsEnable.SetFlag(AlarmDef.Leakage, LoraLeakageSelected);
+                    waterMeter.MainHostConfiguration.AlarmsEnable = waterMeter.MainHostConfiguration.AlarmsEnable.SetFlag(AlarmDef.PipeBurst, LoraPipeBurstSelected);
+                    waterMeter.MainHostConfiguration.AlarmsEnable = waterMeter.MainHostConfiguration.AlarmsEnable.SetFlag(AlarmDef.ReverseFlow, LoraReverseFlowSelected);
+                    waterMeter.MainHostConfiguration.AlarmsEnable = waterMeter.MainHostConfiguration.AlarmsEnable.SetFlag(AlarmDef.Dry, LoraAlarmDryPipeSelected);
+                    waterMeter.MainHostConfiguration.AlarmsEnable = waterMeter.MainHostConfiguration.AlarmsEnable.SetFlag(AlarmDef.CriticalCnfg, LoraAlarmCriticalSelected);
+                    waterMeter.MainHostConfiguration.AlarmsEnable = waterMeter.MainHostConfiguration.AlarmsEnable.SetFlag(AlarmDef.MeasurementFail, LoraMeasurementFailSelected);
+                    waterMeter.MainHostConfiguration.AlarmsEnable = waterMeter.MainHostConfiguration.AlarmsEnable.SetFlag(AlarmDef.WatchDog, LoraAlarmWatchdogSelected);
+                    waterMeter.MainHostConfiguration.AlarmsEnable = waterMeter.MainHostConfiguration.AlarmsEnable.SetFlag(AlarmDef.FlowAlarm, LoraFlowRateAlarmSelected);
+                    waterMeter.MainHostConfiguration.AlarmsEnable = waterMeter.MainHostConfiguration.AlarmsEnable.SetFlag(AlarmDef.Temperature, LoraFreezeAlarmSelected);
+                    waterMeter.MainHostConfiguration.AlarmsEnable = waterMeter.MainHostConfiguration.AlarmsEnable.SetFlag(AlarmDef.Battery, LoraLowBatterySelected);
+                    waterMeter.MainHostConfiguration.AlarmsEnable = waterMeter.MainHostConfiguration.AlarmsEnable.SetFlag(AlarmDef.UnitsChange, LoraAlarmUnitsChangeSelected);
+                    waterMeter.MainHostConfiguration.AlarmsEnable = waterMeter.MainHostConfiguration.AlarmsEnable.SetFlag(AlarmDef.ServiceRequired, LoraAlarmServiceRequiredSelected);
 
                     // The copy in mainHostCfg was taken before amr_factor and AlarmsEnable were
                     // written, so this result reflects only edits made on this screen.

@@ -30,8 +30,8 @@ namespace Octave.UI.ViewModel.ContentViewModels
             // set, the user is warned; when both are set or both are clear, nothing is shown. The
             // warning text says the configuration was fixed, but this method itself only reports.
             var flags = IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter().EncoderExtInterface.EncoderExtConfig.SendFlags;
-            var alarm1Enabled = flags.HasFlag(EncoderExtSendFlags.AlarmValve1);
-            var alarm3Enabled = flags.HasFlag(EncoderExtSendFlags.MeasurementFailure);
+            var alarm1Enabled = flags.HasFlag(EncoderExtSendFlags.Alarms);
+            var alarm3Enabled = flags.HasFlag(EncoderExtSendFlags.F708);
             if (alarm1Enabled != alarm3Enabled)
             {
                 SystemNotification.ShowWarning("Extended encoder configuration was incorrect and has been automatically fixed. Please save your changes.");
@@ -60,12 +60,12 @@ namespace Octave.UI.ViewModel.ContentViewModels
                 if (DeviceVersion >= DeviceVersion.OctaveVersion_6_2)
                 {
                     list = new List<SonataOutputType> {
-                            SonataOutputType.NotActive, 
+                            SonataOutputType.NoOutput, 
                             SonataOutputType.Encoder,
-                            SonataOutputType.CC100,
-                            SonataOutputType.GPRS100,
-                            SonataOutputType.GPRS100LoraWan,
-                            SonataOutputType.PulseInput
+                            SonataOutputType.A3gNB,
+                            SonataOutputType.A3gDS,
+                            SonataOutputType.LORA,
+                            SonataOutputType.Allegro
                         };
                     if (DeviceVersion >= DeviceVersion.SonataVersion_5_1_35)
                     {
@@ -73,48 +73,48 @@ namespace Octave.UI.ViewModel.ContentViewModels
                         // counts from the original list. It lands in front of PulseInput, and
                         // Optima then goes in right after NotActive. Swapping these two calls
                         // would shift the first index by one.
-                        list.Insert(5, SonataOutputType.ExtendedEncoderInterface);
-                        list.Insert(1, SonataOutputType.Optima);
+                        list.Insert(5, SonataOutputType.ExtendedEncoder);
+                        list.Insert(1, SonataOutputType.Pulse);
                     }
                 }
                 else if (DeviceVersion >= DeviceVersion.OctaveVersion_6_1_3)
                 {
                     list = new List<SonataOutputType> {
-                            SonataOutputType.NotActive, 
+                            SonataOutputType.NoOutput, 
                             SonataOutputType.Encoder,
-                            SonataOutputType.CC100,
-                            SonataOutputType.GPRS100,
-                            SonataOutputType.PulseInput
+                            SonataOutputType.A3gNB,
+                            SonataOutputType.A3gDS,
+                            SonataOutputType.Allegro
                         };
                     if (DeviceVersion >= DeviceVersion.SonataVersion_5_1_35)
                     {
                         // The same order rule applies with four base entries: index 4 puts
                         // ExtendedEncoderInterface just before PulseInput, and then Optima goes in
                         // at index 1.
-                        list.Insert(4, SonataOutputType.ExtendedEncoderInterface);
-                        list.Insert(1, SonataOutputType.Optima);
+                        list.Insert(4, SonataOutputType.ExtendedEncoder);
+                        list.Insert(1, SonataOutputType.Pulse);
                     }
                 }
                 else if (DeviceVersion >= DeviceVersion.SonataVersion_5_1_35)
                 {
                     list = new List<SonataOutputType> {
-                        SonataOutputType.NotActive,
-                        SonataOutputType.Optima,
+                        SonataOutputType.NoOutput,
+                        SonataOutputType.Pulse,
                         SonataOutputType.Encoder,
-                        SonataOutputType.CC100,
-                        SonataOutputType.GPRS100,
-                        SonataOutputType.ExtendedEncoderInterface,
-                        SonataOutputType.PulseInput
+                        SonataOutputType.A3gNB,
+                        SonataOutputType.A3gDS,
+                        SonataOutputType.ExtendedEncoder,
+                        SonataOutputType.Allegro
                     };
                 }
                 else
                 {
                     list = new List<SonataOutputType> {
-                        SonataOutputType.NotActive,
-                        SonataOutputType.Optima,
+                        SonataOutputType.NoOutput,
+                        SonataOutputType.Pulse,
                         SonataOutputType.Encoder,
-                        SonataOutputType.CC100,
-                        SonataOutputType.GPRS100,
+                        SonataOutputType.A3gNB,
+                        SonataOutputType.A3gDS,
                     };
                 }
 
@@ -130,9 +130,9 @@ namespace Octave.UI.ViewModel.ContentViewModels
                 {
                     EncoderModeTypes = new ObservableCollection<EncoderModeType>
                     {
-                        EncoderModeType.EncTx2,
+                        EncoderModeType.EncoderOnly,
 
-                        EncoderModeType.SingleIntervalMode,
+                        EncoderModeType.EncoderPulses,
                     };
                 }
 
@@ -141,13 +141,13 @@ namespace Octave.UI.ViewModel.ContentViewModels
                 #region Encoder Extended Params
 
                 ExternalPowerValues = new ObservableCollection<ExternalPower> {
-                        ExternalPower.ONLY_BATTERY, ExternalPower.EXTERNAL_POWER
+                        ExternalPower.Disable, ExternalPower.Enable
                     };
 
                 FormatValues = new ObservableCollection<Format>
                 {
-                    Format.Format7,
-                    Format.Format8
+                    Format.Variable,
+                    Format.Back
                 };
 
                 #endregion
@@ -199,16 +199,16 @@ namespace Octave.UI.ViewModel.ContentViewModels
                 if (!IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter().IsOctave())
                 {
                     CounterTypeValues = new ObservableCollection<CounterType> {
-                        CounterType.CounterDivide,
-                        CounterType.CounterResolution,
-                        CounterType.NormalCounter
+                        CounterType.Forward,
+                        CounterType.Backward,
+                        CounterType.NetSigned
                     };
                 }
                 else
                 {
                     CounterTypeValues = new ObservableCollection<CounterType> {
-                        CounterType.CounterResolution,
-                        CounterType.NormalCounter
+                        CounterType.Backward,
+                        CounterType.NetSigned
                     };
                     ValidateExtendedEncodingAlarmsCombination();
                 }
@@ -220,16 +220,16 @@ namespace Octave.UI.ViewModel.ContentViewModels
                 // The update interval is limited to 1 to 99 minutes. The limit's change is raised
                 // again explicitly even though the InMinutesLimit setter already raises it.
                 InMinutesLimit = new Limit<byte>(1, 99);
-                OnPropertyChanged(() => InMinutesLimit);
+                RaisePropertyChanged(() => InMinutesLimit);
 
                 #endregion
 
                 #region Parametsr Resolution Values
                 ParametersResolutionValues = new ObservableCollection<Resolution>
                                                  {
-                                                     Resolution.Res01,
-                                                     Resolution.Res1,
-                                                     Resolution.Res10
+                                                     Resolution.Point1,
+                                                     Resolution.One,
+                                                     Resolution.Ten
                                                  };
 
                 #endregion
@@ -285,7 +285,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
         /// The default of Optima stands only until a setter accepts the meter's actual mode,
         /// because the setter rejects any value that differs from the meter.
         /// </summary>
-        private SonataOutputType m_selectedOutputType = SonataOutputType.Optima;
+        private SonataOutputType m_selectedOutputType = SonataOutputType.Pulse;
         /// <summary>
         /// Gets or sets the selected output type.
         /// </summary>
@@ -331,7 +331,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
                 // be edited only when the user level is above GeneralInformation. In both cases
                 // the CommType field must also be allowed by the security level.
                 return (wm.MeterType == MeterType.Sonata ||
-                        (wm.MeterType == MeterType.Optima && wm.SecurityManager.UserLevel != UserLevel.GeneralInformation)) &&
+                        (wm.MeterType == MeterType.Neptune && wm.SecurityManager.UserLevel != UserLevel.Distributor)) &&
                        SecurityLevelToIsEnabledConverter.IsEnabled(MeterFieldType.CommType);
             }
         }
@@ -475,7 +475,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
                 // defaults from EncoderConfig.GetBackwardValues. Any other format unlocks the
                 // fields again but keeps whatever values were loaded, so switching back from
                 // Format8 does not restore the previous values.
-                if (value == Format.Format8)
+                if (value == Format.Back)
                 {
                     W2PulseWidthEnabled = true;
                     ExternalPowerEnabled = false;
@@ -511,11 +511,11 @@ namespace Octave.UI.ViewModel.ContentViewModels
                     // it is moved to CounterResolution so the selection always stays inside
                     // CounterTypeValues. Remove returns false without error when the item is
                     // already absent.
-                    CounterTypeValues.Remove(CounterType.CounterDivide);
+                    CounterTypeValues.Remove(CounterType.Forward);
 
-                    if (SelectedCounterType == CounterType.CounterDivide)
+                    if (SelectedCounterType == CounterType.Forward)
                     {
-                        SelectedCounterType = CounterType.CounterResolution;
+                        SelectedCounterType = CounterType.Backward;
                     }
                 }
                 else
@@ -535,9 +535,9 @@ namespace Octave.UI.ViewModel.ContentViewModels
                     // so switching between formats repeatedly never adds a duplicate. It reads
                     // index 0, so CounterTypeValues must be non-empty; a LoadViewModelData run
                     // always leaves at least two items in it.
-                    if (CounterTypeValues[0] != CounterType.CounterDivide)
+                    if (CounterTypeValues[0] != CounterType.Forward)
                     {
-                        CounterTypeValues.Insert(0, CounterType.CounterDivide);
+                        CounterTypeValues.Insert(0, CounterType.Forward);
                     }
                 }
                 // Validation runs last, after the enable flags, the field values and the counter
@@ -915,20 +915,20 @@ namespace Octave.UI.ViewModel.ContentViewModels
                 // period. Any other mode value leaves the three visibility flags as they were.
                 switch (value)
                 {
-                    case UpdateMode.EveryTime:
+                    case UpdateMode.Once:
                         {
                             FirstAlarmVisible = true;
                             SecondAlarmVisible = false;
                             PeriodAlarmVisible = false;
                         } break;
 
-                    case UpdateMode.EveryDay:
+                    case UpdateMode.Period:
                         {
                             FirstAlarmVisible = false;
                             SecondAlarmVisible = false;
                             PeriodAlarmVisible = true;
                         } break;
-                    case UpdateMode.TwoTimes:
+                    case UpdateMode.Twice:
                         {
                             FirstAlarmVisible = true;
                             SecondAlarmVisible = true;
@@ -1205,7 +1205,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
                 // They update only when the methods named in the SelectedOutputType and
                 // SelectedEncoderModeType setters raise their change notifications.
                 return SelectedOutputType == SonataOutputType.Encoder ||
-                        SelectedOutputType == SonataOutputType.ExtendedEncoderInterface;
+                        SelectedOutputType == SonataOutputType.ExtendedEncoder;
             }
         }
 
@@ -1219,7 +1219,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
         {
             get
             {
-                return SelectedOutputType == SonataOutputType.GPRS100LoraWan;
+                return SelectedOutputType == SonataOutputType.LORA;
             }
         }
 
@@ -1236,8 +1236,8 @@ namespace Octave.UI.ViewModel.ContentViewModels
                 // This is shown only for the plain Encoder output in Normal or PulseMetering mode.
                 // EncoderConfigViewVisible uses exactly the same condition.
                 return SelectedOutputType == SonataOutputType.Encoder
-                        && (SelectedEncoderModeType == EncoderModeType.Normal
-                        || SelectedEncoderModeType == EncoderModeType.PulseMetering);
+                        && (SelectedEncoderModeType == EncoderModeType.EncoderOnly
+                        || SelectedEncoderModeType == EncoderModeType.EncoderPulses);
             }
         }
 
@@ -1252,8 +1252,8 @@ namespace Octave.UI.ViewModel.ContentViewModels
             get
             {
                 return SelectedOutputType == SonataOutputType.Encoder
-                        && (SelectedEncoderModeType == EncoderModeType.Normal
-                        || SelectedEncoderModeType == EncoderModeType.PulseMetering);
+                        && (SelectedEncoderModeType == EncoderModeType.EncoderOnly
+                        || SelectedEncoderModeType == EncoderModeType.EncoderPulses);
             }
         }
 
@@ -1281,7 +1281,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
         {
             get
             {
-                return SelectedOutputType == SonataOutputType.ExtendedEncoderInterface;
+                return SelectedOutputType == SonataOutputType.ExtendedEncoder;
             }
         }
 
@@ -1295,7 +1295,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
         {
             get
             {
-                return SelectedOutputType == SonataOutputType.ExtendedEncoderInterface;
+                return SelectedOutputType == SonataOutputType.ExtendedEncoder;
             }
         }
 
@@ -1310,7 +1310,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
             get
             {
                 return SelectedOutputType == SonataOutputType.Encoder
-                    || SelectedOutputType == SonataOutputType.ExtendedEncoderInterface;
+                    || SelectedOutputType == SonataOutputType.ExtendedEncoder;
             }
         }
 

@@ -178,6 +178,17 @@ namespace Octave.UI.ViewModel.ContentViewModels
             }
         }
 
+        private ObservableCollection<Resolution> m_parametersResolutionValues;
+        public ObservableCollection<Resolution> ParametersResolutionValues
+        {
+            get { return m_parametersResolutionValues; }
+            set
+            {
+                m_parametersResolutionValues = value;
+                RaisePropertyChanged(() => ParametersResolutionValues);
+            }
+        }
+
         public ObservableCollection<UpdateMode> UpdateModeValues
         {
             get { return m_updateModeValues; }
@@ -646,12 +657,12 @@ namespace Octave.UI.ViewModel.ContentViewModels
                 // property setter. That setter then clears the fourth, so one change here resets
                 // every later slot. A later time can never stay active after an earlier one is
                 // turned off.
-                if (m_3GSecondTimeMode == A3GReadTimeMode.Default)
+                if (m_3GSecondTimeMode == A3GReadTimeMode.Disable)
                 {
                     // The cascade runs before this property raises its own change notification. By
                     // the time the view hears about the second mode, the third and fourth have
                     // already been reset and reported.
-                    A3GThirdTimeMode = A3GReadTimeMode.Default;
+                    A3GThirdTimeMode = A3GReadTimeMode.Disable;
                 }
                 RaisePropertyChanged(() => A3GSecondTimeMode);
                 // The enabled state of the read-time pickers depends on this mode, so it is
@@ -686,9 +697,9 @@ namespace Octave.UI.ViewModel.ContentViewModels
                 // Setting this to Default clears the fourth time mode through its setter. This is
                 // the second link of the chain that starts at the second time mode. Assign the
                 // property, not the field, or the cascade and its notifications stop here.
-                if (m_3GThirdTimeMode == A3GReadTimeMode.Default)
+                if (m_3GThirdTimeMode == A3GReadTimeMode.Disable)
                 {
-                    A3GFourthTimeMode = A3GReadTimeMode.Default;
+                    A3GFourthTimeMode = A3GReadTimeMode.Disable;
                 }
                 RaisePropertyChanged(() => A3GThirdTimeMode);
                 Update3GTimesEnabled();

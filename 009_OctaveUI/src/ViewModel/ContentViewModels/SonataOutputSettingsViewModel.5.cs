@@ -57,24 +57,24 @@ namespace Octave.UI.ViewModel.ContentViewModels
             // The shared beacon panel is shown for both the in-built 3G type and the transformer
             // type. A3GDsViewVisible and A3GLogTBRIlKLevelVisible then split the panel between the
             // two.
-            get { return (SelectedOutputType == SonataOutputType.ThreePhase3GInBuilt || SelectedOutputType == SonataOutputType.TransformerCT); }
+            get { return (SelectedOutputType == SonataOutputType.A3gDS || SelectedOutputType == SonataOutputType.A3gNB); }
         }
 
         public bool A3GDsViewVisible
         {
-            get { return (SelectedOutputType == SonataOutputType.ThreePhase3GInBuilt); }
+            get { return (SelectedOutputType == SonataOutputType.A3gDS); }
         }
 
         public bool A3GLogTBRIlKLevelVisible
         {
-            get { return SelectedOutputType == SonataOutputType.TransformerCT; }
+            get { return SelectedOutputType == SonataOutputType.A3gNB; }
         }
 
         public bool A3GTxAutoVolumeEnable
         {
             // The auto volume field can be edited only while auto activation is enabled and the
             // security level allows A3GAutoActiveVolume. Both conditions must hold.
-            get { return (A3GAutoActivationSelected == A3GSelfActiveMode.Enabled) && SecurityLevelToIsEnabledConverter.IsEnabled(MeterFieldType.A3GAutoActiveVolume); }
+            get { return (A3GAutoActivationSelected == A3GSelfActiveMode.On) && SecurityLevelToIsEnabledConverter.IsEnabled(MeterFieldType.A3GAutoActiveVolume); }
         }
 
         public bool A3GFirstTimeEnabled
@@ -84,14 +84,14 @@ namespace Octave.UI.ViewModel.ContentViewModels
                 // The first wake time needs the in-built 3G type, a beacon that is not Disabled,
                 // and permission for A3GTime. Every later wake time builds on these same three
                 // conditions.
-                return SelectedOutputType == SonataOutputType.ThreePhase3GInBuilt && A3GBeaconType != A3GBeaconType.Disabled
+                return SelectedOutputType == SonataOutputType.A3gDS && A3GBeaconType != A3GBeaconType.ReadCurrent
                 && SecurityLevelToIsEnabledConverter.IsEnabled(MeterFieldType.A3GTime);
             }
         }
 
         public bool A3GSecondTimeModeEnabled
         {
-            get { return SelectedOutputType == SonataOutputType.ThreePhase3GInBuilt && A3GBeaconType != A3GBeaconType.Disabled && SecurityLevelToIsEnabledConverter.IsEnabled(MeterFieldType.A3GTime); }
+            get { return SelectedOutputType == SonataOutputType.A3gDS && A3GBeaconType != A3GBeaconType.ReadCurrent && SecurityLevelToIsEnabledConverter.IsEnabled(MeterFieldType.A3GTime); }
         }
 
         /// <summary>
@@ -100,7 +100,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
         /// </summary>
         public bool A3GSecondTimeEnabled
         {
-            get { return A3GSecondTimeModeEnabled && A3GSecondTimeMode == A3GReadTimeMode.Enabled; }
+            get { return A3GSecondTimeModeEnabled && A3GSecondTimeMode == A3GReadTimeMode.Enable; }
         }
 
         public bool A3GThirdTimeModeEnabled
@@ -110,14 +110,14 @@ namespace Octave.UI.ViewModel.ContentViewModels
                 // The wake times form a chain: the third mode selector opens only when the second
                 // mode is Enabled. Switching the second mode off locks the third and, through it,
                 // the fourth.
-                return SelectedOutputType == SonataOutputType.ThreePhase3GInBuilt && A3GBeaconType  != A3GBeaconType.Disabled &&
-                        A3GSecondTimeMode == A3GReadTimeMode.Enabled && SecurityLevelToIsEnabledConverter.IsEnabled(MeterFieldType.A3GTime);
+                return SelectedOutputType == SonataOutputType.A3gDS && A3GBeaconType  != A3GBeaconType.ReadCurrent &&
+                        A3GSecondTimeMode == A3GReadTimeMode.Enable && SecurityLevelToIsEnabledConverter.IsEnabled(MeterFieldType.A3GTime);
             }
         }
 
         public bool A3GThirdTimeEnabled
         {
-            get { return A3GThirdTimeModeEnabled && A3GThirdTimeMode == A3GReadTimeMode.Enabled; }
+            get { return A3GThirdTimeModeEnabled && A3GThirdTimeMode == A3GReadTimeMode.Enable; }
         }
 
         public bool A3GFourthTimeModeEnabled
@@ -127,14 +127,14 @@ namespace Octave.UI.ViewModel.ContentViewModels
                 // The fourth mode selector depends on the third mode being Enabled. It does not
                 // recheck the second mode, so it stays open only while the third mode remains
                 // editable through the chain.
-                return SelectedOutputType == SonataOutputType.ThreePhase3GInBuilt && A3GBeaconType != A3GBeaconType.Disabled
-                    && A3GThirdTimeMode == A3GReadTimeMode.Enabled && SecurityLevelToIsEnabledConverter.IsEnabled(MeterFieldType.A3GTime);
+                return SelectedOutputType == SonataOutputType.A3gDS && A3GBeaconType != A3GBeaconType.ReadCurrent
+                    && A3GThirdTimeMode == A3GReadTimeMode.Enable && SecurityLevelToIsEnabledConverter.IsEnabled(MeterFieldType.A3GTime);
             }
         }
 
         public bool A3GFourthTimeEnabled
         {
-            get { return A3GFourthTimeModeEnabled && A3GFourthTimeMode == A3GReadTimeMode.Enabled; }
+            get { return A3GFourthTimeModeEnabled && A3GFourthTimeMode == A3GReadTimeMode.Enable; }
         }
 
         public bool A3GBeaconTypeEnable
@@ -143,7 +143,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
             {
                 // The beacon type is editable only for the in-built 3G type. The transformer type
                 // shows the panel but does not allow this field to be changed.
-                return SelectedOutputType == SonataOutputType.ThreePhase3GInBuilt &&
+                return SelectedOutputType == SonataOutputType.A3gDS &&
                     SecurityLevelToIsEnabledConverter.IsEnabled(MeterFieldType.A3GBeaconType);
             }
         }
@@ -356,7 +356,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
 
         public bool PulsesViewVisible
         {
-            get { return SelectedOutputType == SonataOutputType.Pulses; }
+            get { return SelectedOutputType == SonataOutputType.Pulse; }
         }
 
         /// <summary>

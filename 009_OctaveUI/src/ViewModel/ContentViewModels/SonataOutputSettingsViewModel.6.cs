@@ -323,10 +323,10 @@ namespace Octave.UI.ViewModel.ContentViewModels
         public bool WmbusOutputViewVisible  {get{ return false; } }
 
         /// <summary>
-        /// The activation volume is editable only when the mode is ActivationVolume and the user's
+        /// The activation volume is editable only when the mode is On and the user's
         /// security level allows this field.
         /// </summary>
-        public bool WmbusSelfActivationVolumeEnable => WmbusSelfActiveMode == WmbusSelfActiveMode.ActivationVolume && SecurityLevelToIsEnabledConverter.IsEnabled(MeterFieldType.WmbusSelfActivationVolume);
+        public bool WmbusSelfActivationVolumeEnable => WmbusSelfActiveMode == WmbusSelfActiveMode.On && SecurityLevelToIsEnabledConverter.IsEnabled(MeterFieldType.WmbusSelfActivationVolume);
         /// <summary>
         /// The device id needs both the privileged-user view and field-level permission.
         /// </summary>
@@ -379,11 +379,11 @@ namespace Octave.UI.ViewModel.ContentViewModels
                 // the Oms message type. On every other firmware version it belongs to Lora.
                 if(DeviceVersion >= DeviceVersion.SonataVersion_5_60_07 && DeviceVersion <= DeviceVersion.SonataVersion_5_70_99 )
                 {
-                    ExtEncExtMessageVisible = m_extEncMessageType == EncoderExtMessageType.Oms;
+                    ExtEncExtMessageVisible = m_extEncMessageType == EncoderExtMessageType.Extended;
                 }
                 else
                 {
-                    ExtEncExtMessageVisible = m_extEncMessageType == EncoderExtMessageType.Lora;
+                    ExtEncExtMessageVisible = m_extEncMessageType == EncoderExtMessageType.ExtendedMM;
                 }
                 // Assigning each property to itself re-runs its setter. That marks the
                 // configuration modified again and raises PropertyChanged, so bindings re-read
@@ -673,7 +673,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
         /// The digit count is editable only for the Lora message type, and only if the security
         /// level allows it.
         /// </summary>
-        public bool ExtEncExtNumDigitsEnable => SecurityLevelToIsEnabledConverter.IsEnabled(MeterFieldType.ExtEncNumberOfDigits) && ExtEncMessageType == EncoderExtMessageType.Lora;
+        public bool ExtEncExtNumDigitsEnable => SecurityLevelToIsEnabledConverter.IsEnabled(MeterFieldType.ExtEncNumberOfDigits) && ExtEncMessageType == EncoderExtMessageType.ExtendedMM;
 
 
         public bool ExtEncMFPercentageSelected

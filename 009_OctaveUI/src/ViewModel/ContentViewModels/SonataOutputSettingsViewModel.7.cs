@@ -435,7 +435,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
             this.A3GCcwUpdatePeriodLimit = new Limit<ushort>(1, 65535);
 
             this.PulseOneWidthLimit = SonataValidationManager.PulseOneWidthLimit;
-            this.PulseTwoWidthLimit = SonataValidationManager.PulseOneWidthLimit;
+            this.PulseTwoWidthLimit = SonataValidationManager.PulseTwoWidthLimit;
             this.PulseAlarmPeriodLimit = SonataValidationManager.PulseAlarmPeriodLimit;
             this.PulseAlarmRepeatTimeLimit = SonataValidationManager.PulseAlarmRepeatTimeLimit;
             this.PulseMaxFlowLimit = SonataValidationManager.PulseMaxFlowLimit;
@@ -456,7 +456,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
             IWaterMeter waterMeter = IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter();
             // Only Master users get limits recalculated from flow and resolution. For any other
             // level, the range already set in InitLimits stays in force.
-            if (waterMeter.SecurityManager.UserLevel == UserLevel.Master)
+            if (waterMeter.SecurityManager.UserLevel == UserLevel.Distributor)
             {
                 // The maximum width depends on the meter's display units, the high flow, the pulse
                 // unit and the chosen resolution, so this must be re-run whenever any of them
@@ -473,7 +473,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
         private void UpdatePulse2WidthLimits(PulseUnit unit, Resolution res, double highFlow)
         {
             IWaterMeter waterMeter = IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter();
-            if (waterMeter.SecurityManager.UserLevel == UserLevel.Master)
+            if (waterMeter.SecurityManager.UserLevel == UserLevel.Distributor)
             {
                 ushort pulseMaxWidth = PulsesHelper.GetMaxPulseWidth(waterMeter.DisplayProperties.Units, highFlow, unit,
                     res);
@@ -486,7 +486,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
         {
             IWaterMeter waterMeter = IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter();
             // Non-Master users keep whatever resolution list they already had.
-            if (waterMeter.SecurityManager.UserLevel == UserLevel.Master)
+            if (waterMeter.SecurityManager.UserLevel == UserLevel.Distributor)
             {
                 // The list is rebuilt as a new collection from the values valid for the current
                 // units, flow and pulse unit. The explicit notification below makes the bound list

@@ -40,7 +40,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
             // Start from every output type except eiRad and eiWiFi. The version checks below may
             // replace this list, and eiWiFi comes back only for 5.60.12 and later when the meter
             // has an EncoderExtInterface.
-            OutputTypes = new ObservableCollection<SonataOutputType>(Enum.GetValues(typeof(SonataOutputType)).Cast<SonataOutputType>().Where(o => o != SonataOutputType.eiRad && o != SonataOutputType.eiWiFi));
+            OutputTypes = new ObservableCollection<SonataOutputType>(Enum.GetValues(typeof(SonataOutputType)).Cast<SonataOutputType>().Where(o => o != SonataOutputType.QMOD && o != SonataOutputType.Q4_20));
 
             if (DeviceVersion >= DeviceVersion.SonataVersion_5_1_46 && DeviceVersion < DeviceVersion.SonataVersion_5_1_50)
             {
@@ -48,15 +48,15 @@ namespace Octave.UI.ViewModel.ContentViewModels
                 OutputTypes.Add(SonataOutputType.Pulse);
                 OutputTypes.Add(SonataOutputType.Encoder);
                 OutputTypes.Add(SonataOutputType.WMbusHeat);
-                OutputTypes.Add(SonataOutputType.ModuleMode);
-                OutputTypes.Add(SonataOutputType.LoraWan);
+                OutputTypes.Add(SonataOutputType.Contazara);
+                OutputTypes.Add(SonataOutputType.LORA);
             }
             else if (DeviceVersion > DeviceVersion.SonataVersion_5_30_0 && DeviceVersion < DeviceVersion.SonataVersion_5_30_99)
             {
                 OutputTypes.Clear();
                 OutputTypes.Add(SonataOutputType.Pulse);
-                OutputTypes.Add(SonataOutputType.ModuleMode);
-                OutputTypes.Add(SonataOutputType.LoraWan);
+                OutputTypes.Add(SonataOutputType.Contazara);
+                OutputTypes.Add(SonataOutputType.LORA);
             }
 
             bool isExtEncoder = false;
@@ -65,7 +65,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
             // one, a 5.60 meter keeps the default list, minus the removals below.
             if (meter.EncoderExtInterface != null)
             {
-                isExtEncoder = meter.EncoderExtInterface.EncoderExtConfig.SendFlags.HasFlag(EncoderExtSendFlags.Ms);
+                isExtEncoder = meter.EncoderExtInterface.EncoderExtConfig.SendFlags.HasFlag(EncoderExtSendFlags.LowCostEncoder);
                 
                 // In Ms send mode, ExtendedEncoder is the only output offered. The odometer
                 // message type is relabelled with the ExtendedEncoder text.
@@ -73,8 +73,8 @@ namespace Octave.UI.ViewModel.ContentViewModels
                 {
                     OutputTypes.Clear();
                     OutputTypes.Add(SonataOutputType.ExtendedEncoder);
-                    EnumTranslator.RemoveTranslation(EncoderExtMessageType.ExtenedEncoderOdometer);
-                    EnumTranslator.AddTranslation(EncoderExtMessageType.ExtenedEncoderOdometer, Resources.ExtendedEncoder);
+                    EnumTranslator.RemoveTranslation(EncoderExtMessageType.Extended);
+                    EnumTranslator.AddTranslation(EncoderExtMessageType.Extended, Resources.ExtendedEncoder);
                 }
                 else
                 {
@@ -84,7 +84,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
                     {
                         OutputTypes.Clear();
                         OutputTypes.Add(SonataOutputType.Pulse);
-                        OutputTypes.Add(SonataOutputType.GsmPulse);
+                        OutputTypes.Add(SonataOutputType.WtNBIoT);
                     }
 
                     if (DeviceVersion >= DeviceVersion.SonataVersion_5_60_07 && DeviceVersion <= DeviceVersion.SonataVersion_5_60_11)
@@ -92,8 +92,8 @@ namespace Octave.UI.ViewModel.ContentViewModels
                         OutputTypes.Clear();
                         OutputTypes.Add(SonataOutputType.Pulse);
                         OutputTypes.Add(SonataOutputType.Encoder);
-                        OutputTypes.Add(SonataOutputType.GsmPulse);
-                        OutputTypes.Add(SonataOutputType.ModuleMode);
+                        OutputTypes.Add(SonataOutputType.WtNBIoT);
+                        OutputTypes.Add(SonataOutputType.Contazara);
                         OutputTypes.Add(SonataOutputType.ExtendedEncoder);
                     }
 
@@ -102,13 +102,13 @@ namespace Octave.UI.ViewModel.ContentViewModels
                         OutputTypes.Clear();
                         OutputTypes.Add(SonataOutputType.Pulse);
                         OutputTypes.Add(SonataOutputType.Encoder);
-                        OutputTypes.Add(SonataOutputType.eiWiFi);
-                        OutputTypes.Add(SonataOutputType.ModuleMode);
-                        OutputTypes.Add(SonataOutputType.LoraWan);
+                        OutputTypes.Add(SonataOutputType.Q4_20);
+                        OutputTypes.Add(SonataOutputType.Contazara);
+                        OutputTypes.Add(SonataOutputType.LORA);
                         OutputTypes.Add(SonataOutputType.ExtendedEncoder);
-                        OutputTypes.Add(SonataOutputType.NBIOT);
-                        OutputTypes.Add(SonataOutputType.eiPulse);
-                        OutputTypes.Add(SonataOutputType.GsmPulse);
+                        OutputTypes.Add(SonataOutputType.CzNBIoT);
+                        OutputTypes.Add(SonataOutputType.Allegro);
+                        OutputTypes.Add(SonataOutputType.WtNBIoT);
                     }
                 }
             }
@@ -117,9 +117,9 @@ namespace Octave.UI.ViewModel.ContentViewModels
             // removals are harmless if a branch above never added the item.
             if (DeviceVersion < DeviceVersion.SonataVersion_5_1_50)
             {
-                OutputTypes.Remove(SonataOutputType.NBIOT);
-                OutputTypes.Remove(SonataOutputType.eiPulse);
-                OutputTypes.Remove(SonataOutputType.GsmPulse);
+                OutputTypes.Remove(SonataOutputType.CzNBIoT);
+                OutputTypes.Remove(SonataOutputType.Allegro);
+                OutputTypes.Remove(SonataOutputType.WtNBIoT);
             }
             if (DeviceVersion < DeviceVersion.SonataVersion_5_3)
             {
@@ -141,8 +141,8 @@ namespace Octave.UI.ViewModel.ContentViewModels
             {
                 OutputTypes.Clear();
                 OutputTypes.Add(SonataOutputType.Pulse);
-                OutputTypes.Add(SonataOutputType.ModuleMode);
-                OutputTypes.Add(SonataOutputType.LoraWan);
+                OutputTypes.Add(SonataOutputType.Contazara);
+                OutputTypes.Add(SonataOutputType.LORA);
             }
 
             EncoderModeTypes = new ObservableCollection<EncoderModeType>(Enum.GetValues(typeof(EncoderModeType)).Cast<EncoderModeType>());
@@ -153,7 +153,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
             FlowTypeValues = new ObservableCollection<FlowType>(Enum.GetValues(typeof(FlowType)).Cast<FlowType>());
             CounterTypeValues = new ObservableCollection<CounterType>(Enum.GetValues(typeof(CounterType)).Cast<CounterType>());
             // Vortex is not offered as a counter type on this screen.
-            CounterTypeValues.Remove(CounterType.Vortex);
+            CounterTypeValues.Remove(CounterType.NetUnsigned);
             UpdateModeValues = new ObservableCollection<UpdateMode>(Enum.GetValues(typeof(UpdateMode)).Cast<UpdateMode>());
             ModuleUnitsValues = new ObservableCollection<DisplayUnit>(Enum.GetValues(typeof(DisplayUnit)).Cast<DisplayUnit>());
             A3GTxModeValues = new ObservableCollection<A3GTxMode>(Enum.GetValues(typeof(A3GTxMode)).Cast<A3GTxMode>());
@@ -166,18 +166,18 @@ namespace Octave.UI.ViewModel.ContentViewModels
             A3GCcwUpdateModeValues = new ObservableCollection<A3GCcwUpdateMode>(Enum.GetValues(typeof(A3GCcwUpdateMode)).Cast<A3GCcwUpdateMode>());
             PulseUnitValues = new ObservableCollection<PulseUnit>(Enum.GetValues(typeof(PulseUnit)).Cast<PulseUnit>());
             // Only the pulse units left after these removals can be chosen here.
-            PulseUnitValues.Remove(PulseUnit.Lit);
-            PulseUnitValues.Remove(PulseUnit.Bar);
-            PulseUnitValues.Remove(PulseUnit.Pa);
+            PulseUnitValues.Remove(PulseUnit.LIT);
+            PulseUnitValues.Remove(PulseUnit._0_01m3);
+            PulseUnitValues.Remove(PulseUnit._0_001m3);
             PulseUnitValues.Remove(PulseUnit.M3);
             PulseModeValues = new ObservableCollection<PulseOneMode>(Enum.GetValues(typeof(PulseOneMode)).Cast<PulseOneMode>());
             // Closed is not offered as a pulse one mode.
-            PulseModeValues.Remove(PulseOneMode.Closed);
+            PulseModeValues.Remove(PulseOneMode.None);
             PulseTwoModeValues = new ObservableCollection<PulseTwoMode>(Enum.GetValues(typeof(PulseTwoMode)).Cast<PulseTwoMode>());
 
             // Only the advanced user level gets resolutions filtered by the pulse units and the
             // high flow limit. Every other level sees all Resolution values.
-            if (meter.SecurityManager.UserLevel != UserLevel.AdvancedUserLevel)
+            if (meter.SecurityManager.UserLevel != UserLevel.Distributor)
             {
                 PulsesResolutionValues = new ObservableCollection<Resolution>(Enum.GetValues(typeof(Resolution)).Cast<Resolution>());
             }
@@ -202,21 +202,21 @@ namespace Octave.UI.ViewModel.ContentViewModels
             if (DeviceVersion >= DeviceVersion.SonataVersion_5_60_07 && !isExtEncoder)
             {
                 ExtEncMessageTypeValues.Clear();
-                ExtEncMessageTypeValues.Add(EncoderExtMessageType.MenuAndAlarms);
+                ExtEncMessageTypeValues.Add(EncoderExtMessageType.Standard);
             }
             // Single & evaluates both operands, but with two bools the result is the same as &&.
             // From 5.60.11 with the extended encoder, both message types are offered.
             if (DeviceVersion >= DeviceVersion.SonataVersion_5_60_11 & isExtEncoder)
             {
                 ExtEncMessageTypeValues.Clear();
-                ExtEncMessageTypeValues.Add(EncoderExtMessageType.MenuAndAlarms);
-                ExtEncMessageTypeValues.Add(EncoderExtMessageType.ExtenedEncoderOdometer);
+                ExtEncMessageTypeValues.Add(EncoderExtMessageType.Standard);
+                ExtEncMessageTypeValues.Add(EncoderExtMessageType.Extended);
             }
             if (DeviceVersion >= DeviceVersion.SonataVersion_5_60_12 && !isExtEncoder && isRnd)
             {
                 ExtEncMessageTypeValues.Clear();
-                ExtEncMessageTypeValues.Add(EncoderExtMessageType.MenuAndAlarms);
-                ExtEncMessageTypeValues.Add(EncoderExtMessageType.ExtenedEncoderOdometer);
+                ExtEncMessageTypeValues.Add(EncoderExtMessageType.Standard);
+                ExtEncMessageTypeValues.Add(EncoderExtMessageType.Extended);
             }
 
             ExtEncTemperatureUnitsValues = new ObservableCollection<TemperatureMode>(Enum.GetValues(typeof(TemperatureMode)).Cast<TemperatureMode>());

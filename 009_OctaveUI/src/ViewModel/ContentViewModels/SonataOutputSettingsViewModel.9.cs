@@ -37,7 +37,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
             // The second pulse output gets its own limits from the second resolution. Both outputs
             // share the same units and high flow limit.
             UpdatePulse2WidthLimits(waterMeter.PulseParameters.Units, waterMeter.PulseParameters.SecondPulseResolution, waterMeter.FlowLimit.High);
-            SelectedOutputType = waterMeter.CommunicationMode.Mode;
+            SelectedOutputType = (SonataOutputType)waterMeter.CommunicationMode.Mode;
             SelectedEncoderModeType = waterMeter.EncoderInterface.EncoderMode.EncoderModeType;
             AmrSerialNumber = waterMeter.EncoderInterface.EncoderConfigParams.EncoderConfiguration.AMRSerialNumber;
             SelectedExternalPower = waterMeter.EncoderInterface.EncoderConfigParams.EncoderConfiguration.ExternalPower;
@@ -52,15 +52,15 @@ namespace Octave.UI.ViewModel.ContentViewModels
             NumberOfDigits = waterMeter.EncoderInterface.EncoderConfigParams.EncoderConfiguration.NumOfDigits;
             SelectedManufacturer = waterMeter.EncoderInterface.EncoderConfigParams.EncoderConfiguration.ManufacturerID;
             SelectedFlowType = waterMeter.EncoderInterface.EncoderConfigParams.EncoderConfiguration.FlowType;
-            AlarmSelected = waterMeter.EncoderInterface.EncoderConfigParams.EncoderConfiguration.UISendFlags.HasFlag(SendFlags.ENC_SRQST_ALARM);
-            UnitSelected = waterMeter.EncoderInterface.EncoderConfigParams.EncoderConfiguration.UISendFlags.HasFlag(SendFlags.ENC_SRQST_UNITS);
-            FlowSelected = waterMeter.EncoderInterface.EncoderConfigParams.EncoderConfiguration.UISendFlags.HasFlag(SendFlags.ENC_SRQST_FLOW);
-            VolumeSelected = waterMeter.EncoderInterface.EncoderConfigParams.EncoderConfiguration.UISendFlags.HasFlag(SendFlags.ENC_SRQST_VOLUME);
+            AlarmSelected = waterMeter.EncoderInterface.EncoderConfigParams.EncoderConfiguration.UISendFlags.HasFlag(SendFlags.Alarm);
+            UnitSelected = waterMeter.EncoderInterface.EncoderConfigParams.EncoderConfiguration.UISendFlags.HasFlag(SendFlags.Unit);
+            FlowSelected = waterMeter.EncoderInterface.EncoderConfigParams.EncoderConfiguration.UISendFlags.HasFlag(SendFlags.Flow);
+            VolumeSelected = waterMeter.EncoderInterface.EncoderConfigParams.EncoderConfiguration.UISendFlags.HasFlag(SendFlags.Volume);
             // This always starts false on load, so unsupported options are never enabled when a
             // screen is first opened.
             UnsupportedEnabled = false;
             // Users at replacement level cannot see the privileged fields. Every other level can.
-            PrivilegeUserVisible = !(waterMeter.SecurityManager.UserLevel == UserLevel.USER_LEVEL_REPLACEMENT);
+            PrivilegeUserVisible = !(waterMeter.SecurityManager.UserLevel == UserLevel.Distributor);
             SelectedCounterType = waterMeter.EncoderInterface.EncoderConfigParams.EncoderParameters.CounterType;
 
             // If the meter reports a resolution that is not in the offered list, the first entry
@@ -71,14 +71,14 @@ namespace Octave.UI.ViewModel.ContentViewModels
             else
                 SelectedParametersResolution = ResolutionValues[0];
 
-            MeasurementFailSelected = waterMeter.EncoderInterface.EncoderConfigParams.EncoderParameters.AlarmsDisEn.HasFlag(AlarmDef.E_ALARM_MEASURE_FAIL);
-            LowBatterySelected = waterMeter.EncoderInterface.EncoderConfigParams.EncoderParameters.AlarmsDisEn.HasFlag(AlarmDef.E_ALARM_BATTERY);
-            TamperDetectionSelected = waterMeter.EncoderInterface.EncoderConfigParams.EncoderParameters.AlarmsDisEn.HasFlag(AlarmDef.E_ALARM_TAMPER);
-            LeakageSelected = waterMeter.EncoderInterface.EncoderConfigParams.EncoderParameters.AlarmsDisEn.HasFlag(AlarmDef.E_ALARM_LEAKAGE);
-            WaterBurstSelected = waterMeter.EncoderInterface.EncoderConfigParams.EncoderParameters.AlarmsDisEn.HasFlag(AlarmDef.E_ALARM_WATER_BURST);
-            DryPipeSelected = waterMeter.EncoderInterface.EncoderConfigParams.EncoderParameters.AlarmsDisEn.HasFlag(AlarmDef.E_ALARM_DRY_PIPE);
-            ReverseFlowSelected = waterMeter.EncoderInterface.EncoderConfigParams.EncoderParameters.AlarmsDisEn.HasFlag(AlarmDef.E_ALARM_REVERSE_FLOW);
-            CriticalChangeSelected = waterMeter.EncoderInterface.EncoderConfigParams.EncoderParameters.AlarmsDisEn.HasFlag(AlarmDef.E_ALARM_CRITICAL_CHANGE);
+            MeasurementFailSelected = waterMeter.EncoderInterface.EncoderConfigParams.EncoderParameters.AlarmsDisEn.HasFlag(AlarmDef.MeasurementFail);
+            LowBatterySelected = waterMeter.EncoderInterface.EncoderConfigParams.EncoderParameters.AlarmsDisEn.HasFlag(AlarmDef.Battery);
+            TamperDetectionSelected = waterMeter.EncoderInterface.EncoderConfigParams.EncoderParameters.AlarmsDisEn.HasFlag(AlarmDef.Tamper);
+            LeakageSelected = waterMeter.EncoderInterface.EncoderConfigParams.EncoderParameters.AlarmsDisEn.HasFlag(AlarmDef.Leakage);
+            WaterBurstSelected = waterMeter.EncoderInterface.EncoderConfigParams.EncoderParameters.AlarmsDisEn.HasFlag(AlarmDef.PipeBurst);
+            DryPipeSelected = waterMeter.EncoderInterface.EncoderConfigParams.EncoderParameters.AlarmsDisEn.HasFlag(AlarmDef.Dry);
+            ReverseFlowSelected = waterMeter.EncoderInterface.EncoderConfigParams.EncoderParameters.AlarmsDisEn.HasFlag(AlarmDef.ReverseFlow);
+            CriticalChangeSelected = waterMeter.EncoderInterface.EncoderConfigParams.EncoderParameters.AlarmsDisEn.HasFlag(AlarmDef.CriticalCnfg);
 
             SelectedUpdateMode = waterMeter.EncoderInterface.EncoderConfigParams.EncoderParameters.TimeUpdateMode;
             InMinutes = waterMeter.EncoderInterface.EncoderConfigParams.EncoderParameters.EachAlarmMinutes;
@@ -102,12 +102,12 @@ namespace Octave.UI.ViewModel.ContentViewModels
             A3GTxCounter = waterMeter.A3GConfiguration.A3GAppParameters.TxCounter;
             A3GUnits = waterMeter.A3GConfiguration.A3GAppParameters.Units;
 
-            A3GLowBatterySelected = waterMeter.A3GConfiguration.A3GAppParameters.AlarmDef.HasFlag(AlarmDef.E_ALARM_BATTERY);
-            A3GLeakageSelected = waterMeter.A3GConfiguration.A3GAppParameters.AlarmDef.HasFlag(AlarmDef.E_ALARM_LEAKAGE);
-            A3GMeasurementFailSelected = waterMeter.A3GConfiguration.A3GAppParameters.AlarmDef.HasFlag(AlarmDef.E_ALARM_MEASURE_FAIL);
-            A3GReverseFlowSelected = waterMeter.A3GConfiguration.A3GAppParameters.AlarmDef.HasFlag(AlarmDef.E_ALARM_REVERSE_FLOW);
-            A3GTamperSelected = waterMeter.A3GConfiguration.A3GAppParameters.AlarmDef.HasFlag(AlarmDef.E_ALARM_TAMPER);
-            A3GPipeBurstSelected = waterMeter.A3GConfiguration.A3GAppParameters.AlarmDef.HasFlag(AlarmDef.E_ALARM_WATER_BURST);
+            A3GLowBatterySelected = waterMeter.A3GConfiguration.A3GAppParameters.AlarmDef.HasFlag(AlarmDef.Battery);
+            A3GLeakageSelected = waterMeter.A3GConfiguration.A3GAppParameters.AlarmDef.HasFlag(AlarmDef.Leakage);
+            A3GMeasurementFailSelected = waterMeter.A3GConfiguration.A3GAppParameters.AlarmDef.HasFlag(AlarmDef.MeasurementFail);
+            A3GReverseFlowSelected = waterMeter.A3GConfiguration.A3GAppParameters.AlarmDef.HasFlag(AlarmDef.ReverseFlow);
+            A3GTamperSelected = waterMeter.A3GConfiguration.A3GAppParameters.AlarmDef.HasFlag(AlarmDef.Tamper);
+            A3GPipeBurstSelected = waterMeter.A3GConfiguration.A3GAppParameters.AlarmDef.HasFlag(AlarmDef.PipeBurst);
 
             // The downstream frequency and the auto-activation values are read from separate
             // configuration blocks, not from A3GParameters.
@@ -146,20 +146,20 @@ namespace Octave.UI.ViewModel.ContentViewModels
             SelectedPulseAlarmMode = waterMeter.AlarmOverPulse.AlarmPulse[0].Mode;
             PulseAlarmPeriod = waterMeter.AlarmOverPulse.AlarmPulse[0].Duration;
             PulseAlarmRepeatTime = waterMeter.AlarmOverPulse.AlarmPulse[0].Polling;
-            // The service checkbox maps to E_ALARM_INIT. The long-range radio section below uses
+            // The service checkbox maps to ServiceRequired. The long-range radio section below uses
             // the same mapping.
-            PulseAlarmServiceSelected = waterMeter.AlarmOverPulse.AlarmPulse[0].AlarmEnable.HasFlag(AlarmDef.E_ALARM_INIT);
-            PulseAlarmLowBatterySelected = waterMeter.AlarmOverPulse.AlarmPulse[0].AlarmEnable.HasFlag(AlarmDef.E_ALARM_BATTERY);
-            PulseAlarmWatchdogSelected = waterMeter.AlarmOverPulse.AlarmPulse[0].AlarmEnable.HasFlag(AlarmDef.E_ALARM_WATCHDOG);
-            PulseAlarmTamperSelected = waterMeter.AlarmOverPulse.AlarmPulse[0].AlarmEnable.HasFlag(AlarmDef.E_ALARM_TAMPER);
-            PulseAlarmLeakageSelected = waterMeter.AlarmOverPulse.AlarmPulse[0].AlarmEnable.HasFlag(AlarmDef.E_ALARM_LEAKAGE);
-            PulseAlarmWaterBurstSelected = waterMeter.AlarmOverPulse.AlarmPulse[0].AlarmEnable.HasFlag(AlarmDef.E_ALARM_WATER_BURST);
-            PulseAlarmDryPipeSelected = waterMeter.AlarmOverPulse.AlarmPulse[0].AlarmEnable.HasFlag(AlarmDef.E_ALARM_DRY_PIPE);
-            PulseAlarmReverseSelected = waterMeter.AlarmOverPulse.AlarmPulse[0].AlarmEnable.HasFlag(AlarmDef.E_ALARM_REVERSE_FLOW);
-            PulseAlarmUnitsChangeSelected = waterMeter.AlarmOverPulse.AlarmPulse[0].AlarmEnable.HasFlag(AlarmDef.E_ALARM_DISPLAY_UNITS);
-            PulseAlarmCriticalSelected = waterMeter.AlarmOverPulse.AlarmPulse[0].AlarmEnable.HasFlag(AlarmDef.E_ALARM_CRITICAL_CHANGE);
-            PulseMeasFailAlarmsSelected = waterMeter.AlarmOverPulse.AlarmPulse[0].AlarmEnable.HasFlag(AlarmDef.E_ALARM_MEASURE_FAIL);
-            PulseFlowRateAlarmSelected = waterMeter.AlarmOverPulse.AlarmPulse[0].AlarmEnable.HasFlag(AlarmDef.E_ALARM_FLOW);
+            PulseAlarmServiceSelected = waterMeter.AlarmOverPulse.AlarmPulse[0].AlarmEnable.HasFlag(AlarmDef.ServiceRequired);
+            PulseAlarmLowBatterySelected = waterMeter.AlarmOverPulse.AlarmPulse[0].AlarmEnable.HasFlag(AlarmDef.Battery);
+            PulseAlarmWatchdogSelected = waterMeter.AlarmOverPulse.AlarmPulse[0].AlarmEnable.HasFlag(AlarmDef.WatchDog);
+            PulseAlarmTamperSelected = waterMeter.AlarmOverPulse.AlarmPulse[0].AlarmEnable.HasFlag(AlarmDef.Tamper);
+            PulseAlarmLeakageSelected = waterMeter.AlarmOverPulse.AlarmPulse[0].AlarmEnable.HasFlag(AlarmDef.Leakage);
+            PulseAlarmWaterBurstSelected = waterMeter.AlarmOverPulse.AlarmPulse[0].AlarmEnable.HasFlag(AlarmDef.PipeBurst);
+            PulseAlarmDryPipeSelected = waterMeter.AlarmOverPulse.AlarmPulse[0].AlarmEnable.HasFlag(AlarmDef.Dry);
+            PulseAlarmReverseSelected = waterMeter.AlarmOverPulse.AlarmPulse[0].AlarmEnable.HasFlag(AlarmDef.ReverseFlow);
+            PulseAlarmUnitsChangeSelected = waterMeter.AlarmOverPulse.AlarmPulse[0].AlarmEnable.HasFlag(AlarmDef.UnitsChange);
+            PulseAlarmCriticalSelected = waterMeter.AlarmOverPulse.AlarmPulse[0].AlarmEnable.HasFlag(AlarmDef.CriticalCnfg);
+            PulseMeasFailAlarmsSelected = waterMeter.AlarmOverPulse.AlarmPulse[0].AlarmEnable.HasFlag(AlarmDef.MeasurementFail);
+            PulseFlowRateAlarmSelected = waterMeter.AlarmOverPulse.AlarmPulse[0].AlarmEnable.HasFlag(AlarmDef.FlowAlarm);
             //Encoder-Ext
             if (waterMeter.FWSoftwareVersion.Device >= DeviceVersion.SonataVersion_5_3)
             {
@@ -177,15 +177,15 @@ namespace Octave.UI.ViewModel.ContentViewModels
                 ExtEncPressureUnits = waterMeter.EncoderExtInterface.EncoderExtConfig.PressureUnits;
                 ExtEncTemperatureUnits = waterMeter.EncoderExtInterface.EncoderExtConfig.TemperatureUnits;
                 ExtEncUnitsSelected = waterMeter.EncoderExtInterface.EncoderExtConfig.SendFlags
-                    .HasFlag(EncoderExtSendFlags.ENC_EXT_SRQST_DISPLAY_UNIT);
+                    .HasFlag(EncoderExtSendFlags.Units);
                 ExtEncVolumeSelected = waterMeter.EncoderExtInterface.EncoderExtConfig.SendFlags
-                    .HasFlag(EncoderExtSendFlags.ENC_EXT_SRQST_VOLUME);
+                    .HasFlag(EncoderExtSendFlags.Volume);
                 ExtEncAlarmSelected = waterMeter.EncoderExtInterface.EncoderExtConfig.SendFlags
-                    .HasFlag(EncoderExtSendFlags.ENC_EXT_SRQST_ALARM);
+                    .HasFlag(EncoderExtSendFlags.Alarms);
                 ExtEncPressureSelected = waterMeter.EncoderExtInterface.EncoderExtConfig.SendFlags
-                    .HasFlag(EncoderExtSendFlags.ENC_EXT_SRQST_PRESSURE);
+                    .HasFlag(EncoderExtSendFlags.PressureValue);
                 ExtEncTemperatureSelected = waterMeter.EncoderExtInterface.EncoderExtConfig.SendFlags
-                    .HasFlag(EncoderExtSendFlags.ENC_EXT_SRQST_TEMPERATURE);
+                    .HasFlag(EncoderExtSendFlags.TemperatureValue);
 
                 // Firmware at or above this version reports max flow under ENC_EXT_SRQST_FLOW, and
                 // older firmware reports it under ENC_EXT_SRQST_MAX_FLOW. Both branches feed one
@@ -195,12 +195,12 @@ namespace Octave.UI.ViewModel.ContentViewModels
                 if (DeviceVersion >= DeviceVersion.SonataVersion_5_60_31)
                 {
                     ExtEncMaxFlowSelected = waterMeter.EncoderExtInterface.EncoderExtConfig.SendFlags
-                    .HasFlag(EncoderExtSendFlags.ENC_EXT_SRQST_FLOW);
+                    .HasFlag(EncoderExtSendFlags.MaxFlow);
                 }
                 else
                 {
                     ExtEncMaxFlowSelected = waterMeter.EncoderExtInterface.EncoderExtConfig.SendFlags
-                    .HasFlag(EncoderExtSendFlags.ENC_EXT_SRQST_MAX_FLOW);
+                    .HasFlag(EncoderExtSendFlags.CurrentFlow);
                 }
 
 
@@ -209,16 +209,16 @@ namespace Octave.UI.ViewModel.ContentViewModels
                 // copy is edited, the other must be edited to match, or the values will differ by
                 // firmware version.
                 UnsupportedEnabled = false;
-                PrivilegeUserVisible = !(waterMeter.SecurityManager.UserLevel == UserLevel.USER_LEVEL_REPLACEMENT);
+                PrivilegeUserVisible = !(waterMeter.SecurityManager.UserLevel == UserLevel.Distributor);
                 SelectedCounterType = waterMeter.EncoderInterface.EncoderConfigParams.EncoderParameters.CounterType;
-                MeasurementFailSelected = waterMeter.EncoderInterface.EncoderConfigParams.EncoderParameters.AlarmsDisEn.HasFlag(AlarmDef.E_ALARM_MEASURE_FAIL);
-                LowBatterySelected = waterMeter.EncoderInterface.EncoderConfigParams.EncoderParameters.AlarmsDisEn.HasFlag(AlarmDef.E_ALARM_BATTERY);
-                TamperDetectionSelected = waterMeter.EncoderInterface.EncoderConfigParams.EncoderParameters.AlarmsDisEn.HasFlag(AlarmDef.E_ALARM_TAMPER);
-                LeakageSelected = waterMeter.EncoderInterface.EncoderConfigParams.EncoderParameters.AlarmsDisEn.HasFlag(AlarmDef.E_ALARM_LEAKAGE);
-                WaterBurstSelected = waterMeter.EncoderInterface.EncoderConfigParams.EncoderParameters.AlarmsDisEn.HasFlag(AlarmDef.E_ALARM_WATER_BURST);
-                DryPipeSelected = waterMeter.EncoderInterface.EncoderConfigParams.EncoderParameters.AlarmsDisEn.HasFlag(AlarmDef.E_ALARM_DRY_PIPE);
-                ReverseFlowSelected = waterMeter.EncoderInterface.EncoderConfigParams.EncoderParameters.AlarmsDisEn.HasFlag(AlarmDef.E_ALARM_REVERSE_FLOW);
-                CriticalChangeSelected = waterMeter.EncoderInterface.EncoderConfigParams.EncoderParameters.AlarmsDisEn.HasFlag(AlarmDef.E_ALARM_CRITICAL_CHANGE);
+                MeasurementFailSelected = waterMeter.EncoderInterface.EncoderConfigParams.EncoderParameters.AlarmsDisEn.HasFlag(AlarmDef.MeasurementFail);
+                LowBatterySelected = waterMeter.EncoderInterface.EncoderConfigParams.EncoderParameters.AlarmsDisEn.HasFlag(AlarmDef.Battery);
+                TamperDetectionSelected = waterMeter.EncoderInterface.EncoderConfigParams.EncoderParameters.AlarmsDisEn.HasFlag(AlarmDef.Tamper);
+                LeakageSelected = waterMeter.EncoderInterface.EncoderConfigParams.EncoderParameters.AlarmsDisEn.HasFlag(AlarmDef.Leakage);
+                WaterBurstSelected = waterMeter.EncoderInterface.EncoderConfigParams.EncoderParameters.AlarmsDisEn.HasFlag(AlarmDef.PipeBurst);
+                DryPipeSelected = waterMeter.EncoderInterface.EncoderConfigParams.EncoderParameters.AlarmsDisEn.HasFlag(AlarmDef.Dry);
+                ReverseFlowSelected = waterMeter.EncoderInterface.EncoderConfigParams.EncoderParameters.AlarmsDisEn.HasFlag(AlarmDef.ReverseFlow);
+                CriticalChangeSelected = waterMeter.EncoderInterface.EncoderConfigParams.EncoderParameters.AlarmsDisEn.HasFlag(AlarmDef.CriticalCnfg);
                 SelectedUpdateMode = waterMeter.EncoderInterface.EncoderConfigParams.EncoderParameters.TimeUpdateMode;
                 InMinutes = waterMeter.EncoderInterface.EncoderConfigParams.EncoderParameters.EachAlarmMinutes;
                 FirstTime = waterMeter.EncoderInterface.EncoderConfigParams.EncoderParameters.FirstAlarm.ToDateTime();
@@ -267,20 +267,20 @@ namespace Octave.UI.ViewModel.ContentViewModels
                 // sends the byte exactly as the screen holds it, so the model and the screen agree
                 // on the same amr_factor value.
                 waterMeter.MainHostConfiguration.MainExtraHostConfiguration.amr_factor = (byte)LoraResolutionDisplay;
-                LoraLeakageSelected = waterMeter.MainHostConfiguration.AlarmsEnable.HasFlag(AlarmDef.E_ALARM_LEAKAGE);
-                LoraPipeBurstSelected = waterMeter.MainHostConfiguration.AlarmsEnable.HasFlag(AlarmDef.E_ALARM_WATER_BURST);
-                LoraReverseFlowSelected = waterMeter.MainHostConfiguration.AlarmsEnable.HasFlag(AlarmDef.E_ALARM_REVERSE_FLOW);
-                LoraAlarmDryPipeSelected = waterMeter.MainHostConfiguration.AlarmsEnable.HasFlag(AlarmDef.E_ALARM_DRY_PIPE);
-                LoraAlarmCriticalSelected = waterMeter.MainHostConfiguration.AlarmsEnable.HasFlag(AlarmDef.E_ALARM_CRITICAL_CHANGE);
-                LoraMeasurementFailSelected = waterMeter.MainHostConfiguration.AlarmsEnable.HasFlag(AlarmDef.E_ALARM_MEASURE_FAIL);
-                LoraAlarmWatchdogSelected = waterMeter.MainHostConfiguration.AlarmsEnable.HasFlag(AlarmDef.E_ALARM_WATCHDOG);
-                LoraFlowRateAlarmSelected = waterMeter.MainHostConfiguration.AlarmsEnable.HasFlag(AlarmDef.E_ALARM_FLOW);
-                // The freeze checkbox is driven by the E_ALARM_BITMASK flag. HasFlag returns true
-                // only when every bit of that value is set in AlarmsEnable.
-                LoraFreezeAlarmSelected = waterMeter.MainHostConfiguration.AlarmsEnable.HasFlag(AlarmDef.E_ALARM_BITMASK);
-                LoraLowBatterySelected = waterMeter.MainHostConfiguration.AlarmsEnable.HasFlag(AlarmDef.E_ALARM_BATTERY);
-                LoraAlarmUnitsChangeSelected = waterMeter.MainHostConfiguration.AlarmsEnable.HasFlag(AlarmDef.E_ALARM_DISPLAY_UNITS);
-                LoraAlarmServiceRequiredSelected = waterMeter.MainHostConfiguration.AlarmsEnable.HasFlag(AlarmDef.E_ALARM_INIT);
+                LoraLeakageSelected = waterMeter.MainHostConfiguration.AlarmsEnable.HasFlag(AlarmDef.Leakage);
+                LoraPipeBurstSelected = waterMeter.MainHostConfiguration.AlarmsEnable.HasFlag(AlarmDef.PipeBurst);
+                LoraReverseFlowSelected = waterMeter.MainHostConfiguration.AlarmsEnable.HasFlag(AlarmDef.ReverseFlow);
+                LoraAlarmDryPipeSelected = waterMeter.MainHostConfiguration.AlarmsEnable.HasFlag(AlarmDef.Dry);
+                LoraAlarmCriticalSelected = waterMeter.MainHostConfiguration.AlarmsEnable.HasFlag(AlarmDef.CriticalCnfg);
+                LoraMeasurementFailSelected = waterMeter.MainHostConfiguration.AlarmsEnable.HasFlag(AlarmDef.MeasurementFail);
+                LoraAlarmWatchdogSelected = waterMeter.MainHostConfiguration.AlarmsEnable.HasFlag(AlarmDef.WatchDog);
+                LoraFlowRateAlarmSelected = waterMeter.MainHostConfiguration.AlarmsEnable.HasFlag(AlarmDef.FlowAlarm);
+                // The freeze checkbox is driven by the Temperature bit, the one SaveChanges writes for
+                // it.
+                LoraFreezeAlarmSelected = waterMeter.MainHostConfiguration.AlarmsEnable.HasFlag(AlarmDef.Temperature);
+                LoraLowBatterySelected = waterMeter.MainHostConfiguration.AlarmsEnable.HasFlag(AlarmDef.Battery);
+                LoraAlarmUnitsChangeSelected = waterMeter.MainHostConfiguration.AlarmsEnable.HasFlag(AlarmDef.UnitsChange);
+                LoraAlarmServiceRequiredSelected = waterMeter.MainHostConfiguration.AlarmsEnable.HasFlag(AlarmDef.ServiceRequired);
             }
 
             // This must stay the last step. Each property assignment above can mark the view model

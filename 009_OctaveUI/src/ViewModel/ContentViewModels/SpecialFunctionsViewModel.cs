@@ -358,7 +358,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
             get
             {
                 IWaterMeter waterMeter = IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter();
-                return waterMeter.MeterType == MeterType.Sonata || waterMeter.MeterType == MeterType.Assaf;
+                return waterMeter.MeterType == MeterType.Sonata || waterMeter.MeterType == MeterType.Allegro;
             }
         }
 
@@ -370,7 +370,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
                 // Visible unless the meter is a Sonata or the user is at the StarRead level, but
                 // any device version other than 4.2 shows it anyway; only a Sonata or StarRead
                 // meter on 4.2 hides it.
-                return (currentMeter.MeterType != MeterType.Sonata && currentMeter.SecurityManager.UserLevel != UserLevel.StarRead) ||
+                return (currentMeter.MeterType != MeterType.Sonata && currentMeter.SecurityManager.UserLevel != UserLevel.Distributor) ||
                        (DeviceVersion.Major != 4 || DeviceVersion.Minor != 2);
             }
         }
@@ -409,7 +409,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
             {
                 IWaterMeter waterMeter = IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter();
                 // Accelerometer controls are hidden from users at the StarRead level.
-                return (waterMeter.SecurityManager.UserLevel != UserLevel.StarRead);
+                return (waterMeter.SecurityManager.UserLevel != UserLevel.Distributor);
             }
         }
 
@@ -420,7 +420,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
                 IWaterMeter waterMeter = IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter();
                 // Stage 2 calibration is offered only on Luna meters, and never at the StarRead
                 // level.
-                return (waterMeter.MeterType == MeterType.Luna && waterMeter.SecurityManager.UserLevel != UserLevel.StarRead);
+                return (waterMeter.MeterType == MeterType.Octave && waterMeter.SecurityManager.UserLevel != UserLevel.Distributor);
             }
         }
         #endregion Visibility
@@ -477,7 +477,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
             MeterServiceManager meterServiceManager = IOCContainer.Get<MeterServiceManager>();
             // Rereads the settings from the meter so the local copy, and then the screen, go back
             // to the device values.
-            if (meterServiceManager.GetCurrentWaterMeter().MeterType == MeterType.Luna)
+            if (meterServiceManager.GetCurrentWaterMeter().MeterType == MeterType.Octave)
             {
                 meterServiceManager.GetSpecialFunctionsSettings(null, true);
             }
@@ -498,7 +498,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
                 MeterServiceManager meterServiceManager = IOCContainer.Get<MeterServiceManager>();
                 IWaterMeter waterMeter = meterServiceManager.GetCurrentWaterMeter();
 
-                if (waterMeter.MeterType == MeterType.Luna)
+                if (waterMeter.MeterType == MeterType.Octave)
                 {
                     // The old config is copied before the fields are changed, so the compare below
                     // can tell whether anything really changed.
@@ -568,7 +568,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
                 // Luna meters hold sleep mode settings and all other types hold test mode
                 // settings, so only one group is loaded; SaveChanges and RevertChanges split the
                 // same way.
-                if (waterMeter.MeterType == MeterType.Luna)
+                if (waterMeter.MeterType == MeterType.Octave)
                 {
                     SleepMode = waterMeter.SleepModeConfig.Mode;
                     SleepModeDetectPeriod = waterMeter.SleepModeConfig.DetectPeriod;
@@ -608,7 +608,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
                     // through the dispatcher; on any status other than OK the old readings stay.
                     DispatcherHelper.CheckBeginInvokeOnUI(() =>
                     {
-                        if (status == ResponseStatus.OK)
+                        if (status == ResponseStatus.Success)
                         {
                             AccelerometerX = pAccelerometer.Data.AxisX;
                             AccelerometerY = pAccelerometer.Data.AxisY;
@@ -641,18 +641,18 @@ namespace Octave.UI.ViewModel.ContentViewModels
             resetSpecificAlarms.SysAlarm = new LogSysAlarm();
             // Each SetFlag returns a new mask, so the result must be assigned back each time; a
             // box left unchecked leaves its bit clear.
-            resetSpecificAlarms.SysAlarm.Enable = resetSpecificAlarms.SysAlarm.Enable.SetFlag(LogSysAlarmMask.CriticalError, AlarmCriticalChangeSelected);
-            resetSpecificAlarms.SysAlarm.Enable = resetSpecificAlarms.SysAlarm.Enable.SetFlag(LogSysAlarmMask.MeasureFail, AlarmMeasurementFailSelected);
-            resetSpecificAlarms.SysAlarm.Enable = resetSpecificAlarms.SysAlarm.Enable.SetFlag(LogSysAlarmMask.BatteryLow, AlarmLowBatterySelected);
+            resetSpecificAlarms.SysAlarm.Enable = resetSpecificAlarms.SysAlarm.Enable.SetFlag(LogSysAlarmMask.CriticalCnfg, AlarmCriticalChangeSelected);
+            resetSpecificAlarms.SysAlarm.Enable = resetSpecificAlarms.SysAlarm.Enable.SetFlag(LogSysAlarmMask.MeasFail, AlarmMeasurementFailSelected);
+            resetSpecificAlarms.SysAlarm.Enable = resetSpecificAlarms.SysAlarm.Enable.SetFlag(LogSysAlarmMask.Battery, AlarmLowBatterySelected);
 
             // Freeze and dry go in the flow alarm mask together with leak, burst, reverse flow and
             // max flow rate.
             resetSpecificAlarms.FlowAlarm = new LogFlowAlarm();
-            resetSpecificAlarms.FlowAlarm.Enable = resetSpecificAlarms.FlowAlarm.Enable.SetFlag(LogFlowAlarmMask.Leak, AlarmLeakageSelected);
+            resetSpecificAlarms.FlowAlarm.Enable = resetSpecificAlarms.FlowAlarm.Enable.SetFlag(LogFlowAlarmMask.Leakage, AlarmLeakageSelected);
             resetSpecificAlarms.FlowAlarm.Enable = resetSpecificAlarms.FlowAlarm.Enable.SetFlag(LogFlowAlarmMask.PipeBurst, AlarmPipeBurstSelected);
             resetSpecificAlarms.FlowAlarm.Enable = resetSpecificAlarms.FlowAlarm.Enable.SetFlag(LogFlowAlarmMask.ReverseFlow, AlarmReverseFlowSelected);
-            resetSpecificAlarms.FlowAlarm.Enable = resetSpecificAlarms.FlowAlarm.Enable.SetFlag(LogFlowAlarmMask.MaxFlowrate, AlarmFlowRateSelected);
-            resetSpecificAlarms.FlowAlarm.Enable = resetSpecificAlarms.FlowAlarm.Enable.SetFlag(LogFlowAlarmMask.Frozen, AlarmFreezeSelected);
+            resetSpecificAlarms.FlowAlarm.Enable = resetSpecificAlarms.FlowAlarm.Enable.SetFlag(LogFlowAlarmMask.FlowAlarm, AlarmFlowRateSelected);
+            resetSpecificAlarms.FlowAlarm.Enable = resetSpecificAlarms.FlowAlarm.Enable.SetFlag(LogFlowAlarmMask.Freeze, AlarmFreezeSelected);
             resetSpecificAlarms.FlowAlarm.Enable = resetSpecificAlarms.FlowAlarm.Enable.SetFlag(LogFlowAlarmMask.Dry, AlarmDrySelected);
 
             IOCContainer.Get<MeterServiceManager>().ResetSpecificAlarms(resetSpecificAlarms,
@@ -661,7 +661,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
                     // The check boxes are cleared only after the meter confirms the reset, so a
                     // failed reset leaves the selection in place to try again. Unlike the reads,
                     // this callback does not go through the dispatcher.
-                    if (status == ResponseStatus.OK)
+                    if (status == ResponseStatus.Success)
                     {
                         AlarmCriticalChangeSelected = false;
                         AlarmMeasurementFailSelected = false;
@@ -685,7 +685,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
                     // value on screen.
                     DispatcherHelper.CheckBeginInvokeOnUI(() =>
                     {
-                        if (status == ResponseStatus.OK)
+                        if (status == ResponseStatus.Success)
                         {
                             PressureValue = pPressureValue.Value;
                         }

@@ -501,7 +501,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
             IOCContainer.Get<MeterServiceManager>().ResetAccumulation(true);
 
             // reset accumulator counter if current user is factory admin
-            if (IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter().SecurityManager.UserLevel == UserLevel.FactoryAdmin)
+            if (IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter().SecurityManager.UserLevel == UserLevel.SuperUser)
             {
                 IOCContainer.Get<MeterServiceManager>().ResetAccumulatorCounter(true);
             }

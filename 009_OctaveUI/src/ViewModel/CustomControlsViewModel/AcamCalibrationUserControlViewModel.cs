@@ -349,13 +349,13 @@ namespace Octave.UI.ViewModel.CustomControlsViewModel
        
         /// <summary>
         /// Resets the step display and puts the trigger level back to the meter's stored value,
-        /// dropping any unsent edit. This only happens for FsNg meters with an eD24 ASIC.
+        /// dropping any unsent edit. This only happens for FsNg meters with an ACAM ASIC.
         /// </summary>
         private void UserControlUnloaded()
         {
             ClearStepsCalibration();
             var meter = IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter();
-            if (meter.MeterType != MeterType.FsNg || meter.AsicType != AsicType.eD24)
+            if (meter.MeterType != MeterType.Sonata || meter.AsicType != AsicType.ACAM)
             {
                 return;
             }
@@ -369,7 +369,7 @@ namespace Octave.UI.ViewModel.CustomControlsViewModel
 
         /// <summary>
         /// Runs on the UI thread because the data-updated message can arrive from another thread.
-        /// Fields are loaded only for FsNg or FsLite meters with an eD24 ASIC; other meters keep
+        /// Fields are loaded only for FsNg or FsLite meters with an ACAM ASIC; other meters keep
         /// their current values.
         /// </summary>
         private void LoadViewModelData()
@@ -377,7 +377,7 @@ namespace Octave.UI.ViewModel.CustomControlsViewModel
             DispatcherHelper.CheckBeginInvokeOnUI(() =>
             {
                 var meter = IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter();
-                if ((meter.MeterType != MeterType.FsNg && meter.MeterType != MeterType.FsLite) || meter.AsicType != AsicType.eD24)
+                if ((meter.MeterType != MeterType.Sonata && meter.MeterType != MeterType.Allegro) || meter.AsicType != AsicType.ACAM)
                 {
                     return;
                 }

@@ -71,6 +71,16 @@ namespace Octave.WaterMeter.MeterLogic.DataObjects
             get { return new DeviceVersion() { Major = 4, Minor = 3, Build = 0 }; }
         }
 
+        public static DeviceVersion OctaveVersion_6_1_3
+        {
+            get { return new DeviceVersion() { Major = 6, Minor = 1, Build = 3 }; }
+        }
+
+        public static DeviceVersion OctaveVersion_6_2
+        {
+            get { return new DeviceVersion() { Major = 6, Minor = 2, Build = 0 }; }
+        }
+
         public static DeviceVersion SonataVersion_5_1_50
         {
             get { return new DeviceVersion() { Major = 5, Minor = 1, Build = 50 }; }

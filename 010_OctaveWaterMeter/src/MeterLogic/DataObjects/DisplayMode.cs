@@ -11,6 +11,7 @@ namespace Octave.WaterMeter.MeterLogic.DataObjects
         Alternate = 2,
         NetUnsigned = 3,
         M3 = 4,
-        ACC = 5
+        ACC = 5,
+        Exercise = 6
     }
 }

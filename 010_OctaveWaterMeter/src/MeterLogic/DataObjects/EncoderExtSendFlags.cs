@@ -3,7 +3,7 @@ using System;
 namespace Octave.WaterMeter.MeterLogic.DataObjects
 {
     /// <summary>
-    /// A bit mask filling one byte; all eight set gives 0xFF.
+    /// A bit mask sent as a ushort; the first eight bits give 0xFF.
     /// </summary>
     [Flags]
     public enum EncoderExtSendFlags
@@ -15,6 +15,7 @@ namespace Octave.WaterMeter.MeterLogic.DataObjects
         MaxFlow = 0x10,
         PressureValue = 0x20,
         TemperatureValue = 0x40,
-        LowCostEncoder = 0x80
+        LowCostEncoder = 0x80,
+        F708 = 0x100
     }
 }

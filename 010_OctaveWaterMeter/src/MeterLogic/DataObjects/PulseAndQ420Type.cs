@@ -7,6 +7,7 @@ namespace Octave.WaterMeter.MeterLogic.DataObjects
     {
         Q420mAOnly = 0x00,
         PulseOnly = 0x01,
-        PulseAndQ420mA = 0x02
+        PulseAndQ420mA = 0x02,
+        NotConfigured = 0x03
     }
 }

@@ -1,7 +1,7 @@
 namespace Octave.WaterMeter.MeterLogic.DataObjects
 {
     /// <summary>
-    /// Only this enum has ForwardAndReverse (0x04); PulseTwoMode stops at 0x03.
+    /// Only this enum has ForwardAndReverse (0x04); PulseTwoMode has no 0x04.
     /// </summary>
     public enum PulseOneMode
     {
@@ -9,6 +9,7 @@ namespace Octave.WaterMeter.MeterLogic.DataObjects
         NetForward = 0x01,
         Forward = 0x02,
         Reverse = 0x03,
-        ForwardAndReverse = 0x04
+        ForwardAndReverse = 0x04,
+        ScalingDelivery = 0x05
     }
 }

@@ -3,7 +3,7 @@ using Octave.Infra.Extensions;
 namespace Octave.WaterMeter.MeterLogic.DataObjects
 {
     /// <summary>
-    /// DisplayOrder equals the value for every member. Values 1 to 4, 6, 12 and 13 match OutputType.
+    /// DisplayOrder equals the value for every member. Values 1 to 4, 6, 8, 12 and 13 match OutputType.
     /// </summary>
     public enum SonataOutputType
     {
@@ -23,6 +23,8 @@ namespace Octave.WaterMeter.MeterLogic.DataObjects
         A3gNB = 5,
         [DisplayOrder(7)] 
         A3gDS = 7,
+        [DisplayOrder(8)]
+        WMbusHeat = 8,
         [DisplayOrder(12)] 
         ExtendedEncoder = 12,
         [DisplayOrder(13)]

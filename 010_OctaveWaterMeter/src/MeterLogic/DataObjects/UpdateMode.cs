@@ -7,6 +7,7 @@ namespace Octave.WaterMeter.MeterLogic.DataObjects
     {
         Period = 0x00,
         Once = 0x01,
-        Twice = 0x02
+        Twice = 0x02,
+        None = 0x03
     }
 }

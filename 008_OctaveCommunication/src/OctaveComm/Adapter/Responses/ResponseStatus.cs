@@ -31,6 +31,8 @@ namespace Octave.Communication.OctaveComm.Adapter.Responses
 	    AlreadyInit = 201,
 		NotInit = 202,
 		NotMSIMode = 203,
+		/// <summary> Set by the UI when the meter's firmware or the user's security level is not accepted. </summary>
+		VERSION_NOT_SUPPORTED = 204,
 		InitPortFail = 301,
 		StartMonitorPort = 302,
         ClosePortFail = 303,

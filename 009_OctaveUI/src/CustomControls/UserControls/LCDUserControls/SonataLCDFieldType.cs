@@ -30,5 +30,6 @@ namespace Octave.UI.CustomControls.UserControls.LCDUserControls
         FlowLiterSecUnit,
         FlowLiterHourUnit,
         FlowGpmUnit,
+        FLOW_CFT,
     }
 }

@@ -26,20 +26,20 @@ namespace Octave.UI.ViewModel.ContentViewModels.Security
 			ContentViewSecurityModulesDictionary = new Dictionary<ContentViewType, List<SecurityModule>>();
 
 			ContentViewSecurityModulesDictionary.Add(ContentViewType.About, new List<SecurityModule>() { });
-			ContentViewSecurityModulesDictionary.Add(ContentViewType.AlarmThresholds, new List<SecurityModule>() { SecurityModule.AlarmThresholds });
-			ContentViewSecurityModulesDictionary.Add(ContentViewType.ClockSettings, new List<SecurityModule>() { SecurityModule.ClockSettings, SecurityModule.OutputSettings });
+			ContentViewSecurityModulesDictionary.Add(ContentViewType.AlarmThresholds, new List<SecurityModule>() { SecurityModule.Alarms });
+			ContentViewSecurityModulesDictionary.Add(ContentViewType.ClockSettings, new List<SecurityModule>() { SecurityModule.DateTime, SecurityModule.OutputModules });
 			ContentViewSecurityModulesDictionary.Add(ContentViewType.ConfigurationFile, new List<SecurityModule>() { });
-			ContentViewSecurityModulesDictionary.Add(ContentViewType.DisplaySettings, new List<SecurityModule>() { SecurityModule.DisplaySettings });
+			ContentViewSecurityModulesDictionary.Add(ContentViewType.DisplaySettings, new List<SecurityModule>() { SecurityModule.Display });
 			ContentViewSecurityModulesDictionary.Add(ContentViewType.HydraulicCalibration, new List<SecurityModule>() { });
 			ContentViewSecurityModulesDictionary.Add(ContentViewType.LCDTest, new List<SecurityModule>() { });
-			ContentViewSecurityModulesDictionary.Add(ContentViewType.MeasureThreshold, new List<SecurityModule>() { SecurityModule.MeasurementTreshold });
-			ContentViewSecurityModulesDictionary.Add(ContentViewType.MeasurementParameters, new List<SecurityModule>() { SecurityModule.ClockSettings, SecurityModule.ApparatusIdentifier });
-			ContentViewSecurityModulesDictionary.Add(ContentViewType.MeterInfo, new List<SecurityModule>() { SecurityModule.DeviceSerialNumber, SecurityModule.DeviceInfo });
-			ContentViewSecurityModulesDictionary.Add(ContentViewType.OutputSettings, new List<SecurityModule>() { SecurityModule.OutputSettings });
+			ContentViewSecurityModulesDictionary.Add(ContentViewType.MeasureThreshold, new List<SecurityModule>() { SecurityModule.QMinMax });
+			ContentViewSecurityModulesDictionary.Add(ContentViewType.MeasurementParameters, new List<SecurityModule>() { SecurityModule.DateTime, SecurityModule.Calibration });
+			ContentViewSecurityModulesDictionary.Add(ContentViewType.MeterInfo, new List<SecurityModule>() { SecurityModule.MeterSize });
+			ContentViewSecurityModulesDictionary.Add(ContentViewType.OutputSettings, new List<SecurityModule>() { SecurityModule.OutputModules });
 			ContentViewSecurityModulesDictionary.Add(ContentViewType.Reports, new List<SecurityModule>() { });
 			ContentViewSecurityModulesDictionary.Add(ContentViewType.Reset, new List<SecurityModule>() { });
 			ContentViewSecurityModulesDictionary.Add(ContentViewType.SecuritySettings, new List<SecurityModule>() { SecurityModule.SecuritySettings });
-			ContentViewSecurityModulesDictionary.Add(ContentViewType.TotalizerData, new List<SecurityModule>() { SecurityModule.TotalizersData });
+			ContentViewSecurityModulesDictionary.Add(ContentViewType.TotalizerData, new List<SecurityModule>() { SecurityModule.Accumulator });
 			ContentViewSecurityModulesDictionary.Add(ContentViewType.ZeroFlowCalibration, new List<SecurityModule>() { });
 			ContentViewSecurityModulesDictionary.Add(ContentViewType.Logs, new List<SecurityModule>() { });
 			ContentViewSecurityModulesDictionary.Add(ContentViewType.SpecialFunctions, new List<SecurityModule>() { });

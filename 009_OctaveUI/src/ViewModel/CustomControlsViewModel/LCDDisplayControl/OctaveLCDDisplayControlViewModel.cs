@@ -270,9 +270,9 @@ namespace Octave.UI.ViewModel.CustomControlsViewModel.LCDDisplayControl
             {
                 Fields.Add(new LCDField());
             }
-            // Only WakeUp is made visible up front. All other fields start hidden until UpdateData
+            // Only Connection is made visible up front. All other fields start hidden until UpdateData
             // sets them.
-            Fields[(int) OctaveLCDFieldType.WakeUp].Visible = true;
+            Fields[(int) OctaveLCDFieldType.Connection].Visible = true;
             // The view model fills itself from the current meter at construction, so the service
             // must already hold a meter by then.
             UpdateData(IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter());
@@ -320,11 +320,11 @@ namespace Octave.UI.ViewModel.CustomControlsViewModel.LCDDisplayControl
             {
                 // Pulse resolutions are only meaningful for PulseOut. Every other output type
                 // hides both of them.
-                if (commMode == OutputType.PulseOut)
+                if (commMode == OutputType.Pulse)
                 {
                     bool validPulsValue = CheckPulseValidValue(dispUnits, pPulseParameters.Units);
 
-                    if (pPulseParameters.FirstPulseMode != PulseOneMode.Inactive)
+                    if (pPulseParameters.FirstPulseMode != PulseOneMode.None)
                     {
                         SetPulse1Resolution(pPulseParameters.FirstPulseResolution, validPulsValue);
                     }
@@ -332,7 +332,7 @@ namespace Octave.UI.ViewModel.CustomControlsViewModel.LCDDisplayControl
                     {
                         PulseResolution1Visible(false);
                     }
-                    if (pPulseParameters.SecondPulseMode != PulseTwoMode.Inactive)
+                    if (pPulseParameters.SecondPulseMode != PulseTwoMode.None)
                     {
                         SetPulse2Resolution(pPulseParameters.SecondPulseResolution, validPulsValue);
                     }
@@ -501,13 +501,13 @@ namespace Octave.UI.ViewModel.CustomControlsViewModel.LCDDisplayControl
             // makes both pulse resolutions display "6".
             ModulVolumeUnit volumeUnits = UnitsConverter.VolumeUnitsFromDisplayUnits(dispUnits);
 
-            if ((volumeUnits == ModulVolumeUnit.M3 && pulseUnits == PulseUnit.P100L) ||
-                (volumeUnits == ModulVolumeUnit.ML && pulseUnits == PulseUnit.P10mL) ||
-                (volumeUnits == ModulVolumeUnit.Lites && pulseUnits == PulseUnit.P1L) ||
-                (volumeUnits == ModulVolumeUnit.ML_I && pulseUnits == PulseUnit.P10mL_I) ||
-                (volumeUnits == ModulVolumeUnit.GLN && pulseUnits == PulseUnit.P100mL) ||
-                (volumeUnits == ModulVolumeUnit.YARD && pulseUnits == PulseUnit.P1mL_I) ||
-                (volumeUnits == ModulVolumeUnit.AI && pulseUnits == PulseUnit.P100mL_I))
+            if ((volumeUnits == ModulVolumeUnit.M3 && pulseUnits == PulseUnit.M3) ||
+                (volumeUnits == ModulVolumeUnit.AcreFeet && pulseUnits == PulseUnit.AF) ||
+                (volumeUnits == ModulVolumeUnit.Liters && pulseUnits == PulseUnit.L) ||
+                (volumeUnits == ModulVolumeUnit.ImpGallon && pulseUnits == PulseUnit.ImpGal) ||
+                (volumeUnits == ModulVolumeUnit.USGallon && pulseUnits == PulseUnit.Gal) ||
+                (volumeUnits == ModulVolumeUnit.Ft3 && pulseUnits == PulseUnit.FT3) ||
+                (volumeUnits == ModulVolumeUnit.AcreInch && pulseUnits == PulseUnit.AI))
             {
                 return true;
             }
@@ -536,15 +536,15 @@ namespace Octave.UI.ViewModel.CustomControlsViewModel.LCDDisplayControl
             {
                 switch (mode)
                 {
-                    case TemperatureMode.Inactive:
+                    case TemperatureMode.Off:
                         TemperatureVisible(false);
                         break;
 
-                    case TemperatureMode.Supply:
+                    case TemperatureMode.Celcius:
                         SetTemperatureValue(temper);
                         break;
 
-                    case TemperatureMode.Return:
+                    case TemperatureMode.Fahrenheit:
                         SetTemperatureValue(temper);
                         break;
 
@@ -637,76 +637,76 @@ namespace Octave.UI.ViewModel.CustomControlsViewModel.LCDDisplayControl
 
             switch (unit)
             {
-                case DisplayUnit.M3:
-                    Fields[(int) OctaveLCDFieldType.UnitM3].Visible = true;
-                    Fields[(int) OctaveLCDFieldType.UnitDotM3].Visible = true;
+                case DisplayUnit.FlowRateM3HVolumem3:
+                    Fields[(int) OctaveLCDFieldType.VolMeterCubeUnit].Visible = true;
+                    Fields[(int) OctaveLCDFieldType.FlowMeter3HourUnit].Visible = true;
                     break;
 
-                case DisplayUnit.Liter:
-                    Fields[(int) OctaveLCDFieldType.UnitM3].Visible = true;
-                    Fields[(int) OctaveLCDFieldType.UnitDotL].Visible = true;
+                case DisplayUnit.FlowRateltSVolumem3:
+                    Fields[(int) OctaveLCDFieldType.VolMeterCubeUnit].Visible = true;
+                    Fields[(int) OctaveLCDFieldType.FlowLiterSecUnit].Visible = true;
                     break;
 
-                case DisplayUnit.UsGal:
-                    Fields[(int) OctaveLCDFieldType.UnitGAL].Visible = true;
+                case DisplayUnit.FlowRateGPMVolumeGal:
+                    Fields[(int) OctaveLCDFieldType.VolMixUnit].Visible = true;
                     // The GAL and GPM fields are reused for several units, with their text set for
                     // each case. Any case that shows them must also set the text, or the label
                     // from a previous unit stays.
-                    Fields[(int) OctaveLCDFieldType.UnitGAL].Text = "GAL";
-                    Fields[(int) OctaveLCDFieldType.UnitGPM].Visible = true;
-                    Fields[(int) OctaveLCDFieldType.UnitGPM].Text = "GPM";
+                    Fields[(int) OctaveLCDFieldType.VolMixUnit].Text = "GAL";
+                    Fields[(int) OctaveLCDFieldType.FlowGalUnit].Visible = true;
+                    Fields[(int) OctaveLCDFieldType.FlowGalUnit].Text = "GPM";
                     break;
 
-                case DisplayUnit.Yard3:
-                    Fields[(int) OctaveLCDFieldType.UnitYARD].Visible = true;
-                    Fields[(int) OctaveLCDFieldType.UnitGPM].Visible = true;
-                    Fields[(int) OctaveLCDFieldType.UnitGPM].Text = "GPM";
+                case DisplayUnit.FlowRateBPMVolumeBarrel:
+                    Fields[(int) OctaveLCDFieldType.VolBarrelUnit].Visible = true;
+                    Fields[(int) OctaveLCDFieldType.FlowGalUnit].Visible = true;
+                    Fields[(int) OctaveLCDFieldType.FlowGalUnit].Text = "GPM";
                     break;
 
-                case DisplayUnit.AcreFeet:
-                    Fields[(int) OctaveLCDFieldType.UnitGAL].Visible = true;
-                    Fields[(int) OctaveLCDFieldType.UnitGAL].Text = "AF";
-                    Fields[(int) OctaveLCDFieldType.UnitGPM].Visible = true;
-                    Fields[(int) OctaveLCDFieldType.UnitGPM].Text = "GPM";
+                case DisplayUnit.FlowRateGPMVolumeAF:
+                    Fields[(int) OctaveLCDFieldType.VolMixUnit].Visible = true;
+                    Fields[(int) OctaveLCDFieldType.VolMixUnit].Text = "AF";
+                    Fields[(int) OctaveLCDFieldType.FlowGalUnit].Visible = true;
+                    Fields[(int) OctaveLCDFieldType.FlowGalUnit].Text = "GPM";
                     break;
 
-                case DisplayUnit.ImpUsGal:
-                    Fields[(int) OctaveLCDFieldType.UnitGAL].Visible = true;
-                    Fields[(int) OctaveLCDFieldType.UnitGAL].Text = "IGAL";
-                    Fields[(int) OctaveLCDFieldType.UnitGPM].Visible = true;
-                    Fields[(int) OctaveLCDFieldType.UnitGPM].Text = "IGPM";
+                case DisplayUnit.FlowRateIGPMVolumeImpGal:
+                    Fields[(int) OctaveLCDFieldType.VolMixUnit].Visible = true;
+                    Fields[(int) OctaveLCDFieldType.VolMixUnit].Text = "IGAL";
+                    Fields[(int) OctaveLCDFieldType.FlowGalUnit].Visible = true;
+                    Fields[(int) OctaveLCDFieldType.FlowGalUnit].Text = "IGPM";
                     break;
 
-                case DisplayUnit.ImpUsAcreFeet:
-                    Fields[(int) OctaveLCDFieldType.UnitGAL].Visible = true;
-                    Fields[(int) OctaveLCDFieldType.UnitGAL].Text = "AI";
-                    Fields[(int) OctaveLCDFieldType.UnitGPM].Visible = true;
-                    Fields[(int) OctaveLCDFieldType.UnitGPM].Text = "GPM";
+                case DisplayUnit.FlowRateGPMVolumeAI:
+                    Fields[(int) OctaveLCDFieldType.VolMixUnit].Visible = true;
+                    Fields[(int) OctaveLCDFieldType.VolMixUnit].Text = "AI";
+                    Fields[(int) OctaveLCDFieldType.FlowGalUnit].Visible = true;
+                    Fields[(int) OctaveLCDFieldType.FlowGalUnit].Text = "GPM";
                     break;
 
-                case DisplayUnit.Feet3:
-                    Fields[(int) OctaveLCDFieldType.UnitCF].Visible = true;
+                case DisplayUnit.FlowRateGPMVolumeFT3:
+                    Fields[(int) OctaveLCDFieldType.VolFeetCubeUnit].Visible = true;
                     break;
 
-                case DisplayUnit.USMillion:
-                    Fields[(int) OctaveLCDFieldType.UnitM3].Visible = true;
-                    Fields[(int) OctaveLCDFieldType.UnitMGAL].Visible = true;
+                case DisplayUnit.FlowRateLtMVolumem3:
+                    Fields[(int) OctaveLCDFieldType.VolMeterCubeUnit].Visible = true;
+                    Fields[(int) OctaveLCDFieldType.FlowLiterMinUnit].Visible = true;
                     break;
 
-                case DisplayUnit.M3_NoDot:
-                    Fields[(int) OctaveLCDFieldType.UnitM3].Visible = true;
+                case DisplayUnit.FlowRateLtHVolumem3:
+                    Fields[(int) OctaveLCDFieldType.VolMeterCubeUnit].Visible = true;
                     break;
 
                 // An unlisted unit leaves all unit fields hidden.
-                case DisplayUnit.Lbs:
-                    Fields[(int) OctaveLCDFieldType.UnitGAL].Visible = true;
-                    Fields[(int) OctaveLCDFieldType.UnitGAL].Text = "L";
+                case DisplayUnit.FlowRateLtHVolumeL:
+                    Fields[(int) OctaveLCDFieldType.VolMixUnit].Visible = true;
+                    Fields[(int) OctaveLCDFieldType.VolMixUnit].Text = "L";
                     break;
 
-                case DisplayUnit.Lbs_NoDot:
-                    Fields[(int) OctaveLCDFieldType.UnitGAL].Visible = true;
-                    Fields[(int) OctaveLCDFieldType.UnitGAL].Text = "L";
-                    Fields[(int) OctaveLCDFieldType.UnitDotL].Visible = true;
+                case DisplayUnit.FlowRateLtSVolumeL:
+                    Fields[(int) OctaveLCDFieldType.VolMixUnit].Visible = true;
+                    Fields[(int) OctaveLCDFieldType.VolMixUnit].Text = "L";
+                    Fields[(int) OctaveLCDFieldType.FlowLiterSecUnit].Visible = true;
                     break;
             }
         }
@@ -723,42 +723,42 @@ namespace Octave.UI.ViewModel.CustomControlsViewModel.LCDDisplayControl
 
             switch (pMeter.CommunicationMode.Mode)
             {
-                case OutputType.PulseOut:
+                case OutputType.Pulse:
                     // This reads PulseParameters directly, whereas ParsePulseParameters tolerates
                     // a null value.
-                    Fields[(int) OctaveLCDFieldType.Pulse1].Visible =
-                        pMeter.PulseParameters.FirstPulseMode != PulseOneMode.Inactive;
-                    Fields[(int) OctaveLCDFieldType.Pulse2].Visible =
-                        pMeter.PulseParameters.SecondPulseMode != PulseTwoMode.Inactive;
+                    Fields[(int) OctaveLCDFieldType.PulseOneLabel].Visible =
+                        pMeter.PulseParameters.FirstPulseMode != PulseOneMode.None;
+                    Fields[(int) OctaveLCDFieldType.PulseTwoLabel].Visible =
+                        pMeter.PulseParameters.SecondPulseMode != PulseTwoMode.None;
                     break;
 
-                case OutputType.Manager:
+                case OutputType.MA420:
                     Fields[15].Visible = true;
 
                     break;
 
-                case OutputType.EncoderPulse:
+                case OutputType.Encoder:
                     Fields[11].Visible = true;
                     Fields[12].Visible = true;
                     Fields[12].Text = "0";
 
                     break;
 
-                case OutputType.CoilReedInput:
+                case OutputType.Contazara:
                     Fields[11].Visible = true;
                     Fields[12].Visible = true;
                     Fields[12].Text = "3";
 
                     break;
 
-                case OutputType.NamurInput:
+                case OutputType.Modbus:
                     Fields[11].Visible = true;
                     Fields[12].Visible = true;
                     Fields[12].Text = "2";
 
                     break;
 
-                case OutputType.ExternalMBus:
+                case OutputType.Mbus:
                     Fields[11].Visible = true;
                     Fields[12].Visible = true;
                     Fields[12].Text = "1";
@@ -769,19 +769,19 @@ namespace Octave.UI.ViewModel.CustomControlsViewModel.LCDDisplayControl
 
         private void UpdateTemperatureMode(TemperatureMode mode)
         {
-            // Indices 28 and 29 are cleared by number and then set through TempS and TempR, so
+            // Indices 28 and 29 are cleared by number and then set through Celcius and Farhenheit, so
             // those enum members must keep these indices.
             Fields[28].Visible = false;
             Fields[29].Visible = false;
 
             switch (mode)
             {
-                case TemperatureMode.Supply:
-                    Fields[(int) OctaveLCDFieldType.TempS].Visible = true;
+                case TemperatureMode.Celcius:
+                    Fields[(int) OctaveLCDFieldType.Celcius].Visible = true;
                     break;
 
-                case TemperatureMode.Return:
-                    Fields[(int) OctaveLCDFieldType.TempR].Visible = true;
+                case TemperatureMode.Fahrenheit:
+                    Fields[(int) OctaveLCDFieldType.Farhenheit].Visible = true;
                     break;
             }
 
@@ -793,31 +793,31 @@ namespace Octave.UI.ViewModel.CustomControlsViewModel.LCDDisplayControl
         {
             // All three total indicators are hidden before one is chosen. Neg and Net both show
             // the plain Total field.
-            Fields[(int) OctaveLCDFieldType.Total].Visible = false;
-            Fields[(int) OctaveLCDFieldType.TotalPos].Visible = false;
-            Fields[(int) OctaveLCDFieldType.TotalNeg].Visible = false;
+            Fields[(int) OctaveLCDFieldType.DisplayModeNet].Visible = false;
+            Fields[(int) OctaveLCDFieldType.DisplayModeForward].Visible = false;
+            Fields[(int) OctaveLCDFieldType.DisplayModeBack].Visible = false;
 
             switch (mode)
             {
-                case DisplayMode.Pos:
-                    Fields[(int) OctaveLCDFieldType.TotalPos].Visible = true;
-                    Fields[(int) OctaveLCDFieldType.TotalPos].Blinking = false;
-                    Fields[(int) OctaveLCDFieldType.TotalNeg].Blinking = false;
+                case DisplayMode.Forward:
+                    Fields[(int) OctaveLCDFieldType.DisplayModeForward].Visible = true;
+                    Fields[(int) OctaveLCDFieldType.DisplayModeForward].Blinking = false;
+                    Fields[(int) OctaveLCDFieldType.DisplayModeBack].Blinking = false;
                     break;
 
-                case DisplayMode.Neg:
-                case DisplayMode.Net:
-                    Fields[(int) OctaveLCDFieldType.Total].Visible = true;
-                    Fields[(int) OctaveLCDFieldType.TotalPos].Blinking = false;
-                    Fields[(int) OctaveLCDFieldType.TotalNeg].Blinking = false;
+                case DisplayMode.NetUnsigned:
+                case DisplayMode.NetSigned:
+                    Fields[(int) OctaveLCDFieldType.DisplayModeNet].Visible = true;
+                    Fields[(int) OctaveLCDFieldType.DisplayModeForward].Blinking = false;
+                    Fields[(int) OctaveLCDFieldType.DisplayModeBack].Blinking = false;
                     break;
 
-                case DisplayMode.PosNeg:
+                case DisplayMode.Alternate:
                     // Setting Blinking on TotalPos is what starts the alternation in
                     // AlternateDisplayMode. In the other modes it is cleared so that the cycle
                     // stops.
-                    Fields[(int) OctaveLCDFieldType.TotalPos].Blinking = true;
-                    Fields[(int) OctaveLCDFieldType.TotalPos].Visible = true;
+                    Fields[(int) OctaveLCDFieldType.DisplayModeForward].Blinking = true;
+                    Fields[(int) OctaveLCDFieldType.DisplayModeForward].Visible = true;
                     break;
 
                 default:
@@ -840,15 +840,15 @@ namespace Octave.UI.ViewModel.CustomControlsViewModel.LCDDisplayControl
         private void UpdateShabbat(Holiday hol)
         {
             // Any holiday mode other than HolidayNone lights the Shabbat field.
-            Fields[(int) OctaveLCDFieldType.Shabbat].Visible = hol.Mode != HolidayMode.HolidayNone;
+            Fields[(int) OctaveLCDFieldType.Shabbat].Visible = hol.Mode != HolidayMode.Off;
         }
 
         private void UpdateFlowDirection()
         {
             // All three flow-direction fields are always shown.
-            Fields[(int) OctaveLCDFieldType.InvFlow].Visible = true;
-            Fields[(int) OctaveLCDFieldType.Reverse].Visible = true;
-            Fields[(int) OctaveLCDFieldType.Flow].Visible = true;
+            Fields[(int) OctaveLCDFieldType.DirectionUpArrow].Visible = true;
+            Fields[(int) OctaveLCDFieldType.DirectionDownArrow].Visible = true;
+            Fields[(int) OctaveLCDFieldType.DirectionArrow].Visible = true;
         }
 
         private void AlternateDisplayMode()
@@ -858,7 +858,7 @@ namespace Octave.UI.ViewModel.CustomControlsViewModel.LCDDisplayControl
             // blink TotalPos returns. The negative total is therefore shown for one blink only,
             // while the positive total is shown for the timer length. A timer value of 0 or 1
             // makes the count zero or negative, so the display flips on every blink.
-            if (Fields[(int) OctaveLCDFieldType.TotalPos].Blinking)
+            if (Fields[(int) OctaveLCDFieldType.DisplayModeForward].Blinking)
             {
                 if (m_dispalyAlternateTick > 0)
                 {
@@ -866,10 +866,10 @@ namespace Octave.UI.ViewModel.CustomControlsViewModel.LCDDisplayControl
                 }
                 else
                 {
-                    Fields[(int) OctaveLCDFieldType.TotalPos].Visible = false;
-                    Fields[(int) OctaveLCDFieldType.TotalPos].Blinking = false;
-                    Fields[(int) OctaveLCDFieldType.TotalNeg].Visible = true;
-                    Fields[(int) OctaveLCDFieldType.TotalNeg].Blinking = true;
+                    Fields[(int) OctaveLCDFieldType.DisplayModeForward].Visible = false;
+                    Fields[(int) OctaveLCDFieldType.DisplayModeForward].Blinking = false;
+                    Fields[(int) OctaveLCDFieldType.DisplayModeBack].Visible = true;
+                    Fields[(int) OctaveLCDFieldType.DisplayModeBack].Blinking = true;
                     m_dispalyAlternateTick = m_dispalyAlternate;
                     // Field objects are changed in place, so the collection notification is raised
                     // by hand so that bindings re-read them.
@@ -881,12 +881,12 @@ namespace Octave.UI.ViewModel.CustomControlsViewModel.LCDDisplayControl
                     UpdateAccVolumeBarLine();
                 }
             }
-            else if (Fields[(int) OctaveLCDFieldType.TotalNeg].Blinking)
+            else if (Fields[(int) OctaveLCDFieldType.DisplayModeBack].Blinking)
             {
-                Fields[(int) OctaveLCDFieldType.TotalNeg].Blinking = false;
-                Fields[(int) OctaveLCDFieldType.TotalNeg].Visible = false;
-                Fields[(int) OctaveLCDFieldType.TotalPos].Blinking = true;
-                Fields[(int) OctaveLCDFieldType.TotalPos].Visible = true;
+                Fields[(int) OctaveLCDFieldType.DisplayModeBack].Blinking = false;
+                Fields[(int) OctaveLCDFieldType.DisplayModeBack].Visible = false;
+                Fields[(int) OctaveLCDFieldType.DisplayModeForward].Blinking = true;
+                Fields[(int) OctaveLCDFieldType.DisplayModeForward].Visible = true;
                 RaisePropertyChanged(() => Fields);
 
                 UpdateAccVolumeBarLine();
@@ -909,14 +909,14 @@ namespace Octave.UI.ViewModel.CustomControlsViewModel.LCDDisplayControl
             int point;
             switch (flowUnit)
             {
-                case FlowUnit.M3ph:
-                case FlowUnit.ImpUsG:
-                case FlowUnit.UsG:
+                case FlowUnit.M3H:
+                case FlowUnit.ImpGalMin:
+                case FlowUnit.GalMin:
                     point = 2;
                     break;
 
-                case FlowUnit.Millionsgpd:
-                case FlowUnit.Yarth:
+                case FlowUnit.LtrsSec:
+                case FlowUnit.BarrelMin:
                     point = 1;
                     break;
 
@@ -993,23 +993,23 @@ namespace Octave.UI.ViewModel.CustomControlsViewModel.LCDDisplayControl
             }
             RaisePropertyChanged(() => AccBarLineVisible);
 
-            if (output == OutputType.EncoderPulse)
+            if (output == OutputType.Encoder)
             {
                 // Encoder digit markers are drawn only when the encoder's units match the display
                 // units and its counter type matches the shown total. In PosNeg mode the match
                 // follows whichever total is currently visible, so the markers change with each
                 // alternation.
                 if (display.Units == encoder.EncoderConfigParams.EncoderConfiguration.Units &&
-                    ((display.DisplayMode == DisplayMode.Pos &&
-                      encoder.EncoderConfigParams.EncoderParameters.CounterType == CounterType.Pos) ||
-                     (display.DisplayMode == DisplayMode.Neg &&
-                      encoder.EncoderConfigParams.EncoderParameters.CounterType == CounterType.Neg) ||
-                     (display.DisplayMode == DisplayMode.Net &&
-                      encoder.EncoderConfigParams.EncoderParameters.CounterType == CounterType.Net) ||
-                     (display.DisplayMode == DisplayMode.PosNeg && Fields[19].Visible &&
-                      encoder.EncoderConfigParams.EncoderParameters.CounterType == CounterType.Reverse) ||
-                     (display.DisplayMode == DisplayMode.PosNeg && Fields[18].Visible &&
-                      encoder.EncoderConfigParams.EncoderParameters.CounterType == CounterType.Pos)))
+                    ((display.DisplayMode == DisplayMode.Forward &&
+                      encoder.EncoderConfigParams.EncoderParameters.CounterType == CounterType.Forward) ||
+                     (display.DisplayMode == DisplayMode.NetUnsigned &&
+                      encoder.EncoderConfigParams.EncoderParameters.CounterType == CounterType.NetUnsigned) ||
+                     (display.DisplayMode == DisplayMode.NetSigned &&
+                      encoder.EncoderConfigParams.EncoderParameters.CounterType == CounterType.NetSigned) ||
+                     (display.DisplayMode == DisplayMode.Alternate && Fields[19].Visible &&
+                      encoder.EncoderConfigParams.EncoderParameters.CounterType == CounterType.Backward) ||
+                     (display.DisplayMode == DisplayMode.Alternate && Fields[18].Visible &&
+                      encoder.EncoderConfigParams.EncoderParameters.CounterType == CounterType.Forward)))
                 {
                     // The marker position counts from the right end of the 12-position bar. For
                     // example, Resolution 3 gives 9, X1000 adds 3 to give 12, and Precision 5
@@ -1018,7 +1018,7 @@ namespace Octave.UI.ViewModel.CustomControlsViewModel.LCDDisplayControl
                     int barPos = AccBarLineLength -
                                  (int) encoder.EncoderConfigParams.EncoderParameters.Resolution;
 
-                    if (dispMode == DisplayFactorMode.X1000)
+                    if (dispMode == DisplayFactorMode.Enable)
                     {
                         barPos += 3;
                     }

@@ -245,46 +245,46 @@ namespace Octave.UI.ViewModel.CustomControlsViewModel.LCDDisplayControl
         private void UpdateDisplayUnits(DisplayUnit unit)
         {
             //Set All Relevant Fields To Invisible
-            Fields[(int)SonataLCDFieldType.VOLUME_LITERS].Visible = false;
-            Fields[(int)SonataLCDFieldType.VOLUME_GAL].Visible = false;
-            Fields[(int)SonataLCDFieldType.VOLUME_CFT].Visible = false;
-            Fields[(int)SonataLCDFieldType.VOLUME_M3].Visible = false;
-            Fields[(int)SonataLCDFieldType.FLOW_LITER].Visible = false;
-            Fields[(int)SonataLCDFieldType.FLOW_M3].Visible = false;
-            Fields[(int)SonataLCDFieldType.FLOW_GALLON].Visible = false;
+            Fields[(int)SonataLCDFieldType.VolLiterUnit].Visible = false;
+            Fields[(int)SonataLCDFieldType.VolGalUnit].Visible = false;
+            Fields[(int)SonataLCDFieldType.VolFeetCubeUnit].Visible = false;
+            Fields[(int)SonataLCDFieldType.VolMeterCubeUnit].Visible = false;
+            Fields[(int)SonataLCDFieldType.FlowLiterHourUnit].Visible = false;
+            Fields[(int)SonataLCDFieldType.FlowMeter3HourUnit].Visible = false;
+            Fields[(int)SonataLCDFieldType.FlowGpmUnit].Visible = false;
             Fields[(int)SonataLCDFieldType.FLOW_CFT].Visible = false;
 
             // Each display unit lights a pair of symbols, one for volume and one for flow. The
             // pair can mix systems, for example liters volume with m3 flow.
             switch (unit)
             {
-                case DisplayUnit.UNIT_TYPE_VALUE1:
-                    Fields[(int)SonataLCDFieldType.VOLUME_LITERS].Visible = true;
-                    Fields[(int)SonataLCDFieldType.FLOW_LITER].Visible = true;
+                case DisplayUnit.FlowRateLtHVolumeL:
+                    Fields[(int)SonataLCDFieldType.VolLiterUnit].Visible = true;
+                    Fields[(int)SonataLCDFieldType.FlowLiterHourUnit].Visible = true;
                     break;
-                case DisplayUnit.UNIT_TYPE_VALUE2:
-                    Fields[(int)SonataLCDFieldType.VOLUME_LITERS].Visible = true;
-                    Fields[(int)SonataLCDFieldType.FLOW_M3].Visible = true;
+                case DisplayUnit.FlowRateLtSVolumeL:
+                    Fields[(int)SonataLCDFieldType.VolLiterUnit].Visible = true;
+                    Fields[(int)SonataLCDFieldType.FlowMeter3HourUnit].Visible = true;
                     break;
-                case DisplayUnit.UNIT_TYPE_VALUE3:
-                    Fields[(int)SonataLCDFieldType.VOLUME_CFT].Visible = true;
+                case DisplayUnit.FlowRateGPMVolumeFT3:
+                    Fields[(int)SonataLCDFieldType.VolFeetCubeUnit].Visible = true;
                     Fields[(int)SonataLCDFieldType.FLOW_CFT].Visible = true;
                     break;
-                case DisplayUnit.UNIT_TYPE_VALUE4:
-                    Fields[(int)SonataLCDFieldType.VOLUME_GAL].Visible = true;
+                case DisplayUnit.FlowRateGPMVolumeGal:
+                    Fields[(int)SonataLCDFieldType.VolGalUnit].Visible = true;
                     Fields[(int)SonataLCDFieldType.FLOW_CFT].Visible = true;
                     break;
-                case DisplayUnit.UNIT_TYPE_VALUE9:
-                    Fields[(int)SonataLCDFieldType.VOLUME_LITERS].Visible = true;
-                    Fields[(int)SonataLCDFieldType.FLOW_GALLON].Visible = true;
+                case DisplayUnit.FlowRateLtHVolumem3:
+                    Fields[(int)SonataLCDFieldType.VolLiterUnit].Visible = true;
+                    Fields[(int)SonataLCDFieldType.FlowGpmUnit].Visible = true;
                     break;
-                case DisplayUnit.UNIT_TYPE_VALUE10:
-                    Fields[(int)SonataLCDFieldType.VOLUME_M3].Visible = true;
-                    Fields[(int)SonataLCDFieldType.FLOW_GALLON].Visible = true;
+                case DisplayUnit.FlowRateLtMVolumem3:
+                    Fields[(int)SonataLCDFieldType.VolMeterCubeUnit].Visible = true;
+                    Fields[(int)SonataLCDFieldType.FlowGpmUnit].Visible = true;
                     break;
-                case DisplayUnit.UNIT_TYPE_VALUE11:
-                    Fields[(int)SonataLCDFieldType.VOLUME_M3].Visible = true;
-                    Fields[(int)SonataLCDFieldType.FLOW_M3].Visible = true;
+                case DisplayUnit.FlowRateM3HVolumem3:
+                    Fields[(int)SonataLCDFieldType.VolMeterCubeUnit].Visible = true;
+                    Fields[(int)SonataLCDFieldType.FlowMeter3HourUnit].Visible = true;
                     break;
             }
         }
@@ -293,7 +293,7 @@ namespace Octave.UI.ViewModel.CustomControlsViewModel.LCDDisplayControl
         private void UpdateShabbat(Holiday hol)
         {
             // The holiday symbol is lit for any holiday mode other than NONE.
-            Fields[(int)SonataLCDFieldType.SHABBAT].Visible = (hol.Mode != HolidayMode.NONE);
+            Fields[(int)SonataLCDFieldType.Shabbat].Visible = (hol.Mode != HolidayMode.Off);
         }
 
         //Update Flow Direction
@@ -301,9 +301,9 @@ namespace Octave.UI.ViewModel.CustomControlsViewModel.LCDDisplayControl
         {
             // Both flow arrows and the no-flow arrows are always lit, regardless of the meter's
             // state.
-            Fields[(int)SonataLCDFieldType.GREEN_LEFT_ARROW].Visible = true;
-            Fields[(int)SonataLCDFieldType.GREEN_RIGHT_ARROW].Visible = true;
-            Fields[(int)SonataLCDFieldType.RED_NO_FLOW_ARROWS].Visible = true;
+            Fields[(int)SonataLCDFieldType.DirectionUpArrow].Visible = true;
+            Fields[(int)SonataLCDFieldType.DirectionDownArrow].Visible = true;
+            Fields[(int)SonataLCDFieldType.DirectionArrow].Visible = true;
         }
 
         //Update NFC
@@ -331,17 +331,17 @@ namespace Octave.UI.ViewModel.CustomControlsViewModel.LCDDisplayControl
             int dotIndex = 0;
             switch (UnitF)
             {
-                case FlowUnit.BigLiters:
-                case FlowUnit.SmallLiters:
+                case FlowUnit.LiterHour:
+                case FlowUnit.LiterMin:
                     dotIndex = 2;
                     break;
 
-                case FlowUnit.GallonsPerSecond:
-                case FlowUnit.CubicFeet:
+                case FlowUnit.GalMin:
+                case FlowUnit.BarrelMin:
                     dotIndex = 1;
                     break;
 
-                case FlowUnit.Unknown:
+                case FlowUnit.M3H:
                 default:
                     dotIndex = 2;
                     break;

@@ -104,7 +104,7 @@ namespace Octave.UI.ViewModel.MainViewModels.MainView
             // A new LCD view model is fetched only on first use or when the screen type moves into
             // or out of Classic. Switching between two non-Classic types keeps the current
             // instance, so the display control is not rebuilt needlessly.
-            if (CurrentLCDDisplayViewModel == null || (m_lastLCDType != type && (m_lastLCDType == LCDType.Classic || type == LCDType.Classic)))
+            if (CurrentLCDDisplayViewModel == null || (m_lastLCDType != type && (m_lastLCDType == LCDType.USA || type == LCDType.USA)))
                 CurrentLCDDisplayViewModel = IOCContainer.Get<SonataLCDDisplayControlViewModel>();
             // The last type is recorded on every call, even when no swap happened, so the next
             // comparison is against the type most recently reported by the meter.
@@ -610,7 +610,7 @@ namespace Octave.UI.ViewModel.MainViewModels.MainView
             InitializeCommands();
             IWaterMeter waterMeter = IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter();
             //Load Initial Content View
-            if (waterMeter.SecurityManager.UserLevel != UserLevel.Basic)
+            if (waterMeter.SecurityManager.UserLevel != UserLevel.Distributor)
             {
                 // Non-basic users start on the output settings page and basic users start on
                 // display settings. The Basic level hides most advanced pages (see
@@ -650,7 +650,7 @@ namespace Octave.UI.ViewModel.MainViewModels.MainView
         private void UpdateUserLevel()
         {
             IWaterMeter waterMeter = IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter();
-            if (waterMeter.SecurityManager.UserLevel == UserLevel.Basic)
+            if (waterMeter.SecurityManager.UserLevel == UserLevel.Distributor)
             {
                 // Basic users lose every configuration and calibration button. They keep special
                 // functions and the flow simulator, which is itself gated by a password.
@@ -668,8 +668,8 @@ namespace Octave.UI.ViewModel.MainViewModels.MainView
             else
             {
                 // The ASIC register page is offered for every Octave meter, and for a Sonata meter
-                // only when it carries an Octave2 ASIC. Allegro never gets it.
-                AsicRegistersButtonVisible = waterMeter.MeterType == MeterType.Octave || waterMeter.MeterType == MeterType.Sonata && waterMeter.AsicType == AsicType.Octave2;
+                // only when it carries a DFLOW ASIC. Allegro never gets it.
+                AsicRegistersButtonVisible = waterMeter.MeterType == MeterType.Octave || waterMeter.MeterType == MeterType.Sonata && waterMeter.AsicType == AsicType.DFLOW;
 
                 ConfigurationButtonVisible =
                     HydraulicCalibrationButtonVisible =
@@ -814,7 +814,7 @@ namespace Octave.UI.ViewModel.MainViewModels.MainView
         {
             // A finished data-flash recording arrives as a meter event. It ends recording the same
             // way as a manual stop.
-            if (pMessage.Event.EventObjectType == EventObjectType.NewDataFlashRecording)
+            if (pMessage.Event.EventObjectType == EventObjectType.EndLimitRec)
                 RecordingFinished();
         }
 
@@ -1166,7 +1166,7 @@ namespace Octave.UI.ViewModel.MainViewModels.MainView
             );
 
             RecordingManager recorderManager = IOCContainer.Get<RecordingManager>();
-            recorderManager.StartRecording(configuration, EventType.Periodic, HandleStartRecording);
+            recorderManager.StartRecording(configuration, EventType.Short, HandleStartRecording);
             // The previous finished message is cleared as soon as recording is requested, before
             // its result is known.
             RecordingFinishedMessage = string.Empty;
