@@ -4,10 +4,7 @@ using System.Threading.Tasks;
 using Ninject;
 using Octave.Communication.Configuration;
 using Octave.Communication.IOC;
-using Octave.Communication.OctaveComm.Adapter.DataTypes;
-using Octave.Communication.OctaveComm.Adapter.Responses;
 using Octave.Communication.Service;
-using Octave.Communication.Service.DataObjects;
 using Octave.WaterMeter.IOC;
 using Octave.Tests.ZendeBex;
 
@@ -44,18 +41,6 @@ namespace Octave.Tests.Communication
                 throw new TimeoutException("The operation did not complete");
             }
             return done.Task.Result;
-        }
-
-        /// <summary>Signs in at the given level's default stand-in password and reads the whole meter.</summary>
-        public static (ConfigurationDTO Configuration, FunctionsDTO Functions) Connect()
-        {
-            var result = Await<(ResponseStatus, ConfigurationDTO, FunctionsDTO)>(done =>
-                Service.ConnectAndAcquireMeterData(Connection, _ => { }, (type, status, configuration, functions) => done((status, configuration, functions)), null));
-            if (result.Item1 != ResponseStatus.Success)
-            {
-                throw new InvalidOperationException("Connect failed: " + result.Item1);
-            }
-            return (result.Item2, result.Item3);
         }
     }
 }

@@ -1,0 +1,75 @@
+using Octave.Communication.OctaveComm.Adapter.Responses;
+using Octave.WaterMeter.MeterLogic.DataObjects;
+using Xunit;
+
+namespace Octave.Tests.WaterMeter
+{
+    /// <summary>Job 1: the meter model (WaterMeter as WaterMeterModule binds it) over what 008 reads and writes.</summary>
+    public class WaterMeterModelTests
+    {
+        [Fact]
+        public void UpdateMeterConfiguration_LoadsTheMeter_AndGetMeterConfigurationWritesTheModelBack()
+        {
+            var meter = MeterSession.Connect();
+            Assert.Equal("0000000000012345", meter.DeviceID.FirstMeterID);
+            meter.FlowAlarm.High = 12.5;
+            meter.FlowAlarm.Low = 0.75;
+            meter.Geometry.Length = 0.2;
+            meter.Geometry.Diameter = 0.04;
+            meter.CalibrationParametersMCU.DSOS = 0.25;
+            meter.CalibrationParametersMCU.DZC = -0.125;
+            meter.DisplayProperties.Precision = 3;
+
+            Assert.Equal(ResponseStatus.Success, MeterSession.Save(meter));
+            meter = MeterSession.Connect();
+
+            Assert.Equal(MeterType.Octave, meter.MeterType);
+            Assert.Equal((12.5, 0.75), (meter.FlowAlarm.High, meter.FlowAlarm.Low));
+            Assert.Equal((0.2, 0.04), (meter.Geometry.Length, meter.Geometry.Diameter));
+            Assert.Equal((0.25, -0.125), (meter.CalibrationParametersMCU.DSOS, meter.CalibrationParametersMCU.DZC));
+            Assert.Equal(3, meter.DisplayProperties.Precision);
+        }
+
+        /// <summary>The firmware's major version picks the family the model loads, and the family's settings it writes back.</summary>
+        [Theory]
+        [InlineData(4, MeterType.Octave)]
+        [InlineData(5, MeterType.Sonata)]
+        [InlineData(6, MeterType.Allegro)]
+        public void MeterFamily_FollowsTheFirmwareMajorVersion_InBothDirections(byte major, MeterType family)
+        {
+            try
+            {
+                MeterSession.Connect();
+                Assert.True(MeterSession.UpdateFirmware(MeterSession.FirmwareFile(major, 17, 0)));
+                var meter = MeterSession.Connect(octave: false);
+
+                Assert.Equal(family, meter.MeterType);
+                meter.GetMeterConfiguration(out var configuration, out _);
+                Assert.Equal(family == MeterType.Octave, configuration.AsicConfigurationSetDTO != null);
+                Assert.Equal(family == MeterType.Sonata, configuration.A3GConfigurationDTO != null);
+                Assert.Equal(family == MeterType.Allegro, configuration.AllegroConfigDTO != null);
+                Assert.Equal(family != MeterType.Allegro, configuration.PulseParametersDTO != null);
+                Assert.Equal(ResponseStatus.Success, MeterSession.Save(meter));
+            }
+            finally
+            {
+                MeterSession.Connect();
+            }
+        }
+
+        [Fact]
+        public void UpdateMeterConfiguration_KeepsASettingWhoseDtoIsMissing()
+        {
+            var meter = MeterSession.Connect();
+            var configuration = MeterSession.LastConfiguration;
+            meter.FlowAlarm.High = 99;
+            meter.Geometry.Length = 99;
+            configuration.FlowAlarmDTO = null;
+
+            meter.UpdateMeterConfiguration(configuration, MeterSession.LastFunctions);
+
+            Assert.Equal(99, meter.FlowAlarm.High);
+            Assert.Equal(configuration.GeometryDTO.Length, meter.Geometry.Length);
+        }
+    }
+}
