@@ -106,6 +106,8 @@ namespace Octave.UI.Enums
             AddTranslation(MeterCommandType.StartAutoCalibration, Resources.ZeroFlowCalibration);
             AddTranslation(MeterCommandType.AcamRegisters, Resources.AcamRegisters);
             AddTranslation(MeterCommandType.AsicType, Resources.AsicType);
+            // Reported while the meter data loads, so the login's progress needs its text.
+            AddTranslation(MeterCommandType.AsicHighLowSetup, "Asic High Low Setup");
             AddTranslation(MeterCommandType.Stage2Calibration, Resources.Stage2Calibration);
             AddTranslation(MeterCommandType.AcamAdvConfig, Resources.AcamAdvConfig);
             AddTranslation(MeterCommandType.EnableAcamCalibration, Resources.EnableAcamCalibration);
