@@ -241,6 +241,14 @@ int OpenConnection(int port, int baud, int retries, int mode) { return define();
 int DefineNFCConnection(const char *serial, int mode) { return define(); }
 int CloseConnection(int d) { pthread_mutex_lock(&mx); int r = dev_ok(d) ? OK : NOT_INIT; if (!r) open_dev[d] = 0; pthread_mutex_unlock(&mx); return r; }
 int IsConnected(int d) { return chk(d) == OK; }
+/* Not an OctaveComm.dll export: lets the tests raise the driver's unsolicited events that the
+ * stand-in never sends by itself (6 CommTimeout, 10001 Inactivity, 10002 EndLimitRec). */
+void StandInRaiseEvent(int code)
+{
+    pthread_mutex_lock(&cbmx);
+    if (cb && chk(cb_dev) == OK) cb(cb_dev, code, NULL);
+    pthread_mutex_unlock(&cbmx);
+}
 void SetCallbackNotify(int d, notify_t f, int fmt)
 {
     pthread_mutex_lock(&cbmx);
@@ -318,7 +326,7 @@ int StartRecording(int d, uint32_t mask, int interval)
     localtime_r(&t, &tm);
     pthread_once(&once, start_thread);
     WITH_DEV(
-        snprintf(path, sizeof path, "%s/%s_%04d%02d%02d_%02d%02d%02d.csv", rec_folder, rec_base, tm.tm_year + 1900,
+        snprintf(path, sizeof path, "%s/%s_%04d%02d%02d_%02d%02d%02d.txt", rec_folder, rec_base, tm.tm_year + 1900,
                  tm.tm_mon + 1, tm.tm_mday, tm.tm_hour, tm.tm_min, tm.tm_sec);
         if (rec) r = ALREADY_RECORDING;
         else if ((mkdir(rec_folder, 0777) && errno != EEXIST) || !(rec = fopen(path, "w"))) r = CREATE_FOLDER_FAIL;

@@ -27,7 +27,7 @@ namespace Octave.Tests.Communication
                 Assert.Equal(ResponseStatus.Success, StartRecording(folder).OperationStatus);
                 TestConfig.WaitFor(() => Directory.Exists(folder) && Directory.GetFiles(folder).Any(f => File.ReadAllLines(f).Length > 4), "recorded lines");
                 var file = Assert.Single(Directory.GetFiles(folder));
-                Assert.Matches(@"^Job8_\d{8}_\d{6}\.csv$", Path.GetFileName(file));
+                Assert.Matches(@"^Job8_\d{8}_\d{6}\.txt$", Path.GetFileName(file));
                 // A start refused by the meter reports the meter's status, not that of the steps after it.
                 Assert.Equal(ResponseStatus.AlreadyRecording, StartRecording(folder).OperationStatus);
 

@@ -36,7 +36,7 @@ namespace Octave.Tests.WaterMeter
             Assert.False(Manager.Recording);
             Thread.Sleep(400);
 
-            var file = Directory.GetFiles(folder, "Rec_*.csv").Single();
+            var file = Directory.GetFiles(folder, "Rec_*.txt").Single();
             var lines = File.ReadAllLines(file);
             Assert.Equal(header, lines[0]);
             Assert.True(lines.Length >= 3, "no line recorded");

@@ -130,6 +130,26 @@ namespace Octave.UI.Enums
             AddTranslation(MeterCommandType.LoraParameters, "Lora Configuration");
             AddTranslation(MeterCommandType.LoraConfig, "Lora Config");
             AddTranslation(MeterCommandType.LoraRTC, "Lora RTC Date Time");
+            AddTranslation(MeterCommandType.EncoderMode, "Encoder Mode");
+            AddTranslation(MeterCommandType.EncoderConfig, Resources.EncoderConfiguration);
+            AddTranslation(MeterCommandType.EncoderParams, Resources.EncoderParameters);
+            AddTranslation(MeterCommandType.EncoderPulses, "Encoder Pulses");
+            AddTranslation(MeterCommandType.GetVolumeTotalizer, Resources.VolumeTotalizer);
+            AddTranslation(MeterCommandType.GetVolumeTotalizerBackup, Resources.VolumeTotalizerBackup);
+            AddTranslation(MeterCommandType.GetBatteryADC, "Battery ADC");
+            AddTranslation(MeterCommandType.GetMaxLogInOneCommand, "Max Logs In One Command");
+            AddTranslation(MeterCommandType.GetDataLogCount, "Data Log Count");
+            AddTranslation(MeterCommandType.GetDataLog, Resources.Logs);
+            AddTranslation(MeterCommandType.GetDataEventLog, "Data Event Log");
+            AddTranslation(MeterCommandType.GetAccelerometerParams, Resources.Accelerometer);
+            AddTranslation(MeterCommandType.GetIsSonataMeter, "GetIsSonataMeter");
+            AddTranslation(MeterCommandType.GetOctaveLCDUpdate, "Octave LCD Update");
+            AddTranslation(MeterCommandType.GetSonataLCDUpdate, "Sonata LCD Update");
+            AddTranslation(MeterCommandType.SigfoxParameters, Resources.SigfoxParameters);
+            AddTranslation(MeterCommandType.BackupParameters, "Backup Parameters");
+            AddTranslation(MeterCommandType.SetAllegroFotaSize, Resources.UpdatingFirmware);
+            AddTranslation(MeterCommandType.SetAllegroFotaBlock, Resources.UpdatingFirmware);
+            AddTranslation(MeterCommandType.ResetAccumulatorCounter, Resources.ResetAccumulation);
 
             // Several statuses share "General", so the text alone cannot tell which status was
             // returned.

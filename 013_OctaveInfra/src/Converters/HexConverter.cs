@@ -3,7 +3,8 @@ using System;
 namespace Octave.Infra.Converters
 {
     /// <summary>
-    /// Hex text, with or without a leading "0x", to and from register values.
+    /// Hex text, with or without a leading "0x", to register values; back as "0x" text for 16-bit values and as
+    /// plain digits for 32-bit ones (the ACAM register fields, whose check takes hex digits only).
     /// </summary>
     public static class HexConverter
     {
@@ -24,7 +25,7 @@ namespace Octave.Infra.Converters
 
         public static string ConvertUIntToString(uint pValue, bool uppercase = true)
         {
-            return "0x" + pValue.ToString(uppercase ? "X" : "x");
+            return pValue.ToString(uppercase ? "X" : "x");
         }
     }
 }

@@ -1,0 +1,177 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.Messaging;
+using Newtonsoft.Json.Linq;
+using Octave.Communication.OctaveComm.Adapter.Responses;
+using Octave.Communication.OctaveComm.Wrapper;
+using Octave.Tests.Communication;
+using Octave.Tests.WaterMeter;
+using Octave.Tests.ZendeBex;
+using Octave.UI.Messages.ProgressIndicatorMessages;
+using Octave.UI.ViewModel.ContentViewModels;
+using Octave.WaterMeter.MeterLogic;
+using Octave.WaterMeter.MeterLogic.DataObjects;
+using Xunit;
+
+namespace Octave.Tests.UI
+{
+    // Issue 7, jobs 15-17: the Memory (reset), special functions and totalizer screens' buttons, through
+    // MeterServiceManager, WaterMeter, 008 and the stand-in. The success and error notices these calls show
+    // (SystemNotification) are WPF windows, which Mono cannot show: they are not observed here.
+    public class MaintenanceScreensTests
+    {
+        /// <summary>
+        /// Runs a job on the meter the program signed in to and read (the login's role is what a restore signs in
+        /// with again after the meter's reboot), then puts back the firmware and settings it had.
+        /// </summary>
+        private static void OnMeter(Action<IWaterMeter> job)
+        {
+            MeterSession.Connect();
+            var (configuration, functions) = (MeterSession.LastConfiguration, MeterSession.LastFunctions);
+            MeterSession.Disconnect();
+            try
+            {
+                Assert.Equal(ResponseStatus.Success, Meter.Await<ResponseStatus>(done =>
+                    Ui.Run(() => Ui.Manager.Login(new List<string> { "distrib1" }, (t, s) => done(s), false))));
+                job(Ui.Connect());
+            }
+            finally
+            {
+                Ui.Disconnect();
+                var meter = MeterSession.Connect();
+                meter.UpdateMeterConfiguration(configuration, functions);
+                MeterSession.Save(meter);
+                MeterSession.Disconnect();
+            }
+        }
+
+        private static T Screen<T>() where T : ContentViewModelBase => Ui.Run(() => Ui.Get<T>());
+
+        /// <summary>Presses a screen's button and waits for the device calls it started.</summary>
+        private static void Press(RelayCommand command)
+        {
+            Ui.Run(() => command.Execute(null));
+            Ui.Settle();
+        }
+
+        /// <summary>Edits the program's meter model and writes it all to the meter (SetMeterData).</summary>
+        private static void Write(Action<IWaterMeter> edit)
+        {
+            edit(Ui.Manager.GetCurrentWaterMeter());
+            Assert.Equal(ResponseStatus.Success, Meter.Await<ResponseStatus>(done => Ui.Run(() => Ui.Manager.SetMeterData(s => done(s), false))));
+        }
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void Memory_SavedSettings_AreRestoredOntoTheMeterAndIntoTheModel(bool distributor) => OnMeter(meter =>
+        {
+            var screen = Screen<ResetViewModel>();
+            Write(m => m.Geometry.Length = 321);
+            Press(distributor ? screen.SaveDistributorCommand : screen.SaveFactoryCommand);
+            Write(m => m.Geometry.Length = 328);
+
+            Press(distributor ? screen.RestoreDistributorCommand : screen.RestoreFactoryCommand);
+
+            Assert.Equal(321, Ui.Manager.GetCurrentWaterMeter().Geometry.Length);
+            Ui.Disconnect();
+            Assert.Equal(321, Ui.Connect().Geometry.Length);
+        });
+
+        /// <summary>
+        /// The reads fill the screen; the commands that leave nothing to read back are seen by the meter's
+        /// results in the usage records the program posts to the data collector.
+        /// </summary>
+        [Fact]
+        public void SpecialFunctions_ReadTheMeter_AndItsCommandsAreCarriedOut() => OnMeter(meter =>
+        {
+            var user = Guid.NewGuid().ToString("N");
+            OctaveCommWrapper.Token = OctaveCommWrapper.UserName = "job16";
+            OctaveCommWrapper.Userid = user;
+            try
+            {
+                var screen = Screen<SpecialFunctionsViewModel>();
+                Ui.Run(() => { screen.Stage2Gain = 321; screen.AlarmLeakageSelected = screen.AlarmLowBatterySelected = true; });
+
+                foreach (var button in new[] { screen.ReadAccelerometerCommand, screen.ReadPressureValueCommand, screen.CalibrateAccelerometerCommand,
+                             screen.ResetAlarmsCommand, screen.ResetSpecificAlarmsCommand, screen.Stage2CalibrationCommand, screen.SetDflowStageTimeCommand })
+                    Press(button);
+
+                Assert.Equal(((byte?)0, (short?)0, (short?)0, (short?)1000), (screen.AccStateMachine, screen.AccelerometerX, screen.AccelerometerY, screen.AccelerometerZ));
+                Assert.Equal(3f, screen.PressureValue);
+                Assert.False(screen.AlarmLeakageSelected || screen.AlarmLowBatterySelected, "the selection is kept only when the reset failed");
+                JObject Record(string command) => Meter.Collector.Requests.Where(r => r.Body.Contains(user)).Select(r => JObject.Parse(r.Body))
+                    .FirstOrDefault(r => (string)r["CommandName"] == command);
+                foreach (var command in new[] { "MSI_DOACCMCALIBRATION", "MSI_RESET_ALARMS", "MSI_RESET_SPEC_ALARM", "MSI_SET_STAGE2" })
+                {
+                    TestConfig.WaitFor(() => Record(command) != null, command);
+                    Assert.Equal("Success", (string)Record(command)["CommandResult"]);
+                }
+                Ui.Disconnect();
+                Assert.Equal(321, Ui.Connect().FlowStageTime.DflowStageTime);
+            }
+            finally
+            {
+                OctaveCommWrapper.Token = OctaveCommWrapper.UserName = OctaveCommWrapper.Userid = null;
+            }
+        });
+
+        [Fact]
+        public void SpecialFunctions_FirmwareUpdate_RunsTheNewImageOnTheMeter() => OnMeter(meter =>
+        {
+            var progress = new List<string>();
+            var closed = new TaskCompletionSource<bool>();
+            Messenger.Default.Register<ReportProgressMessage>(this, m => progress.Add(m.ProgressMessage));
+            Messenger.Default.Register<CloseProgressIndicatorMessage>(this, _ => closed.TrySetResult(true));
+            try
+            {
+                var screen = Screen<SpecialFunctionsViewModel>();
+                screen.ImageFilePath = MeterSession.FirmwareFile(4, 17, 1);
+                Assert.True(screen.UpdateFirmWareEnabled);
+
+                Press(screen.UpdateFirmWareCommand);
+
+                Assert.True(closed.Task.Wait(30000), "the update did not finish");
+                Assert.Equal("100 %", progress.Last());
+                Ui.Disconnect();
+                Assert.Equal("4.17.1", Ui.Connect().FWSoftwareVersion.Device.ToString());
+            }
+            finally
+            {
+                Messenger.Default.Unregister(this);
+            }
+        });
+
+        /// <summary>The simulation saved on the screen drives the meter's flow, so the totalizer counts it.</summary>
+        [Fact]
+        public void Totalizer_SimulatedFlowIsCounted_BackedUpAndReset_AndTheSimulationIsReadBack() => OnMeter(meter =>
+        {
+            var screen = Screen<TotalizerDataViewModel>();
+            Ui.Run(() => { screen.SimulationMode = SimulationMode.Simulator; screen.Flow = 3600; screen.PosVolume = 12; screen.NegVolume = 3; });
+            Press(screen.SaveChangesCommand);
+
+            Press(screen.ReadVolumeTotalizerCommand);
+            var start = screen.VolumeTotalizerPositive.Value;
+            Thread.Sleep(500);
+            Press(screen.ReadVolumeTotalizerCommand);
+            Press(screen.ReadVolumeTotalizerBackupCommand);
+            var resets = screen.VolumeTotalizerBackupCounter;
+            Assert.InRange(screen.VolumeTotalizerPositive.Value - start, 0.4, 2);
+            Press(screen.ResetAccumulationCommand);
+            Press(screen.ReadVolumeTotalizerCommand);
+            Press(screen.ReadVolumeTotalizerBackupCommand);
+
+            Assert.InRange(screen.VolumeTotalizerPositive.Value, 0, 0.3);
+            Assert.Equal(resets + 1, screen.VolumeTotalizerBackupCounter);
+            Ui.Disconnect();
+            Ui.Connect();
+            var again = Screen<TotalizerDataViewModel>();
+            again.Cleanup();
+            Assert.Equal((SimulationMode.Simulator, 3600.0, 12.0, 3.0), (again.SimulationMode, again.Flow, again.PosVolume, again.NegVolume));
+        });
+    }
+}
