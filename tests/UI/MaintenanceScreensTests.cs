@@ -76,6 +76,7 @@ namespace Octave.Tests.UI
             Write(m => m.Geometry.Length = 328);
 
             Press(distributor ? screen.RestoreDistributorCommand : screen.RestoreFactoryCommand);
+            screen.Cleanup();
 
             Assert.Equal(321, Ui.Manager.GetCurrentWaterMeter().Geometry.Length);
             Ui.Disconnect();
@@ -83,41 +84,45 @@ namespace Octave.Tests.UI
         });
 
         /// <summary>
-        /// The reads fill the screen; the commands that leave nothing to read back are seen by the meter's
-        /// results in the usage records the program posts to the data collector.
+        /// The reads fill the screen. The commands that leave nothing to read back are seen in the usage records the
+        /// program posts to the data collector; they are pressed off the tests' UI thread, so the device call and the
+        /// record's upload run on the thread pool as under WPF (on the UI thread the upload would wait for itself).
         /// </summary>
         [Fact]
         public void SpecialFunctions_ReadTheMeter_AndItsCommandsAreCarriedOut() => OnMeter(meter =>
         {
+            var screen = Screen<SpecialFunctionsViewModel>();
+            Ui.Run(() => screen.Stage2Gain = 321);
+            Press(screen.ReadAccelerometerCommand);
+            Press(screen.ReadPressureValueCommand);
+            Press(screen.SetDflowStageTimeCommand);
+            Assert.Equal(((byte?)0, (short?)0, (short?)0, (short?)1000), (screen.AccStateMachine, screen.AccelerometerX, screen.AccelerometerY, screen.AccelerometerZ));
+            Assert.Equal(3f, screen.PressureValue);
+
             var user = Guid.NewGuid().ToString("N");
-            OctaveCommWrapper.Token = OctaveCommWrapper.UserName = "job16";
-            OctaveCommWrapper.Userid = user;
+            (OctaveCommWrapper.Token, OctaveCommWrapper.UserName, OctaveCommWrapper.Userid) = ("job16-token", "job16", user);
             try
             {
-                var screen = Screen<SpecialFunctionsViewModel>();
-                Ui.Run(() => { screen.Stage2Gain = 321; screen.AlarmLeakageSelected = screen.AlarmLowBatterySelected = true; });
-
-                foreach (var button in new[] { screen.ReadAccelerometerCommand, screen.ReadPressureValueCommand, screen.CalibrateAccelerometerCommand,
-                             screen.ResetAlarmsCommand, screen.ResetSpecificAlarmsCommand, screen.Stage2CalibrationCommand, screen.SetDflowStageTimeCommand })
-                    Press(button);
-
-                Assert.Equal(((byte?)0, (short?)0, (short?)0, (short?)1000), (screen.AccStateMachine, screen.AccelerometerX, screen.AccelerometerY, screen.AccelerometerZ));
-                Assert.Equal(3f, screen.PressureValue);
-                Assert.False(screen.AlarmLeakageSelected || screen.AlarmLowBatterySelected, "the selection is kept only when the reset failed");
+                screen.AlarmLeakageSelected = screen.AlarmLowBatterySelected = true;
                 JObject Record(string command) => Meter.Collector.Requests.Where(r => r.Body.Contains(user)).Select(r => JObject.Parse(r.Body))
                     .FirstOrDefault(r => (string)r["CommandName"] == command);
-                foreach (var command in new[] { "MSI_DOACCMCALIBRATION", "MSI_RESET_ALARMS", "MSI_RESET_SPEC_ALARM", "MSI_SET_STAGE2" })
+                foreach (var (button, command) in new[] { (screen.CalibrateAccelerometerCommand, "MSI_DOACCMCALIBRATION"), (screen.ResetAlarmsCommand, "MSI_RESET_ALARMS"),
+                             (screen.ResetSpecificAlarmsCommand, "MSI_RESET_SPEC_ALARM"), (screen.Stage2CalibrationCommand, "MSI_SET_STAGE2") })
                 {
+                    button.Execute(null);
                     TestConfig.WaitFor(() => Record(command) != null, command);
                     Assert.Equal("Success", (string)Record(command)["CommandResult"]);
                 }
-                Ui.Disconnect();
-                Assert.Equal(321, Ui.Connect().FlowStageTime.DflowStageTime);
+                Console.WriteLine(Record("MSI_RESET_SPEC_ALARM"));
+                TestConfig.WaitFor(() => !screen.AlarmLeakageSelected && !screen.AlarmLowBatterySelected, "the selection cleared after the reset");
             }
             finally
             {
                 OctaveCommWrapper.Token = OctaveCommWrapper.UserName = OctaveCommWrapper.Userid = null;
+                screen.Cleanup();
             }
+            Ui.Disconnect();
+            Assert.Equal(321, Ui.Connect().FlowStageTime.DflowStageTime);
         });
 
         [Fact]
@@ -127,9 +132,9 @@ namespace Octave.Tests.UI
             var closed = new TaskCompletionSource<bool>();
             Messenger.Default.Register<ReportProgressMessage>(this, m => progress.Add(m.ProgressMessage));
             Messenger.Default.Register<CloseProgressIndicatorMessage>(this, _ => closed.TrySetResult(true));
+            var screen = Screen<SpecialFunctionsViewModel>();
             try
             {
-                var screen = Screen<SpecialFunctionsViewModel>();
                 screen.ImageFilePath = MeterSession.FirmwareFile(4, 17, 1);
                 Assert.True(screen.UpdateFirmWareEnabled);
 
@@ -143,6 +148,7 @@ namespace Octave.Tests.UI
             finally
             {
                 Messenger.Default.Unregister(this);
+                screen.Cleanup();
             }
         });
 
@@ -164,6 +170,7 @@ namespace Octave.Tests.UI
             Press(screen.ResetAccumulationCommand);
             Press(screen.ReadVolumeTotalizerCommand);
             Press(screen.ReadVolumeTotalizerBackupCommand);
+            screen.Cleanup();
 
             Assert.InRange(screen.VolumeTotalizerPositive.Value, 0, 0.3);
             Assert.Equal(resets + 1, screen.VolumeTotalizerBackupCounter);

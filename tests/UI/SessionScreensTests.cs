@@ -43,6 +43,7 @@ namespace Octave.Tests.UI
         /// <summary>
         /// The user stops a recording from the recording indicator (UserStoppedRecordingMessage), or the meter
         /// ends it (EndLimitRec event); either way the report the screen saves carries that recording's output.
+        /// Both are raised on the tests' UI thread, where the program's handlers expect to run.
         /// </summary>
         [Theory]
         [InlineData(false)]
@@ -64,10 +65,10 @@ namespace Octave.Tests.UI
                 Assert.True(recorder.Recording);
                 TestConfig.WaitFor(() => Directory.GetFiles(folder).Any(f => File.ReadAllLines(f).Length > 3), "recorded lines");
 
-                if (meterEndsIt) RaiseDriverEvent(EndLimitRec);
-                else Messenger.Default.Send(new UserStoppedRecordingMessage());
-                TestConfig.WaitFor(() => !string.IsNullOrEmpty(screen.RecordingFinishedMessage), "the recording's end");
+                Ui.Run(() => { if (meterEndsIt) RaiseDriverEvent(EndLimitRec); else Messenger.Default.Send(new UserStoppedRecordingMessage()); });
+                Ui.Settle();
                 Assert.False(recorder.Recording);
+                Assert.False(string.IsNullOrEmpty(screen.RecordingFinishedMessage));
                 Assert.Equal(meterEndsIt, indicator.Task.IsCompleted);
                 Ui.Run(() => screen.SaveReportCommand.Execute(null));
 
@@ -107,8 +108,7 @@ namespace Octave.Tests.UI
             var folder = Ui.Settings.ConfigurationFileFolder = Path.Combine(Ui.Folder, Guid.NewGuid().ToString("N"));
             try
             {
-                if (driverEvent == 0) Ui.Run(Disconnect);
-                else RaiseDriverEvent(driverEvent);
+                Ui.Run(() => { if (driverEvent == 0) Disconnect(); else RaiseDriverEvent(driverEvent); });
 
                 Assert.True(view.Task.Wait(30000), "the main window stayed on the main view");
                 Assert.Equal((ResponseStatus.Success, MainViewType.WelcomeView), (disconnected.Task.Result, view.Task.Result));
