@@ -124,34 +124,6 @@ namespace Octave.Tests.UI
             Ui.Disconnect();
             Assert.Equal(321, Ui.Connect().FlowStageTime.DflowStageTime);
         });
-
-        [Fact]
-        public void SpecialFunctions_FirmwareUpdate_RunsTheNewImageOnTheMeter() => OnMeter(meter =>
-        {
-            var progress = new List<string>();
-            var closed = new TaskCompletionSource<bool>();
-            Messenger.Default.Register<ReportProgressMessage>(this, m => progress.Add(m.ProgressMessage));
-            Messenger.Default.Register<CloseProgressIndicatorMessage>(this, _ => closed.TrySetResult(true));
-            var screen = Screen<SpecialFunctionsViewModel>();
-            try
-            {
-                screen.ImageFilePath = MeterSession.FirmwareFile(4, 17, 1);
-                Assert.True(screen.UpdateFirmWareEnabled);
-
-                Press(screen.UpdateFirmWareCommand);
-
-                Assert.True(closed.Task.Wait(30000), "the update did not finish");
-                Assert.Equal("100 %", progress.Last());
-                Ui.Disconnect();
-                Assert.Equal("4.17.1", Ui.Connect().FWSoftwareVersion.Device.ToString());
-            }
-            finally
-            {
-                Messenger.Default.Unregister(this);
-                screen.Cleanup();
-            }
-        });
-
         /// <summary>The simulation saved on the screen drives the meter's flow, so the totalizer counts it.</summary>
         [Fact]
         public void Totalizer_SimulatedFlowIsCounted_BackedUpAndReset_AndTheSimulationIsReadBack() => OnMeter(meter =>

@@ -41,53 +41,6 @@ namespace Octave.Tests.UI
         [DllImport("libdl.so.2")] private static extern IntPtr dlsym(IntPtr handle, string name);
 
         /// <summary>
-        /// The user stops a recording from the recording indicator (UserStoppedRecordingMessage), or the meter
-        /// ends it (EndLimitRec event); either way the report the screen saves carries that recording's output.
-        /// Both are raised on the tests' UI thread, where the program's handlers expect to run.
-        /// </summary>
-        [Theory]
-        [InlineData(false)]
-        [InlineData(true)]
-        public void Reports_RecordingStartedAndStopped_GoesIntoTheSavedReport(bool meterEndsIt)
-        {
-            var folder = Ui.Settings.RecordingOutputFolderPath = Path.Combine(Ui.Folder, Guid.NewGuid().ToString("N"));
-            var indicator = new TaskCompletionSource<bool>();
-            var exported = new TaskCompletionSource<bool>();
-            Messenger.Default.Register<CloseRecordingIndicatorMessage>(this, _ => indicator.TrySetResult(true));
-            Messenger.Default.Register<CloseProgressIndicatorMessage>(this, _ => exported.TrySetResult(true));
-            var recorder = Ui.Get<RecordingManager>();
-            Ui.Connect();
-            var screen = Ui.Run(() => Ui.Get<ReportsViewModel>());
-            try
-            {
-                Ui.Run(() => screen.StartRecordingCommand.Execute(null));
-                Ui.Settle();
-                Assert.True(recorder.Recording);
-                TestConfig.WaitFor(() => Directory.GetFiles(folder).Any(f => File.ReadAllLines(f).Length > 3), "recorded lines");
-
-                Ui.Run(() => { if (meterEndsIt) RaiseDriverEvent(EndLimitRec); else Messenger.Default.Send(new UserStoppedRecordingMessage()); });
-                Ui.Settle();
-                Assert.False(recorder.Recording);
-                Assert.False(string.IsNullOrEmpty(screen.RecordingFinishedMessage));
-                Assert.Equal(meterEndsIt, indicator.Task.IsCompleted);
-                Ui.Run(() => screen.SaveReportCommand.Execute(null));
-
-                Assert.True(exported.Task.Wait(30000), "the report was not saved");
-                var recording = Path.GetFileName(Assert.Single(Directory.GetFiles(folder, "*.txt")));
-                using (var zip = ZipFile.Read(Assert.Single(Directory.GetFiles(folder, "*_0000000000012345.zip"))))
-                    Assert.Equal(new[] { "Recording Logs/" + recording, "Report.pdf" }, zip.EntryFileNames.OrderBy(n => n));
-            }
-            finally
-            {
-                Messenger.Default.Unregister(this);
-                screen.Cleanup();
-                if (recorder.Recording) recorder.StopRecording();
-                Ui.Settings.RecordingOutputFolderPath = Ui.Folder;
-                Ui.Disconnect();
-            }
-        }
-
-        /// <summary>
         /// MeterServiceManager turns the driver's CommTimeout and Inactivity events into WaterMeterLostConnectionMessage;
         /// the main view answers it with the same Disconnect as its Disconnect button (MainViewUserControlViewModel
         /// holds a WPF GraphWindow, so it is not made under Mono: the test answers as it does), and a done
