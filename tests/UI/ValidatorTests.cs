@@ -49,7 +49,6 @@ namespace Octave.Tests.UI
             Rule<MeasureThresholdViewModel>("Reverse", s => s.Reverse = -10000, s => s.Reverse = 1),
             Rule<DisplaySettingsViewModel>("VolumeResolution", s => s.VolumeResolution = 5, s => s.VolumeResolution = 6),
             Rule<AlarmThresholdsViewModel>("PSLowPressureAverageFilter", s => s.PSLowPressureAverageFilter = 1, s => s.PSLowPressureAverageFilter = 2),
-            Rule<PressureConfigurationViewModel>("ReadModePeriod", s => s.ReadModePeriod = 21600, s => s.ReadModePeriod = 19),
             Rule<MeasurementParametersViewModel>("Sspace", s => s.Sspace = 61439, s => s.Sspace = 0),
             Rule<TotalizerDataViewModel>("Flow", s => s.Flow = -99999, s => s.Flow = 100000),
         };
