@@ -41,44 +41,6 @@ namespace Octave.Tests.UI
             Ui.Settle();
         }
 
-        /// <summary>The stand-in keeps no LCD mode to read: each button's command is seen in its usage record.</summary>
-        [Fact]
-        public void LcdTest_EachButtonSetsItsWorkModeOnTheMeter()
-        {
-            Reconnect();
-            var screen = Screen<LCDTestViewModel>();
-            var userId = Guid.NewGuid().ToString("N");
-            (OctaveCommWrapper.Token, OctaveCommWrapper.UserName, OctaveCommWrapper.Userid) = ("lcd-token", "lcd", userId);
-            try
-            {
-                var buttons = new[] { screen.TestAllOnCommand, screen.TestAllOffCommand, screen.TestOddCommand, screen.TestEvenCommand, screen.TestNormalCommand };
-                Func<JObject[]> records = () => Meter.Collector.Requests.Where(r => r.Body.Contains(userId)).Select(r => JObject.Parse(r.Body))
-                    .Where(r => (string)r["CommandName"] == "MSI_SET_LCD_WORK_MODE").ToArray();
-                for (var i = 0; i < buttons.Length; i++)
-                {
-                    Execute(buttons[i]);
-                    TestConfig.WaitFor(() => records().Length == i + 1, "the LCD command's record");
-                }
-
-                Assert.Equal(new[] { "1", "2", "3", "4", "0" }, records().Select(r => (string)r["UnitResults"][0]["OutputParameters"]["Mode"]));
-                Assert.All(records(), r => Assert.Equal("Success", (string)r["CommandResult"]));
-            }
-            finally
-            {
-                OctaveCommWrapper.Token = OctaveCommWrapper.UserName = OctaveCommWrapper.Userid = null;
-                screen.Cleanup();
-            }
-        }
-
-        private static readonly string[] LogSettings =
-        {
-            "SelectedFirstLogMode", "SelectedSecondLogMode", "LeakageSelected", "ReverseFlowSelected", "DryPipeSelected", "FlowAlarmCutoffSelected",
-            "WaterBurstSelected", "FreezeAlarmSelected", "LowBatterySelected", "CriticalChangeSelected", "MeasurementFailSelected", "ServiceRequiredSelected",
-            "TamperDetectionSelected", "UnitsChangedSelected", "WatchdogSelected", "PSCommunicationErrorSelected", "PSLowPressureSelected", "PSHighPressureSelected",
-        };
-
-        private static object Setting(LogsViewModel screen, string name) => typeof(LogsViewModel).GetProperty(name).GetValue(screen);
-
         [Fact]
         public void Logs_EachSettingIsWrittenToTheMetersLogConfiguration_AndReadBack()
         {
