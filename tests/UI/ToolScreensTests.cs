@@ -41,6 +41,15 @@ namespace Octave.Tests.UI
             Ui.Settle();
         }
 
+        private static readonly string[] LogSettings =
+        {
+            "SelectedFirstLogMode", "SelectedSecondLogMode", "LeakageSelected", "ReverseFlowSelected", "DryPipeSelected", "FlowAlarmCutoffSelected",
+            "WaterBurstSelected", "FreezeAlarmSelected", "LowBatterySelected", "CriticalChangeSelected", "MeasurementFailSelected", "ServiceRequiredSelected",
+            "TamperDetectionSelected", "UnitsChangedSelected", "WatchdogSelected", "PSCommunicationErrorSelected", "PSLowPressureSelected", "PSHighPressureSelected",
+        };
+
+        private static object Setting(LogsViewModel screen, string name) => typeof(LogsViewModel).GetProperty(name).GetValue(screen);
+
         [Fact]
         public void Logs_EachSettingIsWrittenToTheMetersLogConfiguration_AndReadBack()
         {
