@@ -94,7 +94,17 @@ static int st_set(int d, const char *key, const void *p, int n, int ko, int kl)
 #define SET(fn, key, n, ko, kl) int fn(int d, const void *p) { return st_set(d, key, p, n, ko, kl); }
 #define PAIR(k, n) GET(Get##k, #k, n, 0, 0) SET(Set##k, #k, n, 0, 0)
 #define VPAIR(k, n) GET(VELMERA_Get##k, #k, n, 0, 0) SET(VELMERA_Set##k, #k, n, 0, 0)
-#define CMD(fn) int fn(int d) { return chk(d); }
+static mem_t counted; /* the commands that carry no data: how often each was carried out (StandInCount) */
+static int count(int d, const char *fn)
+{
+    pthread_mutex_lock(&mx);
+    int r = dev_ok(d) ? OK : NOT_INIT;
+    ent_t *e = r ? NULL : find(&counted, fn, NULL, 0, 1);
+    if (e) (*(int *)e->data)++;
+    pthread_mutex_unlock(&mx);
+    return r;
+}
+#define CMD(fn) int fn(int d) { return count(d, #fn); }
 
 VPAIR(MeterIDInfo, 40) VPAIR(FlowLimits, 24) VPAIR(FlowAlarms, 16) VPAIR(SystemTick, 4) VPAIR(DisplayProperties, 4)
 VPAIR(CommTimeOut, 1) VPAIR(GeometryMeasurement, 16)
@@ -125,7 +135,7 @@ GET(GetPressureValue, "PressureValue", 4, 0, 0) GET(GetAccelerometerParameters, 
 GET(GetWMbusInfo, "WMbusInfo", 23, 0, 0) GET(GetLoraDeveUi, "LoraDeveUi", 8, 0, 0)
 GET(VELMERA_ReadDebugParameters, "DebugParameters", 37, 0, 0) GET(VELMERA_ReadExtDebugParameters, "ExtDebugParameters", 60, 0, 0)
 CMD(VELMERA_ResetAll) CMD(ResetAlarms) CMD(Stage2Calibration) CMD(DoAccelerometerCalibration) CMD(GetExternalFlashStatus)
-int ResetSpecificAlarms(int d, const void *p) { return chk(d); }
+int ResetSpecificAlarms(int d, const void *p) { return count(d, "ResetSpecificAlarms"); }
 int SetDflowStageTime(int d, uint16_t v) { return st_set(d, "DflowStageTime", &v, 2, 0, 0); }
 
 __attribute__((constructor)) static void init(void)
@@ -249,6 +259,10 @@ void StandInRaiseEvent(int code)
     if (cb && chk(cb_dev) == OK) cb(cb_dev, code, NULL);
     pthread_mutex_unlock(&cbmx);
 }
+/* Not an export either: how often a command that carries no data was carried out. */
+int StandInCount(const char *fn) { pthread_mutex_lock(&mx); ent_t *e = find(&counted, fn, NULL, 0, 0); int n = e ? *(int *)e->data : 0; pthread_mutex_unlock(&mx); return n; }
+/* Not an export either: the LCD work mode last set (the driver has no getter for it), -1 before any. */
+int StandInLCDWorkMode(void) { pthread_mutex_lock(&mx); const uint8_t *p = peek("LCDWorkMode"); int m = p ? p[0] | p[1] << 8 : -1; pthread_mutex_unlock(&mx); return m; }
 void SetCallbackNotify(int d, notify_t f, int fmt)
 {
     pthread_mutex_lock(&cbmx);

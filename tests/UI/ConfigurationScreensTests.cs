@@ -36,19 +36,20 @@ namespace Octave.Tests.UI
         private static void SetMeterData() =>
             Assert.Equal(ResponseStatus.Success, Meter.Await<ResponseStatus>(done => Ui.Run(() => Ui.Manager.SetMeterData(s => done(s), false))));
 
-        private static string NewFile(string name, string text = null)
-        {
-            var folder = Path.Combine(Ui.Folder, Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(folder);
-            if (text != null) File.WriteAllText(Path.Combine(folder, name), text);
-            return Path.Combine(folder, name);
-        }
+        private static string NewFolder() => Directory.CreateDirectory(Path.Combine(Ui.Folder, Guid.NewGuid().ToString("N"))).FullName;
 
-        [Fact]
-        public void PressureConfiguration_IsWrittenWithTheReadingTimesSortedAndRepeatsSwitchedOff_AndReadBack()
+        private static readonly string[] Slots = { "First", "Second", "Third", "Fourth", "Fifth", "Sixth" };
+
+        /// <summary>
+        /// Slots 1, 3 and 4 read at 14:30, 08:15 and 14:30 where their mode (E/D) enables them: the screen switches off a
+        /// repeated time, sorts the enabled times into slot order, and by time with slots 2-6 off enables slot 1.
+        /// </summary>
+        [Theory]
+        [InlineData("EDEEDD", "EDEDDD", 8.25, 14.5)]
+        [InlineData("DDDDDD", "EDDDDD", 14.5, 8.25)]
+        public void PressureConfiguration_IsWrittenWithItsReadingTimesInOrder_AndReadBack(string modes, string expected, double first, double third)
         {
             var before = Reconnect().PressureSensorConfig.ToDTO();
-            var day = DateTime.Today;
             var screen = Screen<PressureConfigurationViewModel>();
             try
             {
@@ -58,21 +59,21 @@ namespace Octave.Tests.UI
                     screen.ValueTypeSelected = PressureValueType.PSI;
                     screen.ReadModeSelected = PressureReadMode.ByTime;
                     screen.ReadModePeriod = 20;
-                    screen.PressureSensorFirstTimeReadTimeMode = screen.PressureSensorThirdTimeReadTimeMode = screen.PressureSensorFourthTimeReadTimeMode = PressureSensorReadTimeMode.Enable;
-                    screen.PressureSensorSecondTimeReadTimeMode = screen.PressureSensorFifthTimeReadTimeMode = screen.PressureSensorSixthTimeReadTimeMode = PressureSensorReadTimeMode.Disable;
-                    screen.PressureSensorFirstTime = screen.PressureSensorFourthTime = day.AddHours(14.5);
-                    screen.PressureSensorThirdTime = day.AddHours(8.25);
+                    for (var i = 0; i < 6; i++)
+                        typeof(PressureConfigurationViewModel).GetProperty($"PressureSensor{Slots[i]}TimeReadTimeMode").SetValue(screen,
+                            modes[i] == 'E' ? PressureSensorReadTimeMode.Enable : PressureSensorReadTimeMode.Disable);
+                    screen.PressureSensorFirstTime = screen.PressureSensorFourthTime = DateTime.Today.AddHours(14.5);
+                    screen.PressureSensorThirdTime = DateTime.Today.AddHours(8.25);
                 });
                 Save(screen);
 
                 var config = Reconnect().PressureSensorConfig;
                 var times = config.RtcParam.ReadingTime;
-                Assert.Equal((PressureSensorType.Type50Bar, PressureValueType.PSI, PressureReadMode.ByTime, (ushort)20), (config.SensorType, config.ValueType, config.ReadMode, config.ReadPeriod));
-                Assert.Equal(new[] { PressureSensorReadTimeMode.Enable, PressureSensorReadTimeMode.Disable, PressureSensorReadTimeMode.Enable, PressureSensorReadTimeMode.Disable },
-                    new[] { times.FirstTimeMode, times.SecondTimeMode, times.ThirdTimeMode, times.FourthTimeMode });
-                Assert.Equal((TimeSpan.FromHours(8.25), TimeSpan.FromHours(14.5)), (times.FirstTime.TimeOfDay, times.ThirdTime.TimeOfDay));
                 var shown = Screen<PressureConfigurationViewModel>();
-                Assert.Equal((PressureSensorType.Type50Bar, TimeSpan.FromHours(14.5)), (shown.SensorTypeSelected, shown.PressureSensorThirdTime.TimeOfDay));
+                Assert.Equal((PressureSensorType.Type50Bar, PressureValueType.PSI, PressureReadMode.ByTime, (ushort)20), (config.SensorType, config.ValueType, config.ReadMode, config.ReadPeriod));
+                Assert.Equal(expected, string.Concat(Slots.Select(n => typeof(PressureSensorReadingTime).GetProperty(n + "TimeMode").GetValue(times).Equals(PressureSensorReadTimeMode.Enable) ? "E" : "D")));
+                Assert.Equal((TimeSpan.FromHours(first), TimeSpan.FromHours(third)), (times.FirstTime.TimeOfDay, times.ThirdTime.TimeOfDay));
+                Assert.Equal((PressureSensorType.Type50Bar, TimeSpan.FromHours(third)), (shown.SensorTypeSelected, shown.PressureSensorThirdTime.TimeOfDay));
                 shown.Cleanup();
             }
             finally
@@ -128,15 +129,15 @@ namespace Octave.Tests.UI
         {
             var meter = Reconnect();
             var (length, high) = (meter.Geometry.Length, meter.FlowAlarm.High);
-            var file = NewFile("x");
+            var folder = NewFolder();
             try
             {
                 meter.Geometry.Length = 0.175;
                 meter.FlowAlarm.High = 33.5;
-                ConfigurationFile.SaveWaterMeterToFile(meter, "1", Path.GetDirectoryName(file), "Screen", MeterState.Started);
+                ConfigurationFile.SaveWaterMeterToFile(meter, "1", folder, "Screen", MeterState.Started);
                 Assert.NotEqual(0.175, Reconnect().Geometry.Length);
                 var screen = Screen<ConfigurationFileViewModel>();
-                screen.FilePath = Directory.GetFiles(Path.GetDirectoryName(file)).Single();
+                screen.FilePath = Directory.GetFiles(folder).Single();
 
                 Assert.True(screen.IsSaveEnable);
                 Ui.Run(() => screen.SaveCommand.Execute(null));
@@ -171,8 +172,10 @@ namespace Octave.Tests.UI
                 Reconnect();
                 var screen = Ui.Run(() => extended ? (ContentViewModelBase)Ui.Get<HydraulicCalibrationViewModel43>() : Ui.Get<HydraulicCalibrationViewModel>());
                 var type = screen.GetType();
+                var file = Path.Combine(NewFolder(), "table.ini");
+                File.WriteAllText(file, text);
                 // Browse opens a file dialog (WPF) and gives the chosen file to the screen's loader.
-                Ui.Run(() => type.GetMethod("LoadNewTable3", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(screen, new object[] { NewFile("table.ini", text) }));
+                Ui.Run(() => type.GetMethod("LoadNewTable3", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(screen, new object[] { file }));
                 Ui.Run(() => ((RelayCommand)type.GetProperty("UpdateTableValuesCommand").GetValue(screen)).Execute(null));
                 Ui.Settle();
 

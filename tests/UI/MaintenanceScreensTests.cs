@@ -1,16 +1,14 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;
-using Newtonsoft.Json.Linq;
 using Octave.Communication.OctaveComm.Adapter.Responses;
-using Octave.Communication.OctaveComm.Wrapper;
 using Octave.Tests.Communication;
 using Octave.Tests.WaterMeter;
-using Octave.Tests.ZendeBex;
 using Octave.UI.Messages.ProgressIndicatorMessages;
 using Octave.UI.ViewModel.ContentViewModels;
 using Octave.WaterMeter.MeterLogic;
@@ -84,68 +82,78 @@ namespace Octave.Tests.UI
         });
 
         /// <summary>
-        /// The reads fill the screen. The commands that leave nothing to read back are seen in the usage records the
-        /// program posts to the data collector; they are pressed off the tests' UI thread, so the device call and the
-        /// record's upload run on the thread pool as under WPF (on the UI thread the upload would wait for itself).
+        /// The reads fill the screen. The commands that leave nothing to read back are counted by the stand-in; the
+        /// specific alarms reset also clears the screen's selection only when the meter took it.
         /// </summary>
         [Fact]
         public void SpecialFunctions_ReadTheMeter_AndItsCommandsAreCarriedOut() => OnMeter(meter =>
         {
             var screen = Screen<SpecialFunctionsViewModel>();
-            Ui.Run(() => screen.Stage2Gain = 321);
-            Press(screen.ReadAccelerometerCommand);
-            Press(screen.ReadPressureValueCommand);
-            Press(screen.SetDflowStageTimeCommand);
+            var count = StandIn.Hook<StandIn.Count>("StandInCount");
+            var commands = new[] { "DoAccelerometerCalibration", "ResetAlarms", "ResetSpecificAlarms", "Stage2Calibration" };
+            var before = commands.Select(c => count(c)).ToArray();
+            Ui.Run(() => { screen.Stage2Gain = 321; screen.AlarmLeakageSelected = screen.AlarmLowBatterySelected = true; });
+
+            foreach (var button in new[] { screen.ReadAccelerometerCommand, screen.ReadPressureValueCommand, screen.CalibrateAccelerometerCommand,
+                         screen.ResetAlarmsCommand, screen.ResetSpecificAlarmsCommand, screen.Stage2CalibrationCommand, screen.SetDflowStageTimeCommand })
+                Press(button);
+            screen.Cleanup();
+
             Assert.Equal(((byte?)0, (short?)0, (short?)0, (short?)1000), (screen.AccStateMachine, screen.AccelerometerX, screen.AccelerometerY, screen.AccelerometerZ));
             Assert.Equal(3f, screen.PressureValue);
-
-            var user = Guid.NewGuid().ToString("N");
-            (OctaveCommWrapper.Token, OctaveCommWrapper.UserName, OctaveCommWrapper.Userid) = ("job16-token", "job16", user);
-            try
-            {
-                screen.AlarmLeakageSelected = screen.AlarmLowBatterySelected = true;
-                JObject Record(string command) => Meter.Collector.Requests.Where(r => r.Body.Contains(user)).Select(r => JObject.Parse(r.Body))
-                    .FirstOrDefault(r => (string)r["CommandName"] == command);
-                foreach (var (button, command) in new[] { (screen.CalibrateAccelerometerCommand, "MSI_DOACCMCALIBRATION"), (screen.ResetAlarmsCommand, "MSI_RESET_ALARMS"),
-                             (screen.ResetSpecificAlarmsCommand, "MSI_RESET_SPEC_ALARM"), (screen.Stage2CalibrationCommand, "MSI_SET_STAGE2") })
-                {
-                    button.Execute(null);
-                    TestConfig.WaitFor(() => Record(command) != null, command);
-                    Assert.Equal("Success", (string)Record(command)["CommandResult"]);
-                }
-                Console.WriteLine(Record("MSI_RESET_SPEC_ALARM"));
-                TestConfig.WaitFor(() => !screen.AlarmLeakageSelected && !screen.AlarmLowBatterySelected, "the selection cleared after the reset");
-            }
-            finally
-            {
-                OctaveCommWrapper.Token = OctaveCommWrapper.UserName = OctaveCommWrapper.Userid = null;
-                screen.Cleanup();
-            }
+            Assert.Equal(before.Select(n => n + 1), commands.Select(c => count(c)));
+            Assert.False(screen.AlarmLeakageSelected || screen.AlarmLowBatterySelected);
             Ui.Disconnect();
             Assert.Equal(321, Ui.Connect().FlowStageTime.DflowStageTime);
         });
-        /// <summary>The simulation saved on the screen drives the meter's flow, so the totalizer counts it.</summary>
+
+        /// <summary>The update's end is seen by the progress indicator closing; its outcome notice is a WPF window.</summary>
         [Fact]
-        public void Totalizer_SimulatedFlowIsCounted_BackedUpAndReset_AndTheSimulationIsReadBack() => OnMeter(meter =>
+        public void SpecialFunctions_FirmwareUpdate_RunsTheNewImageOnTheMeter() => OnMeter(meter =>
+        {
+            var closed = new TaskCompletionSource<bool>();
+            Messenger.Default.Register<CloseProgressIndicatorMessage>(this, _ => closed.TrySetResult(true));
+            var screen = Screen<SpecialFunctionsViewModel>();
+            try
+            {
+                screen.ImageFilePath = MeterSession.FirmwareFile(4, 17, 1);
+                Assert.True(screen.UpdateFirmWareEnabled);
+
+                Press(screen.UpdateFirmWareCommand);
+
+                Assert.True(closed.Task.Wait(30000), "the update did not finish");
+                Ui.Disconnect();
+                Assert.Equal("4.17.1", Ui.Connect().FWSoftwareVersion.Device.ToString());
+            }
+            finally
+            {
+                Messenger.Default.Unregister(this);
+                screen.Cleanup();
+            }
+        });
+
+        /// <summary>The simulation saved on the screen drives the meter's flow (1.5 m3/h without it), so the totalizer counts it.</summary>
+        [Fact]
+        public void Totalizer_ReadBackedUpAndReset_AndTheSimulatedFlowIsCounted_AndReadBack() => OnMeter(meter =>
         {
             var screen = Screen<TotalizerDataViewModel>();
+            Press(screen.ReadVolumeTotalizerBackupCommand);
+            var resets = screen.VolumeTotalizerBackupCounter;
+            Press(screen.ResetAccumulationCommand);
+            Press(screen.ReadVolumeTotalizerCommand);
+            Press(screen.ReadVolumeTotalizerBackupCommand);
+            Assert.InRange(screen.VolumeTotalizerPositive.Value, 0, 0.01);
+            Assert.Equal((resets + 1, 0.0), (screen.VolumeTotalizerBackupCounter, Math.Round(screen.VolumeTotalizerBackupPositive.Value, 2)));
+
             Ui.Run(() => { screen.SimulationMode = SimulationMode.Simulator; screen.Flow = 3600; screen.PosVolume = 12; screen.NegVolume = 3; });
             Press(screen.SaveChangesCommand);
-
+            var clock = Stopwatch.StartNew();
             Press(screen.ReadVolumeTotalizerCommand);
             var start = screen.VolumeTotalizerPositive.Value;
             Thread.Sleep(500);
             Press(screen.ReadVolumeTotalizerCommand);
-            Press(screen.ReadVolumeTotalizerBackupCommand);
-            var resets = screen.VolumeTotalizerBackupCounter;
-            Assert.InRange(screen.VolumeTotalizerPositive.Value - start, 0.4, 2);
-            Press(screen.ResetAccumulationCommand);
-            Press(screen.ReadVolumeTotalizerCommand);
-            Press(screen.ReadVolumeTotalizerBackupCommand);
+            Assert.InRange(screen.VolumeTotalizerPositive.Value - start, 0.45, clock.Elapsed.TotalSeconds + 0.05);
             screen.Cleanup();
-
-            Assert.InRange(screen.VolumeTotalizerPositive.Value, 0, 0.3);
-            Assert.Equal(resets + 1, screen.VolumeTotalizerBackupCounter);
             Ui.Disconnect();
             Ui.Connect();
             var again = Screen<TotalizerDataViewModel>();

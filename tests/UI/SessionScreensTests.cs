@@ -24,21 +24,54 @@ namespace Octave.Tests.UI
     {
         private const int CommTimeout = 6, Inactivity = 10001, EndLimitRec = 10002;
 
+        private static void RaiseDriverEvent(int code) => StandIn.Hook<StandIn.RaiseEvent>("StandInRaiseEvent")(code);
+
         /// <summary>
-        /// The stand-in's hook that raises a driver event (StandInRaiseEvent), taken from the library the program
-        /// has loaded: the tests' assembly has no dllmap to it.
+        /// The user stops a recording from the recording indicator (UserStoppedRecordingMessage), or the meter
+        /// ends it (EndLimitRec event, which also closes the indicator); either way the report the screen saves
+        /// carries that recording's output. Both are raised on the tests' UI thread, where the program's handlers run.
         /// </summary>
-        private static void RaiseDriverEvent(int code)
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void Reports_RecordingStartedAndStopped_GoesIntoTheSavedReport(bool meterEndsIt)
         {
-            var library = File.ReadLines("/proc/self/maps").Select(l => l.Split(' ').Last()).First(p => p.EndsWith("libOctaveComm.so"));
-            var raise = dlsym(dlopen(library, 2), "StandInRaiseEvent");
-            ((RaiseEvent)Marshal.GetDelegateForFunctionPointer(raise, typeof(RaiseEvent)))(code);
+            var folder = Ui.Settings.RecordingOutputFolderPath = Path.Combine(Ui.Folder, Guid.NewGuid().ToString("N"));
+            var indicator = new TaskCompletionSource<bool>();
+            var exported = new TaskCompletionSource<bool>();
+            Messenger.Default.Register<CloseRecordingIndicatorMessage>(this, _ => indicator.TrySetResult(true));
+            Messenger.Default.Register<CloseProgressIndicatorMessage>(this, _ => exported.TrySetResult(true));
+            var recorder = Ui.Get<RecordingManager>();
+            Ui.Connect();
+            var screen = Ui.Run(() => Ui.Get<ReportsViewModel>());
+            try
+            {
+                Ui.Run(() => screen.StartRecordingCommand.Execute(null));
+                Ui.Settle();
+                Assert.True(recorder.Recording);
+                TestConfig.WaitFor(() => Directory.GetFiles(folder).Any(f => File.ReadAllLines(f).Length > 3), "recorded lines");
+
+                Ui.Run(() => { if (meterEndsIt) RaiseDriverEvent(EndLimitRec); else Messenger.Default.Send(new UserStoppedRecordingMessage()); });
+                Ui.Settle();
+                Assert.False(recorder.Recording);
+                Assert.False(string.IsNullOrEmpty(screen.RecordingFinishedMessage));
+                Assert.Equal(meterEndsIt, indicator.Task.IsCompleted);
+                Ui.Run(() => screen.SaveReportCommand.Execute(null));
+
+                Assert.True(exported.Task.Wait(30000), "the report was not saved");
+                var recording = Path.GetFileName(Assert.Single(Directory.GetFiles(folder, "*.txt")));
+                using (var zip = ZipFile.Read(Assert.Single(Directory.GetFiles(folder, "*_0000000000012345.zip"))))
+                    Assert.Equal(new[] { "Recording Logs/" + recording, "Report.pdf" }, zip.EntryFileNames.OrderBy(n => n));
+            }
+            finally
+            {
+                Messenger.Default.Unregister(this);
+                screen.Cleanup();
+                if (recorder.Recording) recorder.StopRecording();
+                Ui.Settings.RecordingOutputFolderPath = Ui.Folder;
+                Ui.Disconnect();
+            }
         }
-
-        [UnmanagedFunctionPointer(CallingConvention.Cdecl)] private delegate void RaiseEvent(int code);
-
-        [DllImport("libdl.so.2")] private static extern IntPtr dlopen(string file, int mode);
-        [DllImport("libdl.so.2")] private static extern IntPtr dlsym(IntPtr handle, string name);
 
         /// <summary>
         /// MeterServiceManager turns the driver's CommTimeout and Inactivity events into WaterMeterLostConnectionMessage;
@@ -75,5 +108,24 @@ namespace Octave.Tests.UI
                 Ui.Disconnect();
             }
         }
+    }
+
+    /// <summary>
+    /// The stand-in's test hooks (StandInRaiseEvent raises a driver event, StandInCount tells how often a command
+    /// without data was carried out), from the library the program has loaded: the tests' assembly has no dllmap to it.
+    /// </summary>
+    internal static class StandIn
+    {
+        [UnmanagedFunctionPointer(CallingConvention.Cdecl)] public delegate void RaiseEvent(int code);
+        [UnmanagedFunctionPointer(CallingConvention.Cdecl)] public delegate int Count(string command);
+
+        public static T Hook<T>(string name) where T : Delegate
+        {
+            var library = File.ReadLines("/proc/self/maps").Select(l => l.Split(' ').Last()).First(p => p.EndsWith("libOctaveComm.so"));
+            return (T)Marshal.GetDelegateForFunctionPointer(dlsym(dlopen(library, 2), name), typeof(T));
+        }
+
+        [DllImport("libdl.so.2")] private static extern IntPtr dlopen(string file, int mode);
+        [DllImport("libdl.so.2")] private static extern IntPtr dlsym(IntPtr handle, string name);
     }
 }

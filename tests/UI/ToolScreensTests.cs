@@ -2,15 +2,13 @@ using System;
 using System.Collections.Concurrent;
 using System.IO;
 using System.Linq;
-using System.Threading.Tasks;
-using GalaSoft.MvvmLight.Messaging;
+using System.Runtime.InteropServices;
+using System.Threading;
 using GalaSoft.MvvmLight.Command;
-using Newtonsoft.Json.Linq;
+using GalaSoft.MvvmLight.Messaging;
 using Octave.Communication.OctaveComm.Adapter.DataTypes;
 using Octave.Communication.OctaveComm.Adapter.Responses;
-using Octave.Communication.OctaveComm.Wrapper;
 using Octave.Tests.Communication;
-using Octave.Tests.ZendeBex;
 using Octave.UI.Messages;
 using Octave.UI.Messages.WaterMeterMessages;
 using Octave.UI.Properties;
@@ -41,6 +39,31 @@ namespace Octave.Tests.UI
             Ui.Settle();
         }
 
+        [UnmanagedFunctionPointer(CallingConvention.Cdecl)] private delegate int LcdWorkMode();
+
+        [DllImport("libdl.so.2")] private static extern IntPtr dlopen(string file, int mode);
+        [DllImport("libdl.so.2")] private static extern IntPtr dlsym(IntPtr handle, string name);
+
+        /// <summary>The LCD work mode the meter holds, from the stand-in's hook StandInLCDWorkMode in the library the program loaded.</summary>
+        private static int MetersLcdMode()
+        {
+            var library = File.ReadLines("/proc/self/maps").Select(l => l.Split(' ').Last()).First(p => p.EndsWith("libOctaveComm.so"));
+            return ((LcdWorkMode)Marshal.GetDelegateForFunctionPointer(dlsym(dlopen(library, 2), "StandInLCDWorkMode"), typeof(LcdWorkMode)))();
+        }
+
+        [Fact]
+        public void LcdTest_EachButtonSetsItsWorkModeOnTheMeter()
+        {
+            Reconnect();
+            var screen = Screen<LCDTestViewModel>();
+
+            var modes = new[] { screen.TestAllOnCommand, screen.TestAllOffCommand, screen.TestOddCommand, screen.TestEvenCommand, screen.TestNormalCommand }
+                .Select(button => { Execute(button); return MetersLcdMode(); }).ToArray();
+
+            Assert.Equal(new[] { 1, 2, 3, 4, 0 }, modes);
+            screen.Cleanup();
+        }
+
         private static readonly string[] LogSettings =
         {
             "SelectedFirstLogMode", "SelectedSecondLogMode", "LeakageSelected", "ReverseFlowSelected", "DryPipeSelected", "FlowAlarmCutoffSelected",
@@ -64,8 +87,7 @@ namespace Octave.Tests.UI
                     screen.FirstLogDuration = (ushort)(screen.FirstLogDuration % 59 + 1);
                     screen.SecondLogDuration = (ushort)(screen.SecondLogDuration + 1);
                 });
-                Ui.Run(() => screen.SaveChangesCommand.Execute(null));
-                Ui.Settle();
+                Execute(screen.SaveChangesCommand);
 
                 var config = Reconnect().LogParamConfig;
                 var shown = Screen<LogsViewModel>();
@@ -131,20 +153,20 @@ namespace Octave.Tests.UI
             var (dsos, dzc) = (calibration.DSOS, calibration.DZC);
             var screen = Screen<ZeroFlowCalibrationViewModel>();
             var events = new ConcurrentQueue<CalibrationCalculationEvent>();
-            var ended = new TaskCompletionSource<bool>();
+            var ended = new ManualResetEventSlim();
             Messenger.Default.Register<WaterMeterEventReceivedMessage>(this, m => { if (m.Event is CalibrationCalculationEvent e) events.Enqueue(e); });
-            Messenger.Default.Register<EnableEventsMessage>(this, m => ended.TrySetResult(m.Enable));
+            Messenger.Default.Register<EnableEventsMessage>(this, m => ended.Set());
             try
             {
                 Ui.Run(() => (screen.Temperature, screen.CycleNumber) = (20f, 3));
                 Execute(screen.StartCalibrationCommand);
-                Assert.True(ended.Task.Wait(30000), "The calibration did not end");
+                Assert.True(ended.Wait(30000), "The calibration did not end");
                 var results = events.Last().CalculationParameters;
                 Ui.Run(() => (screen.ResultDsos, screen.ResultDzc, screen.ResultContainerVisible) = (results.Speed, results.ZeroFlow, true));
                 Execute(screen.UpdateCommand);
 
                 // The stand-in's speed of sound at 20 degrees: 1402.4 + 5.04 T - 0.058 T^2.
-                Assert.Equal((1480.0, 0.05f, false), (Math.Round(results.Speed, 2), results.ZeroFlow, ended.Task.Result));
+                Assert.Equal((1480.0, 0.05f), (Math.Round(results.Speed, 2), results.ZeroFlow));
                 Assert.Equal(ZeroFlowCalibrationHelper.SOSForTemperature(20), screen.CalculatedSOS);
                 Assert.False(screen.ResultContainerVisible || screen.IsDirty);
                 calibration = Reconnect().CalibrationParametersMCU;

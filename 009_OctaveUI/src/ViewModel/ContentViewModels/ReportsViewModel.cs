@@ -320,11 +320,13 @@ namespace Octave.UI.ViewModel.ContentViewModels
         
         /// <summary>
         /// Callback passed to RecordingManager.StartRecording. The work runs on the UI thread
-        /// because the manager may call it from another thread. The success flag is not checked, so
-        /// every call clears the recorded state, closes the indicator and shows the error.
+        /// because the manager may call it from another thread. A failed start clears the recorded
+        /// state, closes the indicator and shows the error.
         /// </summary>
         private void HandleFailedRecording(bool success)
         {
+            if (success)
+                return;
             DispatcherHelper.CheckBeginInvokeOnUI(delegate
                                                       {
                                                           RecordingFinishedMessage = string.Empty;
