@@ -358,13 +358,12 @@ namespace ZendeBex.Configuration
         {
             try
             {
-                // This updates the ConfigurationManager collection, not this instance's
-                // _connectionStrings, and nothing is saved.
-                var connStrElement = ConfigurationManager.ConnectionStrings[dbName];
+                var connStrElement = _connectionStrings[dbName];
 
                 if (connStrElement != null)
                 {
                     connStrElement.ConnectionString = value;
+                    _configuration.Save();
                     return true;
                 }
                 else

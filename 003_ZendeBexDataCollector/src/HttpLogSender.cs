@@ -55,8 +55,6 @@ namespace ZendeBex.DataCollector
                 else
                 {
                     _logger.Error(string.Format("There was a server error. status code {0}, message: {1}", responseData.ResponseStatusCode, responseData.Response), nameof(AsyncSendLog));
-                    // A plain Exception is not a WebException, so LogUploader rethrows it instead
-                    // of just logging it.
                     throw new Exception("There was a server error");
                 }
             }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Threading.Tasks;
@@ -78,8 +79,8 @@ namespace ZendeBex.DataCollector
         /// </summary>
         private async void UploadLog(string logPath, string token)
         {
-            // Skips a file that another call is already sending, so overlapping uploads do not
-            // post it twice.
+            // Skips a file that another call is sending or has already sent, so overlapping
+            // uploads do not post it twice.
             if (!_currentlyHandledLogs.TryAdd(logPath, ""))
             {
                 return;
@@ -87,6 +88,11 @@ namespace ZendeBex.DataCollector
 
             try
             {
+                if (!File.Exists(logPath))
+                {
+                    return;
+                }
+
                 string log = _logReader.ReadLog(logPath);
                 await _httpSender.AsyncSendLog(log, token).ConfigureAwait(false);
                 _logArchiver.Archive(logPath);
@@ -97,10 +103,11 @@ namespace ZendeBex.DataCollector
                 // the next UploadLogs call.
                 _logger.Error($"There was a problem with the connection. error: {e.Message}", nameof(UploadLog));
             }
-            catch
+            catch (Exception e)
             {
-                _currentlyHandledLogs.TryRemove(logPath, out string _);
-                throw;
+                // An exception leaving this async void method would end the process; the file
+                // stays on disk and is retried on the next UploadLogs call.
+                _logger.Error($"Failed to upload the log {logPath}. error: {e.Message}", nameof(UploadLog));
             }
             finally
             {

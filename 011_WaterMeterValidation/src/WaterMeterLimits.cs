@@ -18,10 +18,10 @@ namespace WaterMeter.Validation
         {
             public Limit<byte> uchPulseMode = new Limit<byte>(0, 3);
             /// <summary>
-            /// Values 1500 and 200 are accepted even though they lie above the 2 to 0x1c8 range,
+            /// Values 1500 and 2000 are accepted even though they lie above the 2 to 0x1c8 range,
             /// because Check lets listed values through.
             /// </summary>
-            public Limit<ushort> ushPulseWidth = new Limit<ushort>(2, 0x1c8) { Values = new List<ushort> { 1500, 200 } };
+            public Limit<ushort> ushPulseWidth = new Limit<ushort>(2, 0x1c8) { Values = new List<ushort> { 1500, 2000 } };
             public Limit<byte> uchUnit = new Limit<byte>(0, 0xa);
             public Limit<ushort> Resolution = new Limit<ushort>(0, 8);
         }

@@ -344,7 +344,7 @@ namespace WaterMeter.Validation
                 && SonataValidationManager.PulseTwoModeValues.Check((int)pulsePar.pulse_mode[1]) == 0
                 && SonataValidationManager.PulseOneWidthLimit.Check(pulsePar.pulse_width[0]) == 0
                 && SonataValidationManager.PulseTwoWidthLimit.Check(pulsePar.pulse_width[1]) == 0
-                && SonataValidationManager.PulseUnitValues.Check(pulsePar.pulse_units) == 0)
+                && SonataValidationManager.PulseUnitValues.Check((int)pulsePar.pulse_units) == 0)
             {
                 result = Success;
             }

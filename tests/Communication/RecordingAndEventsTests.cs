@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading;
 using Octave.Communication.OctaveComm.Adapter.DataTypes;
 using Octave.Communication.OctaveComm.Adapter.Responses;
+using Octave.Communication.Service.Operations.Get;
 using Octave.Communication.Service.Operations.Recording;
 using Octave.Communication.Service.Operations.Set;
 using Octave.Tests.ZendeBex;
@@ -15,7 +16,7 @@ namespace Octave.Tests.Communication
     public class RecordingAndEventsTests
     {
         private static StartRecordingOperation StartRecording(string folder) =>
-            Session.Execute(new StartRecordingOperation(1024, 4096, folder, 0xFF, 1, "Job8", 1000, 2));
+            Session.Execute(new StartRecordingOperation(1024, 4096, folder, 0xFF, 1, "Job8", 1000, 7));
 
         [Fact]
         public void Recording_WritesIntoTheFolderAndBaseNameSet_UntilStopped()
@@ -25,6 +26,8 @@ namespace Octave.Tests.Communication
             try
             {
                 Assert.Equal(ResponseStatus.Success, StartRecording(folder).OperationStatus);
+                // The event type chosen for the recording (7, extended long) is the one the meter sends.
+                Assert.Equal(7, Session.Execute(new GetDisplaySettingsOperation()).MeterEventTypeDTO.EventType);
                 TestConfig.WaitFor(() => Directory.Exists(folder) && Directory.GetFiles(folder).Any(f => File.ReadAllLines(f).Length > 4), "recorded lines");
                 var file = Assert.Single(Directory.GetFiles(folder));
                 Assert.Matches(@"^Job8_\d{8}_\d{6}\.txt$", Path.GetFileName(file));
@@ -39,6 +42,7 @@ namespace Octave.Tests.Communication
             finally
             {
                 Session.SetEventsMode(false);
+                SetEventType(2);
                 if (Directory.Exists(folder)) Directory.Delete(folder, true);
             }
         }

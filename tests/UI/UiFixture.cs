@@ -49,7 +49,6 @@ namespace Octave.Tests.UI
             if (Directory.Exists(Folder)) Directory.Delete(Folder, true);
             Directory.CreateDirectory(Folder);
             Settings.Default.ComPort = 3;
-            Settings.Default.SelectedBaudRate = "9600";
             Settings.Default.ConfigurationFileFolder = Folder;
             Settings.Default.RecordingOutputFolderPath = Folder;
             Run(DispatcherHelper.Initialize);

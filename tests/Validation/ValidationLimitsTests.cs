@@ -40,7 +40,7 @@ namespace Octave.Tests.Validation
             var limit = WaterMeterLimits.Get_ENCODER_PULSES_Limit(MeterType.Sonata).ushPulseWidth;
 
             Assert.Equal(expected, limit.Check(width));
-            Assert.Equal("[2 - 456, 1500, 200]", limit.ToString());
+            Assert.Equal("[2 - 456, 1500, 2000]", limit.ToString());
         }
 
         /// <summary>All four 4-20 mA limits, in both copies, take -10000 to 9999.</summary>

@@ -45,6 +45,8 @@ namespace Octave.Tests.Validation
         private static int Holiday(byte mode, byte communication) => Check(new E_HOLIDAY { mode = mode, ucEnDis_Com = communication }, h => V.SetHoliday_Validate(MeterType.Octave, h), p => V.SetHoliday_Validate(MeterType.Octave, p));
         private static int Security(uint level2) => Check(new SECURITY_CONFIG { SecurityTable = new uint[] { 0xFFF, 0xC00, level2, 0xFFF } }, V.SetSecurityConfig_Validate, V.SetSecurityConfig_Validate);
         private static int Passwords(string level3) => Check(new SECURITY_PASSWORDS { SecLevelPassword = new[] { Pw("a"), Pw("b"), Pw("c"), Pw(level3) } }, V.SetSecurityPasswords_Validate, V.SetSecurityPasswords_Validate);
+        private static int Pulses(PulseUnit unit) => Check(new PULSE_PAR { pulse_mode = new uint[] { 1, 6 }, pulse_width = new ushort[] { 450, 1 }, pulse_res = new ushort[2], pulse_units = (byte)unit },
+            p => V.SetPulseParameters_Validate(MeterType.Sonata, p), p => V.SetPulseParameters_Validate(MeterType.Sonata, p));
         private static Password Pw(string text) => new Password { PasswordValue = text };
 
         /// <summary>A valid structure passes and one field out of its range fails, for each check (0 Success, 1 Failure).</summary>
@@ -55,7 +57,9 @@ namespace Octave.Tests.Validation
             Assert.Equal((0, 1), (Check(new EVT_ONOFF { on_off = 1 }, V.VELMERA_EventsMode_Validate, V.VELMERA_EventsMode_Validate), Check(new EVT_ONOFF { on_off = 2 }, V.VELMERA_EventsMode_Validate, V.VELMERA_EventsMode_Validate)));
             Assert.Equal((0, 1, 1), (Geometry(100, 50), Geometry(251, 50), Geometry(100, 0)));
             Assert.Equal((0, 1), (Calib(0.5, -1), Calib(0.5, 1.5)));
-            Assert.Equal((0, 0, 1, 1), (EncoderPulses(0x1c8, 0xa), EncoderPulses(1500, 0), EncoderPulses(0x1c9, 0), EncoderPulses(10, 0xb)));
+            Assert.Equal((0, 0, 0, 1, 1), (EncoderPulses(0x1c8, 0xa), EncoderPulses(1500, 0), EncoderPulses(2000, 0), EncoderPulses(0x1c9, 0), EncoderPulses(10, 0xb)));
+            // A unit the enum defines but the list leaves out (litres) is refused.
+            Assert.Equal((0, 1), (Pulses(PulseUnit.M3), Pulses(PulseUnit.L)));
             Assert.Equal((0, 1), (Check(new OCTAVE_EVENT_TYPE { event_type = 3 }, e => V.SetEventType_Validate(MeterType.Octave, e), p => V.SetEventType_Validate(MeterType.Octave, p)),
                 Check(new OCTAVE_EVENT_TYPE { event_type = 4 }, e => V.SetEventType_Validate(MeterType.Octave, e), p => V.SetEventType_Validate(MeterType.Octave, p))));
             Assert.Equal((0, 1, 1), (FlowAlarms(2777.778, 0), FlowAlarms(2778, 0), FlowAlarms(1, -1)));
@@ -122,6 +126,8 @@ namespace Octave.Tests.Validation
         [InlineData(MeterType.Allegro, SonataOutputType.Q4_20, 0)]
         [InlineData(MeterType.Allegro, (SonataOutputType)99, 1)]
         [InlineData(MeterType.Neptune, (SonataOutputType)99, 1)]
+        [InlineData(MeterType.Sonata, SonataOutputType.QMOD, 0)]
+        [InlineData(MeterType.Sonata, SonataOutputType.LORA, 1)]
         [InlineData(MeterType.Octave, (SonataOutputType)99, 0)]
         public void SetCommMode_ChecksTheOutputTypeOfAllegroAndSonataFamilies(MeterType family, SonataOutputType mode, int expected)
         {

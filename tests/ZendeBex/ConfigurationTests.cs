@@ -49,6 +49,8 @@ namespace Octave.Tests.ZendeBex
             Assert.True(repository.WriteValue("Name", "changed", false, null));
             Assert.Equal("changed", Open(exe).ReadString("Name"));
             Assert.Null(ConfigurationManager.AppSettings["Name"]);
+            Assert.True(repository.WriteConnectionString("Db", "Server=other", null));
+            Assert.Equal(Tuple.Create("Server=other", true), Open(exe).ReadConnectionString("Db"));
         }
 
         [Fact]

@@ -89,15 +89,38 @@ namespace Octave.Tests.ZendeBex
             Assert.Equal(testMode ? 4 : 0, Directory.Exists(ArchiveFolder) ? Directory.GetFiles(ArchiveFolder).Length : 0);
         }
 
+        /// <summary>Each call uploads every pending file: a file that an earlier call has sent is skipped, not read again.</summary>
         [Fact]
-        public void RejectedRecord_IsKept_AndPostedAgainOnTheNextCall()
+        public void OverlappingUploads_PostEachRecordOnce()
         {
             var collector = Create(testMode: false);
-            _server.StatusCode = 400;
+            var errors = LogCapture.Events().Length;
+            var before = _server.Requests.Count;
+
+            for (var i = 0; i < 40; i++)
+            {
+                collector.LogCommandExecution(Command("o-" + i), "tok");
+                System.Threading.Thread.Sleep(i % 7);
+            }
+
+            TestConfig.WaitFor(() => Pending().Length == 0 && _server.Requests.Count - before == 40, "40 records sent");
+            System.Threading.Thread.Sleep(300);
+            Assert.Equal(Enumerable.Range(0, 40).Select(i => "o-" + i).OrderBy(id => id), Received().Skip(before).Select(r => (string)r["Id"]).OrderBy(id => id));
+            Assert.DoesNotContain(LogCapture.Events().Skip(errors), e => e.Level >= log4net.Core.Level.Error);
+        }
+
+        /// <summary>A 4xx reply comes back as a WebException, a 5xx one as a plain exception; either way the file stays.</summary>
+        [Theory]
+        [InlineData(400, "problem with the connection")]
+        [InlineData(500, "Failed to upload the log")]
+        public void RejectedRecord_IsKept_AndPostedAgainOnTheNextCall(int status, string logged)
+        {
+            var collector = Create(testMode: false);
+            _server.StatusCode = status;
             var errors = LogCapture.Events().Length;
 
             collector.LogLoginAttempt(new LoginAttempt(DateTime.UtcNow, "tester", "Failed", "l-2"), "tok");
-            TestConfig.WaitFor(() => LogCapture.Events().Skip(errors).Any(e => e.RenderedMessage.Contains("problem with the connection")), "the rejection");
+            TestConfig.WaitFor(() => LogCapture.Events().Skip(errors).Any(e => e.RenderedMessage.Contains(logged)), "the rejection");
             System.Threading.Thread.Sleep(200);
             Assert.Single(Pending(), f => File.ReadAllText(f).Contains("\"l-2\""));
 

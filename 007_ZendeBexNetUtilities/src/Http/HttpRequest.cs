@@ -647,7 +647,19 @@ namespace ZendeBex.NetUtilities.Http
         /// </summary>
         private static async Task<ResponseData> PostAsync(HttpContentType contentType, string clientData, WebRequest request)
         {
-            request = CreatePostRequest(contentType, clientData, request);
+            request = CreatePostRequest(contentType, null, request);
+            if (!string.IsNullOrEmpty(clientData))
+            {
+                // The request stream is awaited, so no pool thread blocks while it waits for a
+                // free connection.
+                byte[] sendData = Encoding.UTF8.GetBytes(clientData);
+                request.ContentType = FormatContentType(contentType);
+                request.ContentLength = sendData.Length;
+                using (Stream stream = await request.GetRequestStreamAsync())
+                {
+                    await stream.WriteAsync(sendData, 0, sendData.Length);
+                }
+            }
 
             string responseContent;
             HttpStatusCode responseStatusCode;

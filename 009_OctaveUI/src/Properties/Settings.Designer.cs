@@ -28,7 +28,7 @@ namespace Octave.UI.Properties {
         [UserScopedSetting, DefaultSettingValue("False")]
         public bool TermsAccepted { get => (bool)this["TermsAccepted"]; set => this["TermsAccepted"] = value; }
 
-        [UserScopedSetting, DefaultSettingValue("")]
+        [UserScopedSetting, DefaultSettingValue("9600")]
         public string SelectedBaudRate { get => (string)this["SelectedBaudRate"]; set => this["SelectedBaudRate"] = value; }
 
         [UserScopedSetting, DefaultSettingValue("<?xml version=\"1.0\" encoding=\"utf-16\"?>\r\n<ArrayOfString xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\" xmlns:xsd=\"http://www.w3.org/2001/XMLSchema\">\r\n  <string>9600</string>\r\n  <string>19200</string>\r\n  <string>38400</string>\r\n  <string>57600</string>\r\n  <string>115200</string>\r\n</ArrayOfString>")]

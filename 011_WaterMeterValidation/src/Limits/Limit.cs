@@ -262,11 +262,11 @@ namespace WaterMeter.Validation.Limits
             if (!Enum.IsDefined(typeof(T), inValue))
                 limitFlag = LimitResult.Out;            
 
-            // After IsDefined passes, the result is already In, so the loop cannot change it; any
-            // defined enum value is reported In, even one that is not in Values.
+            // A defined value is In only when it is in Values.
             if (limitFlag != LimitResult.Out)
             {
                 T t = (T)Enum.ToObject(typeof(T), inValue);
+                limitFlag = LimitResult.Out;
                 for (int i = 0; i < Values.Count; i++)
                 {
                     if (t.Equals(Values[i]))

@@ -1,4 +1,5 @@
 using Octave.Communication.OctaveComm.Adapter;
+using Octave.Communication.OctaveComm.Adapter.DataTypes;
 using Octave.Communication.OctaveComm.Adapter.Responses;
 
 namespace Octave.Communication.Service.Operations.Recording
@@ -75,6 +76,9 @@ namespace Octave.Communication.Service.Operations.Recording
             if (CheckForErrorAndUpdateStatus(localResponse)) return;
 
             localResponse = pOctaveCommAdapter.StartRecording(m_recordingTypeMask, m_recordingInterval);
+            if (CheckForErrorAndUpdateStatus(localResponse)) return;
+
+            localResponse = pOctaveCommAdapter.SetEventType(new MeterEventTypeDTO { EventType = m_eventType });
             if (CheckForErrorAndUpdateStatus(localResponse)) return;
 
             // Events mode is enabled only after recording has started. If this step fails,
