@@ -77,6 +77,12 @@ namespace Octave.Tests.ZendeBex
             public NameValueCollection Headers;
         }
 
+        /// <summary>
+        /// Mono's ServicePoint scheduler waits under its lock while a request is queued, so a burst of usage-record
+        /// uploads holds every pool thread until Mono adds more (seconds); enough threads from the start avoid that.
+        /// </summary>
+        static LoopbackHttpServer() => ThreadPool.SetMinThreads(64, 64);
+
         private readonly HttpListener _listener = new HttpListener();
         public readonly ConcurrentQueue<Request> Requests = new ConcurrentQueue<Request>();
         public volatile int StatusCode = 200;
