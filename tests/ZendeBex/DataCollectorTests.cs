@@ -97,15 +97,15 @@ namespace Octave.Tests.ZendeBex
             var errors = LogCapture.Events().Length;
             var before = _server.Requests.Count;
 
-            for (var i = 0; i < 40; i++)
+            for (var i = 0; i < 100; i++)
             {
                 collector.LogCommandExecution(Command("o-" + i), "tok");
                 System.Threading.Thread.Sleep(i % 7);
             }
 
-            TestConfig.WaitFor(() => Pending().Length == 0 && _server.Requests.Count - before == 40, "40 records sent");
+            TestConfig.WaitFor(() => Pending().Length == 0 && _server.Requests.Count - before == 100, "100 records sent");
             System.Threading.Thread.Sleep(300);
-            Assert.Equal(Enumerable.Range(0, 40).Select(i => "o-" + i).OrderBy(id => id), Received().Skip(before).Select(r => (string)r["Id"]).OrderBy(id => id));
+            Assert.Equal(Enumerable.Range(0, 100).Select(i => "o-" + i).OrderBy(id => id), Received().Skip(before).Select(r => (string)r["Id"]).OrderBy(id => id));
             Assert.DoesNotContain(LogCapture.Events().Skip(errors), e => e.Level >= log4net.Core.Level.Error);
         }
 
