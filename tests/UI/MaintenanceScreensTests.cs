@@ -26,28 +26,15 @@ namespace Octave.Tests.UI
         /// Runs a job on the meter the program signed in to and read (the login's role is what a restore signs in
         /// with again after the meter's reboot), then puts back the firmware and settings it had.
         /// </summary>
-        private static void OnMeter(Action<IWaterMeter> job)
+        private static void OnMeter(Action<IWaterMeter> job) => Ui.KeepingMeterSettings(() =>
         {
-            MeterSession.Connect();
-            var (configuration, functions) = (MeterSession.LastConfiguration, MeterSession.LastFunctions);
             MeterSession.Disconnect();
-            try
-            {
-                Assert.Equal(ResponseStatus.Success, Meter.Await<ResponseStatus>(done =>
-                    Ui.Run(() => Ui.Manager.Login(new List<string> { "distrib1" }, (t, s) => done(s), false))));
-                job(Ui.Connect());
-            }
-            finally
-            {
-                Ui.Disconnect();
-                var meter = MeterSession.Connect();
-                meter.UpdateMeterConfiguration(configuration, functions);
-                MeterSession.Save(meter);
-                MeterSession.Disconnect();
-            }
-        }
+            Assert.Equal(ResponseStatus.Success, Meter.Await<ResponseStatus>(done =>
+                Ui.Run(() => Ui.Manager.Login(new List<string> { "distrib1" }, (t, s) => done(s), false))));
+            job(Ui.Connect());
+        });
 
-        private static T Screen<T>() where T : ContentViewModelBase => Ui.Run(() => Ui.Get<T>());
+        private static T Screen<T>() where T : ContentViewModelBase => SettingsScreensTests.Screen<T>();
 
         /// <summary>Presses a screen's button and waits for the device calls it started.</summary>
         private static void Press(RelayCommand command)

@@ -16,25 +16,12 @@ namespace Octave.Tests.UI
         /// Runs a job on the meter the program read (firmware major 4 Octave, 5 Sonata), then puts back the
         /// firmware 4.17.0 and the settings the meter had before.
         /// </summary>
-        internal static void OnMeter(byte major, Action<IWaterMeter> job)
+        internal static void OnMeter(byte major, Action<IWaterMeter> job) => Ui.KeepingMeterSettings(() =>
         {
-            MeterSession.Connect();
-            var (configuration, functions) = (MeterSession.LastConfiguration, MeterSession.LastFunctions);
-            try
-            {
-                if (major != 4) Assert.True(MeterSession.UpdateFirmware(MeterSession.FirmwareFile(major, 17, 0)));
-                MeterSession.Disconnect();
-                job(Ui.Connect());
-            }
-            finally
-            {
-                Ui.Disconnect();
-                var meter = MeterSession.Connect();
-                meter.UpdateMeterConfiguration(configuration, functions);
-                MeterSession.Save(meter);
-                MeterSession.Disconnect();
-            }
-        }
+            if (major != 4) Assert.True(MeterSession.UpdateFirmware(MeterSession.FirmwareFile(major, 17, 0)));
+            MeterSession.Disconnect();
+            job(Ui.Connect());
+        });
 
         internal static T Screen<T>() where T : ContentViewModelBase => Ui.Run(() => Ui.Get<T>());
 

@@ -70,6 +70,25 @@ namespace Octave.Tests.UI
             return Manager.GetCurrentWaterMeter();
         }
 
+        /// <summary>Runs a job from the meter the tests' service read, then leaves it disconnected with the settings it had.</summary>
+        public static void KeepingMeterSettings(Action job)
+        {
+            MeterSession.Connect();
+            var (configuration, functions) = (MeterSession.LastConfiguration, MeterSession.LastFunctions);
+            try
+            {
+                job();
+            }
+            finally
+            {
+                Disconnect();
+                var meter = MeterSession.Connect();
+                meter.UpdateMeterConfiguration(configuration, functions);
+                MeterSession.Save(meter);
+                MeterSession.Disconnect();
+            }
+        }
+
         /// <summary>Leaves the meter disconnected, by the tests' service (Meter) and by the program's.</summary>
         public static void Disconnect()
         {
