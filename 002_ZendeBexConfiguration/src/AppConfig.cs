@@ -206,14 +206,16 @@ namespace ZendeBex.Configuration
         {
             try
             {
-                var connStrElement = ConfigurationManager.ConnectionStrings[dbName];
+                var currentConfig = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
+                var connStrElement = currentConfig.ConnectionStrings.ConnectionStrings[dbName];
 
                 if (connStrElement != null)
                 {
-                    // This changes only the in-memory connection string and is never saved to the
-                    // file; the collection read through ConfigurationManager is normally
-                    // read-only, so this can throw and end in the catch.
+                    // The connection string is changed in the executable's own config file and
+                    // saved; the section is then refreshed so later reads see the new value.
                     connStrElement.ConnectionString = value;
+                    currentConfig.Save();
+                    ConfigurationManager.RefreshSection("connectionStrings");
                     return true;
                 }
                 else
