@@ -16,6 +16,8 @@ namespace ZendeBex.DataCollector
         private readonly TimeSpan _retryInterval;
         private readonly int _retryCount;
         private readonly double _retryfactor;
+        private static readonly object _fileNameLock = new object();
+        private static long _lastFileTicks;
 
         public TextFileWriter(DataCollectorPaths paths, ILoggerFactory loggerFactory, TimeSpan retryInterval, int retryCount, double retryfactor)
         {
@@ -63,6 +65,14 @@ namespace ZendeBex.DataCollector
         private string GenerateFileName()
         {
             DateTime fileTimeStamp = DateTime.Now;
+            lock (_fileNameLock)
+            {
+                if (fileTimeStamp.Ticks <= _lastFileTicks)
+                {
+                    fileTimeStamp = new DateTime(_lastFileTicks + 1, fileTimeStamp.Kind);
+                }
+                _lastFileTicks = fileTimeStamp.Ticks;
+            }
             // Adding the ticks keeps names unique within the same second, for example
             // 2024-01-01-10-00-00 followed by the tick count.
             string fileName = $"{fileTimeStamp:yyyy-MM-dd-HH-mm-ss}_{fileTimeStamp.Ticks}";
