@@ -32,8 +32,8 @@ namespace ZendeBex.NetUtilities.Convert
             if (JToken.FromObject(value) is JValue jValue)
             {
                 string valueStr = jValue.Value.ToString();
-                int indexOfComma = valueStr.IndexOf(TypeSeparator);
-                // Keeps the text before the first comma, e.g. "System.String, mscorlib" becomes
+                int indexOfComma = IndexOfTopLevelSeparator(valueStr);
+                // Keeps the text before the first comma outside brackets, e.g. "System.String, mscorlib" becomes
                 // "System.String". A comma at index 0 counts as having no separator.
                 if (indexOfComma > 0)
                 {
@@ -50,6 +50,28 @@ namespace ZendeBex.NetUtilities.Convert
             {
                 LOGGER.Warn(String.Format("Unexpected tupe of value {0}", value), "WriteJson");
             }
+        }
+
+        private static int IndexOfTopLevelSeparator(string s)
+        {
+            int depth = 0;
+            for (int i = 0; i < s.Length; i++)
+            {
+                char c = s[i];
+                if (c == '[')
+                {
+                    depth++;
+                }
+                else if (c == ']')
+                {
+                    depth--;
+                }
+                else if (c == TypeSeparator && depth == 0)
+                {
+                    return i;
+                }
+            }
+            return -1;
         }
 
         /// <summary>
