@@ -23,7 +23,7 @@ namespace ZendeBex.NetUtilities.Http
         #region Public Methods
         /// <summary>
         /// Sends the given HTTP post and returns the server response. Note returns string.Empty if
-        /// !response.StatusDescription == HttpStatusCode.Ok (200)
+        /// !response.StatusCode == HttpStatusCode.Ok (200)
         /// </summary>
         /// <param name="URL">
         /// The HTTP address.
@@ -45,7 +45,7 @@ namespace ZendeBex.NetUtilities.Http
         /// </returns>
         public static string RequestPost(string URL, HttpContentType contentType, string clientData, string userLogin, string userPassword)
         {
-            // Stays empty unless the status description matches "OK", so a caller cannot tell an
+            // Stays empty unless the status code is 200, so a caller cannot tell an
             // empty body from a failed request.
             string serverResponse = string.Empty;
 
@@ -54,9 +54,9 @@ namespace ZendeBex.NetUtilities.Http
                 WebRequest request = CreateWebRequest(URL, contentType, clientData, userLogin, userPassword);
 
                 WebResponse response = request.GetResponse();
-                // Compares the server's reason phrase to the enum name "OK", not the numeric code,
-                // so a 200 reply with a different reason phrase is treated as a failure.
-                if (((HttpWebResponse)response).StatusDescription == HttpStatusCode.OK.ToString())
+                // Compares the numeric status code, so the reason phrase sent by the server
+                // does not matter.
+                if (((HttpWebResponse)response).StatusCode == HttpStatusCode.OK)
                 {
                     using (Stream dataStream = response.GetResponseStream())
                     {
@@ -126,9 +126,9 @@ namespace ZendeBex.NetUtilities.Http
                 request.Method = "GET";
 
                 WebResponse response = request.GetResponse();
-                // Same reason-phrase test as RequestPost; on any other phrase the method returns
+                // Same status code test as RequestPost; on any other status the method returns
                 // the empty string without logging.
-                if (((HttpWebResponse)response).StatusDescription == HttpStatusCode.OK.ToString())
+                if (((HttpWebResponse)response).StatusCode == HttpStatusCode.OK)
                 {
                     // Get the stream containing content returned by the server.
                     Stream dataStream = response.GetResponseStream();
@@ -192,8 +192,7 @@ namespace ZendeBex.NetUtilities.Http
                 cancellationToken.ThrowIfCancellationRequested();
 
                 var httpWebResponse = (HttpWebResponse)response;
-                // Unlike RequestPost, any code in the success range is accepted, not just a reason
-                // phrase of "OK".
+                // Unlike RequestPost, any code in the success range is accepted, not just 200.
                 if (HttpExtensions.IsSuccessRange(httpWebResponse.StatusCode))
                 {
                     serverResponse = GetServerResponse(httpWebResponse);
@@ -408,8 +407,8 @@ namespace ZendeBex.NetUtilities.Http
 
         /// <summary>
         /// A WebException carries the server's reply on HTTP error codes; returning it lets callers
-        /// read the status and body. On network failures e.Response is null, so null is returned
-        /// and the caller's GetServerResponse call throws.
+        /// read the status and body. On network failures e.Response is null, so the original
+        /// exception is rethrown.
         /// </summary>
         private static async Task<HttpWebResponse> SendRequestAsync(WebRequest request)
         {
@@ -421,6 +420,11 @@ namespace ZendeBex.NetUtilities.Http
             }
             catch (WebException e)
             {
+                if (e.Response == null)
+                {
+                    throw;
+                }
+
                 webResponse = e.Response;
             }
 
