@@ -68,9 +68,9 @@ namespace ZendeBex.NetUtilities.Http
         /// </exception>
         public async Task SendGetRequestAsync(string url, IDictionary<string, object> queryParameters)
         {
-            // Keys and values are not URL-encoded; for example { a: 1, b: "x y" } gives
-            // "url?a=1&b=x y". A null or empty dictionary leaves the URL as is.
-            var stringifiedParams = queryParameters?.Count > 0 ? url + "?" + string.Join("&", queryParameters.Select(x => $"{x.Key}={x.Value}"))
+            // Keys and values are URL-encoded; for example { a: 1, b: "x y" } gives
+            // "url?a=1&b=x%20y". A null or empty dictionary leaves the URL as is.
+            var stringifiedParams = queryParameters?.Count > 0 ? url + "?" + string.Join("&", queryParameters.Select(x => $"{Uri.EscapeDataString(x.Key)}={Uri.EscapeDataString(x.Value?.ToString() ?? string.Empty)}"))
                 : url;
 
             // The response is only disposed; its status and body are never read.
@@ -101,9 +101,9 @@ namespace ZendeBex.NetUtilities.Http
         /// </returns>
         public async Task SendPostRequestAsync(string url, string data, System.Threading.CancellationToken token)
         {
-            // ASCII encoding turns every non-ASCII character into '?', and a null data throws
+            // UTF-8 encoding keeps every character, and a null data throws
             // before any request is sent.
-            var stream = new System.IO.MemoryStream(System.Text.Encoding.ASCII.GetBytes(data));
+            var stream = new System.IO.MemoryStream(System.Text.Encoding.UTF8.GetBytes(data));
 
             using (var response = await _httpClient.PostAsync(url, new System.Net.Http.StreamContent(stream), token))
             {
