@@ -105,6 +105,7 @@ namespace ZendeBex.NetUtilities.Tcp
             {
                 throw new CommunicationTimeoutException($"Response was not received from {ipAddress}:{port} within {_tcpTimeoutMilliseconds} milliseconds");
             }
+            await readCount;
 
             if (_logger.DebugEnabled)
             {
@@ -135,6 +136,7 @@ namespace ZendeBex.NetUtilities.Tcp
             {
                 throw new CommunicationTimeoutException($"Failed to send message {message} to {ipAddress}:{port} within {_tcpTimeoutMilliseconds} milliseconds");
             }
+            await write;
             if (_logger.DebugEnabled)
             {
                 var content = new string(Encoding.UTF8.GetChars(buffer));
