@@ -6,7 +6,9 @@ namespace ZendeBex.NetUtilities
         public const string VALUE_SEPARATOR = "=";
         public string AddQueryString(string uri, string name, string value)
         {
-            return uri + QUERY_SEPARATOR + name + VALUE_SEPARATOR + value;
+            return uri + (uri.Contains(QUERY_SEPARATOR) ? "&" : QUERY_SEPARATOR)
+                + System.Uri.EscapeDataString(name ?? string.Empty) + VALUE_SEPARATOR
+                + System.Uri.EscapeDataString(value ?? string.Empty);
         }
     }
 }
