@@ -35,7 +35,7 @@ namespace Octave.Communication.OctaveComm.Adapter.DataTypes
                 FlowUnit = pDataStructure.FlowUnit,
                 SendFlags = pDataStructure.SendParamsFlagByte,
                 VolumeType = pDataStructure.VolumeType,
-                MeterIDMain = StringHelper.ToString(pDataStructure.MeterIDMain, 12),
+                MeterIDMain = StringHelper.ToString(pDataStructure.MeterIDMain, 16),
                 PressureUnits = pDataStructure.PressureUnit,
                 TemperatureUnits = pDataStructure.TemperatureUnits
             };
