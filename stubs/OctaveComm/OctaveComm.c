@@ -434,7 +434,7 @@ int GetTunnelFromModule(int d, uint8_t *p)
         if (!tunnel_pending) r = MODULE_TIMEOUT;
         else if (memset(p, 0, 60), tunnel_pending = 0, tunnel_req[0] != 1) r = UNKNOWN_CMD;
         else if (tunnel_req[1] == 0x06) {
-            uint8_t head[7] = { 1, 1, 60, 0, 11, 0, 1 }; /* info message, protocol 1, RSSI 60, SW 11.0 (OMS region), HW 1.0 */
+            uint8_t head[7] = { 1, 1, 60, 11, 1, 0, 1 }; /* info message, protocol 1, RSSI 60, SW 1.11 (minor 11: OMS region), HW 1.0 */
             uint16_t batt = 3600;
             memcpy(p, head, 7), memcpy(p + 7, eui, 8), p[21] = 1, memcpy(p + 22, &batt, 2);
         } else if (tunnel_req[1] == 0x00) p[1] = 1, p[2] = 0x2C, p[3] = 0x2D, memcpy(p + 4, eui + 4, 4);

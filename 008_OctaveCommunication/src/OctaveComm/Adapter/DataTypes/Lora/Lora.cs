@@ -46,7 +46,7 @@ namespace Octave.Communication.OctaveComm.Adapter.DataTypes.Lora
             return new LoraInfoDTO(true)
             {
                 OpMode = pDataStructure.OpMode,
-                HasOMS = IsRegionWithOms(pDataStructure.SwVersionMajor),
+                HasOMS = IsRegionWithOms(pDataStructure.SwVersionMinor),
                 Id = BitConverter.ToString(loraIDByteArr).Replace("-", ""),
                 IsValid = true
             };
