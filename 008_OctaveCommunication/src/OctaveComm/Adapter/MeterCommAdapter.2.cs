@@ -155,21 +155,17 @@ namespace Octave.Communication.OctaveComm.Adapter
                                 loraInfo = LoraInfoDTO.From(dump);
                             }
 
-                            // ResponseStatus is always Success here, even when the get failed.
-                            // Callers can only detect that failure from the placeholder
-                            // LoraInfoDTO(false).
+                            // The get status is reported on this path, matching GetLoraOMSId.
                             return new GetLoraInfoResponse()
                             {
-                                ResponseStatus = ResponseStatus.Success,
+                                ResponseStatus = getTunnelStatus1,
                                 LoraInfoDTO =loraInfo
                             };
                         default:
-                            // The failing send status is also discarded on this branch, which
-                            // reports Success with an empty DTO. Only the exception path returns
-                            // Failure.
+                            // This branch reports the failing send status with an empty DTO.
                             return new GetLoraInfoResponse()
                             {
-                                ResponseStatus = ResponseStatus.Success,
+                                ResponseStatus = responseStatus,
                                 LoraInfoDTO = new LoraInfoDTO(false)
                             };
                     }
@@ -285,10 +281,12 @@ namespace Octave.Communication.OctaveComm.Adapter
         {
             // Device family is detected by major firmware version 6. This calls
             // GetFirmwareVersion, which takes SyncObject. The lock is reentrant, so calling this
-            // while holding it is allowed. If the firmware query threw, the null DTO makes this
-            // dereference throw NullReferenceException. A non-success status without an exception
-            // compares against the unfilled struct's major instead.
-            return GetFirmwareVersion().FWSoftwareVersionDTO.DeviceVersionDTO.Major == 6;
+            // while holding it is allowed. If the firmware query fails or throws, this returns
+            // false.
+            GetFWVersionResponse fwResponse = GetFirmwareVersion();
+            return fwResponse.ResponseStatus == ResponseStatus.Success
+                && fwResponse.FWSoftwareVersionDTO != null
+                && fwResponse.FWSoftwareVersionDTO.DeviceVersionDTO.Major == 6;
         }
 
 
