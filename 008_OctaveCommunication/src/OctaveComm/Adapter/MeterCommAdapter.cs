@@ -778,8 +778,8 @@ namespace Octave.Communication.OctaveComm.Adapter
                 catch (Exception e)
                 {
                     OnException(e, "GetLoraConfiguration");
-                    // The exception path also returns Success, with every DTO left unset.
-                    return new GetLoraConfigurationResponse {ResponseStatus = ResponseStatus.Success};
+                    // The exception path returns Failure, with every DTO left unset.
+                    return new GetLoraConfigurationResponse {ResponseStatus = ResponseStatus.Failure};
                 }
             }
         }
