@@ -72,9 +72,14 @@ namespace Octave.Communication.Service.Operations.FirmWare
                     data = fotaPart.data
                 };
 
-                // The retry result is not checked, so the loop moves on to the next part even when
-                // a block was never accepted. The delay between attempts is two seconds.
+                // When the retries end without success, the update stops with the last block
+                // status. The delay between attempts is two seconds.
                 var result = Retry.Execute(() => { return UpdatePacket(pOctaveCommAdapter, packet); }, new TimeSpan(0, 0, 2), maxRetries, ResponseStatus.Success, true, true);
+                if (result != ResponseStatus.Success)
+                {
+                    OperationStatus = result;
+                    return;
+                }
                 // Progress is the part's start offset divided by 128, so a part starting at offset
                 // 1280 reports 10. The value is based on the offset of the part just sent, not on
                 // its end.
