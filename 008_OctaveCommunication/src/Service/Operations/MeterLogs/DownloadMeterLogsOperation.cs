@@ -226,9 +226,10 @@ namespace Octave.Communication.Service.Operations.MeterLogs {
                 }
             }
 
-            // Succeeded is never negative, so this yields Success when no chunk failed and
-            // SuccessWithNote otherwise. The counters add up across all types.
-            ExtendedStatus = Succeeded >= 0
+            // A failed count or clock query gives Failure. Otherwise Succeeded is never negative,
+            // so this yields Success when no chunk failed and SuccessWithNote otherwise. The
+            // counters add up across all types.
+            ExtendedStatus = !pass ? OperationExtendedStatus.Failure : Succeeded >= 0
                 ? Failed <= 0 ? OperationExtendedStatus.Success : OperationExtendedStatus.SuccessWithNote
                 : OperationExtendedStatus.Failure_SpecialFunctionalityNotSupported;
 
