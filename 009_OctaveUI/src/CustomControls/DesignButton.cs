@@ -10,7 +10,7 @@ namespace Octave.UI.CustomControls
     /// </summary>
     public class DesignButton : RadioButton
     {
-        public static readonly DependencyProperty DisplayContentMenuProperty = DependencyProperty.Register("DisplayContentMenu", typeof(bool), typeof(DesignButton), new FrameworkPropertyMetadata(null));
+        public static readonly DependencyProperty DisplayContentMenuProperty = DependencyProperty.Register("DisplayContentMenu", typeof(bool), typeof(DesignButton), new FrameworkPropertyMetadata(false));
         public static readonly DependencyProperty ImageSourceProperty = DependencyProperty.Register("ImageSource", typeof(ImageSource), typeof(DesignButton), new FrameworkPropertyMetadata(null));
         public static readonly DependencyProperty ImageSourceHoverProperty = DependencyProperty.Register("ImageSourceHover", typeof(ImageSource), typeof(DesignButton), new FrameworkPropertyMetadata(null));
         public static readonly DependencyProperty IconSourceProperty = DependencyProperty.Register("IconSource", typeof(ImageSource), typeof(DesignButton), new FrameworkPropertyMetadata(null));
