@@ -159,6 +159,7 @@ namespace Octave.UI.Report
                     // reads that stream only during Save below, so the stream must stay open until
                     // after zip.Save, which is why both using blocks wrap the save.
                     pdfRenderer.PdfDocument.Save(pdfStream, false);
+                    pdfStream.Position = 0;
                     zip.AddEntry("Report.pdf", pdfStream);
                     if (pRecordingFiles != null && pRecordingFiles.Any())
                     {
