@@ -34,7 +34,7 @@ namespace Octave.UI.Services
                 {
                     return await action();
                 }
-                catch (Exception ex) when (attempts < _maxAttempts)
+                catch (Exception ex) when (attempts < _maxAttempts && exceptionFilter(ex))
                 {
                     Log.Error(ex);
                     attempts++;
