@@ -175,12 +175,16 @@ namespace Octave.UI.Services
                     // The token is saved with every successful online sign-in, which resets the
                     // 24-hour offline window.
                     SaveOfflineToken(new OfflineTokenData { Token = result.AccessToken, AcquiredTime = DateTime.UtcNow });
-                    // When there are no roles, the old role file is not overwritten, so an older
-                    // role list can still be loaded offline.
+                    // When there are no roles, the role file is overwritten with an empty list, so
+                    // offline sign-in matches the last online sign-in.
                     if (loginResult.Roles.Any())
                     {
                         var rolePayload = string.Join(",", loginResult.Roles);
                         SaveRoleEncrypted(rolePayload);
+                    }
+                    else
+                    {
+                        SaveRoleEncrypted(string.Empty);
                     }
                 }
                 else
