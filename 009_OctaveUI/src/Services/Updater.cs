@@ -73,7 +73,10 @@ namespace Octave.UI.Services
             {
                 // Runs on every path, including the early return when no update exists, so the
                 // indicator never stays open.
-                ProgressIndicatorHelper.CloseIndicator();
+                DispatcherHelper.CheckBeginInvokeOnUI(() =>
+                {
+                    ProgressIndicatorHelper.CloseIndicator();
+                });
             }
 
             return isUpdated;
@@ -87,7 +90,10 @@ namespace Octave.UI.Services
 
         private static void ApplyUpdate(UpdateController controller, string progressMessage)
         {
-            ProgressIndicatorHelper.ShowIndicator("Updates", progressMessage);
+            DispatcherHelper.CheckBeginInvokeOnUI(() =>
+            {
+                ProgressIndicatorHelper.ShowIndicator("Updates", progressMessage);
+            });
             controller.DownloadUpdate();
             controller.ApplyUpdate();
         }
