@@ -22,12 +22,13 @@ namespace Octave.UI.Triggers
         }
 
         /// <summary>
-        /// Loaded can fire more than once, and each time adds another handler to the same viewers.
+        /// Loaded can fire more than once, so any existing handler is removed before it is added again.
         /// </summary>
         private void AssociatedObject_Loaded(object sender, RoutedEventArgs e)
         {
             foreach (ScrollViewer scrollViewer in GetScrollViewers())
             {
+                scrollViewer.ScrollChanged -= scrollViewer_ScrollChanged;
                 scrollViewer.ScrollChanged += scrollViewer_ScrollChanged;
             }
         }
