@@ -50,7 +50,7 @@ namespace Octave.UI.Validation.ViewModelValidation
         /// </summary>
         private static bool IsAlphaNumeric(string str)
         {
-            return str.All(ch => char.IsLetter(ch) || char.IsNumber(ch));
+            return str != null && str.All(ch => char.IsLetter(ch) || char.IsNumber(ch));
         }
     }
 }
