@@ -1235,9 +1235,8 @@ namespace Octave.UI.ViewModel.ContentViewModels
             }
             set
             {
-                // This setter does not call Dirty either. Only changes to the other fields mark
-                // the screen as changed.
                 m_MeasurementFailPercentageOn = value;
+                Dirty();
 
                 // The Off threshold must stay below On, so each On value narrows the Off range to
                 // 0..On-1. Values above the On maximum leave the Off range unchanged. Before
@@ -1274,9 +1273,10 @@ namespace Octave.UI.ViewModel.ContentViewModels
             }
             set
             {
-                // Off does not call Dirty and does not touch the On range. Only the validator and
+                // Off does not touch the On range. Only the validator and
                 // the On setter keep Off below On.
                 m_MeasurementFailPercentageOff = value;
+                Dirty();
 
                 RaisePropertyChanged("MeasurementFailPercentageOff");
             }
