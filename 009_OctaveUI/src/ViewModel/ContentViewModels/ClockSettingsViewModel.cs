@@ -299,8 +299,12 @@ namespace Octave.UI.ViewModel.ContentViewModels
             {
                 IWaterMeter lCurWaterMeter = IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter();
                 // The date comes from Date and the hour and minute from Time; seconds are set to
-                // zero, so 14:37:52 on the fifteenth becomes 14:37:00 on that day.
+                // zero when the minute differs from the meter's, so 14:37:52 on the fifteenth becomes
+                // 14:37:00 on that day, otherwise the meter's time is kept as it is.
                 DateTime vNewRTC = new DateTime(Date.Year, Date.Month, Date.Day, Time.Hour, Time.Minute, 0);
+                DateTime vOldSystemRTC = lCurWaterMeter.RTCDateTime.SystemDateTime;
+                if (new DateTime(vOldSystemRTC.Year, vOldSystemRTC.Month, vOldSystemRTC.Day, vOldSystemRTC.Hour, vOldSystemRTC.Minute, 0) == vNewRTC)
+                    vNewRTC = vOldSystemRTC;
                 // Ask user if he really wants to change the RTC field
                 if (lCurWaterMeter.MeterType == MeterType.Allegro)
                 {
