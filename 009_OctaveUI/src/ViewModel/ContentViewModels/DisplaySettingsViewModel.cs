@@ -147,10 +147,13 @@ namespace Octave.UI.ViewModel.ContentViewModels
                     {
                         var oldTemprature = new TemperatureConfig(waterMeter.TemperatureConfig);
                         waterMeter.TemperatureConfig.Mode = SelectedTemperatureMode;
-                        // One temperature selection is applied to both the temperature config and
-                        // the encoder extension config. Only the first of the two is included in
-                        // the change check below.
-                        waterMeter.EncoderExtInterface.EncoderExtConfig.TemperatureUnits = SelectedTemperatureMode;
+                        // One temperature selection is applied to both the temperature config and,
+                        // when present, the encoder extension config. Only the first of the two is
+                        // included in the change check below.
+                        if (waterMeter.EncoderExtInterface?.EncoderExtConfig != null)
+                        {
+                            waterMeter.EncoderExtInterface.EncoderExtConfig.TemperatureUnits = SelectedTemperatureMode;
+                        }
                         bool temperaturePropertyChanged = TemperatureConfig.NotEquals(waterMeter.TemperatureConfig, oldTemprature);
 
                         var oldDisplayFactor = new DisplayFactor(waterMeter.DisplayFactor);
