@@ -752,11 +752,21 @@ namespace Octave.UI.ViewModel.ContentViewModels
             ProgressIndicatorHelper.ShowIndicator(Resources.DownloadLogs, Resources.Downloading);
 
             // The folder is created if missing so a path typed or remembered from an earlier
-            // session still works; Directory.CreateDirectory throws on an invalid path, and
-            // nothing here catches it.
-            if (!Directory.Exists(FilePath))
+            // session still works; Directory.CreateDirectory throws on an invalid path, which is
+            // reported and ends the download.
+            try
             {
-                Directory.CreateDirectory(FilePath);
+                if (!Directory.Exists(FilePath))
+                {
+                    Directory.CreateDirectory(FilePath);
+                }
+            }
+            catch (Exception e)
+            {
+                Log.Error(e.Message, e);
+                ProgressIndicatorHelper.CloseIndicator();
+                SystemNotification.ShowError(e.Message);
+                return;
             }
             // The chosen folder is persisted only when a download starts, so a folder picked in
             // Browse but never used is not remembered across sessions.
