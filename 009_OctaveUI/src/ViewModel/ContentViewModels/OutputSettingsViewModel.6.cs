@@ -91,7 +91,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
             {
                 m_mbusInMinutes = value;
                 Dirty();
-                RaisePropertyChanged(()=>ModbusInMinutes);
+                RaisePropertyChanged(()=>MbusInMinutes);
             }
         }
 
