@@ -371,6 +371,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
                 m_extEncMessageType = value;
                 Dirty();
                 RaisePropertyChanged(() => ExtEncMessageType);
+                RaisePropertyChanged(() => ExtEncExtNumDigitsEnable);
                 // The digit limit depends on the message type (through SelectedOutputType and the
                 // version checks), so it is recomputed before the visibility switch and before the
                 // self-assignments below.
