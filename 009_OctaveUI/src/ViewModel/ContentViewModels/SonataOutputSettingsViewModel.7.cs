@@ -244,6 +244,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
             set
             {
                 m_dayLightMode = value;
+                Dirty();
                 RaisePropertyChanged(() => LoraDayLightMode);
             }
         }
