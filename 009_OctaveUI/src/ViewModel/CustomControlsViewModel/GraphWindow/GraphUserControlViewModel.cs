@@ -604,13 +604,13 @@ namespace Octave.UI.ViewModel.CustomControlsViewModel.GraphWindow
             
             double upStreamMinimumValue = UpStreamDataValues.Min(p => p.YValue);
             double downStreamMinimumValue = DownStreamDataValues.Min(p => p.YValue);
-            // Minimums are clamped to 0 before the 1.2 factor, so the lower bound is 0 whenever
-            // any value is 0 or negative. A positive minimum of 5 gives a lower bound of 6.
+            // Minimums are clamped to 0, so the lower bound is 0 whenever any value is 0 or
+            // negative. A positive minimum of 5 gives a lower bound of 5.
             double upDownMinimumValue = FindRangeMinimumValue(upStreamMinimumValue);
             double downUpMinimumValue = FindRangeMinimumValue(downStreamMinimumValue);
 
             StreamMaxValue = Math.Max(upDownMaximumValue, downUpMaximumValue) * 1.2;
-            StreamYMinimum = Math.Min(upDownMinimumValue, downUpMinimumValue) * 1.2;
+            StreamYMinimum = Math.Min(upDownMinimumValue, downUpMinimumValue);
 
             // When every value is 0, both bounds would be 0, so the axis falls back to a 0 to 5
             // range.
@@ -725,13 +725,17 @@ namespace Octave.UI.ViewModel.CustomControlsViewModel.GraphWindow
                 IEnumerable<GraphDataUnit> averagePoints = UncalibratedVelocityDataValues.Skip(Math.Max(0, UncalibratedVelocityDataValues.Count() - VelocityAverageMeasurementPointsCount)).Take(VelocityAverageMeasurementPointsCount);
                 VelocityAverageValue = averagePoints.Average(p => p.YValue);
                 AverageDataValues.Add(new GraphDataUnit(lastXValue, VelocityAverageValue));
+                while (AverageDataValues.Count > 0 && AverageDataValues[0].XValue < UncalibratedVelocityDataValues.First().XValue)
+                {
+                    AverageDataValues.RemoveAt(0);
+                }
             }
 
             double maximumValue = UncalibratedVelocityDataValues.Max(p => p.YValue);
             double minimumValue = UncalibratedVelocityDataValues.Min(p => p.YValue);
 
-            VelocityMaxValue = FindRangeMaximumValue(maximumValue);
-            VelocityYMinimum = FindRangeMinimumValue(minimumValue);
+            VelocityMaxValue = FindRangeMaximumValue(Math.Max(maximumValue, 0));
+            VelocityYMinimum = maximumValue < 0 ? FindRangeMaximumValue(minimumValue) : FindRangeMinimumValue(minimumValue);
 
             // When every velocity is 0, the axis falls back to 0 to 5.
             if (VelocityMaxValue.Equals(0.0))
