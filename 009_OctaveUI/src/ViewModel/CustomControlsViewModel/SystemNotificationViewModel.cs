@@ -34,7 +34,7 @@ namespace Octave.UI.ViewModel.CustomControlsViewModel
 
         /// <summary>
         /// Button visibility and the other members derived from Type read m_type, so they are
-        /// refreshed here. Text and Title get no notification and are read only when first bound.
+        /// refreshed here. Text is not derived from Type and notifies from its own setter.
         /// </summary>
         public SystemNotificationType Type
         {
@@ -45,6 +45,8 @@ namespace Octave.UI.ViewModel.CustomControlsViewModel
                 RaisePropertyChanged(() => YesButtonVisible);
                 RaisePropertyChanged(() => NoButtonVisible);
                 RaisePropertyChanged(() => OkButtonVisible);
+                RaisePropertyChanged(() => NotificationImage);
+                RaisePropertyChanged(() => Title);
             }
         }
         public string Text
