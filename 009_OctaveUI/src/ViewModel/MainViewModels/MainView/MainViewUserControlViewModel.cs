@@ -1080,11 +1080,11 @@ namespace Octave.UI.ViewModel.MainViewModels.MainView
         private void ShowHydraulicCalibration()
         {
             IWaterMeter waterMeter = IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter();
-            // The 4.3 calibration page is chosen by comparing the major and minor versions
-            // separately. For example, 4.3 and 5.3 qualify, but 5.0 does not because its minor
-            // version is below 3. Non-Octave meters always get the older page.
-            if (waterMeter.MeterType == MeterType.Octave && waterMeter.FWSoftwareVersion.Device.Major >= 4 &&
-                waterMeter.FWSoftwareVersion.Device.Minor >= 3)
+            // The 4.3 calibration page is chosen for firmware 4.3 or newer. The minor version is
+            // compared only when the major version is 4, so 4.3, 5.0 and 5.3 all qualify.
+            // Non-Octave meters always get the older page.
+            if (waterMeter.MeterType == MeterType.Octave && (waterMeter.FWSoftwareVersion.Device.Major > 4 ||
+                (waterMeter.FWSoftwareVersion.Device.Major == 4 && waterMeter.FWSoftwareVersion.Device.Minor >= 3)))
             {
                 CurrentContentViewModel = ContentViewBuilder.Build(ContentViewType.HydraulicCalibration43);
             }
