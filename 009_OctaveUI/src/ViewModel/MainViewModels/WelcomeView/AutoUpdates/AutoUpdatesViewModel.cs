@@ -116,6 +116,9 @@ namespace Octave.UI.ViewModel.MainViewModels.WelcomeView.AutoUpdates
             // The running assembly's version is what the update service compares against to decide
             // whether a newer version exists.
             controller.Version = Assembly.GetExecutingAssembly().GetName().Version;
+            controller.CheckForUpdateCompleted -= Controller_CheckForUpdateCompleted;
+            controller.DownloadUpdateCompleted -= Controller_DownloadUpdateCompleted;
+            controller.DownloadUpdateProgressChanged -= Controller_DownloadUpdateProgressChanged;
             controller.CheckForUpdateCompleted += Controller_CheckForUpdateCompleted;
             controller.DownloadUpdateCompleted += Controller_DownloadUpdateCompleted;
             controller.DownloadUpdateProgressChanged += Controller_DownloadUpdateProgressChanged;
