@@ -82,6 +82,7 @@ namespace Octave.WaterMeter.AcamCalibration
                 (pOperation =>
             {
                 m_inCalibration = false;
+                StopCalibrationFailedCheckTimer();
                 pAcamCalibrationFinishedDelegate(pOperation.OperationStatus);
             }));
         }
