@@ -108,7 +108,7 @@ namespace Octave.WaterMeter.Configuration
                                                    parameterSectionData);
             }
             // The ASIC set is written for Octave meters and for Sonata meters with the 2kb ASIC.
-            // On load it is read back from "D_Flow" only inside the Octave branch.
+            // On load it is read back from "D_Flow" under the same conditions.
             if (pWaterMeter.MeterType == MeterType.Octave ||
                 (pWaterMeter.MeterType == MeterType.Sonata && pWaterMeter.AsicType == AsicType.Asic2kb))
             {
@@ -1125,6 +1125,19 @@ namespace Octave.WaterMeter.Configuration
                                                                    mTestModeSectionData);
                 }
 
+                // The ASIC set is written for Sonata meters with the 2kb ASIC, so it is read back
+                // under the same condition.
+                if (pGetCurrentWaterMeter.AsicType == AsicType.Asic2kb)
+                {
+                    SectionData sonataDFlowSectionData =
+                        configData.Sections.GetSectionData("D_Flow");
+                    if (sonataDFlowSectionData != null &&
+                        pGetCurrentWaterMeter.AsicConfigurationSet != null)
+                    {
+                        pGetCurrentWaterMeter.AsicConfigurationSet.
+                            FromSectionData(sonataDFlowSectionData);
+                    }
+                }
                 // ACAM sections are applied only for the D2C ASIC, mirroring the save condition.
                 if (pGetCurrentWaterMeter.AsicType == AsicType.AsicD2C)
                 {
