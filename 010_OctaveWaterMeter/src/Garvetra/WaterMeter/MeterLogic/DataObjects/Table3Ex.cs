@@ -47,9 +47,8 @@ namespace Octave.WaterMeter.MeterLogic.DataObjects
 			{
 				Table3ExtendedPoint lT3ExPoint = Points[lPointIndex];
 				string keyName = NameForPointField(lPointIndex);
-				// Values use the current culture's format. In a locale with a comma decimal
-				// separator the extra commas break the three-way split on reading.
-				string keyValue = string.Format("{0} , {1}, {2}", lT3ExPoint.Re, lT3ExPoint.KFactor, lT3ExPoint.KtbFactor);
+				// Values use the invariant culture's format, so commas only separate the three fields.
+				string keyValue = string.Format(CultureInfo.InvariantCulture, "{0} , {1}, {2}", lT3ExPoint.Re, lT3ExPoint.KFactor, lT3ExPoint.KtbFactor);
 				lSectionData.Keys.AddKey(keyName, keyValue);
 			}
 			return lSectionData;
@@ -79,10 +78,10 @@ namespace Octave.WaterMeter.MeterLogic.DataObjects
 						if (values.Length == 3)
 						{
 							double re;
-							bool reSuccess = double.TryParse(values[0], out re);
+							bool reSuccess = double.TryParse(values[0], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out re);
 							double k, ctbFactor;
-							bool kSuccess = double.TryParse(values[1], out k);
-							bool ktbSuccess = double.TryParse(values[2], out ctbFactor);
+							bool kSuccess = double.TryParse(values[1], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out k);
+							bool ktbSuccess = double.TryParse(values[2], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out ctbFactor);
 							if (reSuccess && kSuccess && ktbSuccess)
 							{
 								Points.Add(new Table3ExtendedPoint() { Index = (ushort)i, Re = re, KFactor = k, KtbFactor = ctbFactor });
