@@ -44,7 +44,7 @@ namespace Octave.WaterMeter.MeterLogic.Converters
             1233.48183755, // DisplayUnits.FlowRateGPMVolumeAF = 4,
             0.00454609, // DisplayUnits.FlowRateIGPMVolumeImpGal = 5,
             102.79015461,  // DisplayUnits.FlowRateGPMVolumeAI = 6,
-            0.1192404712,  // DisplayUnits.FlowRateBPMVolumeBarrel = 7,
+            0.15898729493,  // DisplayUnits.FlowRateBPMVolumeBarrel = 7,
             1,    // DisplayUnits.FlowRateLtMVolumem3 = 8,
             1,    // DisplayUnits.FlowRateLtHVolumem3 = 9,
             0.001,     // DisplayUnits.FlowRateLtHVolumeL = 10,
