@@ -175,22 +175,22 @@ namespace Octave.WaterMeter.MeterLogic.DataObjects
             uint uiValueThresholdON;
             uint uiValueThresholdOFF;
 
-            // Parsing uses the current culture, while ToSectionData writes with the invariant
-            // culture. Under a comma-decimal locale "0.5" may not read back as written.
+            // Decimal values are parsed with the invariant culture, as ToSectionData writes them,
+            // so "0.5" reads back as written under any locale.
             if ((pSectionData.Keys[LeakageThresholdFieldName] != null) &&
-                Double.TryParse(pSectionData.Keys[LeakageThresholdFieldName], out dValue))
+                Double.TryParse(pSectionData.Keys[LeakageThresholdFieldName], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dValue))
             {
                 Leakage.Threshold = dValue;
             }
 
             if ((pSectionData.Keys[LeakageStartFieldName] != null) &&
-                Single.TryParse(pSectionData.Keys[LeakageStartFieldName], out fValue))
+                Single.TryParse(pSectionData.Keys[LeakageStartFieldName], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out fValue))
             {
                 Leakage.StartDuration = fValue;
             }
 
             if ((pSectionData.Keys[LeakageStopFieldName] != null) &&
-                Single.TryParse(pSectionData.Keys[LeakageStopFieldName], out fValue))
+                Single.TryParse(pSectionData.Keys[LeakageStopFieldName], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out fValue))
             {
                 Leakage.StopDuration = fValue;
             }
@@ -204,19 +204,19 @@ namespace Octave.WaterMeter.MeterLogic.DataObjects
             }
 
             if ((pSectionData.Keys[PipeThresholdFieldName] != null) &&
-                Double.TryParse(pSectionData.Keys[PipeThresholdFieldName], out dValue))
+                Double.TryParse(pSectionData.Keys[PipeThresholdFieldName], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dValue))
             {
                 PipeBurst.Threshold = dValue;
             }
 
             if ((pSectionData.Keys[PipeStartFieldName] != null) &&
-                Single.TryParse(pSectionData.Keys[PipeStartFieldName], out fValue))
+                Single.TryParse(pSectionData.Keys[PipeStartFieldName], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out fValue))
             {
                 PipeBurst.StartDuration = fValue;
             }
 
             if ((pSectionData.Keys[PipeStopFieldName] != null) &&
-                Single.TryParse(pSectionData.Keys[PipeStopFieldName], out fValue))
+                Single.TryParse(pSectionData.Keys[PipeStopFieldName], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out fValue))
             {
                 PipeBurst.StopDuration = fValue;
             }
@@ -228,19 +228,19 @@ namespace Octave.WaterMeter.MeterLogic.DataObjects
             }
 
             if ((pSectionData.Keys[ReverseThresholdFieldName] != null) &&
-                Double.TryParse(pSectionData.Keys[ReverseThresholdFieldName], out dValue))
+                Double.TryParse(pSectionData.Keys[ReverseThresholdFieldName], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dValue))
             {
                 Reverse.Threshold = dValue;
             }
 
             if ((pSectionData.Keys[ReverseStartFieldName] != null) &&
-                Single.TryParse(pSectionData.Keys[ReverseStartFieldName], out fValue))
+                Single.TryParse(pSectionData.Keys[ReverseStartFieldName], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out fValue))
             {
                 Reverse.StartDuration = fValue;
             }
 
             if ((pSectionData.Keys[ReverseStopFieldName] != null) &&
-                Single.TryParse(pSectionData.Keys[ReverseStopFieldName], out fValue))
+                Single.TryParse(pSectionData.Keys[ReverseStopFieldName], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out fValue))
             {
                 Reverse.StopDuration = fValue;
             }
@@ -252,19 +252,19 @@ namespace Octave.WaterMeter.MeterLogic.DataObjects
             }
 
             if ((pSectionData.Keys[DryThresholdFieldName] != null) &&
-                Double.TryParse(pSectionData.Keys[DryThresholdFieldName], out dValue))
+                Double.TryParse(pSectionData.Keys[DryThresholdFieldName], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dValue))
             {
                 Dry.Threshold = dValue;
             }
 
             if ((pSectionData.Keys[DryStartFieldName] != null) &&
-                Single.TryParse(pSectionData.Keys[DryStartFieldName], out fValue))
+                Single.TryParse(pSectionData.Keys[DryStartFieldName], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out fValue))
             {
                 Dry.StartDuration = fValue;
             }
 
             if ((pSectionData.Keys[DryStopFieldName] != null) &&
-                Single.TryParse(pSectionData.Keys[DryStopFieldName], out fValue))
+                Single.TryParse(pSectionData.Keys[DryStopFieldName], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out fValue))
             {
                 Dry.StopDuration = fValue;
             }
