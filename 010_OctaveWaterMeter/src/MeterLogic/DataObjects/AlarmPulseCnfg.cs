@@ -20,11 +20,12 @@ namespace Octave.WaterMeter.MeterLogic.DataObjects
         public const string EnableMaskFieldName = "EnableMask";
 
         /// <summary>
-        /// The copy leaves ConfigName at its default, so a copied entry loses any section name
+        /// The copy takes ConfigName from the source, so a copied entry keeps any section name
         /// assigned earlier.
         /// </summary>
         public AlarmPulseCnfg(AlarmPulseCnfg pAlarmPulseCnfg)
         {
+            ConfigName = pAlarmPulseCnfg.ConfigName;
             AlarmEnable = pAlarmPulseCnfg.AlarmEnable;
             Duration = pAlarmPulseCnfg.Duration;
             Polling = pAlarmPulseCnfg.Polling;
