@@ -37,8 +37,8 @@ namespace Octave.WaterMeter.MeterLogic.DataObjects
         }
 
         /// <summary>
-        /// Only resolution, display unit and display resolution are read; spares, operation mode
-        /// and self-activation stay zero, so ToDTO on the result sends zeros for them.
+        /// Every field is read, including spares, operation mode and self-activation,
+        /// so ToDTO on the result sends back the same values.
         /// </summary>
         public static AllegroCommonConfig From(AllegroCommonConfigDTO allegroConfigTypeDTO)
         {
@@ -47,6 +47,11 @@ namespace Octave.WaterMeter.MeterLogic.DataObjects
                 AllegroResolution = (AllegroResolutionDisplay)allegroConfigTypeDTO.amr_factor,
                 DisplayUnit = (DisplayUnit)allegroConfigTypeDTO.DisplayUnits,
                 DisplayResolution = allegroConfigTypeDTO.DisplayResolution,
+                operationMode = allegroConfigTypeDTO.operationMode,
+                SelfActivationOnOff = allegroConfigTypeDTO.SelfActivationOnOff,
+                spare1 = allegroConfigTypeDTO.spare1,
+                spare2 = allegroConfigTypeDTO.spare2,
+                spare3 = allegroConfigTypeDTO.spare3,
             };
         }
 
@@ -65,11 +70,12 @@ namespace Octave.WaterMeter.MeterLogic.DataObjects
             };
         }
         /// <summary>
-        /// AllegroResolution is not compared, so two configs differing only in it count as equal.
+        /// All fields are compared, including AllegroResolution.
         /// </summary>
         public static bool Equals(AllegroCommonConfig obj1, AllegroCommonConfig obj2)
         {
             return
+                obj1.AllegroResolution == obj2.AllegroResolution &&
                 obj1.DisplayResolution == obj2.DisplayResolution &&
                 obj1.DisplayUnit == obj2.DisplayUnit &&
                 obj1.operationMode == obj2.operationMode &&
