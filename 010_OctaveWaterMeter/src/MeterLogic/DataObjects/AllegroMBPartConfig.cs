@@ -22,11 +22,12 @@ namespace Octave.WaterMeter.MeterLogic.DataObjects
         public AllegroMBPartConfig() { }
 
         /// <summary>
-        /// AlarmEnable is not copied, so the copy's alarms start at the default value.
+        /// Copies all fields, including AlarmEnable.
         /// </summary>
         public AllegroMBPartConfig(AllegroMBPartConfig allegroMBPartConfig)
         {
             this.txIntervalInSeconds = allegroMBPartConfig.txIntervalInSeconds;
+            this.AlarmEnable = allegroMBPartConfig.AlarmEnable;
             this.uAlarmEnable = allegroMBPartConfig.uAlarmEnable;
             this.spare1 = allegroMBPartConfig.spare1;
             this.spare2 = allegroMBPartConfig.spare2;
@@ -61,8 +62,7 @@ namespace Octave.WaterMeter.MeterLogic.DataObjects
         }
 
         /// <summary>
-        /// Compares uAlarmEnable rather than AlarmEnable, so differing alarm flags alone do not
-        /// make configs unequal.
+        /// Compares uAlarmEnable and AlarmEnable, so differing alarm flags make configs unequal.
         /// </summary>
         public static bool Equals(AllegroMBPartConfig obj1, AllegroMBPartConfig obj2)
         {
@@ -71,7 +71,8 @@ namespace Octave.WaterMeter.MeterLogic.DataObjects
                 obj1.spare2 == obj2.spare2 &&
                 obj1.spare3 == obj2.spare3 &&
                 obj1.txIntervalInSeconds == obj2.txIntervalInSeconds &&
-                obj1.uAlarmEnable == obj2.uAlarmEnable;
+                obj1.uAlarmEnable == obj2.uAlarmEnable &&
+                obj1.AlarmEnable == obj2.AlarmEnable;
         }
 
         public static bool NotEquals(AllegroMBPartConfig obj1, AllegroMBPartConfig obj2)
