@@ -476,6 +476,7 @@ namespace Octave.WaterMeter.MeterLogic.DataObjects
                 && obj1.MaxAlarmScale == obj2.MaxAlarmScale
                 && obj1.MaxAlarmType == obj2.MaxAlarmType
                 && obj1.MinAlarmVolume == obj2.MinAlarmVolume
+                && obj1.MinAlarmThreshold == obj2.MinAlarmThreshold
                 && obj1.MinAlarmPeriod == obj2.MinAlarmPeriod
                 && obj1.MinAlarmScale == obj2.MinAlarmScale
                 && obj1.NightAlarmVolume == obj2.NightAlarmVolume
