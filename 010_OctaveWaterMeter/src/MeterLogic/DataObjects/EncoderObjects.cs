@@ -4,6 +4,7 @@ namespace Octave.WaterMeter.MeterLogic.DataObjects
     using System.Globalization;
     using IniParser.Model;
     using Octave.Communication.OctaveComm.Adapter.DataTypes;
+    using Octave.Infra.Extensions;
 
     using Octave.WaterMeter.MeterLogic.Converters;
 
@@ -352,10 +353,10 @@ namespace Octave.WaterMeter.MeterLogic.DataObjects
             }
 
             int sendFlagsInt;
-            // Enum.IsDefined accepts only a single declared value, so a combination of several
-            // SendFlags bits that is not declared itself is rejected and the old value is kept.
+            // Any combination of declared SendFlags bits is accepted; a value holding bits that no
+            // declared flag uses is rejected and the old value is kept.
             if (pSectionData.Keys[SendFlagsFieldName] != null && int.TryParse(pSectionData.Keys[SendFlagsFieldName], out sendFlagsInt) &&
-                Enum.IsDefined(typeof(SendFlags), sendFlagsInt))
+                FlagsExtensions.IsDefinedFlags<SendFlags>(sendFlagsInt))
             {
                 UISendFlags = (SendFlags)sendFlagsInt;
             }
@@ -783,7 +784,7 @@ namespace Octave.WaterMeter.MeterLogic.DataObjects
             }
 
             if (pSectionData.Keys[AlarmsDisEnFieldName] != null && int.TryParse(pSectionData.Keys[AlarmsDisEnFieldName], out tempConfigFieldInt) &&
-                Enum.IsDefined(typeof(AlarmDef), tempConfigFieldInt))
+                FlagsExtensions.IsDefinedFlags<AlarmDef>(tempConfigFieldInt))
             {
                 AlarmsDisEn = (AlarmDef)tempConfigFieldInt;
             }
