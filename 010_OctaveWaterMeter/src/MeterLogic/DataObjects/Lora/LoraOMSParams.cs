@@ -17,11 +17,12 @@ namespace Octave.WaterMeter.MeterLogic.DataObjects.Lora
         }
 
         /// <summary>
-        /// The copy takes only the identifier; IsValid stays false.
+        /// The copy takes the identifier and the validity flag.
         /// </summary>
         public LoraOMSParams(LoraOMSParams pLoraInfo)
         {
             OMDId = pLoraInfo.OMDId;
+            IsValid = pLoraInfo.IsValid;
         }
 
         public string OMDId { get; set; }
