@@ -55,6 +55,8 @@ namespace Octave.WaterMeter.MeterLogic.DataObjects.Lora
             TimeZoneOffset = pLoraRTCDateTime.TimeZoneOffset;
             RTCTime = new LoraRTCTime(pLoraRTCDateTime.RTCTime);
             RTCDate = new RTCDate(pLoraRTCDateTime.RTCDate);
+            DayLight = pLoraRTCDateTime.DayLight;
+            IsValid = pLoraRTCDateTime.IsValid;
             BuildDateTime();
         }
 
@@ -75,10 +77,8 @@ namespace Octave.WaterMeter.MeterLogic.DataObjects.Lora
         {
             get
             {
-                // Not the offset times 15: with offset 2 the product is 30 and 60/30 gives 2;
-                // integer division gives 0 once the product exceeds 60, and an offset of 9 wraps
-                // the sbyte cast to -121.
-                return TimeZoneOffset == 0 ? 0 : (60 / (sbyte)(TimeZoneOffset * 15));
+                // The offset counts quarter hours, so it is multiplied by 15.
+                return TimeZoneOffset == 0 ? 0 : (TimeZoneOffset * 15);
             }
         }
 
