@@ -1,5 +1,6 @@
 using IniParser.Model;
 using Octave.Communication.OctaveComm.Adapter.DataTypes;
+using Octave.Infra.Extensions;
 using Octave.WaterMeter.MeterLogic.Converters;
 using System;
 using System.Globalization;
@@ -116,10 +117,10 @@ namespace Octave.WaterMeter.MeterLogic.DataObjects
             }
 
             int sDis;
-            // Only a single defined AlarmDef value is taken; a combined mask that is not itself
-            // defined is ignored.
+            // Any combination of defined AlarmDef flags is taken; a mask with bits outside the
+            // defined flags is ignored.
             if (pSectionData.Keys[EnableMaskFieldName] != null && Int32.TryParse(pSectionData.Keys[EnableMaskFieldName], out sDis)
-                && Enum.IsDefined(typeof(AlarmDef), sDis))
+                && FlagsExtensions.IsDefinedFlags<AlarmDef>(sDis))
             {
                 AlarmsDisEn = (AlarmDef)sDis;
             }
