@@ -212,10 +212,9 @@ namespace Octave.WaterMeter.MeterLogic.DataObjects
 			if (pSectionData.Keys[LowThresholdFieldName] != null)
 			{
                 float lFloat;
-				// This parse uses the current culture, while ToSectionData writes with the
-				// invariant culture. On a comma-decimal machine, "1.5" is read differently or
-				// rejected.
-				if (float.TryParse(pSectionData.Keys[LowThresholdFieldName], out lFloat))
+				// This parse uses the invariant culture, as ToSectionData writes with the
+				// invariant culture, so "1.5" reads the same on a comma-decimal machine.
+				if (float.TryParse(pSectionData.Keys[LowThresholdFieldName], NumberStyles.Float, CultureInfo.InvariantCulture, out lFloat))
 				{
 					LowAlarm.ActThreshold = lFloat;
 				}
@@ -246,7 +245,7 @@ namespace Octave.WaterMeter.MeterLogic.DataObjects
 			if (pSectionData.Keys[HighThresholdFieldName] != null)
 			{
                 float lFloat;
-				if (float.TryParse(pSectionData.Keys[HighThresholdFieldName], out lFloat))
+				if (float.TryParse(pSectionData.Keys[HighThresholdFieldName], NumberStyles.Float, CultureInfo.InvariantCulture, out lFloat))
 				{
 					HighAlarm.ActThreshold = lFloat;
 				}
