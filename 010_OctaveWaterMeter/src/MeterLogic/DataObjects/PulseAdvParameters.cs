@@ -46,10 +46,9 @@ namespace Octave.WaterMeter.MeterLogic.DataObjects
             double lDouble;
 			if (pSectionData.Keys[PulseMaxFlowFieldName] != null)
 			{
-				// This parse uses the current culture, unlike the invariant write, so "2.5" may be
-				// read differently or rejected on comma-decimal systems. A missing or unparsable
+				// This parse uses the invariant culture, matching the write. A missing or unparsable
 				// key keeps the current value.
-				if (Double.TryParse(pSectionData.Keys[PulseMaxFlowFieldName], out lDouble))
+				if (Double.TryParse(pSectionData.Keys[PulseMaxFlowFieldName], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out lDouble))
 				{
 					PulseMaxFlow = lDouble;
 				}
