@@ -82,24 +82,24 @@ namespace Octave.WaterMeter.MeterLogic.DataObjects
       Double doubleValue;
       
       // A missing or unparsable key leaves the current value untouched, so a partial section
-      // updates only the keys it holds. Parsing uses the current culture, while ToSectionData
-      // writes invariant text.
-      if (pSectionData.Keys["Q4_20_MaxLimit"] != null && Double.TryParse(pSectionData.Keys["Q4_20_MaxLimit"], out doubleValue))
+      // updates only the keys it holds. Parsing uses the invariant culture, matching the text
+      // ToSectionData writes.
+      if (pSectionData.Keys["Q4_20_MaxLimit"] != null && Double.TryParse(pSectionData.Keys["Q4_20_MaxLimit"], NumberStyles.Float, CultureInfo.InvariantCulture, out doubleValue))
       {
         Maximum = doubleValue;
       }
 
-      if (pSectionData.Keys["Q4_20_MinLimit"] != null && Double.TryParse(pSectionData.Keys["Q4_20_MinLimit"], out doubleValue))
+      if (pSectionData.Keys["Q4_20_MinLimit"] != null && Double.TryParse(pSectionData.Keys["Q4_20_MinLimit"], NumberStyles.Float, CultureInfo.InvariantCulture, out doubleValue))
       {
         Minimum = doubleValue;
       }
 
-      if (pSectionData.Keys["Q4_20_MinLowLimit"] != null && Double.TryParse(pSectionData.Keys["Q4_20_MinLowLimit"], out doubleValue))
+      if (pSectionData.Keys["Q4_20_MinLowLimit"] != null && Double.TryParse(pSectionData.Keys["Q4_20_MinLowLimit"], NumberStyles.Float, CultureInfo.InvariantCulture, out doubleValue))
       {
         MinimumLow = doubleValue;
       }
 
-      if (pSectionData.Keys["Q4_20_MinHighLimit"] != null && Double.TryParse(pSectionData.Keys["Q4_20_MinHighLimit"], out doubleValue))
+      if (pSectionData.Keys["Q4_20_MinHighLimit"] != null && Double.TryParse(pSectionData.Keys["Q4_20_MinHighLimit"], NumberStyles.Float, CultureInfo.InvariantCulture, out doubleValue))
       {
         MinimumHigh = doubleValue;
       }
