@@ -38,7 +38,7 @@ namespace Octave.WaterMeter.MeterLogic.DataObjects
     #region Fields
 
     /// <summary>
-    /// This field is written to the settings file, but FromSectionData and Update never set it. The
+    /// This field is not written to the settings file, and FromSectionData and Update never set it. The
     /// daylight mode they read is kept in RTCTime.DayLight.
     /// </summary>
     public DayLightMode DayLight;
@@ -117,7 +117,7 @@ namespace Octave.WaterMeter.MeterLogic.DataObjects
       sectionData.Keys.AddKey(MinutesFieldName, RTCTime.Mintues.ToString(CultureInfo.InvariantCulture));
       // Writes the enum as its underlying number, which FromSectionData parses back with
       // Int32.TryParse.
-      var dayLight = Convert.ChangeType(DayLight, DayLight.GetTypeCode());
+      var dayLight = Convert.ChangeType(RTCTime.DayLight, RTCTime.DayLight.GetTypeCode());
       if (dayLight != null)
       {
         sectionData.Keys.AddKey(DayLightFieldName, dayLight.ToString());
