@@ -1,4 +1,5 @@
 using Octave.Communication.OctaveComm.Adapter.DataTypes;
+using Octave.Infra.Extensions;
 using Octave.Communication.OctaveComm.Adapter.DataTypes.Sonata;
 using IniParser.Model;
 using System.Globalization;
@@ -56,9 +57,8 @@ namespace Octave.WaterMeter.MeterLogic.DataObjects.Sonata
             // Invariant culture keeps the decimal point fixed, so a float such as 1.5 is written
             // as 1.5 and not 1,5.
             sectionData.Keys.AddKey(DataMessageTransmitIntervalFieldName, DataMessageTransmitInterval.ToString(CultureInfo.InvariantCulture));
-            // AlarmDef is written with ToString, which gives the member name, while
-            // FromSectionData only accepts a number, so this key does not load back.
-            sectionData.Keys.AddKey(AlarmsEnableFieldName, AlarmsEnable.ToString());
+            // AlarmDef is written as its number, which is what FromSectionData accepts.
+            sectionData.Keys.AddKey(AlarmsEnableFieldName, ((int)AlarmsEnable).ToString(CultureInfo.InvariantCulture));
             sectionData.Keys.AddKey(MesUnitsFieldName, MesUnits.ToString(CultureInfo.InvariantCulture));
             sectionData.Keys.AddKey(AmrFactorFieldName, MainExtraHostConfiguration.amr_factor.ToString(CultureInfo.InvariantCulture));
             sectionData.Keys.AddKey(SelfActivationVolFieldName, MainExtraHostConfiguration.self_activation_on_off_vol.ToString(CultureInfo.InvariantCulture));
@@ -86,9 +86,8 @@ namespace Octave.WaterMeter.MeterLogic.DataObjects.Sonata
             {
                 int alarms;
                 var isValid = int.TryParse(pSectionData.Keys[AlarmsEnableFieldName], out alarms);
-                // Only numbers that name a defined AlarmDef member are taken; combined flag values
-                // not declared as members are rejected.
-                if (isValid && System.Enum.IsDefined(typeof(AlarmDef), alarms))
+                // Any combination of defined AlarmDef flags is taken, as ToSectionData writes it.
+                if (isValid && FlagsExtensions.IsDefinedFlags<AlarmDef>(alarms))
                 {
                     AlarmsEnable = (AlarmDef)alarms;
                 }
