@@ -70,8 +70,8 @@ namespace Octave.WaterMeter.MeterLogic.DataObjects
         Table3Point point = Points[i];
         var tableKeyName = NameForPointField(i);
         // Written as "Re , CValue", which FromSectionData splits on the comma. The doubles use the
-        // current culture, so a comma decimal separator would add extra parts.
-        var tablePointValue = $"{point.Re} , {point.CValue}";
+        // invariant culture, so the decimal separator never adds extra parts.
+        var tablePointValue = $"{point.Re.ToString(CultureInfo.InvariantCulture)} , {point.CValue.ToString(CultureInfo.InvariantCulture)}";
         sectionData.Keys.AddKey(tableKeyName, tablePointValue);
       }
       return sectionData;
@@ -98,9 +98,9 @@ namespace Octave.WaterMeter.MeterLogic.DataObjects
             if (pointArray.Length == 2)
             {
               Double reValue;
-              Boolean success1 = Double.TryParse(pointArray[0], out reValue);
+              Boolean success1 = Double.TryParse(pointArray[0], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out reValue);
               Double cValue;
-              Boolean success2 = Double.TryParse(pointArray[1], out cValue);
+              Boolean success2 = Double.TryParse(pointArray[1], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out cValue);
 
               if (success1 && success2)
               {
