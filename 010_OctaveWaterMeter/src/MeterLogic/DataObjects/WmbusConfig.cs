@@ -1,6 +1,7 @@
 using System;
 using System.Text;
 using Octave.Communication.OctaveComm.Adapter.DataTypes;
+using Octave.Infra.Extensions;
 using System.Globalization;
 using IniParser.Model;
 using Octave.WaterMeter.MeterLogic.Converters;
@@ -213,13 +214,19 @@ namespace Octave.WaterMeter.MeterLogic.DataObjects
             {
                 VolumeResolution = (WmbusResolution)Val;
             }
-            // IsDefined accepts only values that are named members of AlarmDef. A combined mask
-            // with no single named member is skipped.
+            // The mask is accepted when every set bit belongs to a named member of AlarmDef, so
+            // combined masks are restored.
             if ((pSectionData.Keys[EnableMaskFieldName] != null) &&
                 int.TryParse(pSectionData.Keys[EnableMaskFieldName], out Val) &&
-                Enum.IsDefined(typeof(AlarmDef), Val))
+                FlagsExtensions.IsDefinedFlags<AlarmDef>(Val))
             {
                 AlarmEnable = (AlarmDef)Val;
+            }
+            if ((pSectionData.Keys[TxEnableFieldName] != null) &&
+                int.TryParse(pSectionData.Keys[TxEnableFieldName], out Val) &&
+                Enum.IsDefined(typeof(WmbusTxEnableMode), Val))
+            {
+                TxMode = (WmbusTxEnableMode)Val;
             }
             UInt32 lTxInter;
             if ((pSectionData.Keys[TxIntervalFieldName] != null) &&
