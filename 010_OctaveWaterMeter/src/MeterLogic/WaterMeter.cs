@@ -586,6 +586,15 @@ namespace Octave.WaterMeter.MeterLogic
             if (MeterType == MeterType.Allegro)
             {
                 pConfigurationDTO.AllegroConfigDTO = AllegroConfiguration.ToDTO();
+                pFunctionsDTO.LCDTypeDTO = ScreenType.ToDTO();
+                pFunctionsDTO.TestModeDTO = TestMode.ToDTO();
+                pConfigurationDTO.AsicTypeDTO = new AsicTypeDTO();
+                pConfigurationDTO.AsicTypeDTO.Type = AsicType;
+                if (AsicType == AsicType.Acam)
+                {
+                    pConfigurationDTO.AcamRegistersDTO = AcamRegisters.ToDTO();
+                    pConfigurationDTO.AcamAdvCnfgDTO = AcamAdvCnfg.ToDTO();
+                }
             }
         }
 
