@@ -113,11 +113,14 @@ namespace Octave.WaterMeter.ZeroFlowCalibration
         }
 
         /// <summary>
-        /// Reports failure but leaves InCalibration set and sends no stop operation.
+        /// Reports failure, clears InCalibration and sends the stop operation.
         /// </summary>
         private void CalibrationFailedCheckTimerCallback(object pState)
         {
+            StopCalibrationFailedCheckTimer();
+            m_inCalibration = false;
             m_calibrationFinishedDelegate(false, 0, 0);
+            m_meterCommService.ExecuteOperationAsync(new StopZeroFlowCalibrationOperation(), null);
         }
     }
 }
