@@ -140,9 +140,9 @@ namespace WaterMeter.Validation
         {
             public static int Get_RTC_Year_Limit()
             {
-                // Gives 2000 minus the current year, so the result is zero or negative and changes
+                // Gives the current year minus 2000, so the result is zero or positive and changes
                 // with the system clock.
-                return 2000 - DateTime.Now.Year;
+                return DateTime.Now.Year - 2000;
             }
             public static Limit<byte> RTC_WeekDayLimit = new Limit<byte>(1, 7);
             public static Limit<byte> RTC_MonthLimit = new Limit<byte>(1, 12);
