@@ -1,6 +1,7 @@
 using System.Globalization;
 using IniParser.Model;
 using Octave.Communication.OctaveComm.Adapter.DataTypes;
+using Octave.Infra.Extensions;
 
 namespace Octave.WaterMeter.MeterLogic.DataObjects
 {
@@ -92,7 +93,7 @@ namespace Octave.WaterMeter.MeterLogic.DataObjects
             int alarmDef;
             if (pSectionData.Keys[EnableMaskFieldName] != null && 
                 int.TryParse(pSectionData.Keys[EnableMaskFieldName], out alarmDef) &&
-                System.Enum.IsDefined(typeof(AlarmDef), alarmDef))
+                FlagsExtensions.IsDefinedFlags<AlarmDef>(alarmDef))
             {
                 AlarmDef = (AlarmDef) alarmDef;
             }
