@@ -88,8 +88,8 @@ namespace Octave.WaterMeter.MeterLogic.DataObjects
 
     /// <summary>
     /// Any key that is absent, unparsable or, for Mode, not a defined value leaves the current
-    /// property unchanged. Doubles are parsed in the current culture, while ToSectionData writes
-    /// invariant text.
+    /// property unchanged. Doubles are parsed in the invariant culture, as ToSectionData writes
+    /// them.
     /// </summary>
     public void FromSectionData(SectionData pSectionData)
     {
@@ -103,17 +103,17 @@ namespace Octave.WaterMeter.MeterLogic.DataObjects
         Mode = (SimulationMode) modeInt;
       }
 
-      if (pSectionData.Keys[FlowFieldName] != null && Double.TryParse(pSectionData.Keys[FlowFieldName], out doubleValue))
+      if (pSectionData.Keys[FlowFieldName] != null && Double.TryParse(pSectionData.Keys[FlowFieldName], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out doubleValue))
       {
         SimulatedFlow = doubleValue;
       }
 
-      if (pSectionData.Keys[PosVolumeFieldName] != null && Double.TryParse(pSectionData.Keys[PosVolumeFieldName], out doubleValue))
+      if (pSectionData.Keys[PosVolumeFieldName] != null && Double.TryParse(pSectionData.Keys[PosVolumeFieldName], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out doubleValue))
       {
         SimulatedPositiveVolume = doubleValue;
       }
 
-      if (pSectionData.Keys[NegVolumeFieldName] != null && Double.TryParse(pSectionData.Keys[NegVolumeFieldName], out doubleValue))
+      if (pSectionData.Keys[NegVolumeFieldName] != null && Double.TryParse(pSectionData.Keys[NegVolumeFieldName], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out doubleValue))
       {
         SimulatedNegativeVolume = doubleValue;
       }
