@@ -68,6 +68,7 @@ namespace Octave.Tests.UI
         [InlineData("", "HW1", "MeterID")]
         [InlineData("00000000000123456", "HW1", "MeterID")]
         [InlineData("0000-12345", "HW 1", "MeterID HardwareID")]
+        [InlineData(null, null, "MeterID HardwareID")]
         [InlineData("12345", "HW000000000000000001", "HardwareID")]
         public void MeterAndHardwareIds_AreOneToSixteenAndNineteenLettersOrDigits(string meterId, string hardwareId, string failing)
         {

@@ -1,10 +1,12 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Octave.Communication.OctaveComm.Adapter.DataTypes;
 using Octave.Communication.OctaveComm.Adapter.Responses;
 using Octave.Communication.Service.Operations.Set;
 using Octave.WaterMeter.Configuration;
+using Octave.WaterMeter.MeterLogic.DataObjects;
 using Xunit;
 
 namespace Octave.Tests.WaterMeter
@@ -76,6 +78,40 @@ namespace Octave.Tests.WaterMeter
             Assert.Equal(new[] { (0, 1500d, 1.25), (1, 30000d, 0.5) }, table.Points.Select(p => ((int)p.Index, p.Re, p.CValue)));
             Assert.Equal(1u, tableEx.Parameters.Size);
             Assert.Equal(new[] { (2000d, 1.5, 0.25) }, tableEx.Points.Select(p => (p.Re, p.KFactor, p.KtbFactor)));
+        }
+
+        /// <summary>
+        /// A file saved and loaded where the decimal separator is a comma keeps its fractions, and alarm masks that
+        /// combine several alarms come back whole.
+        /// </summary>
+        [Fact]
+        public void AFileSavedOnACommaDecimalMachine_LoadsItsFractionsAndCombinedAlarmMasks()
+        {
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                var meter = MeterSession.Connect();
+                meter.AlarmConfig.Leakage.Threshold = 0.5;
+                meter.ModbusInterface.ModbusParams.AlarmsDisEn = AlarmDef.Leakage | AlarmDef.Battery;
+                var folder = MeterSession.TempFolder();
+                ConfigurationFile.SaveWaterMeterToFile(meter, "1", folder, "Comma", MeterState.Started);
+                var file = Directory.GetFiles(folder).Single();
+
+                meter.AlarmConfig.Leakage.Threshold = 3;
+                meter.ModbusInterface.ModbusParams.AlarmsDisEn = AlarmDef.Dry;
+                ConfigurationFile.LoadWaterMeterDataFromFile(file, meter);
+
+                Assert.Equal(0.5, meter.AlarmConfig.Leakage.Threshold);
+                Assert.Equal(AlarmDef.Leakage | AlarmDef.Battery, meter.ModbusInterface.ModbusParams.AlarmsDisEn);
+                var table = new Table3();
+                table.FromSectionData(new Table3 { Parameters = new Table3Parameters { Size = 1 }, Points = new List<Table3Point> { new Table3Point { Re = 1500.5, CValue = 1.25 } } }.ToSectionData());
+                Assert.Equal(new[] { (1500.5, 1.25) }, table.Points.Select(p => (p.Re, p.CValue)));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
     }
 }

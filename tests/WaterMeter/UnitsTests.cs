@@ -37,6 +37,7 @@ namespace Octave.Tests.WaterMeter
         [InlineData(DisplayUnit.FlowRateGPMVolumeGal, 31.7006, 264.1721)]
         [InlineData(DisplayUnit.FlowRateGPMVolumeAF, 31.7006, 0.000811)]
         [InlineData(DisplayUnit.FlowRateLtHVolumeL, 7200, 1000)]
+        [InlineData(DisplayUnit.FlowRateBPMVolumeBarrel, 0.7548, 6.2898)]
         [InlineData(DisplayUnit.Kwh, 0, 0)]
         public void FromMeterHour_AndFromMeterCubicHour_ConvertIntoTheDisplayUnit(DisplayUnit unit, double flow, double volume)
         {

@@ -1,5 +1,8 @@
+using Octave.Communication.OctaveComm.Adapter.DataTypes;
+using Octave.Communication.OctaveComm.Adapter.DataTypes.Lora;
 using Octave.Communication.OctaveComm.Adapter.Responses;
 using Octave.WaterMeter.MeterLogic.DataObjects;
+using Octave.WaterMeter.MeterLogic.DataObjects.Lora;
 using Xunit;
 
 namespace Octave.Tests.WaterMeter
@@ -70,6 +73,28 @@ namespace Octave.Tests.WaterMeter
 
             Assert.Equal(99, meter.FlowAlarm.High);
             Assert.Equal(configuration.GeometryDTO.Length, meter.Geometry.Length);
+        }
+
+        /// <summary>An Allegro configuration writes back the operation mode it read, and a changed resolution counts as a change.</summary>
+        [Fact]
+        public void AllegroCommonConfig_WritesBackWhatItRead_AndSeesAResolutionChange()
+        {
+            var read = AllegroCommonConfig.From(new AllegroCommonConfigDTO { amr_factor = 3, operationMode = 2, SelfActivationOnOff = 1 });
+            var changed = new AllegroCommonConfig(read) { AllegroResolution = AllegroResolutionDisplay.One };
+
+            Assert.Equal(((byte)2, (byte)1), (read.ToDTO().operationMode, read.ToDTO().SelfActivationOnOff));
+            Assert.True(AllegroCommonConfig.NotEquals(read, changed));
+        }
+
+        /// <summary>A LoRa time stamp gives its zone offset, counted in quarter hours, in minutes; a copy keeps daylight saving and validity.</summary>
+        [Fact]
+        public void LoraTimeStamp_GivesItsOffsetInMinutes_AndACopyKeepsDaylightAndValidity()
+        {
+            var stamp = new LoraRTCDateTime(new LoraTimeStampDTO(true) { Day = 14, Month = 12, Year = 26, WeekDay = 1, Hour = 10, DST = true, TimeZoneOffset = 8 });
+            var copy = new LoraRTCDateTime(stamp);
+
+            Assert.Equal(120, stamp.TimeZoneOffsetInMinutes);
+            Assert.Equal((LoraDayLightMode.Enable, true), (copy.DayLight, copy.IsValid));
         }
     }
 }

@@ -63,11 +63,17 @@ namespace Octave.Tests.ZendeBex
             [JsonConverter(typeof(NameValueCollectionConverter))] public NameValueCollection Pairs = new NameValueCollection { { "a", "1" }, { "b", "2" } };
         }
 
+        private class GenericRecord
+        {
+            [JsonConverter(typeof(TypeJsonConverter))] public Type Kind = typeof(List<int>);
+        }
+
         [Fact]
         public void JsonConverters_WriteTheirFormats_AndReadBackNameValuePairs()
         {
             Assert.Equal("{\"Bytes\":\"0AFF\",\"Kind\":\"System.String\",\"Day\":\"2024-03-09\",\"Pairs\":{\"a\":\"1\",\"b\":\"2\"}}",
                 JsonConvert.SerializeObject(new Record()));
+            Assert.Equal("{\"Kind\":" + JsonConvert.ToString(typeof(List<int>).FullName) + "}", JsonConvert.SerializeObject(new GenericRecord()));
             var pairs = JsonConvert.DeserializeObject<NameValueCollection>("{\"a\":\"1\",\"n\":5,\"b\":\"2\"}", new NameValueCollectionConverter());
             Assert.Equal(new[] { "a=1", "b=2" }, pairs.AllKeys.Select(k => k + "=" + pairs[k]));
             Assert.Throws<NotSupportedException>(() => JsonConvert.DeserializeObject<Record>("{\"Bytes\":\"0AFF\"}"));

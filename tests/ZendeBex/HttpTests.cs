@@ -37,6 +37,8 @@ namespace Octave.Tests.ZendeBex
             var put = await HttpRequest.PutAsync(_server.Url + "put", HttpContentType.HttpContentJson, "{\"é\":1}", new Dictionary<string, string>());
             await sender.SendGetRequestAsync(_server.Url + "sender", new Dictionary<string, object> { ["a"] = 1, ["b"] = "x" });
             await sender.SendPostRequestAsync(_server.Url + "sender", "body", CancellationToken.None);
+            await sender.SendGetRequestAsync(_server.Url + "query", new Dictionary<string, object> { ["b"] = "x y&c=é" });
+            await sender.SendPostRequestAsync(_server.Url + "query", "é", CancellationToken.None);
 
             Assert.Equal(Tuple.Create("reply", HttpStatusCode.OK), Tuple.Create(posted.Response, posted.ResponseStatusCode));
             Assert.Equal(HttpStatusCode.OK, put.ResponseStatusCode);
@@ -49,7 +51,9 @@ namespace Octave.Tests.ZendeBex
                 "PUT /put application/json  {\"é\":1}",
                 "GET /sender?a=1&b=x",
                 "POST /sender   body",
-            }, Enumerable.Range(0, 7).Select(Seen));
+                "GET /query?b=x%20y%26c%3D%C3%A9",
+                "POST /query   é",
+            }, Enumerable.Range(0, 9).Select(Seen));
         }
 
         [Fact]
@@ -71,6 +75,16 @@ namespace Octave.Tests.ZendeBex
             var before = _server.Requests.Count;
             Assert.Equal("", HttpRequest.RequestPost(_server.Url, HttpContentType.Unknown, "x", null, null));
             Assert.Equal(before, _server.Requests.Count);
+        }
+
+        [Fact]
+        public async Task AnOkWithAnotherReasonPhrase_GivesTheReply_AndAnUnreachableServerItsNetworkError()
+        {
+            _server.Reason = "Fine";
+
+            Assert.Equal("reply", HttpRequest.RequestGet(_server.Url, null, null));
+            Assert.Equal("reply", HttpRequest.RequestPost(_server.Url, HttpContentType.HttpContentJson, "{}", null, null));
+            await Assert.ThrowsAsync<WebException>(() => HttpRequest.GetAsync($"http://127.0.0.1:{TestConfig.FreePort()}/"));
         }
 
         public void Dispose() => _server.Dispose();

@@ -87,6 +87,7 @@ namespace Octave.Tests.ZendeBex
         public readonly ConcurrentQueue<Request> Requests = new ConcurrentQueue<Request>();
         public volatile int StatusCode = 200;
         public string Reply = "reply";
+        public string Reason;
         public string Url { get; }
 
         public LoopbackHttpServer(string url = null)
@@ -114,6 +115,7 @@ namespace Octave.Tests.ZendeBex
                 }
                 var bytes = Encoding.UTF8.GetBytes(Reply);
                 context.Response.StatusCode = StatusCode;
+                if (Reason != null) context.Response.StatusDescription = Reason;
                 context.Response.ContentLength64 = bytes.Length;
                 context.Response.OutputStream.Write(bytes, 0, bytes.Length);
                 context.Response.Close();
