@@ -55,7 +55,7 @@ namespace Octave.Tests.Communication
         }
     }
 
-    // Job 12: disconnect and IsConnected.
+    // Disconnect and IsConnected.
     public class ConnectionTests
     {
         [Fact]
@@ -88,15 +88,15 @@ namespace Octave.Tests.Communication
         }
     }
 
-    // Job 13: a device command's usage record reaches the data collector endpoint.
+    // A device command's usage record reaches the data collector endpoint.
     public class UsageRecordTests
     {
         [Fact]
         public void DeviceCommands_ArePostedToTheDataCollector_WithoutThePassword()
         {
             var userId = Guid.NewGuid().ToString("N");
-            OctaveCommWrapper.Token = "job13-token";
-            OctaveCommWrapper.UserName = "job13";
+            OctaveCommWrapper.Token = "technician-token";
+            OctaveCommWrapper.UserName = "technician";
             OctaveCommWrapper.Userid = userId;
             try
             {
@@ -109,8 +109,8 @@ namespace Octave.Tests.Communication
 
                 var request = posted("MSI_GET_PRESSURE");
                 var record = JObject.Parse(request.Body);
-                Assert.Equal("POST Bearer job13-token", request.Method + " " + request.Headers["Authorization"]);
-                Assert.Equal(("CommandExecution", "job13", "Success"), ((string)record["MessageType"], (string)record["UserName"], (string)record["CommandResult"]));
+                Assert.Equal("POST Bearer technician-token", request.Method + " " + request.Headers["Authorization"]);
+                Assert.Equal(("CommandExecution", "technician", "Success"), ((string)record["MessageType"], (string)record["UserName"], (string)record["CommandResult"]));
                 Assert.Equal(((int)OCTAVE_COMMANDS.MSI_GET_PRESSURE).ToString(), (string)record["CommandId"]);
                 Assert.Equal("3", (string)record["UnitResults"][0]["InputParameters"]["value"]);
                 Assert.DoesNotContain("admin2", posted("MSI_CHECKPASSWORD").Body);

@@ -12,7 +12,7 @@ using Xunit;
 
 namespace Octave.Tests.Communication
 {
-    // Job 10: debug parameters, backup parameters, totalizer and its backup, pressure value.
+    // Debug parameters, backup parameters, totalizer and its backup, pressure value.
     public class DiagnosticsTests
     {
         private static (ResponseStatus, ConfigurationDTO) ReadBackup(CancellationToken cancel) =>
@@ -86,7 +86,7 @@ namespace Octave.Tests.Communication
         }
     }
 
-    // Job 11: LoRa information through the module tunnel.
+    // LoRa information through the module tunnel.
     public class RadioTests
     {
         private static SetSonataOutputSettingsOperation SetCommMode(CommunicationModeDTO mode) =>

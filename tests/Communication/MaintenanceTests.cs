@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Octave.Tests.Communication
 {
-    // Job 9: reset volume and accumulator, factory and distributor save and restore, alarm resets, LCD work mode, test mode.
+    // Reset volume and accumulator, factory and distributor save and restore, alarm resets, LCD work mode, test mode.
     public class MaintenanceTests
     {
         [Fact]

@@ -12,11 +12,11 @@ using Xunit;
 
 namespace Octave.Tests.Communication
 {
-    // Job 8: recording, events mode, events through the callback, LCD update events.
+    // Recording, events mode, events through the callback, LCD update events.
     public class RecordingAndEventsTests
     {
         private static StartRecordingOperation StartRecording(string folder) =>
-            Session.Execute(new StartRecordingOperation(1024, 4096, folder, 0xFF, 1, "Job8", 1000, 7));
+            Session.Execute(new StartRecordingOperation(1024, 4096, folder, 0xFF, 1, "Recording", 1000, 7));
 
         [Fact]
         public void Recording_WritesIntoTheFolderAndBaseNameSet_UntilStopped()
@@ -30,7 +30,7 @@ namespace Octave.Tests.Communication
                 Assert.Equal(7, Session.Execute(new GetDisplaySettingsOperation()).MeterEventTypeDTO.EventType);
                 TestConfig.WaitFor(() => Directory.Exists(folder) && Directory.GetFiles(folder).Any(f => File.ReadAllLines(f).Length > 4), "recorded lines");
                 var file = Assert.Single(Directory.GetFiles(folder));
-                Assert.Matches(@"^Job8_\d{8}_\d{6}\.txt$", Path.GetFileName(file));
+                Assert.Matches(@"^Recording_\d{8}_\d{6}\.txt$", Path.GetFileName(file));
                 // A start refused by the meter reports the meter's status, not that of the steps after it.
                 Assert.Equal(ResponseStatus.AlreadyRecording, StartRecording(folder).OperationStatus);
 

@@ -15,7 +15,7 @@ using Xunit;
 
 namespace Octave.Tests.UI
 {
-    // Issue 7, jobs 8-11: pressure configuration, security settings, configuration file and hydraulic calibration,
+    // Pressure configuration, security settings, configuration file and hydraulic calibration,
     // each through its screen's view model and MeterServiceManager, read back from the meter.
     public class ConfigurationScreensTests
     {

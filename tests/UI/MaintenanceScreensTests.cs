@@ -17,7 +17,7 @@ using Xunit;
 
 namespace Octave.Tests.UI
 {
-    // Issue 7, jobs 15-17: the Memory (reset), special functions and totalizer screens' buttons, through
+    // The Memory (reset), special functions and totalizer screens' buttons, through
     // MeterServiceManager, WaterMeter, 008 and the stand-in. The success and error notices these calls show
     // (SystemNotification) are WPF windows, which Mono cannot show: they are not observed here.
     public class MaintenanceScreensTests

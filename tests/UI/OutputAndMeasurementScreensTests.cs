@@ -11,7 +11,7 @@ using static Octave.Tests.UI.SettingsScreensTests;
 
 namespace Octave.Tests.UI
 {
-    // Issue 7, jobs 3 and 7: output settings (the three output screens hold WPF event-argument commands, so Mono
+    // Output settings (the three output screens hold WPF event-argument commands, so Mono
     // can't make them: the MeterServiceManager calls their SaveChanges and RevertChanges make are run here) and the
     // measurement parameters screen, with its ACAM registers on a Sonata with an ACAM chip.
     public class OutputAndMeasurementScreensTests

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Octave.Tests.UI
 {
-    // Issue 5, job 7: the report export (the PDF and the zip).
+    // The report export (the PDF and the zip).
     public class ReportExporterTests
     {
         private static (bool Failed, string[] Zips) Export(string recording, string image)

@@ -18,7 +18,7 @@ using Xunit;
 
 namespace Octave.Tests.UI
 {
-    // Issue 7, jobs 18 and 19: the Reports screen's recording and report, and the way back to the welcome view
+    // The Reports screen's recording and report, and the way back to the welcome view
     // when the user disconnects or the meter's link is lost.
     public class SessionScreensTests
     {

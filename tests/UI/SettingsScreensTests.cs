@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Octave.Tests.UI
 {
-    // Issue 7, jobs 1, 2, 4, 5, 6: the settings screens' SaveChanges, through MeterServiceManager's Set calls,
+    // The settings screens' SaveChanges, through MeterServiceManager's Set calls,
     // read back by a new screen after the program reconnects and reads the whole meter again.
     public class SettingsScreensTests
     {

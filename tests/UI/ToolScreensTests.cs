@@ -21,7 +21,7 @@ using Xunit;
 
 namespace Octave.Tests.UI
 {
-    // Issue 7, jobs 12-14: LCD test, logs and zero-flow calibration, each through its screen's view model and
+    // LCD test, logs and zero-flow calibration, each through its screen's view model and
     // MeterServiceManager, read back from the meter.
     public class ToolScreensTests
     {

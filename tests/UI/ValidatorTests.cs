@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Octave.Tests.UI
 {
-    // Issue 6: the Validation folder's validators, through the screens' SelfValidate (ValidationHelper) and the
+    // The Validation folder's validators, through the screens' SelfValidate (ValidationHelper) and the
     // IDataErrorInfo members the views bind to, on screens loaded from the meter.
     public class ValidatorTests
     {

@@ -21,7 +21,7 @@ using Xunit;
 
 namespace Octave.Tests.UI
 {
-    // Issue 5, jobs 3-6: the welcome view's update check, meter login, settings and debug registers.
+    // The welcome view's update check, meter login, settings and debug registers.
     public class WelcomeViewTests
     {
         private static string NewFolder()

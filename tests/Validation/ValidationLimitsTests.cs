@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Octave.Tests.Validation
 {
-    /// <summary>Job 10 (011): the limits and option lists of WaterMeterLimits and the Octave, Sonata and Allegro validation managers.</summary>
+    /// <summary>The limits and option lists of WaterMeterLimits and the Octave, Sonata and Allegro validation managers.</summary>
     public class ValidationLimitsTests
     {
         private static IEnumerable<T> All<T>() => Enum.GetValues(typeof(T)).Cast<T>();

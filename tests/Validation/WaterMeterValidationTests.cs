@@ -10,7 +10,7 @@ using V = WaterMeter.Validation.WaterMeterValidation;
 namespace Octave.Tests.Validation
 {
     /// <summary>
-    /// Job 10 (011): the structure checks WaterMeterValidation.*_Validate with validation switched on. Each structure
+    /// The structure checks WaterMeterValidation.*_Validate with validation switched on. Each structure
     /// goes through the typed form and, marshalled to native memory, through the IntPtr form; both must agree.
     /// </summary>
     public class WaterMeterValidationTests : IDisposable

@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Octave.Tests.WaterMeter
 {
-    /// <summary>Job 2: the INI configuration file (ConfigurationFile) over the meter model and files on disk.</summary>
+    /// <summary>The INI configuration file (ConfigurationFile) over the meter model and files on disk.</summary>
     public class ConfigurationFileTests
     {
         [Fact]

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Octave.Tests.WaterMeter
 {
-    /// <summary>Job 7: FirmWareUpdateManager.UpdateFirmWare from an Intel-HEX firmware file (the meter runs the image's version).</summary>
+    /// <summary>FirmWareUpdateManager.UpdateFirmWare from an Intel-HEX firmware file (the meter runs the image's version).</summary>
     public class FirmwareUpdateManagerTests
     {
         [Fact]

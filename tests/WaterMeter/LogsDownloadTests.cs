@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Octave.Tests.WaterMeter
 {
-    /// <summary>Job 6: downloading the meter's logs into a file and clearing them (LogsDownloadManager as the program gets it).</summary>
+    /// <summary>Downloading the meter's logs into a file and clearing them (LogsDownloadManager as the program gets it).</summary>
     public class LogsDownloadTests
     {
         private static readonly string[] Names = { "First Log", "Second Log", "Flow Events Log", "System Events Log" };

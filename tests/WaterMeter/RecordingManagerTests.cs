@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Octave.Tests.WaterMeter
 {
-    /// <summary>Job 5: recording through the kernel's RecordingManager; the stand-in writes the recording file.</summary>
+    /// <summary>Recording through the kernel's RecordingManager; the stand-in writes the recording file.</summary>
     public class RecordingManagerTests
     {
         private static RecordingManager Manager => Meter.Kernel.Get<RecordingManager>();

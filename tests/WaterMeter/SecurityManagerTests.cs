@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Octave.Tests.WaterMeter
 {
-    /// <summary>Job 8: the meter model's SecurityManager from the signed-in security level and the meter's security table.</summary>
+    /// <summary>The meter model's SecurityManager from the signed-in security level and the meter's security table.</summary>
     public class SecurityManagerTests
     {
         [Theory]

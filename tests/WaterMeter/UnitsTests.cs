@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Octave.Tests.WaterMeter
 {
-    /// <summary>Job 9: unit conversion (UnitsConverter), pulse widths and resolutions (PulsesHelper) and BCD.</summary>
+    /// <summary>Unit conversion (UnitsConverter), pulse widths and resolutions (PulsesHelper) and BCD.</summary>
     public class UnitsTests
     {
         public static TheoryData<DisplayUnit> FlowAndVolumeUnits()

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Octave.Tests.WaterMeter
 {
-    /// <summary>Job 1: the meter model (WaterMeter as WaterMeterModule binds it) over what 008 reads and writes.</summary>
+    /// <summary>The meter model (WaterMeter as WaterMeterModule binds it) over what 008 reads and writes.</summary>
     public class WaterMeterModelTests
     {
         [Fact]

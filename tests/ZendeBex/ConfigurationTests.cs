@@ -7,7 +7,7 @@ using ZendeBex.Log;
 
 namespace Octave.Tests.ZendeBex
 {
-    // Job 2: AppConfigRepository over an exe's .config.
+    // AppConfigRepository over an exe's .config.
     public class ConfigurationTests
     {
         private static string WriteConfig() => TestConfig.Write(

@@ -12,7 +12,7 @@ using ZendeBex.Log;
 
 namespace Octave.Tests.ZendeBex
 {
-    // Job 3: usage data collection, posting record files to the DataCollectorEndPoint.
+    // Usage data collection, posting record files to the DataCollectorEndPoint.
     public class DataCollectorTests : IDisposable
     {
         private readonly DataCollectorPaths _paths = new DataCollectorPaths();
@@ -33,7 +33,7 @@ namespace Octave.Tests.ZendeBex
             if (Directory.Exists(ArchiveFolder)) Directory.Delete(ArchiveFolder, true);
             if (fresh)
             {
-                foreach (var marker in Directory.GetFiles(_paths.CommonFolder, "UserRegistrationDataJob3Tester*")) File.Delete(marker);
+                foreach (var marker in Directory.GetFiles(_paths.CommonFolder, "UserRegistrationDataSampleTester*")) File.Delete(marker);
                 File.Delete(Path.Combine(_paths.CommonFolder, Assembly.GetEntryAssembly()?.GetName().Name + "Registration.json"));
             }
 
@@ -47,7 +47,7 @@ namespace Octave.Tests.ZendeBex
         }
 
         private static UserRegistration User() =>
-            new UserRegistration(7, "Job3", "Tester", "Garvetra", "t@example.com", "1", "2", DateTime.UtcNow);
+            new UserRegistration(7, "Sample", "Tester", "Garvetra", "t@example.com", "1", "2", DateTime.UtcNow);
 
         private static CommandExecution Command(string id) => new CommandExecution("tester", id, DateTime.UtcNow, "C1", "Read", "Serial", "OK",
             new List<UnitExecution> { new UnitExecution(5, new Dictionary<string, string> { ["in"] = "1" }, null, "OK") });
@@ -73,7 +73,7 @@ namespace Octave.Tests.ZendeBex
             var records = Received().ToDictionary(r => (string)r["MessageType"]);
             Assert.All(_server.Requests, r => Assert.Equal("POST /collect Bearer tok application/json",
                 $"{r.Method} {r.Url} {r.Headers["Authorization"]} {r.Headers["Content-Type"]}"));
-            Assert.Equal("Job3", (string)records["UserRegistration"]["FirstName"]);
+            Assert.Equal("Sample", (string)records["UserRegistration"]["FirstName"]);
             Assert.Equal("c-1", (string)records["CommandExecution"]["Id"]);
             Assert.Equal("1", (string)records["CommandExecution"]["UnitResults"][0]["InputParameters"]["in"]);
             Assert.Equal("Success", (string)records["LoginAttempt"]["LoginAttemptResult"]);

@@ -13,7 +13,7 @@ using ZendeBex.TDDUtilities;
 
 namespace Octave.Tests.ZendeBex
 {
-    // Job 5: FtpClient.UploadAsync against a real FTP server (pyftpdlib) on loopback.
+    // FtpClient.UploadAsync against a real FTP server (pyftpdlib) on loopback.
     public class FtpTests : IDisposable
     {
         private readonly int _port = TestConfig.FreePort();

@@ -12,7 +12,7 @@ using ZendeBex.NetUtilities.Convert;
 
 namespace Octave.Tests.ZendeBex
 {
-    // Job 7: the helpers whose rules the jobs rest on.
+    // The helpers whose rules the jobs rest on.
     public class HelperTests
     {
         [Theory]

@@ -12,7 +12,7 @@ using ZendeBex.TDDUtilities;
 
 namespace Octave.Tests.ZendeBex
 {
-    // Job 4: the static HttpRequest calls and the factory's HttpSender against a loopback listener.
+    // The static HttpRequest calls and the factory's HttpSender against a loopback listener.
     public class HttpTests : IDisposable
     {
         private readonly LoopbackHttpServer _server = new LoopbackHttpServer();

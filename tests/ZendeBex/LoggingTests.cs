@@ -7,7 +7,7 @@ using ZendeBex.Log;
 
 namespace Octave.Tests.ZendeBex
 {
-    // Job 1: diagnostic logging through log4net.
+    // Diagnostic logging through log4net.
     public class LoggingTests
     {
         private static string[] Lines(string loggerName, string repository = null) =>
@@ -17,11 +17,11 @@ namespace Octave.Tests.ZendeBex
 
         [Theory]
         [InlineData(null)]
-        [InlineData("octave-job1")]
+        [InlineData("octave-logging")]
         public void GetLogger_WritesEachLevelThroughLog4Net(string repository)
         {
             LogCapture.Events(repository);
-            var name = "Job1." + Guid.NewGuid().ToString("N");
+            var name = "Logging." + Guid.NewGuid().ToString("N");
             ILoggerFactory factory = new LoggerFactory();
             var logger = repository == null ? factory.GetLogger(name) : factory.GetLogger(name, repository);
 
@@ -48,7 +48,7 @@ namespace Octave.Tests.ZendeBex
         public void Substring_LogsTheCutMessageAtTheGivenLevel(string message, int length, Level level, string expected)
         {
             LogCapture.Events();
-            var name = "Job1." + Guid.NewGuid().ToString("N");
+            var name = "Logging." + Guid.NewGuid().ToString("N");
             new LoggerFactory().GetLogger(name, null).Substring(message, length, level, "S");
 
             Assert.Equal(expected == null ? new string[0] : new[] { expected }, Lines(name));
@@ -62,13 +62,13 @@ namespace Octave.Tests.ZendeBex
             var token = Guid.NewGuid().ToString("N");
 
             // The super context is clipped to what is left after the start index.
-            using (ScopeTracer.CreateTracer("xx" + token, 2, 1000, "Job{0}", 1)) { }
+            using (ScopeTracer.CreateTracer("xx" + token, 2, 1000, "Meter{0}", 1)) { }
 
             var lines = LogCapture.Events().Select(e => e.RenderedMessage).Where(m => m.EndsWith(token)).ToArray();
             Assert.Equal(2, lines.Length);
-            var match = Regex.Match(lines[0], @"^#(\d+) In: Job1: " + token + "$");
+            var match = Regex.Match(lines[0], @"^#(\d+) In: Meter1: " + token + "$");
             Assert.True(match.Success, lines[0]);
-            Assert.Equal($"#{match.Groups[1].Value} Out: Job1: {token}", lines[1]);
+            Assert.Equal($"#{match.Groups[1].Value} Out: Meter1: {token}", lines[1]);
         }
     }
 }

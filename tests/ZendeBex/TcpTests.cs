@@ -16,7 +16,7 @@ using ZendeBex.TDDUtilities;
 
 namespace Octave.Tests.ZendeBex
 {
-    // Job 6: AtTcpClient sends one framed message and reads one reply.
+    // AtTcpClient sends one framed message and reads one reply.
     public class TcpTests : IDisposable
     {
         private readonly TcpListener _listener = new TcpListener(IPAddress.Loopback, 0);
