@@ -802,11 +802,11 @@ namespace Octave.UI.ViewModel.ContentViewModels
                     // The indicator is closed before any message box so the modal notification is
                     // not shown behind or alongside the progress overlay.
                     ProgressIndicatorHelper.CloseIndicator();
-                    // The completion callback receives a raw status; the value 9999 is checked as
-                    // an int because it is treated as the total-failure case, separate from
-                    // FINISHED. Any other status counts as partial success, so adding new enum
-                    // members will land in the partial-success branch unless handled here.
-                    if ((int)operationExtendedStatus == 9999)
+                    // The completion callback receives a raw status; Failure is treated as the
+                    // total-failure case, separate from FINISHED. Any other status counts as
+                    // partial success, so adding new enum members will land in the
+                    // partial-success branch unless handled here.
+                    if (operationExtendedStatus == OperationExtendedStatus.Failure)
                     {
                         SystemNotification.ShowError(Resources.DownloadLogsFailed);
                     }

@@ -215,7 +215,7 @@ namespace Octave.Communication.Service.Operations.Set
             }
 
             #region Set Lora Params
-            if (m_communicationModeDTO != null && m_communicationModeDTO.Mode == 0x10)
+            if (m_communicationModeDTO != null && m_communicationModeDTO.Mode == CommunicationModeDTO.LoRa)
             {
 
                 // Waits 3 seconds after the writes before the LoRa configuration is read.
