@@ -78,7 +78,7 @@ namespace Octave.WaterMeter.MeterLogic.DataObjects.Lora
             get
             {
                 // The offset counts quarter hours, so it is multiplied by 15.
-                return TimeZoneOffset == 0 ? 0 : (TimeZoneOffset * 15);
+                return TimeZoneOffset * 15;
             }
         }
 
