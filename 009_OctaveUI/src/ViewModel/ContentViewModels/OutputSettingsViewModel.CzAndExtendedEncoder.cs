@@ -617,6 +617,7 @@ namespace Octave.UI.ViewModel.ContentViewModels
                 m_extEncMessageType = value;
                 Dirty();
                 RaisePropertyChanged(() => ExtEncMessageType);
+                RaisePropertyChanged(() => ExtEncExtNumDigitsEnable);
 
                 // The extra message fields are shown only for Mode_01 and Mode_04; every other
                 // message type hides them.
