@@ -128,8 +128,11 @@ namespace Octave.WaterMeter.AcamCalibration
         private void CalibrationFailedCheckTimerCallback(object pState)
         {
             // Runs on a thread-pool thread and reports through the delegate given to
-            // StartCalibration.
+            // StartCalibration, after clearing InCalibration; the stop operation is then sent.
+            StopCalibrationFailedCheckTimer();
+            m_inCalibration = false;
             m_acamCalibrationFinishedDelegate(ResponseStatus.ACAM_Calibration_Failed);
+            m_meterCommService.ExecuteOperationAsync(new StopAcamCalibrationOperation(), null);
         }
 
         #endregion
