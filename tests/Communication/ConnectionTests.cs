@@ -70,6 +70,9 @@ namespace Octave.Tests.Communication
             Assert.Equal((MeterCommandType.CloseConnection, ResponseStatus.Success), (type, status));
             Assert.False(Meter.Service.IsConnected());
             Assert.Equal(ResponseStatus.Failure, Session.Disconnect());
+            // A refused events-mode change is answered too, not left waiting.
+            Assert.NotEqual(ResponseStatus.Success, Meter.Await<MeterResponseBase>(done =>
+                Meter.Service.SetEventsMode(new EventsOnOffDTO { OnOff = 1 }, r => done(r)), 5000).ResponseStatus);
         }
 
         [Fact]

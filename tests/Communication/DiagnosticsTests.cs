@@ -1,10 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.Runtime.InteropServices;
 using System.Threading;
 using Octave.Communication.OctaveComm.Adapter;
 using Octave.Communication.OctaveComm.Adapter.DataTypes;
 using Octave.Communication.OctaveComm.Adapter.DataTypes.Lora;
 using Octave.Communication.OctaveComm.Adapter.Responses;
+using Octave.Communication.OctaveComm.Wrapper;
+using Octave.Communication.OctaveComm.Wrapper.Structs;
 using Octave.Communication.Service.DataObjects;
 using Octave.Communication.Service.Operations.Get;
 using Octave.Communication.Service.Operations.Set;
@@ -39,10 +42,21 @@ namespace Octave.Tests.Communication
         {
             if (Meter.Service.IsConnected()) Session.Disconnect();
 
+            // The display factor stands near the end of the backup, so the whole backup must be read.
+            var device = OctaveCommWrapper.DefineConnection(3, 9600, 1, 0);
+            int sonata = 0;
+            OctaveCommWrapper.IsSonataMeter(device, ref sonata);
+            var offset = (int)Marshal.OffsetOf(sonata != 0 ? typeof(NFC_DATA_BACKUP_SONATA) : typeof(NFC_DATA_BACKUP_OCTAVE), "Param_Display_Factor_NFC");
+            var factor = Marshal.AllocHGlobal(2);
+            Marshal.WriteInt16(factor, 1000);
+            Assert.Equal(0, OctaveCommWrapper.VELMERA_WriteBackupParameters(device, offset, factor, 2));
+            Marshal.FreeHGlobal(factor);
+            OctaveCommWrapper.CloseConnection(device);
+
             var (status, configuration) = ReadBackup(CancellationToken.None);
 
             Assert.Equal(ResponseStatus.Success, status);
-            Assert.Equal("0000000000012345", configuration.DeviceIdDTO.FirstMeterId);
+            Assert.Equal(("0000000000012345", (ushort)1000), (configuration.DeviceIdDTO.FirstMeterId, configuration.DisplayFactorDTO.Multiplayer));
             Session.Disconnect();
         }
 

@@ -772,9 +772,9 @@ namespace Octave.Communication.Service
 
                      m_eventModeOn = (pModeDTO.OnOff != 0);
                      m_lcdUpdateTimer.Enabled = m_eventModeOn;
-
-                     pCompletedDelegate.Invoke(generalResponse);
                  }
+
+                 pCompletedDelegate.Invoke(generalResponse);
              });
         }
 
@@ -912,9 +912,10 @@ namespace Octave.Communication.Service
                                 responseType = checkSonataResponse.ResponseType;
                                 if (responseStatus != ResponseStatus.Success)
                                 {
-                                    // Returning here skips both the rollback disconnect and the
-                                    // completion callback, so the caller is not notified of this
-                                    // failure.
+                                    // The rollback and the notification below are skipped by the
+                                    // return, so both are done here.
+                                    MeterCommAdapter.Disconnect();
+                                    pLoadMeterDataCompletionCallback.Invoke(responseType, responseStatus, null, null);
                                     return;
                                 }
 
@@ -972,24 +973,24 @@ namespace Octave.Communication.Service
 
                                     byte[] data = new byte[len];
 
-                                    // The backup is read in chunks sized from a quarter of the
-                                    // structure length, rounded up. For example, a length of 1030
-                                    // gives a step of 258.
+                                    // The chunk size comes from a quarter of the structure
+                                    // length, rounded up. For example, a length of 1030 gives a
+                                    // step of 258.
                                     int step = ((int)Math.Ceiling(len / 4.0));
 
                                     // Each chunk is a tenth of the step, using integer division.
-                                    // For example, a step of 258 gives 25, and 25 into 258 gives
-                                    // 10 full chunks. If the length is under 37 bytes, the step is
+                                    // For example, a step of 258 gives 25, and 25 into 1030 gives
+                                    // 41 full chunks. If the length is under 37 bytes, the step is
                                     // below 10, so this is 0 and the next division throws. The
                                     // catch below then reports Failure.
                                     int changeOld = step * 10 / 100;
-                                    int lenLoop = step / changeOld;
+                                    int lenLoop = len / changeOld;
 
-                                    // The leftover after the full chunks. For example, 258 - 25 *
-                                    // 10 = 8. That adds an eleventh chunk of size 8. With no
-                                    // leftover, the last chunk keeps the normal size, so every
-                                    // iteration uses one size.
-                                    int lastChangeOld = step - changeOld * lenLoop;
+                                    // The leftover after the full chunks. For example, 1030 - 25 *
+                                    // 41 = 5. That adds a last chunk of size 5. With no leftover,
+                                    // the last chunk keeps the normal size, so every iteration
+                                    // uses one size.
+                                    int lastChangeOld = len - changeOld * lenLoop;
                                     // If there's a modulo then a last iteration is needed to read the leftovers
                                     if (lastChangeOld != 0)
                                     {
@@ -1039,7 +1040,7 @@ namespace Octave.Communication.Service
                                         if (responseStatus == ResponseStatus.Success)
                                         {
                                             // Progress is reported once per successful chunk. For
-                                            // example, 11 chunks give 11 callbacks.
+                                            // example, 42 chunks give 42 callbacks.
                                             pProgressUpdateCallback.Invoke(responseType);
                                         }
                                     }
@@ -1071,6 +1072,14 @@ namespace Octave.Communication.Service
                                             // If a conversion throws first, the block is not
                                             // freed.
                                             System.Runtime.InteropServices.Marshal.FreeHGlobal(classPointer);
+                                        }
+                                        else if (checkSonataResponse.IsSonataMeter)
+                                        {
+                                            ConvertSonataBackucData(backup_sonata, out parametersFromBackup, out functionsFromBackup);
+                                        }
+                                        else
+                                        {
+                                            ConvertOctaveBackucData(backup_octave, out parametersFromBackup, out functionsFromBackup);
                                         }
                                     }
                                 }
@@ -3067,7 +3076,7 @@ namespace Octave.Communication.Service
             }
 
             // Allegro configuration is written last, after a three second pause. A failure here is
-            // not returned; the method still reports the family check's Success.
+            // returned like the others.
             if (isAllegro)
             {
                 Thread.Sleep(3000);
@@ -3076,10 +3085,14 @@ namespace Octave.Communication.Service
                 {
                     NotifyProgress(pProgressUpdateCallback, setResponse.ResponseType);
                 }
+                else
+                {
+                    return setResponse;
+                }
             }
 
             // This returns the Sonata family check response. That check already passed, so a
-            // method that reaches here always reports Success.
+            // method that reaches here after every write succeeded reports Success.
             return response;
         }
 
