@@ -13,6 +13,7 @@ using Octave.UI.Messages;
 using Octave.UI.Messages.WaterMeterMessages;
 using Octave.UI.Properties;
 using Octave.UI.ViewModel.ContentViewModels;
+using Octave.UI.ViewModel.CustomControlsViewModel.GraphWindow;
 using Octave.WaterMeter.MeterLogic;
 using Octave.WaterMeter.MeterLogic.DataObjects;
 using Octave.WaterMeter.MeterLogs;
@@ -180,6 +181,23 @@ namespace Octave.Tests.UI
                 Messenger.Default.Unregister(this);
                 Meter.Await<ResponseStatus>(done => Ui.Run(() => Ui.Manager.SetZeroFlowCalibrationResults((float)dsos, (float)dzc, s => done(s), false)));
                 screen.Cleanup();
+            }
+        }
+
+        /// <summary>The graph window's flow chart plots the volume flow of each full reading that MeterServiceManager passes on.</summary>
+        [Fact]
+        public void GraphWindow_PlotsTheVolumeFlowOfAFullReading()
+        {
+            var graph = Ui.Run(() => new GraphUserControlViewModel());
+            try
+            {
+                Ui.Run(() => Messenger.Default.Send(new WaterMeterEventReceivedMessage(new Full1HzMSIEvent { VolFlow = 7.5f, CalibFactor = 1.25f })));
+
+                Assert.Equal(7.5, graph.FlowRateLastValue);
+            }
+            finally
+            {
+                graph.Cleanup();
             }
         }
     }

@@ -962,8 +962,9 @@ namespace Octave.UI.ViewModel.ContentViewModels
             IOCContainer.Get<MeterServiceManager>().GetAcamRegister(register, new GetAcamRegisterCompletionDelegatecs((ResponseStatus pStatus, AcamRegister pRegister) =>
               {
                   // Runs when the meter answers, and shows the read value as lowercase hex in the
-                  // value field.
-                  AcamValueRegister = HexConverter.ConvertUIntToString(pRegister.Data, uppercase:false);
+                  // value field. A failed read has no register and leaves the field as it was.
+                  if (pStatus == ResponseStatus.Success)
+                      AcamValueRegister = HexConverter.ConvertUIntToString(pRegister.Data, uppercase:false);
               }), true);
         }
 

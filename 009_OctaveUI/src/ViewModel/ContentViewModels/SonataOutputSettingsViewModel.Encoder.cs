@@ -532,10 +532,11 @@ namespace Octave.UI.ViewModel.ContentViewModels
                     AlarmsEnabled = true;
 
                     // This restores CounterDivide at the front only when it is not already there,
-                    // so switching between formats repeatedly never adds a duplicate. It reads
+                    // so switching between formats repeatedly never adds a duplicate, and never
+                    // for Octave meters, which LoadViewModelData gives no CounterDivide. It reads
                     // index 0, so CounterTypeValues must be non-empty; a LoadViewModelData run
                     // always leaves at least two items in it.
-                    if (CounterTypeValues[0] != CounterType.Forward)
+                    if (CounterTypeValues[0] != CounterType.Forward && !IOCContainer.Get<MeterServiceManager>().GetCurrentWaterMeter().IsOctave())
                     {
                         CounterTypeValues.Insert(0, CounterType.Forward);
                     }

@@ -267,6 +267,8 @@ namespace Octave.UI.ViewModel.ContentViewModels
                         waterMeter.EncoderExtInterface.EncoderExtConfig.SendFlags =
                             waterMeter.EncoderExtInterface.EncoderExtConfig.SendFlags.SetFlag(EncoderExtSendFlags.F708, ExtEncAlarmSelected);
                         waterMeter.EncoderExtInterface.EncoderExtConfig.SendFlags =
+                            waterMeter.EncoderExtInterface.EncoderExtConfig.SendFlags.SetFlag(EncoderExtSendFlags.Units, ExtEncUnitsSelected);
+                        waterMeter.EncoderExtInterface.EncoderExtConfig.SendFlags =
                           waterMeter.EncoderExtInterface.EncoderExtConfig.SendFlags.SetFlag(EncoderExtSendFlags.PressureValue, ExtEncPressureSelected);
                         waterMeter.EncoderExtInterface.EncoderExtConfig.SendFlags =
                             waterMeter.EncoderExtInterface.EncoderExtConfig.SendFlags.SetFlag(EncoderExtSendFlags.TemperatureValue, ExtEncTemperatureSelected);

@@ -515,8 +515,8 @@ namespace Octave.UI.ViewModel.CustomControlsViewModel.GraphWindow
                 UpdateEventType(EventObjectType.Full1HzMSI);
                 UpdateUncalibratedVelocity(pFull1HzMSIEvent.UncalibVel, pFull1HzMSIEvent.Mask);
                 UpdateTimeGraph(pFull1HzMSIEvent.UpStream, pFull1HzMSIEvent.DownStream);
-                // The flow chart is fed from the calibration factor of the full reading.
-                UpdateFlowGraph(pFull1HzMSIEvent.CalibFactor);
+                // The flow chart is fed from the volume flow of the full reading.
+                UpdateFlowGraph(pFull1HzMSIEvent.VolFlow);
             });
         }
 
