@@ -1,8 +1,10 @@
 using Octave.Communication.OctaveComm.Adapter.DataTypes;
 using Octave.Communication.OctaveComm.Adapter.DataTypes.Lora;
+using Octave.Communication.OctaveComm.Adapter.DataTypes.Sonata;
 using Octave.Communication.OctaveComm.Adapter.Responses;
 using Octave.WaterMeter.MeterLogic.DataObjects;
 using Octave.WaterMeter.MeterLogic.DataObjects.Lora;
+using Octave.WaterMeter.MeterLogic.DataObjects.Sonata;
 using Xunit;
 
 namespace Octave.Tests.WaterMeter
@@ -95,6 +97,36 @@ namespace Octave.Tests.WaterMeter
 
             Assert.Equal(120, stamp.TimeZoneOffsetInMinutes);
             Assert.Equal((LoraDayLightMode.Enable, true), (copy.DayLight, copy.IsValid));
+        }
+
+        /// <summary>The screens take a copy before an edit and write a group only when it differs: copies share nothing, and equal values compare equal.</summary>
+        [Fact]
+        public void Copies_AreIndependent_AndSettingsCompareByValue()
+        {
+            var histogram = CzHistogramItem.From(new CzTmDistStrDTO { iniWeekMask = 1, endWeekMask = 2, iniMonthMask = 4 });
+            var histogramCopy = new CzHistogramItem(histogram);
+            histogramCopy.InitWeekDay[1] = histogramCopy.Months[0] = true;
+            Assert.True(CzHistogramItem.NotEquals(histogram, histogramCopy));
+            Assert.False(histogram.InitWeekDay[1] || histogram.Months[0]);
+
+            MainHostConfigDTO Host() => new MainHostConfigDTO { MesUnits = 2, mainExtraHostConfigurationDTO = new MainExtraHostConfigurationDTO { amr_factor = 3 } };
+            var host = new MainHostCfg(Host());
+            var hostCopy = new MainHostCfg(host);
+            Assert.True(MainHostCfg.Equals(host, new MainHostCfg(Host())) && MainHostCfg.Equals(host, hostCopy));
+            host.MainExtraHostConfiguration.amr_factor = 4;
+            Assert.True(MainHostCfg.NotEquals(host, hostCopy));
+
+            var allegro = new AllegroConfiguration(new AllegroConfigDTO { allegroConfigTypeDTO = new AllegroConfigTypeDTO(), allegroMBPartConfTypeDTO = new AllegroMBPartConfigDTO(), allegroCommonConfTypeDTO = new AllegroCommonConfigDTO() });
+            Assert.False(AllegroConfiguration.NotEquals(allegro, new AllegroConfiguration(allegro)));
+
+            var oms = new LoraOMSParams(new LoraOMSParamsDTO { OMSID = "0102" });
+            Assert.Equal((false, true), (LoraOMSParams.NotEquals(oms, new LoraOMSParams(oms)), LoraOMSParams.NotEquals(oms, new LoraOMSParams(oms) { OMDId = "0103" })));
+
+            LoraTimeStampDTO Stamp() => new LoraTimeStampDTO(true) { Day = 14, Month = 12, Year = 26, WeekDay = 1, Hour = 10 };
+            Assert.True(LoraRTCDateTime.Equals(new LoraRTCDateTime(Stamp()), new LoraRTCDateTime(Stamp())));
+
+            var tamper = new AlarmCfgTamperParams(new AlarmCfgTamperParamsDTO { usThresholdAngle = 30 });
+            Assert.False(AlarmCfgTamperParams.NotEquals(tamper, new AlarmCfgTamperParams(tamper)));
         }
     }
 }

@@ -36,13 +36,9 @@ namespace Octave.WaterMeter.MeterLogic.DataObjects
                     (obj1.DetectTime == obj2.DetectTime);
         }
 
-        /// <summary>
-        /// This takes FlowAlarm and uses Object.Equals, so it does not call the value comparison
-        /// above.
-        /// </summary>
-        public static bool NotEquals(FlowAlarm obj1, FlowAlarm obj2)
+        public static bool NotEquals(AlarmCfgTamperParams obj1, AlarmCfgTamperParams obj2)
         {
-            return !(Object.Equals(obj1, obj2));
+            return !(Equals(obj1, obj2));
         }
         
         public UInt16 ThresholdAngle { get; set; }

@@ -146,15 +146,14 @@ namespace Octave.WaterMeter.MeterLogic.DataObjects
             allegroMBPartConfig = AllegroMBPartConfig.From(pAllegroConfigurationDTO.allegroMBPartConfTypeDTO);
         }
         /// <summary>
-        /// Object.Equals falls back to reference equality here since the sub-classes do not
-        /// override Equals, so two separately built configs compare unequal.
+        /// Compares the three sub-objects by value, each with its own Equals.
         /// </summary>
         public static bool Equals(AllegroConfiguration obj1, AllegroConfiguration obj2)
         {
             return
-            Object.Equals(obj1.allegroConfig, obj2.allegroConfig) &&
-            Object.Equals(obj1.allegroMBPartConfig, obj2.allegroMBPartConfig) &&
-            Object.Equals(obj1.allegroCommonConfig, obj2.allegroCommonConfig);
+            AllegroConfig.Equals(obj1.allegroConfig, obj2.allegroConfig) &&
+            AllegroMBPartConfig.Equals(obj1.allegroMBPartConfig, obj2.allegroMBPartConfig) &&
+            AllegroCommonConfig.Equals(obj1.allegroCommonConfig, obj2.allegroCommonConfig);
         }
 
         public static bool NotEquals(AllegroConfiguration obj1, AllegroConfiguration obj2)

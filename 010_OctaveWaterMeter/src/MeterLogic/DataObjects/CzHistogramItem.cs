@@ -18,13 +18,13 @@ namespace Octave.WaterMeter.MeterLogic.DataObjects
         /// <param name="pCzHistogramItem">Item to copy from</param>
         public CzHistogramItem(CzHistogramItem pCzHistogramItem)
         {
-            // The copy shares the three bool arrays with the source, so changing an element in one
-            // item changes it in the other.
+            // The copy gets its own three bool arrays, so changing an element in one item leaves
+            // the other as it was.
             InitHour = pCzHistogramItem.InitHour;
             EndHour = pCzHistogramItem.EndHour;
-            InitWeekDay = pCzHistogramItem.InitWeekDay;
-            EndWeekDay = pCzHistogramItem.EndWeekDay;
-            Months = pCzHistogramItem.Months;
+            InitWeekDay = pCzHistogramItem.InitWeekDay.ToArray();
+            EndWeekDay = pCzHistogramItem.EndWeekDay.ToArray();
+            Months = pCzHistogramItem.Months.ToArray();
         }
 
         /// <summary>

@@ -54,11 +54,7 @@ namespace Octave.WaterMeter.MeterLogic.DataObjects.Lora
             return isEqual;
         }
 
-        /// <summary>
-        /// Takes LoraInfo arguments, so Equals here resolves to the LoraInfo comparison of status,
-        /// not to this class's comparison.
-        /// </summary>
-        public static bool NotEquals(LoraInfo obj1, LoraInfo obj2)
+        public static bool NotEquals(LoraOMSParams obj1, LoraOMSParams obj2)
         {
             return !Equals(obj1, obj2);
         }

@@ -219,7 +219,7 @@ namespace Octave.WaterMeter.MeterLogic.DataObjects.Lora
         public static bool Equals(LoraRTCDateTime obj1, LoraRTCDateTime obj2)
         {
             // Time zone, daylight mode and validity are not compared.
-            bool isEqual = (object.Equals(obj1.RTCTime, obj2.RTCTime) && object.Equals(obj1.RTCDate, obj2.RTCDate));
+            bool isEqual = (LoraRTCTime.Equals(obj1.RTCTime, obj2.RTCTime) && DataObjects.RTCDate.Equals(obj1.RTCDate, obj2.RTCDate));
 
             return isEqual;
         }

@@ -73,5 +73,17 @@ namespace Octave.WaterMeter.MeterLogic.DataObjects.Sonata
             };
 
         }
+
+        public static bool Equals(MainExtraHostConfiguration obj1, MainExtraHostConfiguration obj2)
+        {
+            return obj1.amr_factor == obj2.amr_factor &&
+                   obj1.leakage_time_span == obj2.leakage_time_span &&
+                   obj1.MSI_commID == obj2.MSI_commID &&
+                   obj1.MSI_version == obj2.MSI_version &&
+                   obj1.reverse_flow_threshhold == obj2.reverse_flow_threshhold &&
+                   obj1.self_activation_on_off == obj2.self_activation_on_off &&
+                   obj1.self_activation_on_off_vol == obj2.self_activation_on_off_vol &&
+                   obj1.tx_blocking_enabled == obj2.tx_blocking_enabled;
+        }
     }
 }

@@ -40,11 +40,14 @@ namespace Octave.WaterMeter.MeterLogic.DataObjects.Sonata
         }
 
         /// <summary>
-        /// This copy constructor copies nothing, so MainExtraHostConfiguration stays null and
-        /// ToSectionData, ToDTO and FromSectionData on the copy throw.
+        /// The copy gets its own extra host block, so edits to the source leave the copy as it was.
         /// </summary>
         public MainHostCfg(MainHostCfg pMainHostConfig)
         {
+            DataMessageTransmitInterval = pMainHostConfig.DataMessageTransmitInterval;
+            AlarmsEnable = pMainHostConfig.AlarmsEnable;
+            MesUnits = pMainHostConfig.MesUnits;
+            MainExtraHostConfiguration = new MainExtraHostConfiguration(pMainHostConfig.MainExtraHostConfiguration);
         }
 
         /// <summary>
@@ -163,7 +166,7 @@ namespace Octave.WaterMeter.MeterLogic.DataObjects.Sonata
                 obj1.AlarmsEnable == obj2.AlarmsEnable &&
                 obj1.DataMessageTransmitInterval == obj2.DataMessageTransmitInterval &&
                 obj1.MesUnits == obj2.MesUnits &&
-                System.Object.Equals(obj1.MainExtraHostConfiguration, obj2.MainExtraHostConfiguration)
+                DataObjects.Sonata.MainExtraHostConfiguration.Equals(obj1.MainExtraHostConfiguration, obj2.MainExtraHostConfiguration)
                 );
         }
 
