@@ -88,11 +88,11 @@ namespace WaterMeter.Validation
         {
             if (DisableValidation) return Success;
 
-            // The casts to byte keep only the low 8 bits, so a diameter of 300 is checked as 44.
-            // The diameter limit depends on meterType, while the length limit is always the Sonata
-            // one.
-            if ((WaterMeterLimits.GetGeomtryDiameterLimit(meterType).Check((byte)geomtry.diameter) != 0)) return Failure;
-            if ((WaterMeterLimits.GetGeomtryLengthLimit(MeterType.Sonata).Check((byte)geomtry.length) != 0)) return Failure;
+            // Values above 255 are checked as 255 before the cast to byte, so a diameter of 300
+            // fails rather than passing as 44. The diameter limit depends on meterType, while
+            // the length limit is always the Sonata one.
+            if ((WaterMeterLimits.GetGeomtryDiameterLimit(meterType).Check((byte)Math.Min(geomtry.diameter, byte.MaxValue)) != 0)) return Failure;
+            if ((WaterMeterLimits.GetGeomtryLengthLimit(MeterType.Sonata).Check((byte)Math.Min(geomtry.length, byte.MaxValue)) != 0)) return Failure;
 
             return Success;
         }
@@ -385,7 +385,7 @@ namespace WaterMeter.Validation
 
             if (rtcDateTime.RTC_DATE_Struct.RTC_Month < 1 || rtcDateTime.RTC_DATE_Struct.RTC_Month > 12) return Failure;
 
-            if (rtcDateTime.RTC_DATE_Struct.RTC_Month < 1 || rtcDateTime.RTC_DATE_Struct.RTC_Month > 12) return Failure;
+            if (rtcDateTime.RTC_DATE_Struct.RTC_Date < 1) return Failure;
 
             // The month has already been range-checked above; without that check, DaysInMonth
             // would throw instead of returning Failure. The year is taken as an offset from 2000,

@@ -145,12 +145,12 @@ namespace Octave.Tests.Validation
                 new ushort[] { 0, 450, 451, 1500, 2000 }.Select(w => SonataValidationManager.PulseTwoWidthLimit.Check(w)).ToArray());
         }
 
-        /// <summary>The shared Allegro alarm mask is 0x80AF and must match exactly; GetAlarms builds its limit from 0xAF.</summary>
+        /// <summary>The shared Allegro alarm mask is 0x80AF and any of its bits may be set; GetAlarms builds its limit from 0xAF.</summary>
         [Fact]
-        public void AllegroAlarms_MustMatchTheMaskExactly()
+        public void AllegroAlarms_MayUseAnyBitsOfTheMask()
         {
-            Assert.Equal(new[] { LimitResult.In, LimitResult.Out }, new ushort[] { 0x80AF, 0xAF }.Select(AllegroValidationManager.Alarms.Check).ToArray());
-            Assert.Equal(LimitResult.In, new AllegroValidationManager().GetAlarms().Check(0xAF));
+            Assert.Equal(new[] { LimitResult.In, LimitResult.In, LimitResult.Out }, new ushort[] { 0x80AF, 0x0005, 0x0100 }.Select(AllegroValidationManager.Alarms.Check).ToArray());
+            Assert.Equal((LimitResult.In, LimitResult.Out), (new AllegroValidationManager().GetAlarms().Check(0xAF), new AllegroValidationManager().GetAlarms().Check(0x80AF)));
             Assert.Equal(new[] { DisplayMode.M3, DisplayMode.ACC }, AllegroValidationManager.DisplayModes.ToArray());
         }
     }

@@ -55,7 +55,7 @@ namespace Octave.Tests.Validation
         {
             Assert.Equal((0, 1, 1), (Ticks(1, 1), Ticks(2, 1), Ticks(1, 0)));
             Assert.Equal((0, 1), (Check(new EVT_ONOFF { on_off = 1 }, V.VELMERA_EventsMode_Validate, V.VELMERA_EventsMode_Validate), Check(new EVT_ONOFF { on_off = 2 }, V.VELMERA_EventsMode_Validate, V.VELMERA_EventsMode_Validate)));
-            Assert.Equal((0, 1, 1), (Geometry(100, 50), Geometry(251, 50), Geometry(100, 0)));
+            Assert.Equal((0, 1, 1, 1, 1), (Geometry(100, 50), Geometry(251, 50), Geometry(100, 0), Geometry(300, 50), Geometry(100, 300)));
             Assert.Equal((0, 1), (Calib(0.5, -1), Calib(0.5, 1.5)));
             Assert.Equal((0, 0, 0, 1, 1), (EncoderPulses(0x1c8, 0xa), EncoderPulses(1500, 0), EncoderPulses(2000, 0), EncoderPulses(0x1c9, 0), EncoderPulses(10, 0xb)));
             // A unit the enum defines but the list leaves out (litres) is refused.
@@ -134,12 +134,12 @@ namespace Octave.Tests.Validation
             Assert.Equal(expected, Check(new COMM_MODE { mode = (uint)mode }, c => V.SetCommMode_Validate(family, c), p => V.SetCommMode_Validate(family, p)));
         }
 
-        /// <summary>The transmit interval, the display resolution and units, and the exact alarm mask 0x80AF.</summary>
+        /// <summary>The transmit interval, the display resolution and units, and alarm bits within the mask 0x80AF.</summary>
         [Theory]
         [InlineData(60, AllegroResolutionDisplay.Point3Zero1, 0x80AF, 0)]
         [InlineData(0, AllegroResolutionDisplay.One, 0x80AF, 1)]
         [InlineData(60, (AllegroResolutionDisplay)0, 0x80AF, 1)]
-        [InlineData(60, AllegroResolutionDisplay.TenThousand, 0xAF, 1)]
+        [InlineData(60, AllegroResolutionDisplay.TenThousand, 0xAF, 0)]
         public void SetAllegroConfig_ChecksIntervalResolutionAndAlarms(ushort interval, AllegroResolutionDisplay resolution, ushort alarms, int expected)
         {
             var config = new ALLEGRO_CONFIG();
@@ -158,7 +158,7 @@ namespace Octave.Tests.Validation
                 Check(new RTC_DATE_TIME { RTC_DATE_Struct = new RTC_DATE { RTC_WeekDay = weekDay, RTC_Date = day, RTC_Month = month, RTC_Year = year } }, V.SetRTCDataTime_Validate, V.SetRTCDataTime_Validate);
 
             Assert.Equal((0, 0, 1, 1), (CalibDate(50324), CalibDate(311224), CalibDate(310224), CalibDate(1234)));
-            Assert.Equal((0, 1, 1, 1, 1), (Rtc(4, 29, 2, 24), Rtc(3, 29, 2, 23), Rtc(1, 31, 4, 24), Rtc(1, 1, 13, 24), Rtc(0, 1, 1, 24)));
+            Assert.Equal((0, 1, 1, 1, 1, 1), (Rtc(4, 29, 2, 24), Rtc(3, 29, 2, 23), Rtc(1, 31, 4, 24), Rtc(1, 1, 13, 24), Rtc(0, 1, 1, 24), Rtc(1, 0, 1, 24)));
         }
     }
 }

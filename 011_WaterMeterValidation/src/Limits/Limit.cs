@@ -185,9 +185,9 @@ namespace WaterMeter.Validation.Limits
         {
             LimitResult limitFlag = LimitResult.In;
 
-            // Any value that does not equal the stored byte gives Out; Below and Above are never
+            // A value with a bit outside the stored byte gives Out; Below and Above are never
             // returned.
-            if (inValue.CompareTo(value) != 0)
+            if ((inValue & ~value) != 0)
                 limitFlag = LimitResult.Out;
 
             return limitFlag;
@@ -207,7 +207,8 @@ namespace WaterMeter.Validation.Limits
         {
             LimitResult limitFlag = LimitResult.In;
 
-            if (inValue.CompareTo(value) != 0)
+            // Any set of the permitted mask bits is In; a bit outside the mask gives Out.
+            if ((Convert.ToUInt64(inValue) & ~Convert.ToUInt64(value)) != 0)
                 limitFlag = LimitResult.Out;
 
             return limitFlag;
