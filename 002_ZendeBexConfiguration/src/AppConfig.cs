@@ -33,7 +33,7 @@ namespace ZendeBex.Configuration
                     if (typeof(T).IsEnum)
                         convertedVal = (T)Enum.Parse(typeof(T), rawVal);
                     else
-                        convertedVal = (T)Convert.ChangeType(rawVal, typeof(T));
+                        convertedVal = (T)Convert.ChangeType(rawVal, typeof(T), CultureInfo.InvariantCulture);
                     // A conversion failure is logged with the raw value and exception, and the
                     // default tuple from the start is returned with false.
                     foundValue = new Tuple<T, bool>(convertedVal, true);

@@ -72,7 +72,7 @@ namespace ZendeBex.Configuration
             }
             else
             {
-                settingValue = (T)Convert.ChangeType(section.Value, typeof(T));
+                settingValue = (T)Convert.ChangeType(section.Value, typeof(T), CultureInfo.InvariantCulture);
             }
 
             value = settingValue;
@@ -180,7 +180,7 @@ namespace ZendeBex.Configuration
                 {
                     // Unlike the static reader, enums are not handled here, so an enum T always
                     // fails conversion and returns the default.
-                    T convertedVal = (T)Convert.ChangeType(section.Value, typeof(T));
+                    T convertedVal = (T)Convert.ChangeType(section.Value, typeof(T), CultureInfo.InvariantCulture);
                     foundValue = new Tuple<T, bool>(convertedVal, true);
                 }
                 catch (Exception ex)
@@ -209,7 +209,7 @@ namespace ZendeBex.Configuration
                     $"{nameof(AppConfigRepository)}.{nameof(ReadPrimitiveValue)}: Key {key} not found in controlled configuration repository");
             try
             {
-                T convertedVal = (T)Convert.ChangeType(section.Value, typeof(T));
+                T convertedVal = (T)Convert.ChangeType(section.Value, typeof(T), CultureInfo.InvariantCulture);
                 return convertedVal;
             }
             catch (Exception ex)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Configuration;
+using System.Globalization;
 using Xunit;
 using ZendeBex.Configuration;
 using ZendeBex.Log;
@@ -71,6 +72,24 @@ namespace Octave.Tests.ZendeBex
             Assert.Equal(Tuple.Create("def", false), repository.ReadConnectionString("Nope", "def"));
             Assert.Equal(Tuple.Create(TimeSpan.FromSeconds(1), false), repository.ReadTimespan("Port", new LoggerFactory().GetLogger("cfg", null), TimeSpan.FromSeconds(1)));
             Assert.False(repository.TryGetSection(out AppSettingsSection section, null, "NoSuchSection"));
+        }
+
+        /// <summary>The file's numbers are read the same whatever the machine's culture.</summary>
+        [Fact]
+        public void DecimalSettings_AreReadTheSameUnderACommaCulture()
+        {
+            var repository = Open(WriteConfig());
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Assert.True(repository.TryGetValue("Ratio", out double ratio));
+                Assert.Equal((2.5, 2.5, Tuple.Create(2.5, true)), (ratio, repository.ReadPrimitiveValue<double>("Ratio"), repository.ReadPrimitiveValue("Ratio", null, 0.0)));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Theory]
